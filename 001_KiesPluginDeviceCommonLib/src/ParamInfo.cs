@@ -1,0 +1,12 @@
+namespace Kies.Plugin.DeviceCommonLib
+{
+    /// <summary>
+    /// Holds no data; the constructor does nothing.
+    /// </summary>
+    public class ParamInfo
+    {
+        public ParamInfo()
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+/*
+ * Declares a parameterless, void-returning callback type that carries no data to handlers.
+ */
+namespace Kies.MainFrame
+{
+    public delegate void FinishDownloadingAget();
+}
