@@ -123,7 +123,9 @@ namespace ConnectionManagerLib
         /// subscribed, so subscribing the same handler twice gives two sinks and two calls per
         /// event. Locking on the provider instance serializes this with remove_OnDeviceDisconnect.
         /// </summary>
-        public void add_OnDeviceDisconnect(IConnectionEvent_OnDeviceDisconnectEventHandler newDelegate)
+        public event IConnectionEvent_OnDeviceDisconnectEventHandler OnDeviceDisconnect
+        {
+        add
         {
             System.Threading.Monitor.Enter(this);
             try
@@ -139,7 +141,7 @@ namespace ConnectionManagerLib
                 // is never added to the list.
                 this.m_ConnectionPoint.Advise(eventSink, out cookie);
                 eventSink.m_dwCookie = cookie;
-                eventSink.m_OnDeviceDisconnectDelegate = newDelegate;
+                eventSink.m_OnDeviceDisconnectDelegate = value;
                 this.m_aEventSinkHelpers.Add(eventSink);
             }
             finally
@@ -153,7 +155,7 @@ namespace ConnectionManagerLib
         /// equality compares both target and method. Any other sinks holding an equal delegate stay
         /// advised. An unknown delegate, or a call made before any subscription, does nothing.
         /// </summary>
-        public void remove_OnDeviceDisconnect(IConnectionEvent_OnDeviceDisconnectEventHandler oldDelegate)
+        remove
         {
             System.Threading.Monitor.Enter(this);
             try
@@ -169,7 +171,7 @@ namespace ConnectionManagerLib
                         // The null test comes first because Equals is called on the stored
                         // delegate; a sink whose delegate was never set can never match.
                         if ((((eventSink.m_OnDeviceDisconnectDelegate != null) 
-                                    && eventSink.m_OnDeviceDisconnectDelegate.Equals(oldDelegate)) 
+                                    && eventSink.m_OnDeviceDisconnectDelegate.Equals(value)) 
                                     == true))
                         {
                             this.m_aEventSinkHelpers.RemoveAt(i);
@@ -194,6 +196,7 @@ namespace ConnectionManagerLib
                 System.Threading.Monitor.Exit(this);
             }
         }
+        }
         
         /// <summary>
         /// The container must implement IConnectionPointContainer; otherwise the cast throws
@@ -202,6 +205,32 @@ namespace ConnectionManagerLib
         public IConnectionEvent_EventProvider(object container)
         {
             this.m_ConnectionPointContainer = ((IConnectionPointContainer)(container));
+        }
+        
+        /// <summary>
+        /// The cleanup Dispose runs: unadvises every sink still advised and releases the
+        /// connection point, putting the provider back in its just-constructed state.
+        /// </summary>
+        private void Finalize()
+        {
+            System.Threading.Monitor.Enter(this);
+            try
+            {
+                if ((this.m_ConnectionPoint != null))
+                {
+                    foreach (IConnectionEvent_SinkHelper eventSink in this.m_aEventSinkHelpers)
+                    {
+                        this.m_ConnectionPoint.Unadvise(eventSink.m_dwCookie);
+                    }
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                    this.m_ConnectionPoint = null;
+                    this.m_aEventSinkHelpers = null;
+                }
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(this);
+            }
         }
         
         /// <summary>
@@ -301,7 +330,9 @@ namespace ConnectionManagerLib
         /// Advises a new sink on every call, under a lock on this instance; duplicate subscriptions
         /// give duplicate callbacks.
         /// </summary>
-        public void add_OnDeviceDisconnect(_IConnectionEvent_OnDeviceDisconnectEventHandler newDelegate)
+        public event _IConnectionEvent_OnDeviceDisconnectEventHandler OnDeviceDisconnect
+        {
+        add
         {
             System.Threading.Monitor.Enter(this);
             try
@@ -314,7 +345,7 @@ namespace ConnectionManagerLib
                 int cookie = 0;
                 this.m_ConnectionPoint.Advise(eventSink, out cookie);
                 eventSink.m_dwCookie = cookie;
-                eventSink.m_OnDeviceDisconnectDelegate = newDelegate;
+                eventSink.m_OnDeviceDisconnectDelegate = value;
                 this.m_aEventSinkHelpers.Add(eventSink);
             }
             finally
@@ -327,7 +358,7 @@ namespace ConnectionManagerLib
         /// Unadvises only the first sink whose delegate equals oldDelegate; unknown delegates and
         /// calls made before any subscription are ignored.
         /// </summary>
-        public void remove_OnDeviceDisconnect(_IConnectionEvent_OnDeviceDisconnectEventHandler oldDelegate)
+        remove
         {
             System.Threading.Monitor.Enter(this);
             try
@@ -339,7 +370,7 @@ namespace ConnectionManagerLib
                     {
                         _IConnectionEvent_SinkHelper eventSink = ((_IConnectionEvent_SinkHelper)(this.m_aEventSinkHelpers[i]));
                         if ((((eventSink.m_OnDeviceDisconnectDelegate != null) 
-                                    && eventSink.m_OnDeviceDisconnectDelegate.Equals(oldDelegate)) 
+                                    && eventSink.m_OnDeviceDisconnectDelegate.Equals(value)) 
                                     == true))
                         {
                             this.m_aEventSinkHelpers.RemoveAt(i);
@@ -363,6 +394,7 @@ namespace ConnectionManagerLib
                 System.Threading.Monitor.Exit(this);
             }
         }
+        }
         
         /// <summary>
         /// Throws InvalidCastException immediately if the container lacks
@@ -371,6 +403,32 @@ namespace ConnectionManagerLib
         public _IConnectionEvent_EventProvider(object container)
         {
             this.m_ConnectionPointContainer = ((IConnectionPointContainer)(container));
+        }
+        
+        /// <summary>
+        /// The cleanup Dispose runs: unadvises every sink still advised and releases the
+        /// connection point, putting the provider back in its just-constructed state.
+        /// </summary>
+        private void Finalize()
+        {
+            System.Threading.Monitor.Enter(this);
+            try
+            {
+                if ((this.m_ConnectionPoint != null))
+                {
+                    foreach (_IConnectionEvent_SinkHelper eventSink in this.m_aEventSinkHelpers)
+                    {
+                        this.m_ConnectionPoint.Unadvise(eventSink.m_dwCookie);
+                    }
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                    this.m_ConnectionPoint = null;
+                    this.m_aEventSinkHelpers = null;
+                }
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(this);
+            }
         }
         
         /// <summary>
@@ -469,8 +527,15 @@ namespace ConnectionManagerLib
     [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces("ConnectionManagerLib._IConnectionEvent\0ConnectionManagerLib.IConnectionEvent" +
         "\0\0")]
-    public class ConnectionClass : IConnection, Connection, _IConnectionEvent_Event, IConnectionEvent_Event
+    public class ConnectionClass : IConnection, Connection, _IConnectionEvent_Event
     {
+        
+        /// <summary>
+        /// Event of the default source _IConnectionEvent. IConnectionEvent's event of the same name
+        /// cannot be declared beside it in C#; a cast of the COM object to IConnectionEvent_Event
+        /// reaches that source through ComSourceInterfaces.
+        /// </summary>
+        public virtual extern event _IConnectionEvent_OnDeviceDisconnectEventHandler OnDeviceDisconnect;
         
         /// <summary>
         /// DispId gives each member its IDispatch identifier for late-bound callers; the numbers

@@ -62,7 +62,9 @@ namespace DevFileServiceLib
 		/// <summary>
 		/// Custom event code for Listed.
 		/// </summary>
-		public void add_Listed(IDevFileServiceEvents_ListedEventHandler handler)
+		public event IDevFileServiceEvents_ListedEventHandler Listed
+		{
+		add
 		{
 			// Locks the instance so that concurrent adds and removes, for this event and every
 			// other, see one consistent connection point and helper list.
@@ -89,7 +91,7 @@ namespace DevFileServiceLib
 				tempSinkHelper.m_dwCookie = tempCookie;
 				// Only the Listed field is set. The other delegate fields stay null, which is how
 				// the remove_ methods for other events skip this helper.
-				tempSinkHelper.m_ListedDelegate = handler;
+				tempSinkHelper.m_ListedDelegate = value;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
@@ -98,7 +100,7 @@ namespace DevFileServiceLib
 		/// Ends the first subscription whose Listed delegate equals the given one, scanning helpers
 		/// in the order they were added.
 		/// </summary>
-		public void remove_Listed(IDevFileServiceEvents_ListedEventHandler handler)
+		remove
 		{
 			lock(this)
 			{
@@ -118,7 +120,7 @@ namespace DevFileServiceLib
 					// Delegate equality compares target and method, so a new delegate built from
 					// the same object and method matches one added earlier. Helpers for other
 					// events fail the null check.
-					if (tempSinkHelper.m_ListedDelegate != null && tempSinkHelper.m_ListedDelegate.Equals(handler))
+					if (tempSinkHelper.m_ListedDelegate != null && tempSinkHelper.m_ListedDelegate.Equals(value))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						// Unadvise uses the stored cookie, so only this helper's registration
@@ -144,11 +146,14 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+		}
 
 		/// <summary>
 		/// Custom event code for Created.
 		/// </summary>
-		public void add_Created(IDevFileServiceEvents_CreatedEventHandler handler)
+		public event IDevFileServiceEvents_CreatedEventHandler Created
+		{
+		add
 		{
 			lock(this)
 			{
@@ -163,12 +168,12 @@ namespace DevFileServiceLib
 				tempSinkHelper.m_dwCookie = tempCookie;
 				// Ties this helper to Created only. A handler subscribed to both Created and
 				// Direct_Created gets two separate helpers and two registrations.
-				tempSinkHelper.m_CreatedDelegate = handler;
+				tempSinkHelper.m_CreatedDelegate = value;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		public void remove_Created(IDevFileServiceEvents_CreatedEventHandler handler)
+		remove
 		{
 			lock(this)
 			{
@@ -182,7 +187,7 @@ namespace DevFileServiceLib
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
 					// Compares only the Created delegate, so removing a handler here leaves its
 					// subscriptions to other events in place.
-					if (tempSinkHelper.m_CreatedDelegate != null && tempSinkHelper.m_CreatedDelegate.Equals(handler))
+					if (tempSinkHelper.m_CreatedDelegate != null && tempSinkHelper.m_CreatedDelegate.Equals(value))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -198,11 +203,14 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+		}
 
 		/// <summary>
 		/// Custom event code for Deleted.
 		/// </summary>
-		public void add_Deleted(IDevFileServiceEvents_DeletedEventHandler handler)
+		public event IDevFileServiceEvents_DeletedEventHandler Deleted
+		{
+		add
 		{
 			lock(this)
 			{
@@ -218,12 +226,12 @@ namespace DevFileServiceLib
 				// Deleted subscription make two.
 				m_ConnectionPoint.Advise(tempSinkHelper, out tempCookie);
 				tempSinkHelper.m_dwCookie = tempCookie;
-				tempSinkHelper.m_DeletedDelegate = handler;
+				tempSinkHelper.m_DeletedDelegate = value;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		public void remove_Deleted(IDevFileServiceEvents_DeletedEventHandler handler)
+		remove
 		{
 			lock(this)
 			{
@@ -235,7 +243,7 @@ namespace DevFileServiceLib
 				while (tempIndex < tempCount)
 				{
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
-					if (tempSinkHelper.m_DeletedDelegate != null && tempSinkHelper.m_DeletedDelegate.Equals(handler))
+					if (tempSinkHelper.m_DeletedDelegate != null && tempSinkHelper.m_DeletedDelegate.Equals(value))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -254,11 +262,14 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+		}
 
 		/// <summary>
 		/// Custom event code for NameChanged.
 		/// </summary>
-		public void add_NameChanged(IDevFileServiceEvents_NameChangedEventHandler handler)
+		public event IDevFileServiceEvents_NameChangedEventHandler NameChanged
+		{
+		add
 		{
 			lock(this)
 			{
@@ -273,12 +284,12 @@ namespace DevFileServiceLib
 				
 				m_ConnectionPoint.Advise(tempSinkHelper, out tempCookie);
 				tempSinkHelper.m_dwCookie = tempCookie;
-				tempSinkHelper.m_NameChangedDelegate = handler;
+				tempSinkHelper.m_NameChangedDelegate = value;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		public void remove_NameChanged(IDevFileServiceEvents_NameChangedEventHandler handler)
+		remove
 		{
 			lock(this)
 			{
@@ -292,7 +303,7 @@ namespace DevFileServiceLib
 				while (tempIndex < tempCount)
 				{
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
-					if (tempSinkHelper.m_NameChangedDelegate != null && tempSinkHelper.m_NameChangedDelegate.Equals(handler))
+					if (tempSinkHelper.m_NameChangedDelegate != null && tempSinkHelper.m_NameChangedDelegate.Equals(value))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -308,11 +319,14 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+		}
 
 		/// <summary>
 		/// Custom event code for AttributeChanged.
 		/// </summary>
-		public void add_AttributeChanged(IDevFileServiceEvents_AttributeChangedEventHandler handler)
+		public event IDevFileServiceEvents_AttributeChangedEventHandler AttributeChanged
+		{
+		add
 		{
 			lock(this)
 			{
@@ -325,14 +339,14 @@ namespace DevFileServiceLib
 				
 				m_ConnectionPoint.Advise(tempSinkHelper, out tempCookie);
 				tempSinkHelper.m_dwCookie = tempCookie;
-				tempSinkHelper.m_AttributeChangedDelegate = handler;
+				tempSinkHelper.m_AttributeChangedDelegate = value;
 
 				// Appending keeps helpers in subscription order, which is the order the remove_
 				// methods search.
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		public void remove_AttributeChanged(IDevFileServiceEvents_AttributeChangedEventHandler handler)
+		remove
 		{
 			lock(this)
 			{
@@ -346,7 +360,7 @@ namespace DevFileServiceLib
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
 					// A null handler never matches, because the stored delegate must be non-null
 					// and a delegate's Equals returns false for null.
-					if (tempSinkHelper.m_AttributeChangedDelegate != null && tempSinkHelper.m_AttributeChangedDelegate.Equals(handler))
+					if (tempSinkHelper.m_AttributeChangedDelegate != null && tempSinkHelper.m_AttributeChangedDelegate.Equals(value))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -362,11 +376,14 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+		}
 
 		/// <summary>
 		/// Custom event code for ProgressChanged.
 		/// </summary>
-		public void add_ProgressChanged(IDevFileServiceEvents_ProgressChangedEventHandler handler)
+		public event IDevFileServiceEvents_ProgressChangedEventHandler ProgressChanged
+		{
+		add
 		{
 			lock(this)
 			{
@@ -381,12 +398,12 @@ namespace DevFileServiceLib
 				// The cookie is stored before the helper joins the list, so every helper in the
 				// list carries the cookie for its later Unadvise.
 				tempSinkHelper.m_dwCookie = tempCookie;
-				tempSinkHelper.m_ProgressChangedDelegate = handler;
+				tempSinkHelper.m_ProgressChangedDelegate = value;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		public void remove_ProgressChanged(IDevFileServiceEvents_ProgressChangedEventHandler handler)
+		remove
 		{
 			lock(this)
 			{
@@ -398,7 +415,7 @@ namespace DevFileServiceLib
 				while (tempIndex < tempCount)
 				{
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
-					if (tempSinkHelper.m_ProgressChangedDelegate != null && tempSinkHelper.m_ProgressChangedDelegate.Equals(handler))
+					if (tempSinkHelper.m_ProgressChangedDelegate != null && tempSinkHelper.m_ProgressChangedDelegate.Equals(value))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						// By this point the helper is already out of the list; only its cookie is
@@ -416,11 +433,14 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+		}
 
 		/// <summary>
 		/// Custom event code for JobStart.
 		/// </summary>
-		public void add_JobStart(IDevFileServiceEvents_JobStartEventHandler handler)
+		public event IDevFileServiceEvents_JobStartEventHandler JobStart
+		{
+		add
 		{
 			lock(this)
 			{
@@ -433,7 +453,7 @@ namespace DevFileServiceLib
 				
 				m_ConnectionPoint.Advise(tempSinkHelper, out tempCookie);
 				tempSinkHelper.m_dwCookie = tempCookie;
-				tempSinkHelper.m_JobStartDelegate = handler;
+				tempSinkHelper.m_JobStartDelegate = value;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
@@ -442,7 +462,7 @@ namespace DevFileServiceLib
 		/// A removal here unregisters a COM sink, so each remove_JobStart undoes exactly one
 		/// earlier add_JobStart.
 		/// </summary>
-		public void remove_JobStart(IDevFileServiceEvents_JobStartEventHandler handler)
+		remove
 		{
 			lock(this)
 			{
@@ -454,7 +474,7 @@ namespace DevFileServiceLib
 				while (tempIndex < tempCount)
 				{
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
-					if (tempSinkHelper.m_JobStartDelegate != null && tempSinkHelper.m_JobStartDelegate.Equals(handler))
+					if (tempSinkHelper.m_JobStartDelegate != null && tempSinkHelper.m_JobStartDelegate.Equals(value))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -470,11 +490,14 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+		}
 
 		/// <summary>
 		/// Custom event code for JobEnd.
 		/// </summary>
-		public void add_JobEnd(IDevFileServiceEvents_JobEndEventHandler handler)
+		public event IDevFileServiceEvents_JobEndEventHandler JobEnd
+		{
+		add
 		{
 			lock(this)
 			{
@@ -489,12 +512,12 @@ namespace DevFileServiceLib
 				// against the shared connection point.
 				m_ConnectionPoint.Advise(tempSinkHelper, out tempCookie);
 				tempSinkHelper.m_dwCookie = tempCookie;
-				tempSinkHelper.m_JobEndDelegate = handler;
+				tempSinkHelper.m_JobEndDelegate = value;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		public void remove_JobEnd(IDevFileServiceEvents_JobEndEventHandler handler)
+		remove
 		{
 			lock(this)
 			{
@@ -509,7 +532,7 @@ namespace DevFileServiceLib
 				while (tempIndex < tempCount)
 				{
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
-					if (tempSinkHelper.m_JobEndDelegate != null && tempSinkHelper.m_JobEndDelegate.Equals(handler))
+					if (tempSinkHelper.m_JobEndDelegate != null && tempSinkHelper.m_JobEndDelegate.Equals(value))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -525,11 +548,14 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+		}
 
 		/// <summary>
 		/// Custom event code for JobReady.
 		/// </summary>
-		public void add_JobReady(IDevFileServiceEvents_JobReadyEventHandler handler)
+		public event IDevFileServiceEvents_JobReadyEventHandler JobReady
+		{
+		add
 		{
 			lock(this)
 			{
@@ -544,12 +570,12 @@ namespace DevFileServiceLib
 				
 				m_ConnectionPoint.Advise(tempSinkHelper, out tempCookie);
 				tempSinkHelper.m_dwCookie = tempCookie;
-				tempSinkHelper.m_JobReadyDelegate = handler;
+				tempSinkHelper.m_JobReadyDelegate = value;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		public void remove_JobReady(IDevFileServiceEvents_JobReadyEventHandler handler)
+		remove
 		{
 			lock(this)
 			{
@@ -562,7 +588,7 @@ namespace DevFileServiceLib
 				{
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
 					// Only helpers created by add_JobReady have this field set.
-					if (tempSinkHelper.m_JobReadyDelegate != null && tempSinkHelper.m_JobReadyDelegate.Equals(handler))
+					if (tempSinkHelper.m_JobReadyDelegate != null && tempSinkHelper.m_JobReadyDelegate.Equals(value))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -578,11 +604,14 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+		}
 
 		/// <summary>
 		/// Custom event code for JobIdle.
 		/// </summary>
-		public void add_JobIdle(IDevFileServiceEvents_JobIdleEventHandler handler)
+		public event IDevFileServiceEvents_JobIdleEventHandler JobIdle
+		{
+		add
 		{
 			lock(this)
 			{
@@ -595,14 +624,14 @@ namespace DevFileServiceLib
 				
 				m_ConnectionPoint.Advise(tempSinkHelper, out tempCookie);
 				tempSinkHelper.m_dwCookie = tempCookie;
-				tempSinkHelper.m_JobIdleDelegate = handler;
+				tempSinkHelper.m_JobIdleDelegate = value;
 
 				// The list holds the helper object itself, keeping it reachable while it is
 				// registered. The remove_ methods drop that reference.
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		public void remove_JobIdle(IDevFileServiceEvents_JobIdleEventHandler handler)
+		remove
 		{
 			lock(this)
 			{
@@ -614,7 +643,7 @@ namespace DevFileServiceLib
 				while (tempIndex < tempCount)
 				{
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
-					if (tempSinkHelper.m_JobIdleDelegate != null && tempSinkHelper.m_JobIdleDelegate.Equals(handler))
+					if (tempSinkHelper.m_JobIdleDelegate != null && tempSinkHelper.m_JobIdleDelegate.Equals(value))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -632,11 +661,14 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+		}
 
 		/// <summary>
 		/// Custom event code for SyncListed.
 		/// </summary>
-		public void add_SyncListed(IDevFileServiceEvents_SyncListedEventHandler handler)
+		public event IDevFileServiceEvents_SyncListedEventHandler SyncListed
+		{
+		add
 		{
 			lock(this)
 			{
@@ -651,12 +683,12 @@ namespace DevFileServiceLib
 				// is called with this cookie.
 				m_ConnectionPoint.Advise(tempSinkHelper, out tempCookie);
 				tempSinkHelper.m_dwCookie = tempCookie;
-				tempSinkHelper.m_SyncListedDelegate = handler;
+				tempSinkHelper.m_SyncListedDelegate = value;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		public void remove_SyncListed(IDevFileServiceEvents_SyncListedEventHandler handler)
+		remove
 		{
 			lock(this)
 			{
@@ -668,7 +700,7 @@ namespace DevFileServiceLib
 				while (tempIndex < tempCount)
 				{
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
-					if (tempSinkHelper.m_SyncListedDelegate != null && tempSinkHelper.m_SyncListedDelegate.Equals(handler))
+					if (tempSinkHelper.m_SyncListedDelegate != null && tempSinkHelper.m_SyncListedDelegate.Equals(value))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -687,11 +719,14 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+		}
 
 		/// <summary>
 		/// Custom event code for SyncAcquired.
 		/// </summary>
-		public void add_SyncAcquired(IDevFileServiceEvents_SyncAcquiredEventHandler handler)
+		public event IDevFileServiceEvents_SyncAcquiredEventHandler SyncAcquired
+		{
+		add
 		{
 			lock(this)
 			{
@@ -707,12 +742,12 @@ namespace DevFileServiceLib
 				// Matching at removal time is decided by Delegate.Equals. A delegate stored once
 				// and reused matches on remove, while two separately written lambdas with the same
 				// body may not.
-				tempSinkHelper.m_SyncAcquiredDelegate = handler;
+				tempSinkHelper.m_SyncAcquiredDelegate = value;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		public void remove_SyncAcquired(IDevFileServiceEvents_SyncAcquiredEventHandler handler)
+		remove
 		{
 			lock(this)
 			{
@@ -726,7 +761,7 @@ namespace DevFileServiceLib
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
 					// Compares only the SyncAcquired field, so SyncListed subscriptions of the
 					// same handler stay registered.
-					if (tempSinkHelper.m_SyncAcquiredDelegate != null && tempSinkHelper.m_SyncAcquiredDelegate.Equals(handler))
+					if (tempSinkHelper.m_SyncAcquiredDelegate != null && tempSinkHelper.m_SyncAcquiredDelegate.Equals(value))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -742,11 +777,14 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+		}
 
 		/// <summary>
 		/// Custom event code for JobMetaData.
 		/// </summary>
-		public void add_JobMetaData(IDevFileServiceEvents_JobMetaDataEventHandler handler)
+		public event IDevFileServiceEvents_JobMetaDataEventHandler JobMetaData
+		{
+		add
 		{
 			lock(this)
 			{
@@ -761,12 +799,12 @@ namespace DevFileServiceLib
 				tempSinkHelper.m_dwCookie = tempCookie;
 				// The helper enters the list only after Advise, the cookie and the delegate are
 				// all in place.
-				tempSinkHelper.m_JobMetaDataDelegate = handler;
+				tempSinkHelper.m_JobMetaDataDelegate = value;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		public void remove_JobMetaData(IDevFileServiceEvents_JobMetaDataEventHandler handler)
+		remove
 		{
 			lock(this)
 			{
@@ -778,7 +816,7 @@ namespace DevFileServiceLib
 				while (tempIndex < tempCount)
 				{
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
-					if (tempSinkHelper.m_JobMetaDataDelegate != null && tempSinkHelper.m_JobMetaDataDelegate.Equals(handler))
+					if (tempSinkHelper.m_JobMetaDataDelegate != null && tempSinkHelper.m_JobMetaDataDelegate.Equals(value))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						// Unadvise runs while the lock is held, so no add_ call can use or release
@@ -796,11 +834,14 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+		}
 
 		/// <summary>
 		/// Custom event code for DeviceEvent_RemovedStorageObject.
 		/// </summary>
-		public void add_DeviceEvent_RemovedStorageObject(IDevFileServiceEvents_DeviceEvent_RemovedStorageObjectEventHandler handler)
+		public event IDevFileServiceEvents_DeviceEvent_RemovedStorageObjectEventHandler DeviceEvent_RemovedStorageObject
+		{
+		add
 		{
 			lock(this)
 			{
@@ -815,12 +856,12 @@ namespace DevFileServiceLib
 				tempSinkHelper.m_dwCookie = tempCookie;
 				// Storage-object events also get one helper per subscription: two subscribers to
 				// RemovedStorageObject mean two sinks with two cookies.
-				tempSinkHelper.m_DeviceEvent_RemovedStorageObjectDelegate = handler;
+				tempSinkHelper.m_DeviceEvent_RemovedStorageObjectDelegate = value;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		public void remove_DeviceEvent_RemovedStorageObject(IDevFileServiceEvents_DeviceEvent_RemovedStorageObjectEventHandler handler)
+		remove
 		{
 			lock(this)
 			{
@@ -834,7 +875,7 @@ namespace DevFileServiceLib
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
 					// Only helpers created by add_DeviceEvent_RemovedStorageObject have this field
 					// set, so the scan skips all the others.
-					if (tempSinkHelper.m_DeviceEvent_RemovedStorageObjectDelegate != null && tempSinkHelper.m_DeviceEvent_RemovedStorageObjectDelegate.Equals(handler))
+					if (tempSinkHelper.m_DeviceEvent_RemovedStorageObjectDelegate != null && tempSinkHelper.m_DeviceEvent_RemovedStorageObjectDelegate.Equals(value))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -850,11 +891,14 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+		}
 
 		/// <summary>
 		/// Custom event code for Direct_Created.
 		/// </summary>
-		public void add_Direct_Created(IDevFileServiceEvents_Direct_CreatedEventHandler handler)
+		public event IDevFileServiceEvents_Direct_CreatedEventHandler Direct_Created
+		{
+		add
 		{
 			lock(this)
 			{
@@ -869,12 +913,12 @@ namespace DevFileServiceLib
 				tempSinkHelper.m_dwCookie = tempCookie;
 				// Direct_Created and Created fill different delegate fields, so the same handler
 				// can be attached to both and removed from each on its own.
-				tempSinkHelper.m_Direct_CreatedDelegate = handler;
+				tempSinkHelper.m_Direct_CreatedDelegate = value;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		public void remove_Direct_Created(IDevFileServiceEvents_Direct_CreatedEventHandler handler)
+		remove
 		{
 			lock(this)
 			{
@@ -888,7 +932,7 @@ namespace DevFileServiceLib
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
 					// A match here removes only the Direct_Created subscription. A Created
 					// subscription of the same handler is untouched.
-					if (tempSinkHelper.m_Direct_CreatedDelegate != null && tempSinkHelper.m_Direct_CreatedDelegate.Equals(handler))
+					if (tempSinkHelper.m_Direct_CreatedDelegate != null && tempSinkHelper.m_Direct_CreatedDelegate.Equals(value))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -904,11 +948,14 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+		}
 
 		/// <summary>
 		/// Custom event code for Direct_Deleted.
 		/// </summary>
-		public void add_Direct_Deleted(IDevFileServiceEvents_Direct_DeletedEventHandler handler)
+		public event IDevFileServiceEvents_Direct_DeletedEventHandler Direct_Deleted
+		{
+		add
 		{
 			lock(this)
 			{
@@ -923,12 +970,12 @@ namespace DevFileServiceLib
 				tempSinkHelper.m_dwCookie = tempCookie;
 				// The stored delegate is what remove_Direct_Deleted compares against later, so
 				// callers must pass an equal delegate to unsubscribe.
-				tempSinkHelper.m_Direct_DeletedDelegate = handler;
+				tempSinkHelper.m_Direct_DeletedDelegate = value;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		public void remove_Direct_Deleted(IDevFileServiceEvents_Direct_DeletedEventHandler handler)
+		remove
 		{
 			lock(this)
 			{
@@ -940,7 +987,7 @@ namespace DevFileServiceLib
 				while (tempIndex < tempCount)
 				{
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
-					if (tempSinkHelper.m_Direct_DeletedDelegate != null && tempSinkHelper.m_Direct_DeletedDelegate.Equals(handler))
+					if (tempSinkHelper.m_Direct_DeletedDelegate != null && tempSinkHelper.m_Direct_DeletedDelegate.Equals(value))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -959,11 +1006,14 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+		}
 
 		/// <summary>
 		/// Custom event code for AddedStorageObject.
 		/// </summary>
-		public void add_AddedStorageObject(IDevFileServiceEvents_AddedStorageObjectEventHandler handler)
+		public event IDevFileServiceEvents_AddedStorageObjectEventHandler AddedStorageObject
+		{
+		add
 		{
 			lock(this)
 			{
@@ -978,12 +1028,12 @@ namespace DevFileServiceLib
 				tempSinkHelper.m_dwCookie = tempCookie;
 				// If the very first add fails in Advise, Init has still run, so the connection
 				// point and an empty list remain ready for the next add.
-				tempSinkHelper.m_AddedStorageObjectDelegate = handler;
+				tempSinkHelper.m_AddedStorageObjectDelegate = value;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		public void remove_AddedStorageObject(IDevFileServiceEvents_AddedStorageObjectEventHandler handler)
+		remove
 		{
 			lock(this)
 			{
@@ -997,7 +1047,7 @@ namespace DevFileServiceLib
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
 					// The scan covers helpers for every event, but only those created by
 					// add_AddedStorageObject can match here.
-					if (tempSinkHelper.m_AddedStorageObjectDelegate != null && tempSinkHelper.m_AddedStorageObjectDelegate.Equals(handler))
+					if (tempSinkHelper.m_AddedStorageObjectDelegate != null && tempSinkHelper.m_AddedStorageObjectDelegate.Equals(value))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -1013,11 +1063,14 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+		}
 
 		/// <summary>
 		/// Custom event code for Direct_Updated.
 		/// </summary>
-		public void add_Direct_Updated(IDevFileServiceEvents_Direct_UpdatedEventHandler handler)
+		public event IDevFileServiceEvents_Direct_UpdatedEventHandler Direct_Updated
+		{
+		add
 		{
 			lock(this)
 			{
@@ -1032,12 +1085,12 @@ namespace DevFileServiceLib
 				tempSinkHelper.m_dwCookie = tempCookie;
 				// Direct_Updated has its own delegate field, separate from AttributeChanged and
 				// NameChanged, so each needs its own subscription.
-				tempSinkHelper.m_Direct_UpdatedDelegate = handler;
+				tempSinkHelper.m_Direct_UpdatedDelegate = value;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		public void remove_Direct_Updated(IDevFileServiceEvents_Direct_UpdatedEventHandler handler)
+		remove
 		{
 			lock(this)
 			{
@@ -1049,7 +1102,7 @@ namespace DevFileServiceLib
 				while (tempIndex < tempCount)
 				{
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
-					if (tempSinkHelper.m_Direct_UpdatedDelegate != null && tempSinkHelper.m_Direct_UpdatedDelegate.Equals(handler))
+					if (tempSinkHelper.m_Direct_UpdatedDelegate != null && tempSinkHelper.m_Direct_UpdatedDelegate.Equals(value))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -1067,6 +1120,7 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+		}
 
 		#region IDisposable Members
 
@@ -1078,6 +1132,28 @@ namespace DevFileServiceLib
 		public IDevFileServiceEvents_EventProvider(object objToWrap)
 		{
 			m_ConnectionPointContainer = (IConnectionPointContainer) objToWrap;
+		}
+
+		/// <summary>
+		/// The cleanup Dispose runs: unadvises every helper still registered and releases the
+		/// connection point, putting the provider back in its just-constructed state.
+		/// </summary>
+		private void Finalize()
+		{
+			lock(this)
+			{
+				if (m_ConnectionPoint == null)
+				{
+					return;
+				}
+				foreach (IDevFileServiceEvents_SinkHelper tempSinkHelper in m_aEventSinkHelpers)
+				{
+					m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
+				}
+				Marshal.ReleaseComObject(m_ConnectionPoint);
+				m_ConnectionPoint = null;
+				m_aEventSinkHelpers = null;
+			}
 		}
 
 		public void Dispose()

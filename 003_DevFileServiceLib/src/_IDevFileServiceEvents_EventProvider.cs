@@ -45,6 +45,26 @@ namespace DevFileServiceLib
             GC.SuppressFinalize(this);
         }
 
+        /// <summary>
+        /// The cleanup Dispose runs: unadvises every helper still registered and releases the
+        /// connection point, putting the provider back in its just-constructed state.
+        /// </summary>
+        private void Finalize()
+        {
+            lock (this)
+            {
+                if (m_ConnectionPoint == null)
+                    return;
+
+                foreach (_IDevFileServiceEvents_SinkHelper sinkHelper in m_aEventSinkHelpers)
+                    m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+
+                System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
+                m_ConnectionPoint = null;
+                m_aEventSinkHelpers = null;
+            }
+        }
+
         #endregion
 
         /// <summary>

@@ -186,7 +186,9 @@ namespace DeviceSearchLib
         /// SearchDeviceEvent イベントのハンドラを追加します。
         /// </summary>
         /// <param name="value">イベント ハンドラのデリゲートを識別します。</param>
-        public void add_SearchDeviceEvent(_IDeviceSearchEvents_SearchDeviceEventEventHandler value)
+        public event _IDeviceSearchEvents_SearchDeviceEventEventHandler SearchDeviceEvent
+        {
+        add
         {
             // Every add and remove method locks the provider object itself. Changes to the shared
             // list and connection point therefore happen one at a time, across all four events.
@@ -227,7 +229,7 @@ namespace DeviceSearchLib
         /// SearchDeviceEvent イベントのハンドラを削除します。
         /// </summary>
         /// <param name="value">イベント ハンドラのデリゲートを識別します。</param>
-        public void remove_SearchDeviceEvent(_IDeviceSearchEvents_SearchDeviceEventEventHandler value)
+        remove
         {
             // Uses the same lock as the add methods, so a removal cannot interleave with an Advise
             // running on another thread.
@@ -287,12 +289,15 @@ namespace DeviceSearchLib
                 System.Threading.Monitor.Exit(this);
             }
         }
+        }
 
         /// <summary>
         /// SearchCompleteEvent イベントのハンドラを追加します。
         /// </summary>
         /// <param name="value">イベント ハンドラのデリゲートを識別します。</param>
-        public void add_SearchCompleteEvent(_IDeviceSearchEvents_SearchCompleteEventEventHandler value)
+        public event _IDeviceSearchEvents_SearchCompleteEventEventHandler SearchCompleteEvent
+        {
+        add
         {
             // Follows the same steps as add_SearchDeviceEvent: initialise if needed, advise a new
             // sink, record its cookie, and keep the sink in the shared list.
@@ -322,7 +327,7 @@ namespace DeviceSearchLib
         /// SearchCompleteEvent イベントのハンドラを削除します。
         /// </summary>
         /// <param name="value">イベント ハンドラのデリゲートを識別します。</param>
-        public void remove_SearchCompleteEvent(_IDeviceSearchEvents_SearchCompleteEventEventHandler value)
+        remove
         {
             System.Threading.Monitor.Enter(this);
             try
@@ -363,12 +368,15 @@ namespace DeviceSearchLib
                 System.Threading.Monitor.Exit(this);
             }
         }
+        }
 
         /// <summary>
         /// SelectSmartPhone イベントのハンドラを追加します。
         /// </summary>
         /// <param name="value">イベント ハンドラのデリゲートを識別します。</param>
-        public void add_SelectSmartPhone(_IDeviceSearchEvents_SelectSmartPhoneEventHandler value)
+        public event _IDeviceSearchEvents_SelectSmartPhoneEventHandler SelectSmartPhone
+        {
+        add
         {
             // Locks the provider, initialises on first use, then advises one sink that carries
             // only the SelectSmartPhone delegate.
@@ -398,7 +406,7 @@ namespace DeviceSearchLib
         /// SelectSmartPhone イベントのハンドラを削除します。
         /// </summary>
         /// <param name="value">イベント ハンドラのデリゲートを識別します。</param>
-        public void remove_SelectSmartPhone(_IDeviceSearchEvents_SelectSmartPhoneEventHandler value)
+        remove
         {
             System.Threading.Monitor.Enter(this);
             try
@@ -440,12 +448,15 @@ namespace DeviceSearchLib
                 System.Threading.Monitor.Exit(this);
             }
         }
+        }
 
         /// <summary>
         /// PairingCompleteEvent イベントのハンドラを追加します。
         /// </summary>
         /// <param name="value">イベント ハンドラのデリゲートを識別します。</param>
-        public void add_PairingCompleteEvent(_IDeviceSearchEvents_PairingCompleteEventEventHandler value)
+        public event _IDeviceSearchEvents_PairingCompleteEventEventHandler PairingCompleteEvent
+        {
+        add
         {
             // Uses the same lock and lazy Init as the other add methods, so handlers for different
             // events share one connection point.
@@ -475,7 +486,7 @@ namespace DeviceSearchLib
         /// PairingCompleteEvent イベントのハンドラを削除します。
         /// </summary>
         /// <param name="value">イベント ハンドラのデリゲートを識別します。</param>
-        public void remove_PairingCompleteEvent(_IDeviceSearchEvents_PairingCompleteEventEventHandler value)
+        remove
         {
             System.Threading.Monitor.Enter(this);
             try
@@ -514,6 +525,7 @@ namespace DeviceSearchLib
             {
                 System.Threading.Monitor.Exit(this);
             }
+        }
         }
 
         /// <summary>
@@ -675,7 +687,9 @@ namespace DeviceSearchLib
         /// InitTest イベントのハンドラを追加します。
         /// </summary>
         /// <param name="value">イベント ハンドラのデリゲートを識別します。</param>
-        public void add_InitTest(_IBluetoothCWEvents_InitTestEventHandler value)
+        public event _IBluetoothCWEvents_InitTestEventHandler InitTest
+        {
+        add
         {
             // Locks the provider itself, as all add and remove methods here do, so the shared
             // fields change one at a time.
@@ -707,7 +721,7 @@ namespace DeviceSearchLib
         /// InitTest イベントのハンドラを削除します。
         /// </summary>
         /// <param name="value">イベント ハンドラのデリゲートを識別します。</param>
-        public void remove_InitTest(_IBluetoothCWEvents_InitTestEventHandler value)
+        remove
         {
             // Same lock as the add methods.
             System.Threading.Monitor.Enter(this);
@@ -751,12 +765,15 @@ namespace DeviceSearchLib
                 System.Threading.Monitor.Exit(this);
             }
         }
+        }
 
         /// <summary>
         /// EnumBT イベントのハンドラを追加します。
         /// </summary>
         /// <param name="value">イベント ハンドラのデリゲートを識別します。</param>
-        public void add_EnumBT(_IBluetoothCWEvents_EnumBTEventHandler value)
+        public event _IBluetoothCWEvents_EnumBTEventHandler EnumBT
+        {
+        add
         {
             // Follows the same locking and lazy initialisation as add_InitTest.
             System.Threading.Monitor.Enter(this);
@@ -785,7 +802,7 @@ namespace DeviceSearchLib
         /// EnumBT イベントのハンドラを削除します。
         /// </summary>
         /// <param name="value">イベント ハンドラのデリゲートを識別します。</param>
-        public void remove_EnumBT(_IBluetoothCWEvents_EnumBTEventHandler value)
+        remove
         {
             System.Threading.Monitor.Enter(this);
             try
@@ -826,12 +843,15 @@ namespace DeviceSearchLib
                 System.Threading.Monitor.Exit(this);
             }
         }
+        }
 
         /// <summary>
         /// BTError イベントのハンドラを追加します。
         /// </summary>
         /// <param name="value">イベント ハンドラのデリゲートを識別します。</param>
-        public void add_BTError(_IBluetoothCWEvents_BTErrorEventHandler value)
+        public event _IBluetoothCWEvents_BTErrorEventHandler BTError
+        {
+        add
         {
             // Lock, initialise if needed, advise, record the cookie, and list the sink, in that
             // order.
@@ -860,7 +880,7 @@ namespace DeviceSearchLib
         /// BTError イベントのハンドラを削除します。
         /// </summary>
         /// <param name="value">イベント ハンドラのデリゲートを識別します。</param>
-        public void remove_BTError(_IBluetoothCWEvents_BTErrorEventHandler value)
+        remove
         {
             System.Threading.Monitor.Enter(this);
             try
@@ -901,6 +921,7 @@ namespace DeviceSearchLib
                 System.Threading.Monitor.Exit(this);
             }
         }
+        }
 
         /// <summary>
         /// Stores the container only. The cast throws InvalidCastException for an object without
@@ -932,6 +953,9 @@ namespace DeviceSearchLib
     [global::System.Runtime.InteropServices.ComImport()]
     public class BluetoothCWClass : IBluetoothCW, BluetoothCW, _IBluetoothCWEvents_Event
     {
+        public virtual extern event _IBluetoothCWEvents_InitTestEventHandler InitTest;
+        public virtual extern event _IBluetoothCWEvents_EnumBTEventHandler EnumBT;
+        public virtual extern event _IBluetoothCWEvents_BTErrorEventHandler BTError;
         
         /// <summary>
         /// An extern InternalCall with no managed body: the runtime sends the call to the native
@@ -953,6 +977,10 @@ namespace DeviceSearchLib
     [global::System.Runtime.InteropServices.ComImport()]
     public class DeviceSearchClass : IDeviceSearch, DeviceSearch, _IDeviceSearchEvents_Event
     {
+        public virtual extern event _IDeviceSearchEvents_SearchDeviceEventEventHandler SearchDeviceEvent;
+        public virtual extern event _IDeviceSearchEvents_SearchCompleteEventEventHandler SearchCompleteEvent;
+        public virtual extern event _IDeviceSearchEvents_SelectSmartPhoneEventHandler SelectSmartPhone;
+        public virtual extern event _IDeviceSearchEvents_PairingCompleteEventEventHandler PairingCompleteEvent;
         
         /// <summary>
         /// The int return value is passed back as is. In this code, device details reach managed
