@@ -140,6 +140,7 @@ namespace Kies.Plugin.DeviceCommonLib
                 // Stored separately from DoNotAskLater, so suppressing the playlist prompt does
                 // not suppress the file prompt.
                 Settings.Default.DoNotAskLaterPlayList = IsDoNotAskLater;
+                Settings.Default.Save();
                 ctrl.IsDoNotAskLater = IsDoNotAskLater;
                 ctrl.Close();
             }

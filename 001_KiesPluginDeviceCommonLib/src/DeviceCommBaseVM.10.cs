@@ -55,7 +55,7 @@ namespace Kies.Plugin.DeviceCommonLib
                 // null at that point.
                 if (this.Plugin.IsDispose || callbackinfo.FileInfo.ConInfo == null) return;
 
-                if (dataType == EMediaType.AUDIO)
+                if (dataType == EMediaType.Music)
                 {
                     // Music rows start with empty tag fields, such as album, artist and genre, so
                     // they can be filled in later from the file's metadata. Both Title and
@@ -86,7 +86,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     if (IsItemPlayed(strFilePath, MemType, ref playState))
                     { dtRow["PlayState"] = (int)playState; }
                 }
-                else if (dataType == EMediaType.VIDEO)
+                else if (dataType == EMediaType.Video)
                 {
                     // Video rows leave PlayState as DBNull, and Width and Height as 0, until
                     // metadata is read. The modified time and the file path are stored a second
@@ -134,7 +134,7 @@ namespace Kies.Plugin.DeviceCommonLib
                         }
                     }
                 }
-                else if (dataType == EMediaType.PHOTO) //Photo 
+                else if (dataType == EMediaType.Image) //Photo 
                 {
                     // Photo rows leave DateTaken, Width and Height empty or zero for later
                     // metadata. FilterDateTaken starts out as the modified time.
@@ -283,11 +283,11 @@ namespace Kies.Plugin.DeviceCommonLib
         /// Returns null when disposed. The manager's success flag is ignored, so callers have to
         /// null-check the result.
         /// </summary>
-        public ImageMetadata GetPhotoMetadata(string strFilePath)
+        public Kies.Interface.Multimedia.Metadata.ImageMetadata GetPhotoMetadata(string strFilePath)
         {
             if (this.Plugin.IsDispose)
                 return null;
-            ImageMetadata metaData = null;
+            Kies.Interface.Multimedia.Metadata.ImageMetadata metaData = null;
 
             bool result = this.Plugin.PluginHost.MetadataManager.GetImageMetadata(strFilePath, out metaData);
 
@@ -751,12 +751,12 @@ namespace Kies.Plugin.DeviceCommonLib
         }
 
         /// <summary>
-        /// A plain pass-through over the ar field. It is not tied to the framework's selection.
+        /// A plain pass-through over the _selectedPlaylist field. It is not tied to the framework's selection.
         /// </summary>
         public IPluginPlaylist PlayedPlaylist
         {
-            get { return ar; }
-            set { ar = value; }
+            get { return _selectedPlaylist; }
+            set { _selectedPlaylist = value; }
         }
 
         public virtual void InitPluginContextMenu()
@@ -797,7 +797,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     // Check cached information
 
                     // CU Don't show loading animation if ecMode is CU
-                    if (ConMode != ConnectionMode.WIFI
+                    if (ConMode != ConnectionMode.WLAN
                         && ConMode != ConnectionMode.BLUETOOTH   //ecMode use
                         )
                     {
@@ -817,7 +817,7 @@ namespace Kies.Plugin.DeviceCommonLib
 
                         // Listing from device
                         this.Plugin.DeviceHelper.ListPlaylistItem(
-                            EContentsType.MUSIC_PLAYLIST, playlist.Name, PlayListItemListingCallBack);
+                            EContentsType.Playlist, playlist.Name, PlayListItemListingCallBack);
                     }
                     else
                     {
@@ -847,7 +847,7 @@ namespace Kies.Plugin.DeviceCommonLib
             if (this.Plugin.IsDispose || playlist == null)
                 return;
             this.Plugin.DeviceHelper.DeletePlaylist(
-                EContentsType.MUSIC_PLAYLIST, playlist.Name, PlayListProcCallBack);
+                EContentsType.Playlist, playlist.Name, PlayListProcCallBack);
         }
 
         #endregion // Playlist Help
@@ -868,7 +868,7 @@ namespace Kies.Plugin.DeviceCommonLib
                 {
                     if ((DevInfo_Current.Parent.CheckWorking(DeviceOperation.UPLOAD)) && (!this.Plugin.DeviceHost.IsGetMetaData))
                     {
-                        if ((ConMode != ConnectionMode.BLUETOOTH) && (ConMode != ConnectionMode.WIFI) && (IsListed))
+                        if ((ConMode != ConnectionMode.BLUETOOTH) && (ConMode != ConnectionMode.WLAN) && (IsListed))
                         {
                             // CU
                             if (_timerWaitForNoOperation == null)

@@ -8,7 +8,6 @@ using Kies.Common.Util;
 using System.Windows.Controls;
 using System.Windows;
 using System.Windows.Input;
-using GongSolutions.Wpf.DragDrop.Utilities;
 using Kies.UI.Dialogs;
 using Kies.UI.Controls;
 using Kies.MVVM;
@@ -44,8 +43,8 @@ namespace Kies.Plugin.DeviceCommonLib
         /// </summary>
         public bool ShowThumbnailViewCommand_CanExecute(object sender)
         {
-            if ((MyContentsType != EContentsType.IMAGE && MyContentsType != EContentsType.VIDEO)
-                || ConMode == ConnectionMode.NETWORK
+            if ((MyContentsType != EContentsType.Photo && MyContentsType != EContentsType.Video)
+                || ConMode == ConnectionMode.WLAN
                 || ConMode == ConnectionMode.USB_MTP_ACCESSORY)
                 return false;
 
@@ -217,7 +216,7 @@ namespace Kies.Plugin.DeviceCommonLib
                 if (this.Plugin.IsDispose)
                     return false;
 
-                if (info.Error == CallError.ERROR_NONE)
+                if (info.Error == CallError.None)
                 {
                     if (info.Status == CallStatus.COMPLETED)
                     {
@@ -243,11 +242,11 @@ namespace Kies.Plugin.DeviceCommonLib
                         AddtoPlayList(info.FileInfo.Path, info.FileInfo.ObjectID, info.FileInfo.PUOID, CallStatus.ENQUEUE);
                         THNRLogger.Log("Create PlayList", LOG_LEVEL.INFO);
                     }
-                    else if (info.Status == CallStatus.INPROGRESS)
+                    else if (info.Status == CallStatus.Progress)
                     {
                         if (!string.IsNullOrEmpty(info.FileInfo.Path))
                         {
-                            AddtoPlayList(info.FileInfo.Path, info.FileInfo.ObjectID, info.FileInfo.PUOID, CallStatus.INPROGRESS);
+                            AddtoPlayList(info.FileInfo.Path, info.FileInfo.ObjectID, info.FileInfo.PUOID, CallStatus.Progress);
                         }
                     }
                     else if (info.Status == CallStatus.RENAME_COMPLETED)
@@ -383,8 +382,8 @@ namespace Kies.Plugin.DeviceCommonLib
             }
         }
 
-        protected ConnectionMode ConMode { get => at; set => at = value; }
-        protected DeviceType DeviceType { get => au; set => au = value; }
+        protected ConnectionMode ConMode { get => _connectionMode; set => _connectionMode = value; }
+        protected DeviceType DeviceType { get => _deviceType; set => _deviceType = value; }
         /// <summary>
         /// Returns null while the plugin is disposed or when it does not implement
         /// IPlaylistFramework. The Find helpers and GetNewPlaylistTitle read Count and enumerate
@@ -836,7 +835,7 @@ namespace Kies.Plugin.DeviceCommonLib
                             {
                                 string playlist = Res.MNU_PlaylistName;
 
-                                if (MyContentsType == EContentsType.VIDEO)
+                                if (MyContentsType == EContentsType.Video)
                                 {
                                     playlist = Res.MNU_AlbumName;
                                 }

@@ -21,19 +21,14 @@ using Kies.Interface.Device;
 using Kies.Interface.Util;
 using Kies.Interface.Framework;
 
-using Kies.Plugin.DeviceCommonLib.Progresses;
 
 
 using Kies.Locale.Resources;
 using Kies.Common.Util;
-using Kies.Common.DeviceServiceLib.Interface.Phone;
 
-using Kies.Plugin.DeviceCommonLib.Util;
 
 
 using Microsoft.Win32;
-using Kies.UI.Interfaces;
-using Kies.UI.Extensions;
 
 using GongSolutions.Wpf.DragDrop;
 using DragDrop = GongSolutions.Wpf.DragDrop;
@@ -42,7 +37,7 @@ namespace Kies.Plugin.DeviceCommonLib
 {
     public abstract partial class DeviceCommBaseVM : Kies.MVVM.ViewModelBase, IDropTarget, IDragSource, IDropCallBackObject, IDragInfoObject, IShowLoadingAnimation, IViewProperties, IViewInWindowsExplorer
     {
-        protected ManagerType Type { get { return av; } set { av = value; } }
+        protected ManagerType Type { get { return _managerType; } set { _managerType = value; } }
 
         #region "Drag & Drop Methods"
 
@@ -68,11 +63,11 @@ namespace Kies.Plugin.DeviceCommonLib
             {
                 return true;
             }
-            else if (_isSupportPhoto && (fileMediaType & EMediaType.Photo) == EMediaType.Photo && (MyContentsType == EContentsType.Photo || isIgnoreCurrentPlugin))
+            else if (_isSupportPhoto && (fileMediaType & EMediaType.Image) == EMediaType.Image && (MyContentsType == EContentsType.Photo || isIgnoreCurrentPlugin))
             {
                 return true;
             }
-            else if (_isSupportEbook && (fileMediaType & EMediaType.Ebook) == EMediaType.Ebook && (MyContentsType == EContentsType.EBook || isIgnoreCurrentPlugin))
+            else if (_isSupportEbook && (fileMediaType & EMediaType.Document) == EMediaType.Document && (MyContentsType == EContentsType.EBook || isIgnoreCurrentPlugin))
             {
                 return true;
             }
@@ -721,7 +716,7 @@ namespace Kies.Plugin.DeviceCommonLib
                 else if (info.Status == CallStatus.Finished)
                 {
                 }
-                else if (info.Status == CallStatus.End)
+                else if (info.Status == CallStatus.END)
                 {
                     // End closes a playlist drop: its title and flag are cleared so the next
                     // transfer is not taken for one.
@@ -733,7 +728,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     ShowLoadingAnimation = false;
                     EndTest(info);
                 }
-                else if (info.Status == CallStatus.Complete)
+                else if (info.Status == CallStatus.COMPLETED)
                 {
                     ShowLoadingAnimation = false;
                 }
@@ -795,7 +790,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     {
                         // The current connection is refreshed for each dragged row.
                         DevInfo_Current = GetCurrentConnectionInfo();
-                        if (DevInfo_Current != null && DevInfo_Current.ConnectionMode == ConnectionMode.WiFiMode)
+                        if (DevInfo_Current != null && DevInfo_Current.ConnectionMode == ConnectionMode.WLAN)
                         {
                             {
                                 // Over WiFi, a row whose file path does not exist locally is

@@ -91,13 +91,13 @@ namespace Kies.Plugin.DeviceCommonLib
 
         public Action<IEnumerable<string>> FileRegisterCallback
         {
-            get => requestCompleteCallback;
-            set => requestCompleteCallback = value;
+            get => _filesAction;
+            set => _filesAction = value;
         }
         public object CallbackParam
         {
-            get => callbackParam;
-            set => callbackParam = value;
+            get => _syncObject;
+            set => _syncObject = value;
         }
         /// <summary>
         /// draganddoprop에서만 사용한다
@@ -139,7 +139,7 @@ namespace Kies.Plugin.DeviceCommonLib
                         
                         // In Wi-Fi-only and USB explorer modes the card is checked for drive
                         // readiness. In other modes it is checked for nonzero free space.
-                        if (ConMode == ConnectionMode.WifiOnly || ConMode == ConnectionMode.USB_Explorer)
+                        if (ConMode == ConnectionMode.WLAN || ConMode == ConnectionMode.USB_Explorer)
                         {
                             if (conInfo == null || !Plugin.DeviceHelper.IsDriveReady(conInfo))
                             {
@@ -187,7 +187,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     row = (DataRowView)dragItemsSource[i];
 
                     //DRM Contents는 exoprt에서만 전송가능. 그전에 걸러야함.
-                    if (MyContentsType == EContentsType.Ebook && ConMode == ConnectionMode.WifiOnly && row.Row["DRM"].ToString() == "MP_DRM_PROTECTED")
+                    if (MyContentsType == EContentsType.EBook && ConMode == ConnectionMode.WLAN && row.Row["DRM"].ToString() == "MP_DRM_PROTECTED")
                     {
                         continue;
                     }
@@ -264,7 +264,7 @@ namespace Kies.Plugin.DeviceCommonLib
                 // More selected rows than queued files can only come from the DRM skip above. In
                 // that case the notice is shown unless the user turned it off. Closing it without
                 // confirming cancels the drop.
-                if (MyContentsType == EContentsType.Ebook && SelectedItems.Count > (listTransferFiles1.Count + listTransferFiles2.Count + listTransferFiles3.Count + listTransferFiles4.Count))
+                if (MyContentsType == EContentsType.EBook && SelectedItems.Count > (listTransferFiles1.Count + listTransferFiles2.Count + listTransferFiles3.Count + listTransferFiles4.Count))
                 {
                     if (!Plugin.PluginHost.EnvironVar.DoNotAskLaterDRM)
                     {
@@ -280,7 +280,7 @@ namespace Kies.Plugin.DeviceCommonLib
                 if (listTransferFiles1.Count > 0 || listTransferFiles2.Count > 0 || listTransferFiles3.Count > 0 || listTransferFiles4.Count > 0)
                 {
                     //In Local Player가 아니라면 animation
-                    if (ConMode != ConnectionMode.USB_Explorer && ConMode != ConnectionMode.WifiOnly)
+                    if (ConMode != ConnectionMode.USB_Explorer && ConMode != ConnectionMode.WLAN)
                         ShowLoadingAnimation = true;
 
                     // A selection that leaves nothing to send skips the transfer, but still
@@ -393,7 +393,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     if (_listDragDropFiles != null && _listDragDropFiles.Count > 0)
                         FileRegisterCallback((IEnumerable<string>)_listDragDropFiles);
                 }
-                else if (info.Status == CallStatus.Canceled)
+                else if (info.Status == CallStatus.Cancelled)
                 {
                     SetPerformance(PerformanceType.Device2PC, true, true);
 
@@ -492,7 +492,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     defaultPCPos = Plugin.PluginHost.EnvironVar.DefaultVideoFolder;
                     break;
 
-                case EContentsType.Ebook:
+                case EContentsType.EBook:
                     defaultPCPos = Plugin.PluginHost.EnvironVar.DefaultEbookFolder;
                     break;
 
@@ -743,7 +743,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     //Ebook
                     //eBook은 별도로 thumnail scaling하므로 background로 넘어가지 않고 
                     //break를 걸었음에도 불구하고 메타 데이터 정보가 갱신되지 않는다
-                    if (MyContentsType == EContentsType.Ebook && EBookJob == null)
+                    if (MyContentsType == EContentsType.EBook && EBookJob == null)
                     {
                         Dispatcher d = Application.Current.Dispatcher;
                         d.BeginInvoke(DispatcherPriority.Send, new Action(() =>
@@ -1027,7 +1027,7 @@ namespace Kies.Plugin.DeviceCommonLib
         /// <summary>
         /// execute : transfer, delete
         /// </summary>
-        protected void SetPerformance(PerformanceType type, bool start, bool failed)
+        protected void SetPerformance(PerformanceType type, bool start, bool failed = false)
         {
             try
             {

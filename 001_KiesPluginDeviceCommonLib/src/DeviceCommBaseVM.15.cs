@@ -40,7 +40,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     return false;
                 }
 
-                if (info.Error == CallError.NONE)
+                if (info.Error == CallError.None)
                 {
                     if (info.Status == CallStatus.DELETE_PLAYLIST_OK)
                     {
@@ -98,7 +98,7 @@ namespace Kies.Plugin.DeviceCommonLib
                                 if (BATSuccessCount == BATTotalCount)
                                 {
                                     this.BATStringBuilder.Append("Success - Delete All Playlist\n");
-                                    this.EndTest(BATErrorCode.NO_ERROR, this.BATStringBuilder.ToString());
+                                    this.EndTest(BATErrorCode.None, this.BATStringBuilder.ToString());
                                 }
                                 else
                                 {
@@ -126,7 +126,7 @@ namespace Kies.Plugin.DeviceCommonLib
                                 if (BATSuccessCount == BATTotalCount)
                                 {
                                     this.BATStringBuilder.Append("Success - Add All Playlist\n");
-                                    this.EndTest(BATErrorCode.NO_ERROR, this.BATStringBuilder.ToString());
+                                    this.EndTest(BATErrorCode.None, this.BATStringBuilder.ToString());
                                 }
                                 else
                                 {
@@ -142,7 +142,7 @@ namespace Kies.Plugin.DeviceCommonLib
                             BATSuccessCount++;
                             if (BATProgressCount == BATTotalCount)
                             {
-                                if (BATSuccessCount == BATTotalCount) { this.EndTest(BATErrorCode.NO_ERROR, this.BATStringBuilder.ToString()); }
+                                if (BATSuccessCount == BATTotalCount) { this.EndTest(BATErrorCode.None, this.BATStringBuilder.ToString()); }
                                 else { this.EndTest(BATErrorCode.Unknown_Error, this.BATStringBuilder.ToString()); }
                                 isAddTolist = false;
                             }
@@ -152,7 +152,7 @@ namespace Kies.Plugin.DeviceCommonLib
                             // A single operation with no batch flag set ends the test at its first
                             // END.
                             this.BATStringBuilder.Append("Success\n");
-                            this.EndTest(BATErrorCode.NO_ERROR, this.BATStringBuilder.ToString());
+                            this.EndTest(BATErrorCode.None, this.BATStringBuilder.ToString());
                         }
                     }//End
                 }
@@ -178,7 +178,7 @@ namespace Kies.Plugin.DeviceCommonLib
                         this.BATStringBuilder.Append("Fail - " + info.ErrorMessage + "\n");
                         this.EndTest(BATErrorCode.Unknown_Error, this.BATStringBuilder.ToString());
                     }
-                    THNRLogger.Log(info.ErrorMessage, LOG_LEVEL.ERROR);
+                    THNRLogger.Log(info.ErrorMessage, LOG_LEVEL.ERR);
 
                     return false;
                 }

@@ -3,18 +3,13 @@ using Kies.Interface.Device;
 using Kies.Interface.DeviceDataService;
 using Kies.Interface.Framework;
 using Kies.Interface.MainUI;
-using Kies.Interface.MainUI.Control;
 using Kies.Interface.Multimedia;
 using Kies.Interface.Multimedia.Metadata;
 using Kies.Interface.Util;
 using Kies.Locale.Resources;
 using Kies.MVVM;
-using Kies.Plugin.DeviceCommonLib.Commands;
-using Kies.Plugin.DeviceCommonLib.Controls;
-using Kies.Plugin.DeviceCommonLib.Controls.PlaylistPopup;
 using Kies.Plugin.DeviceCommonLib.Properties;
 using Kies.UI.Controls;
-using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -319,11 +314,11 @@ namespace Kies.Plugin.DeviceCommonLib
                     {
                         _itemsTable = Plugin.DeviceHost.ItemTable[0];
                     }
-                    else if (myContentsType == EContentsType.Photos)
+                    else if (myContentsType == EContentsType.Photo)
                     {
                         _itemsTable = Plugin.DeviceHost.ItemTable[1];
                     }
-                    else if (myContentsType == EContentsType.Videos)
+                    else if (myContentsType == EContentsType.Video)
                     {
                         _itemsTable = Plugin.DeviceHost.ItemTable[2];
                     }
@@ -352,7 +347,7 @@ namespace Kies.Plugin.DeviceCommonLib
 
             // Runs outside the try block, so the MTP visibility is set even if connection setup
             // threw.
-            if (ConMode == ConnectionMode.mtp)
+            if (ConMode == ConnectionMode.MTP)
             {
                 VisibilityIsMTPMode = Visibility.Hidden;
             }
@@ -467,7 +462,7 @@ namespace Kies.Plugin.DeviceCommonLib
 
                         if ((ConMode == ConnectionMode.upnp) ||
                             (ConMode == ConnectionMode.usbcm) ||
-                            (ConMode == ConnectionMode.mtp))
+                            (ConMode == ConnectionMode.MTP))
                         {
                             if (e.ItemPath.StartsWith("[PUOID]"))
                             {
@@ -590,7 +585,7 @@ namespace Kies.Plugin.DeviceCommonLib
                 // In usb mode the listing is postponed until modem memory is ready: a 5 s timer
                 // retries, and the null check keeps a second DataLoading call from starting
                 // another timer while one is pending.
-                if (ConMode == ConnectionMode.usb && !Plugin.DeviceHost.IsModemListing)
+                if (ConMode == ConnectionMode.USB && !Plugin.DeviceHost.IsModemListing)
                 {
                     if (_timerWaitForModemMemory == null)
                     {
@@ -625,7 +620,7 @@ namespace Kies.Plugin.DeviceCommonLib
                 {
                     // While an MTP operation is running the listing is retried from a 2 s timer
                     // instead of competing with that transfer.
-                    if (DevInfo_Current.Parent.CheckWorking(DeviceOperation.mtpOperation))
+                    if (DevInfo_Current.Parent.CheckWorking(DeviceOperation.Transfer))
                     {
                         if (_timerWaitForNoOperation == null)
                         {
@@ -648,8 +643,8 @@ namespace Kies.Plugin.DeviceCommonLib
                 iPod = DevInfo_Current.Parent.IsUsedPhoneinfo();
                 // The privacy lock is checked only for photos, videos, and music when the phone
                 // info is not in use; e-books skip it.
-                if (MyContentsType == EContentsType.Photos ||
-                    MyContentsType == EContentsType.Videos ||
+                if (MyContentsType == EContentsType.Photo ||
+                    MyContentsType == EContentsType.Video ||
                     (MyContentsType == EContentsType.Music && !iPod))
                 {
                     // Anything other than an explicit Unlock, including a cancelled prompt, sends
@@ -754,18 +749,18 @@ namespace Kies.Plugin.DeviceCommonLib
                     #endregion
 
                     #region MediaType Check
-                    EMediaType mediaType = EMediaType.NONE;
+                    EMediaType mediaType = EMediaType.Unknown;
                     bool supported = Plugin.PluginHost.CheckSupportedMediaType(Plugin.DeviceHelper, e.FileInfo.Path, out mediaType);
 
                     // Files with no known media type are still accepted as audio when the
                     // extension is .dcf or .sap; anything else is dropped here.
-                    if (mediaType == EMediaType.NONE)
+                    if (mediaType == EMediaType.Unknown)
                     {
                         string ext = (new FileInfo(e.FileInfo.Path)).Extension.ToLowerInvariant();
                         if (!string.IsNullOrEmpty(ext) &&
                             (ext.Equals(".dcf") || ext.Equals(".sap")))
                         {
-                            mediaType = EMediaType.AUDIO;
+                            mediaType = EMediaType.Music;
                             supported = true;
                         }
                         else
@@ -777,7 +772,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     #region voice dialing and recording protection
                     // Bitwise test because EMediaType is a flag set; a file can be audio together
                     // with other types.
-                    if ((mediaType & EMediaType.AUDIO) == EMediaType.AUDIO) // Record Voice and Voice Dialing skipping
+                    if ((mediaType & EMediaType.Music) == EMediaType.Music) // Record Voice and Voice Dialing skipping
                     {
                         if (Plugin.PluginHost.IsVoiceRecordFile(e.FileInfo.ConInfo.Parent.DCAProgID, e.FileInfo.Path))
                         {
@@ -802,12 +797,12 @@ namespace Kies.Plugin.DeviceCommonLib
                         {
                             case EContentsType.Music:
                                 #region Music
-                                if ((mediaType & EMediaType.AUDIO) == EMediaType.AUDIO)
+                                if ((mediaType & EMediaType.Music) == EMediaType.Music)
                                 {
                                     // The test is true when the media type holds no flag outside
                                     // AUDIO, PLAYLIST and EBOOK, so only audio that also carries
                                     // some other flag reaches the music table.
-                                    if ((mediaType & (EMediaType.AUDIO | EMediaType.PLAYLIST | EMediaType.EBOOK)) == mediaType)
+                                    if ((mediaType & (EMediaType.Music | EMediaType.PLAYLIST | EMediaType.Document)) == mediaType)
                                     {
                                         return;// ringtone, playlist file are excluded.		
                                     }
@@ -824,9 +819,9 @@ namespace Kies.Plugin.DeviceCommonLib
                                 #endregion
                                 break;
 
-                            case EContentsType.Photos:
+                            case EContentsType.Photo:
                                 #region Photo
-                                if ((mediaType & EMediaType.PHOTO) == EMediaType.PHOTO)
+                                if ((mediaType & EMediaType.Image) == EMediaType.Image)
                                 {
                                     info = new CallbackInfo(CallError.None, CallStatus.Progress, String.Empty
                                         , 0.0, 0.0, e.FileInfo, null);
@@ -835,9 +830,9 @@ namespace Kies.Plugin.DeviceCommonLib
                                 #endregion
                                 break;
 
-                            case EContentsType.Videos:
+                            case EContentsType.Video:
                                 #region Video
-                                if ((mediaType & EMediaType.VIDEO) == EMediaType.VIDEO)
+                                if ((mediaType & EMediaType.Video) == EMediaType.Video)
                                 {
                                     info = new CallbackInfo(CallError.None, CallStatus.Progress, String.Empty
                                         , 0.0, 0.0, e.FileInfo, null);

@@ -15,12 +15,9 @@ using Kies.Interface.Multimedia;
 
 using PluginLocale = Kies.Locale.Resources.Res;
 using System.Data;
-using Kies.Interface.Confirmation;
 using Kies.Interface.Framework;
 using GongSolutions.Wpf.DragDrop;
 using Kies.UI.Dialogs;
-using Kies.Interface.MainUI.Define;
-using Kies.Interface.Thumbnail;
 using System.Xml;
 using Kies.Locale.Resources;
 using Kies.UI.Controls;
@@ -35,8 +32,8 @@ namespace Kies.Plugin.DeviceCommonLib
 
         private int CurSelectedItems
         {
-            get { return ao; }
-            set { ao = value; }
+            get { return _fileCount; }
+            set { _fileCount = value; }
         }
         #endregion
 
@@ -59,7 +56,7 @@ namespace Kies.Plugin.DeviceCommonLib
                 if (info.FileInfo.ConInfo == null)
                     return false;
 
-                if (info.Error == CallError.NONE)
+                if (info.Error == CallError.None)
                 {                    
                     _deleteSuccessCnt++;
                     foreach (object[] array in listForRetryDelete)
@@ -130,23 +127,23 @@ namespace Kies.Plugin.DeviceCommonLib
                     // Runs once, on the callback that finishes the last file of this pass.
                     if (info.Provider.Current == info.Provider.Max)
                     {
-                        if (MyContentsType == EContentsType.MUSIC)
+                        if (MyContentsType == EContentsType.Music)
                         {
                             info.Provider.Title = string.Format(Res.MSG_DevFileDeleteComplete, this.CheckedDeviceName, Res.MNU_Music);
                         }
-                        else if (MyContentsType == EContentsType.PHOTO)
+                        else if (MyContentsType == EContentsType.Photo)
                         {
                             info.Provider.Title = string.Format(Res.MSG_DevFileDeleteComplete, this.CheckedDeviceName, Res.MNU_Photo);
                         }
-                        else if (MyContentsType == EContentsType.VIDEO)
+                        else if (MyContentsType == EContentsType.Video)
                         {
                             info.Provider.Title = string.Format(Res.MSG_DevFileDeleteComplete, this.CheckedDeviceName, Res.MNU_Video);
                         }
-                        else if (MyContentsType == EContentsType.EBOOK)
+                        else if (MyContentsType == EContentsType.EBook)
                         {
                             info.Provider.Title = string.Format(Res.MSG_DevFileDeleteComplete, this.CheckedDeviceName, Res.MNU_EBOOK);
                         }
-                        else if (MyContentsType == EContentsType.RINGTONE)
+                        else if (MyContentsType == EContentsType.Ringtone)
                         {
                             info.Provider.Title = string.Format(Res.MSG_DevFileDeleteComplete, this.CheckedDeviceName, Res.MNU_Ringtones);
                         }
@@ -258,7 +255,7 @@ namespace Kies.Plugin.DeviceCommonLib
 
             if (info.Status == CallStatus.COMPLETED)
             {
-                if (info.Error == CallError.NONE)
+                if (info.Error == CallError.None)
                 {
                     _deleteSuccessCnt++;
                     if (info.FileInfo != null && !string.IsNullOrEmpty(info.FileInfo.Path) && info.FileInfo.ConInfo != null)
@@ -338,32 +335,32 @@ namespace Kies.Plugin.DeviceCommonLib
         {
             // MUSIC is the fallback. A type that matches no branch, and a PDF document, both come
             // back as MUSIC.
-            EContentsType type = EContentsType.MUSIC;
+            EContentsType type = EContentsType.Music;
 
-            if ((eType & EMediaType.Audio) == EMediaType.Audio)
+            if ((eType & EMediaType.Music) == EMediaType.Music)
             {
                 // Both branches give MUSIC, so voice-detail audio is not told apart here.
                 if ((eType & EMediaType.Voice_DetailType_Mask) == eType)
                 {
-                    type = EContentsType.MUSIC;
+                    type = EContentsType.Music;
                 }
                 else {
-                    type = EContentsType.MUSIC;
+                    type = EContentsType.Music;
                 }
             }
             else if ((eType & EMediaType.Image) == EMediaType.Image)
             {
-                type = EContentsType.PHOTO;
+                type = EContentsType.Photo;
             }
             else if ((eType & EMediaType.Video) == EMediaType.Video)
             {
-                type = EContentsType.VIDEO;
+                type = EContentsType.Video;
             }
             else if ((eType & EMediaType.Document) == EMediaType.Document)
             {
                 if (eType != EMediaType.PDF)
                 {
-                    type = EContentsType.EBOOK;
+                    type = EContentsType.EBook;
                 }
             }
 
@@ -376,18 +373,18 @@ namespace Kies.Plugin.DeviceCommonLib
         /// </summary>
         private EMediaType ConvertDetailsTypeToTypicalType(EMediaType eType)
         {
-            EMediaType type = EMediaType.NONE;
+            EMediaType type = EMediaType.Unknown;
 
             // change device type to kies typical type.
             EContentsType content = ConvertMediaTypeToContentsType(eType);
 
-            if (content == EContentsType.MUSIC)
-                type = EMediaType.Audio;
-            else if (content == EContentsType.PHOTO)
+            if (content == EContentsType.Music)
+                type = EMediaType.Music;
+            else if (content == EContentsType.Photo)
                 type = EMediaType.Image;
-            else if (content == EContentsType.VIDEO)
+            else if (content == EContentsType.Video)
                 type = EMediaType.Video;
-            else if (content == EContentsType.EBOOK)
+            else if (content == EContentsType.EBook)
                 type = EMediaType.Document;
 
             return type;
@@ -404,9 +401,9 @@ namespace Kies.Plugin.DeviceCommonLib
             if (this.Plugin.IsDispose)
                 return false;
 
-            if (info.Status == CallStatus.PROGRESSED)
+            if (info.Status == CallStatus.Progress)
             {
-                if (info.Error == CallError.NONE)
+                if (info.Error == CallError.None)
                 {
                     if (info.FileInfo.IsDirectory)
                     {
@@ -415,14 +412,14 @@ namespace Kies.Plugin.DeviceCommonLib
                         return false;
                     }
 
-                    EMediaType eType = EMediaType.NONE;
+                    EMediaType eType = EMediaType.Unknown;
                     bool bSupported = this.Plugin.PluginHost.CheckSupportedMediaType(this.Plugin.DeviceHelper, info.FileInfo.Path, out eType);
                     // Files the host does not recognise are still listed as audio when the
                     // extension is .dcf or .sap. Any other unknown type is dropped.
-                    if(eType == EMediaType.NONE) {
+                    if(eType == EMediaType.Unknown) {
                         string extInfo = new FileInfo(info.FileInfo.Path).Extension.ToLowerInvariant();
                         if(!string.IsNullOrEmpty(extInfo) && (extInfo.Equals(".dcf") || extInfo.Equals(".sap"))) {
-                            eType = EMediaType.Audio;
+                            eType = EMediaType.Music;
                             bSupported = true;
                         }
                         else {
@@ -430,7 +427,7 @@ namespace Kies.Plugin.DeviceCommonLib
                         }
                     }
 
-                    if ((eType & EMediaType.Audio) == EMediaType.Audio)
+                    if ((eType & EMediaType.Music) == EMediaType.Music)
                     {
                         // Voice recordings are taken out of the audio list before the support
                         // check.
@@ -456,7 +453,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     if (this.Plugin.DeviceHost.IsListingFromRoot)
                     {
                         // Music
-                        if ((eType & EMediaType.Audio) == EMediaType.Audio)
+                        if ((eType & EMediaType.Music) == EMediaType.Music)
                         {
                             // Audio that lies entirely inside the voice-detail mask is not added
                             // to the music table.
@@ -465,7 +462,7 @@ namespace Kies.Plugin.DeviceCommonLib
                                 return false;
                             }
 
-                            this.DataProcessThreadForRootListing(this.Plugin.DeviceHost.ItemTable[0], info, EMediaType.Audio);
+                            this.DataProcessThreadForRootListing(this.Plugin.DeviceHost.ItemTable[0], info, EMediaType.Music);
                         }
                         else if ((eType & EMediaType.Image) == EMediaType.Image)
                         {
@@ -531,13 +528,13 @@ namespace Kies.Plugin.DeviceCommonLib
 
                     if (IsBATTestMode)
                     {
-                        EndTest(BATErrorCode.BATERROR_NONE, string.Empty);
+                        EndTest(BATErrorCode.None, string.Empty);
                     }
 
                     UpdateLoaingControlMessage("");
                 }
             }
-            else if (info.Status == CallStatus.CANCELED) {
+            else if (info.Status == CallStatus.Cancelled) {
 
                 if (this.Plugin.DeviceHost.IsListingFromRoot) {
 
@@ -576,7 +573,7 @@ namespace Kies.Plugin.DeviceCommonLib
             {
                 // Set on every UPDATED, including failures, so a metadata refresh follows later.
                 _isItemsAdded = true;
-                if (info.Error == CallError.NONE)
+                if (info.Error == CallError.None)
                 {
                     _SuccessCnt_Device++;
                     if (PlayListExternalDND)
@@ -600,7 +597,7 @@ namespace Kies.Plugin.DeviceCommonLib
             }
             else if(info.Status == CallStatus.LOAD_COMPLETED)
             {
-                if (info.Error == CallError.NONE)
+                if (info.Error == CallError.None)
                 {
                     SetPerformance(PerformanceType.PC2Device, false, false);
                     if (PlayListExternalDND)
@@ -627,7 +624,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     ShowLoadingAnimation = false;
                     if (IsListed && IsItemsAdded)
                     {
-                        if (MyContentsType == EContentsType.MUSIC)
+                        if (MyContentsType == EContentsType.Music)
                             System.Windows.Application.Current.Dispatcher.BeginInvoke(new NoParamTimerDelegete(GetMetaData), null);
                     }
                 }
@@ -654,7 +651,7 @@ namespace Kies.Plugin.DeviceCommonLib
                                     }));
                             }
                         }
-                        else if ((eType & EMediaType.Audio) == EMediaType.Audio)
+                        else if ((eType & EMediaType.Music) == EMediaType.Music)
                         {
                             // popup drm dialogue.
                             if (!this.Plugin.PluginHost.EnvironVar.DoNotAskLaterDRM)
@@ -699,7 +696,7 @@ namespace Kies.Plugin.DeviceCommonLib
                         IsAllSelected = false;
                 }
             }
-            else if(info.Status == CallStatus.CANCELED)
+            else if(info.Status == CallStatus.Cancelled)
             {
 				// transferring progress cancelled.
 				// maybe this message show first and after this message sends more more updateprogress message.
@@ -727,9 +724,9 @@ namespace Kies.Plugin.DeviceCommonLib
             ActionResponse reponse = new ActionResponse();
             reponse.ActionID = this.Plugin.BatActionID;
 
-            if (error == CallError.NONE)
+            if (error == CallError.None)
             {
-                reponse.Parameter.ErrorCode = BATErrorCode.BATERROR_NONE;
+                reponse.Parameter.ErrorCode = BATErrorCode.None;
             }
             else
             {
@@ -818,7 +815,7 @@ namespace Kies.Plugin.DeviceCommonLib
             }
             else if(info.Status == CallStatus.UPDATED)
             {
-                if (info.Error == CallError.NONE)
+                if (info.Error == CallError.None)
                 {
                     _SuccessCnt_PC++;
                     if (!this.Plugin.PluginHost.EnvironVar.IsDemoMode)
@@ -836,7 +833,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     // do nothing.
                 }
             }
-            else if (info.Status == CallStatus.CANCELED)
+            else if (info.Status == CallStatus.Cancelled)
             {
                 SetPerformance(PerformanceType.Device2PC, false, true);
                 ShowLoadingAnimation = false;
@@ -924,7 +921,7 @@ namespace Kies.Plugin.DeviceCommonLib
         /// </summary>
         public void SelectFileNotPCSaveCommand_Exec(object sender)
         {
-            if (MyContentsType != EContentsType.PHOTO)
+            if (MyContentsType != EContentsType.Photo)
                 return;
             try
             {                

@@ -117,7 +117,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     deviceMedia.PCFileSize = szFile;
 
                     ////DB Caching용 데이터 필드
-                    if (MyContentsType == EContentsType.PHOTO && IsUseThumbnailDB)
+                    if (MyContentsType == EContentsType.Photo && IsUseThumbnailDB)
                     {
                         deviceMedia.Image = drItem["Image"] as byte[];
                         deviceMedia.metaWidth = drItem["Width"].ToString();
@@ -129,7 +129,7 @@ namespace Kies.Plugin.DeviceCommonLib
                 }
                 else
                 {
-                    if (MyContentsType == EContentsType.PHOTO)
+                    if (MyContentsType == EContentsType.Photo)
                     {
                         DeviceMediaFileInfo deviceMedia = new DeviceMediaFileInfo();
 
@@ -212,23 +212,23 @@ namespace Kies.Plugin.DeviceCommonLib
 
                     switch (MyContentsType)
                     {
-                        case EContentsType.MUSIC:
+                        case EContentsType.Music:
                             ofd.Filter = Plugin.DeviceHost.GetSupportMusicFromDevice();
                             bShowDialog = ofd.ShowDialog();
                             break;
-                        case EContentsType.PHOTO:
+                        case EContentsType.Photo:
                             ofd.Filter = Plugin.DeviceHost.GetSupportPhotoFromDevice();
                             bShowDialog = ofd.ShowDialog();
                             break;
-                        case EContentsType.VIDEO:
+                        case EContentsType.Video:
                             ofd.Filter = Plugin.DeviceHost.GetAllVideoFormat();
                             bShowDialog = ofd.ShowDialog();
                             break;
-                        case EContentsType.E_BOOK:
+                        case EContentsType.EBook:
                             ofd.SetFilter(EMediaType.EBOOK_EPUB, EMediaType.EBOOK_PDF);
                             bShowDialog = ofd.ShowDialog();
                             break;
-                        case EContentsType.RINGTONE:
+                        case EContentsType.Ringtone:
                             ofd.SetFilter(EMediaType.AUDIO_WAV | EMediaType.AUDIO_MPEG | EMediaType.AUDIO_WMA);
                             bShowDialog = ofd.ShowDialog();
                             break;
@@ -397,23 +397,23 @@ namespace Kies.Plugin.DeviceCommonLib
                     }
                     provider.Max = drvlist.Count;
 
-                    if (MyContentsType == EContentsType.MUSIC)
+                    if (MyContentsType == EContentsType.Music)
                     {
                         provider.Title = String.Format(Kies.Locale.Resources.Res.MSG_DevFileDeleting, CheckedDeviceName, Kies.Locale.Resources.Res.MNU_Music);
                     }
-                    else if (MyContentsType == EContentsType.PHOTO)
+                    else if (MyContentsType == EContentsType.Photo)
                     {
                         provider.Title = String.Format(Kies.Locale.Resources.Res.MSG_DevFileDeleting, CheckedDeviceName, Kies.Locale.Resources.Res.MNU_Photo);
                     }
-                    else if (MyContentsType == EContentsType.VIDEO)
+                    else if (MyContentsType == EContentsType.Video)
                     {
                         provider.Title = String.Format(Kies.Locale.Resources.Res.MSG_DevFileDeleting, CheckedDeviceName, Kies.Locale.Resources.Res.MNU_Video);
                     }
-                    else if (MyContentsType == EContentsType.E_BOOK)
+                    else if (MyContentsType == EContentsType.EBook)
                     {
                         provider.Title = String.Format(Kies.Locale.Resources.Res.MSG_DevFileDeleting, CheckedDeviceName, Kies.Locale.Resources.Res.MNU_EBOOK);
                     }
-                    else if (MyContentsType == EContentsType.RINGTONE)
+                    else if (MyContentsType == EContentsType.Ringtone)
                     {
                         provider.Title = String.Format(Kies.Locale.Resources.Res.MSG_DevFileDeleting, CheckedDeviceName, Kies.Locale.Resources.Res.MNU_Ringtones);
                     }
@@ -427,12 +427,12 @@ namespace Kies.Plugin.DeviceCommonLib
                     for (int i = drvlist.Count - 1; i >= 0; i--)
                     {
                         drvDelete = drvlist[i] as DataRowView;
-                        if (MyContentsType == EContentsType.MUSIC || MyContentsType == EContentsType.VIDEO || MyContentsType == EContentsType.RINGTONE)
+                        if (MyContentsType == EContentsType.Music || MyContentsType == EContentsType.Video || MyContentsType == EContentsType.Ringtone)
                         {
                             if (int.Parse(drvDelete.Row["PlayState"].ToString()) == (int)PlayerState.PLAYING ||
                                     int.Parse(drvDelete.Row["PlayState"].ToString()) == (int)PlayerState.STOP)
                             {
-                                if (MyContentsType == EContentsType.VIDEO)
+                                if (MyContentsType == EContentsType.Video)
                                 {
                                     (Plugin.PluginHost.Player as IMediaPlayControl).CloseHandle();
 
@@ -445,7 +445,7 @@ namespace Kies.Plugin.DeviceCommonLib
                             }
                         }
 
-                        if (MyContentsType == EContentsType.RINGTONE)
+                        if (MyContentsType == EContentsType.Ringtone)
                         {
                             Plugin.DeviceHelper.Delete(DevInfo_Ringtone, drvDelete.Row["FilePath"].ToString(), provider, Callback_DeleteProgress);
                         }
@@ -469,7 +469,7 @@ namespace Kies.Plugin.DeviceCommonLib
                             }
                             else
                             {
-                                if (MyContentsType == EContentsType.VIDEO)
+                                if (MyContentsType == EContentsType.Video)
                                 {
                                     if (int.Parse(drvDelete.Row["PlayState"].ToString()) == (int)PlayerState.PLAYING ||
                                         int.Parse(drvDelete.Row["PlayState"].ToString()) == (int)PlayerState.STOP)
@@ -527,23 +527,23 @@ namespace Kies.Plugin.DeviceCommonLib
                     }
                     provider.Max = drvlist.Count;
 
-                    if (MyContentsType == EContentsType.MUSIC)
+                    if (MyContentsType == EContentsType.Music)
                     {
                         provider.Title = String.Format(Kies.Locale.Resources.Res.MSG_DevPLItemDeleting, CheckedDeviceName, Kies.Locale.Resources.Res.MNU_Music);
                     }
-                    else if (MyContentsType == EContentsType.PHOTO)
+                    else if (MyContentsType == EContentsType.Photo)
                     {
                         provider.Title = String.Format(Kies.Locale.Resources.Res.MSG_DevPLItemDeleting, CheckedDeviceName, Kies.Locale.Resources.Res.MNU_Photo);
                     }
-                    else if (MyContentsType == EContentsType.VIDEO)
+                    else if (MyContentsType == EContentsType.Video)
                     {
                         provider.Title = String.Format(Kies.Locale.Resources.Res.MSG_DevPLItemDeleting, CheckedDeviceName, Kies.Locale.Resources.Res.MNU_Video);
                     }
-                    else if (MyContentsType == EContentsType.E_BOOK)
+                    else if (MyContentsType == EContentsType.EBook)
                     {
                         provider.Title = String.Format(Kies.Locale.Resources.Res.MSG_DevPLItemDeleting, CheckedDeviceName, Kies.Locale.Resources.Res.MNU_EBOOK);
                     }
-                    else if (MyContentsType == EContentsType.RINGTONE)
+                    else if (MyContentsType == EContentsType.Ringtone)
                     {
                         provider.Title = String.Format(Kies.Locale.Resources.Res.MSG_DevPLItemDeleting, CheckedDeviceName, Kies.Locale.Resources.Res.MNU_Ringtones);
                     }
@@ -560,7 +560,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     for (int i = drvlist.Count - 1; i >= 0; i--)
                     {
                         drvDelete = drvlist[i] as DataRowView;
-                        if (MyContentsType == EContentsType.MUSIC || MyContentsType == EContentsType.RINGTONE)
+                        if (MyContentsType == EContentsType.Music || MyContentsType == EContentsType.Ringtone)
                         {
                             if (int.Parse(drvDelete.Row["PlayState"].ToString()) == (int)PlayerState.PLAYING)
                                 PlayStop(true);
@@ -570,7 +570,7 @@ namespace Kies.Plugin.DeviceCommonLib
                         {
                             // On MTP the item is addressed by "[PUOID]" + id + path. If the row
                             // has no PUOID, only the prefix and the path are sent.
-                            Plugin.DeviceHelper.DeletePlaylistItem(EContentsType.PLAYLIST, _deleteFileTargetPlaylistName, "[PUOID]" + drvDelete.Row["PUOID"].ToString() + drvDelete.Row["FilePath"].ToString(), provider, PlayListItemCallBack);
+                            Plugin.DeviceHelper.DeletePlaylistItem(EContentsType.Playlist, _deleteFileTargetPlaylistName, "[PUOID]" + drvDelete.Row["PUOID"].ToString() + drvDelete.Row["FilePath"].ToString(), provider, PlayListItemCallBack);
                         }
                         else
                         {
@@ -590,11 +590,11 @@ namespace Kies.Plugin.DeviceCommonLib
                                     filepath = filepath.Replace(DevInfo_External.Drive, "external\\");
                                 }
 
-                                Plugin.DeviceHelper.DeletePlaylistItem(EContentsType.PLAYLIST, _deleteFileTargetPlaylistName, filepath, provider, PlayListItemCallBack);
+                                Plugin.DeviceHelper.DeletePlaylistItem(EContentsType.Playlist, _deleteFileTargetPlaylistName, filepath, provider, PlayListItemCallBack);
                             }
                             else
                             {
-                                Plugin.DeviceHelper.DeletePlaylistItem(EContentsType.PLAYLIST, _deleteFileTargetPlaylistName, drvDelete.Row["FilePath"].ToString(), provider, PlayListItemCallBack);
+                                Plugin.DeviceHelper.DeletePlaylistItem(EContentsType.Playlist, _deleteFileTargetPlaylistName, drvDelete.Row["FilePath"].ToString(), provider, PlayListItemCallBack);
                             }
                         }
                     }

@@ -11,8 +11,6 @@ namespace Kies.Plugin.DeviceCommonLib
     using Kies.Locale.Resources;
     using Kies.MVVM;
     using Kies.UI.Dialogs;
-    using Kies.UI.Toolkit;
-    using Kies.UI.Toolkit.Events;
     using System;
     using System.Collections;
     using System.Collections.Generic;
@@ -37,7 +35,7 @@ namespace Kies.Plugin.DeviceCommonLib
             if (Plugin.IsDispose) return;
 
             string mediaFolderPath = "";
-            IOpenFolderDialog saveFolderDialog = PluginHost.CommonDialog.OpenFolderDlg;
+            IOpenFolderDialog saveFolderDialog = Plugin.PluginHost.CommonDialog.OpenFolderDlg;
             bool bOK = true;
             // GetSaveDirectory sets bOK to false when no start folder can be found, and the
             // command then ends before any dialog opens.
@@ -50,7 +48,7 @@ namespace Kies.Plugin.DeviceCommonLib
 
             if (MyContentsType == EContentsType.EBook)
             {
-                PluginHost.CRMManager.AddAction(CRM_Category.EBook, DEbookAction.Transfer_PC, true);
+                Plugin.PluginHost.CRMManager.AddAction(CRM_Category.Ebook, DEbookAction.Transfer_PC, true);
             }
 
             // The chosen folder is stored only after the dialog returns OK, so cancelling keeps
@@ -96,7 +94,7 @@ namespace Kies.Plugin.DeviceCommonLib
                             conInfo = GetConnectionInfo(row.Row["Position"].ToString());
                         // KiesAir and USB check drive readiness; other modes treat zero free space
                         // on the external memory as a sign that it is absent.
-                        if (ConMode == ConnectionMode.KiesAir || ConMode == ConnectionMode.USB)
+                        if (ConMode == ConnectionMode.WLAN || ConMode == ConnectionMode.USB)
                         {
                             if (conInfo == null || !Plugin.DeviceHelper.IsDriveReady(conInfo))
                             {
@@ -116,7 +114,7 @@ namespace Kies.Plugin.DeviceCommonLib
 
                             Int64 deviceMemeoryTotalSpace = 0;
                             Int64 deviceMemeoryFreeSpace = 0;
-                            Plugin.DeviceHelper.GetMemorySize(conInfo, out deviceMemeoryTotalSpace, out deviceMemeoryFreeSpace);
+                            Plugin.DeviceHelper.GetMemorySize(conInfo, ref deviceMemeoryTotalSpace, ref deviceMemeoryFreeSpace);
                             if (deviceMemeoryFreeSpace == 0)
                             {
                                 bDeviceErr = true;
@@ -154,7 +152,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     if (MyContentsType == EContentsType.Music
                         || MyContentsType == EContentsType.VideoBase)
                     {
-                        IDRMManager drm = PluginHost.DRMManager.GetDRMManager();
+                        IDRMManager drm = Plugin.PluginHost.DRMManager.GetDRMManager();
                         eDRMType type = (eDRMType)drm.GetDRMType(savedataRowView.Row["FilePath"].ToString());
                         if (type == eDRMType.WMDRM)
                         {  // 장치내에 파일이 DRM 걸려있다 체크
@@ -244,7 +242,7 @@ namespace Kies.Plugin.DeviceCommonLib
                 // both counts are then zero), only the DRM notice is shown and no transfer starts.
                 if (temp.Count == drmCnt)
                 {
-                    if (PluginHost.EnvironVar.DoNotAskLaterDRM == false)
+                    if (Plugin.PluginHost.EnvironVar.DoNotAskLaterDRM == false)
                     {
                         if (MyContentsType == EContentsType.Music)
                             drmName = Res.MNU_Music;
@@ -252,7 +250,7 @@ namespace Kies.Plugin.DeviceCommonLib
                             drmName = Res.MNU_Video;
 
                         DRMFileDialog dlg = new DRMFileDialog();
-                        dlg.DataContext = new DRMFileDialogVM(PluginHost, string.Format(Res.MSG_TransferDRMFile, drmName), false);
+                        dlg.DataContext = new DRMFileDialogVM(Plugin.PluginHost, string.Format(Res.MSG_TransferDRMFile, drmName), false);
                         KiesPopupFrame.Show((Window)Application.Current.MainWindow, (UserControl)dlg, Res.MNU_Notify);
                     }
 
@@ -267,11 +265,11 @@ namespace Kies.Plugin.DeviceCommonLib
                         // is warned.
                         if (SelectedItems.Count > innerList.Count + outList.Count + outList_2.Count + addList.Count)
                         { // 제한된 파일은 위에서 걸러졌고..나머지 제한이 없는데, 선택한 것이 그것보다 크면 x~
-                            if (PluginHost.EnvironVar.DoNotAskLaterDRM == false)
+                            if (Plugin.PluginHost.EnvironVar.DoNotAskLaterDRM == false)
                             {
                                 DRMFileDialog dlg = new DRMFileDialog();
                                 var msg = string.Format(Res.MSG_DeviceDRMFileTransfer, CheckedDeviceName);
-                                dlg.DataContext = new DRMFileDialogVM(PluginHost, msg, false);
+                                dlg.DataContext = new DRMFileDialogVM(Plugin.PluginHost, msg, false);
                                 KiesPopupFrame.Show(Application.Current.MainWindow, (UserControl)dlg, Res.MNU_Notice);
 
                                 // 팝업 창에서 전체 취소 시에는 복사 작업 x.
@@ -283,7 +281,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     if (innerList.Count > 0 || outList.Count > 0 || outList_2.Count > 0 || addList.Count > 0)
                     {
                         // The loading animation is shown for every mode except KiesAir and USB.
-                        if (ConMode != ConnectionMode.KiesAir && ConMode != ConnectionMode.USB)
+                        if (ConMode != ConnectionMode.WLAN && ConMode != ConnectionMode.USB)
                             ShowLoadingAnimation = true;
 
                         CurSelectedItems = innerList.Count + outList.Count + outList_2.Count + addList.Count;
@@ -425,7 +423,7 @@ namespace Kies.Plugin.DeviceCommonLib
 
             switch (conInfo.ConnectionMode)
             {
-                case ConnectionMode.KiesAir:
+                case ConnectionMode.WLAN:
                 case ConnectionMode.MTP:
                 case ConnectionMode.USB:
                     break;
@@ -618,13 +616,13 @@ namespace Kies.Plugin.DeviceCommonLib
 
             // Clearing first drops the reference to the earlier copied object.
             Clipboard.Clear(); //Clipboard.Clear는 기존에 복사된 객체의 리퍼런스를 초기화 하기 위해서 추가했음.
-            if (ConMode == ConnectionMode.KiesAir || ConMode == ConnectionMode.USB)
+            if (ConMode == ConnectionMode.WLAN || ConMode == ConnectionMode.USB)
             {
-                PluginHost.ClipboardManager.SetDeviceFileListClipboard(SelectedItems, DevInfo_Internal, DevInfo_External, DevInfo_Ringtone);
-                PluginHost.ClipboardManager.DevInfo_Internal = DevInfo_Internal;
-                PluginHost.ClipboardManager.DevInfo_Internal_2 = DevInfo_Internal_2;
-                PluginHost.ClipboardManager.DevInfo_Internal_3 = DevInfo_Internal_3;
-                PluginHost.ClipboardManager.DevInfo_External = DevInfo_External;
+                Plugin.PluginHost.ClipboardManager.SetDeviceFileListClipboard(SelectedItems, DevInfo_Internal, DevInfo_External, DevInfo_Ringtone);
+                Plugin.PluginHost.ClipboardManager.DevInfo_Internal = DevInfo_Internal;
+                Plugin.PluginHost.ClipboardManager.DevInfo_Internal_2 = DevInfo_Internal_2;
+                Plugin.PluginHost.ClipboardManager.DevInfo_Internal_3 = DevInfo_Internal_3;
+                Plugin.PluginHost.ClipboardManager.DevInfo_External = DevInfo_External;
             }
             else
             {
@@ -662,16 +660,16 @@ namespace Kies.Plugin.DeviceCommonLib
                     return;
                 }
 
-                PluginHost.ClipboardManager.DevInfo_Internal = DevInfo_Internal;
-                PluginHost.ClipboardManager.DevInfo_Internal_2 = DevInfo_Internal_2;
-                PluginHost.ClipboardManager.DevInfo_Internal_3 = DevInfo_Internal_3;
-                PluginHost.ClipboardManager.DevInfo_External = DevInfo_External;
+                Plugin.PluginHost.ClipboardManager.DevInfo_Internal = DevInfo_Internal;
+                Plugin.PluginHost.ClipboardManager.DevInfo_Internal_2 = DevInfo_Internal_2;
+                Plugin.PluginHost.ClipboardManager.DevInfo_Internal_3 = DevInfo_Internal_3;
+                Plugin.PluginHost.ClipboardManager.DevInfo_External = DevInfo_External;
 
 
-                if (PluginHost.ClipboardManager.SelectedItems == null)
-                    PluginHost.ClipboardManager.SelectedItems = new List<DataRowView>();
+                if (Plugin.PluginHost.ClipboardManager.SelectedItems == null)
+                    Plugin.PluginHost.ClipboardManager.SelectedItems = new List<DataRowView>();
 
-                PluginHost.ClipboardManager.SelectedItems.Clear();
+                Plugin.PluginHost.ClipboardManager.SelectedItems.Clear();
 
                 DataRow foundRow = null;
                 int nSrcListIndex = -1;
@@ -690,12 +688,12 @@ namespace Kies.Plugin.DeviceCommonLib
                         {
                             nSrcListIndex = ItemsTable.Rows.IndexOf(foundRow);
                             if (ItemsTable.DefaultView[0] != null && nSrcListIndex > -1)
-                                PluginHost.ClipboardManager.SelectedItems.Add(ItemsTable.DefaultView[0].DataView[ItemsTable.Rows.IndexOf(foundRow)] as DataRowView);
+                                Plugin.PluginHost.ClipboardManager.SelectedItems.Add(ItemsTable.DefaultView[0].DataView[ItemsTable.Rows.IndexOf(foundRow)] as DataRowView);
                         }
                     }
                     else
                     {
-                        PluginHost.ClipboardManager.SelectedItems.Add(dataRowView);
+                        Plugin.PluginHost.ClipboardManager.SelectedItems.Add(dataRowView);
                     }
                     
                 }
@@ -733,11 +731,11 @@ namespace Kies.Plugin.DeviceCommonLib
                 if (Plugin.IsDispose) return;
                 List<string> addFilePathList = new List<string>();
                 IPluginPlaylist playlist = null;
-                if (PluginHost.ClipboardManager.IsDeviceMTPCopy)
+                if (Plugin.PluginHost.ClipboardManager.IsDeviceMTPCopy)
                 {
                     IsDeviceToDevicePaste = true;
                     DataRowView dataRowView = null;
-                    IPlaylistFramework playlistFK = PluginHost.PluginTree.CurrentPlugin as IPlaylistFramework;
+                    IPlaylistFramework playlistFK = Plugin.PluginHost.PluginTree.CurrentPlugin as IPlaylistFramework;
                     if (playlistFK != null)
                     {
                         playlist = playlistFK.SelectedPlaylist as IPluginPlaylist;
@@ -750,9 +748,9 @@ namespace Kies.Plugin.DeviceCommonLib
 
                     // Clipboard rows are handled from last to first; the target playlist is
                     // cleared once before any of them are inserted.
-                    for(int i = PluginHost.ClipboardManager.SelectedItems.Count -1  ; i >= 0 ; i-- )
+                    for(int i = Plugin.PluginHost.ClipboardManager.SelectedItems.Count -1  ; i >= 0 ; i-- )
                     {
-                        dataRowView = PluginHost.ClipboardManager.SelectedItems[i] as DataRowView;
+                        dataRowView = Plugin.PluginHost.ClipboardManager.SelectedItems[i] as DataRowView;
                         if (playlist != null)
                         {
                             PlayListItemManager playlistMgr = FindPlaylistItemMgr(playlist.Name, PlaylistFindType.Name);
@@ -780,9 +778,9 @@ namespace Kies.Plugin.DeviceCommonLib
                 else
                 {
                     IsDeviceToDevicePaste = false;
-                    if (PluginHost.ClipboardManager.HasDeviceFileObject())
+                    if (Plugin.PluginHost.ClipboardManager.HasDeviceFileObject())
                     {
-                        DeviceMultimediaDataObject clipboard = PluginHost.ClipboardManager.GetDeviceFileLIstClipboard();
+                        DeviceMultimediaDataObject clipboard = Plugin.PluginHost.ClipboardManager.GetDeviceFileLIstClipboard();
                         if (clipboard != null)
                         {
                             IDeviceConnectionInfo conInfo;
@@ -795,19 +793,19 @@ namespace Kies.Plugin.DeviceCommonLib
                                     // nor "in_3", because those names contain "in" as well.
                                     if (mediaFilePath.MemoryType.Contains("in") && !mediaFilePath.MemoryType.Contains("in_2") && !mediaFilePath.MemoryType.Contains("in_3"))
                                     {
-                                        conInfo = PluginHost.ClipboardManager.DevInfo_Internal;
+                                        conInfo = Plugin.PluginHost.ClipboardManager.DevInfo_Internal;
                                     }
                                     else if (mediaFilePath.MemoryType.Contains("in_2"))
                                     {
-                                        conInfo = PluginHost.ClipboardManager.DevInfo_Internal_2;
+                                        conInfo = Plugin.PluginHost.ClipboardManager.DevInfo_Internal_2;
                                     }
                                     else if (mediaFilePath.MemoryType.Contains("in_3"))
                                     {
-                                        conInfo = PluginHost.ClipboardManager.DevInfo_Internal_3;
+                                        conInfo = Plugin.PluginHost.ClipboardManager.DevInfo_Internal_3;
                                     }
                                     else if (mediaFilePath.MemoryType.Contains("out_add1"))
                                     {
-                                        conInfo = PluginHost.ClipboardManager.DevInfo_External;
+                                        conInfo = Plugin.PluginHost.ClipboardManager.DevInfo_External;
                                     }
                                     // Files from the same store as the current view are not added
                                     // again.
@@ -819,9 +817,9 @@ namespace Kies.Plugin.DeviceCommonLib
                             }
                         }
                     }
-                    else if (PluginHost.ClipboardManager.HasFileDropObject())
+                    else if (Plugin.PluginHost.ClipboardManager.HasFileDropObject())
                     {
-                        string[] fileDropList = PluginHost.ClipboardManager.GetFileNameList();
+                        string[] fileDropList = Plugin.PluginHost.ClipboardManager.GetFileNameList();
 
                         foreach (string filePath in fileDropList)
                         {
@@ -852,14 +850,14 @@ namespace Kies.Plugin.DeviceCommonLib
         public bool PasteCommand_CanExecute(object sender)
         {
             if (Plugin.IsDispose) return false;
-            if (PluginHost.ClipboardManager.IsDeviceMTPCopy)
+            if (Plugin.PluginHost.ClipboardManager.IsDeviceMTPCopy)
             {
                 return true;
             }
             else
             {
-                if ((PluginHost.ClipboardManager.HasDeviceFileObject() ||
-                PluginHost.ClipboardManager.HasFileDropObject()))
+                if ((Plugin.PluginHost.ClipboardManager.HasDeviceFileObject() ||
+                Plugin.PluginHost.ClipboardManager.HasFileDropObject()))
                     return true;
                 return false;
             }

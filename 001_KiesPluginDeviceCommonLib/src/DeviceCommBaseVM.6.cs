@@ -17,7 +17,6 @@ using Kies.Interface.Framework;
 using Kies.Interface.MainUI;
 using Kies.Interface.Multimedia;
 using Kies.Interface.Util;
-using Kies.Locale.Const;
 using Kies.Locale.Resources;
 using Kies.MVVM;
 using Kies.Common.Util;
@@ -771,7 +770,7 @@ namespace Kies.Plugin.DeviceCommonLib
 									if (deviceConnectionInfo.VolumeInfo == VolumeInfo.Internal)
 									{
 										this.DevInfo_Internal = deviceConnectionInfo;
-										if (deviceConnectionInfo.ConnectionMode == ConnectionMode.Mtp || deviceConnectionInfo.ConnectionMode == ConnectionMode.Mass)
+										if (deviceConnectionInfo.ConnectionMode == ConnectionMode.MTP || deviceConnectionInfo.ConnectionMode == ConnectionMode.MassStorageClass)
 										{
 											// Remove(2) keeps the first two characters of the
 											// drive path, so "E:\" is shown as "E:" after the
@@ -792,7 +791,7 @@ namespace Kies.Plugin.DeviceCommonLib
 										// In MTP or mass-storage mode, card presence means the
 										// drive reports ready. Other modes use a non-zero memory
 										// size, as in the Windows Mobile path.
-										if (this.ConMode == ConnectionMode.Mtp || this.ConMode == ConnectionMode.Mass)
+										if (this.ConMode == ConnectionMode.MTP || this.ConMode == ConnectionMode.MassStorageClass)
 										{
 											if (this.Plugin.DeviceHelper.IsDriveReady(this.DevInfo_External))
 											{
@@ -812,8 +811,8 @@ namespace Kies.Plugin.DeviceCommonLib
 										if (flag)
 										{
 											this.DevInfo_External = deviceConnectionInfo;
-											if (deviceConnectionInfo.ConnectionMode == ConnectionMode.Mtp ||
-												deviceConnectionInfo.ConnectionMode == ConnectionMode.Mass)
+											if (deviceConnectionInfo.ConnectionMode == ConnectionMode.MTP ||
+												deviceConnectionInfo.ConnectionMode == ConnectionMode.MassStorageClass)
 											{
 												this.ExternalMemoryDirveName =
 													deviceConnectionInfo.DisplayVolumeName +
@@ -1094,7 +1093,7 @@ namespace Kies.Plugin.DeviceCommonLib
 						while (enumerator.MoveNext())
 						{
 							IDeviceConnectionInfo deviceConnectionInfo = enumerator.Current;
-							if (deviceConnectionInfo.ConnectionMode == ConnectionMode.Mass)
+							if (deviceConnectionInfo.ConnectionMode == ConnectionMode.MassStorageClass)
 							{
 								this.DevInfo_Ringtone = deviceConnectionInfo;
 								this.DevInfo_Current = this.DevInfo_Ringtone;
@@ -1128,11 +1127,11 @@ namespace Kies.Plugin.DeviceCommonLib
 		{
 			get
 			{
-				return this.aq;
+				return this._playlistContextMenu;
 			}
 			set
 			{
-				this.aq = value;
+				this._playlistContextMenu = value;
 			}
 		}
 
@@ -1220,7 +1219,7 @@ namespace Kies.Plugin.DeviceCommonLib
 			{
 				return;
 			}
-			if (this.MyContentsType == EContentsType.MUSIC && this.Plugin.DeviceHelper.CheckSupportApp(DeviceServiceEnum.SUPPORT_APP_CP))
+			if (this.MyContentsType == EContentsType.Music && this.Plugin.DeviceHelper.CheckSupportApp(DeviceServiceEnum.SUPPORT_APP_CP))
 			{
 				if (this.PlaylistList != null)
 				{
@@ -1232,7 +1231,7 @@ namespace Kies.Plugin.DeviceCommonLib
 				}
 				this._playListFlag = true;
 				this._listPlayList = true;
-				this.Plugin.DeviceHelper.ListPlaylist(EContentsType.PLAYLIST, new ExecCallback(this.PlayListProcCallBack));
+				this.Plugin.DeviceHelper.ListPlaylist(EContentsType.Playlist, new ExecCallback(this.PlayListProcCallBack));
 			}
 		}
 	}

@@ -4,25 +4,18 @@ using System.Data;
 using System.Windows;
 using System.Windows.Threading;
 
-using Kies.Common.Device;
 using Kies.Common.Util;
 using Kies.Interface.Device;
 using Kies.Interface.Framework;
 using Kies.Interface.MainUI;
 using Kies.Interface.Multimedia;
-using Kies.Interface.TransferUI;
 using Kies.Interface.Util;
-using Kies.Locale.Common.Util;
-using Kies.Locale.DeviceCommonLib;
 using Kies.MVVM;
-using Kies.UI.DataTemplate.Browser;
 
 using GongSolutions.Wpf.DragDrop;
 
 using File = System.IO.File;
 using Path = System.IO.Path;
-using Kies.Common.Util.MIME;
-using Kies.UI.DataTemplate.TransBar;
 
 namespace Kies.Plugin.DeviceCommonLib
 {
@@ -40,8 +33,8 @@ namespace Kies.Plugin.DeviceCommonLib
 				// to poll again.
 				if (DevInfo_Internal != null && DevInfo_External != null)
 				{
-					Plugin.DeviceHelper.GetMemorySize(DevInfo_Internal, ref _inFreeSzie, ref _inTotalSize);
-					Plugin.DeviceHelper.GetMemorySize(DevInfo_External, ref _exFreeSzie, ref _exTotalSize);
+					Plugin.DeviceHelper.GetMemorySize(DevInfo_Internal, ref _inTotalSize, ref _inFreeSzie);
+					Plugin.DeviceHelper.GetMemorySize(DevInfo_External, ref _exTotalSize, ref _exFreeSzie);
 					// A total size of zero or less means the memory is not ready yet, so the timer
 					// fires again. Only -1 stops the timer, and then nothing is listed and
 					// IsListed is never set from here.
@@ -83,7 +76,7 @@ namespace Kies.Plugin.DeviceCommonLib
 				}
 				else if (DevInfo_Internal != null)
 				{
-					Plugin.DeviceHelper.GetMemorySize(DevInfo_Internal, ref _inFreeSzie, ref _inTotalSize);
+					Plugin.DeviceHelper.GetMemorySize(DevInfo_Internal, ref _inTotalSize, ref _inFreeSzie);
 					if (_inTotalSize <= 0)
 					{
 						if (_inTotalSize == -1)
@@ -114,7 +107,7 @@ namespace Kies.Plugin.DeviceCommonLib
 				}
 				else if (DevInfo_External != null)
 				{
-					Plugin.DeviceHelper.GetMemorySize(DevInfo_External, ref _exFreeSzie, ref _exTotalSize);
+					Plugin.DeviceHelper.GetMemorySize(DevInfo_External, ref _exTotalSize, ref _exFreeSzie);
 					if (_exTotalSize <= 0)
 					{
 						if (_exTotalSize == -1)
@@ -186,7 +179,7 @@ namespace Kies.Plugin.DeviceCommonLib
 							return;
 						_timerListLoad.Dispose();
 					}
-					else if (ConMode == ConnectionMode.Storage || ConMode == ConnectionMode.UMS)
+					else if (ConMode == ConnectionMode.MassStorageClass)
 					{
 						if (!(Plugin.DeviceHelper.IsDriveReady(DevInfo_Internal) && Plugin.DeviceHelper.IsDriveReady(DevInfo_External)))
 							return;
@@ -194,8 +187,8 @@ namespace Kies.Plugin.DeviceCommonLib
 					}
 					else
 					{
-						Plugin.DeviceHelper.GetMemorySize(DevInfo_Internal, ref _inFreeSzie, ref _inTotalSize);
-						Plugin.DeviceHelper.GetMemorySize(DevInfo_External, ref _exFreeSzie, ref _exTotalSize);
+						Plugin.DeviceHelper.GetMemorySize(DevInfo_Internal, ref _inTotalSize, ref _inFreeSzie);
+						Plugin.DeviceHelper.GetMemorySize(DevInfo_External, ref _exTotalSize, ref _exFreeSzie);
 						if (_inTotalSize <= 0 || _exTotalSize <= 0)
 						{
 							if (_inTotalSize == -1 || _exTotalSize == -1)
@@ -216,7 +209,7 @@ namespace Kies.Plugin.DeviceCommonLib
 							return;
 						_timerListLoad.Dispose();
 					}
-					else if (ConMode == ConnectionMode.Storage || ConMode == ConnectionMode.UMS)
+					else if (ConMode == ConnectionMode.MassStorageClass)
 					{
 						if (!Plugin.DeviceHelper.IsDriveReady(DevInfo_Internal))
 							return;
@@ -224,7 +217,7 @@ namespace Kies.Plugin.DeviceCommonLib
 					}
 					else
 					{
-						Plugin.DeviceHelper.GetMemorySize(DevInfo_Internal, ref _inFreeSzie, ref _inTotalSize);
+						Plugin.DeviceHelper.GetMemorySize(DevInfo_Internal, ref _inTotalSize, ref _inFreeSzie);
 						if (_inTotalSize <= 0)
 						{
 							if (_inTotalSize == -1)
@@ -245,7 +238,7 @@ namespace Kies.Plugin.DeviceCommonLib
 							return;
 						_timerListLoad.Dispose();
 					}
-					else if (ConMode == ConnectionMode.Storage || ConMode == ConnectionMode.UMS)
+					else if (ConMode == ConnectionMode.MassStorageClass)
 					{
 						if (!Plugin.DeviceHelper.IsDriveReady(DevInfo_External))
 							return;
@@ -253,7 +246,7 @@ namespace Kies.Plugin.DeviceCommonLib
 					}
 					else
 					{
-						Plugin.DeviceHelper.GetMemorySize(DevInfo_External, ref _exFreeSzie, ref _exTotalSize);
+						Plugin.DeviceHelper.GetMemorySize(DevInfo_External, ref _exTotalSize, ref _exFreeSzie);
 						if (_exTotalSize <= 0)
 						{
 							if (_exTotalSize == -1)
@@ -276,6 +269,44 @@ namespace Kies.Plugin.DeviceCommonLib
 			{
 				THNRLogger.Log(ex.Message);
 			}
+		}
+
+		private void ListAllMemoryFiles(string isRefresh)
+		{
+			ListMemoryFiles(isRefresh, DevInfo_Internal, DevInfo_Internal_2, DevInfo_Internal_3, DevInfo_External);
+		}
+
+		private void ListInternalMemoryFiles(string isRefresh)
+		{
+			ListMemoryFiles(isRefresh, DevInfo_Internal, DevInfo_Internal_2, DevInfo_Internal_3);
+		}
+
+		private void ListExternalMemoryFiles(string isRefresh)
+		{
+			ListMemoryFiles(isRefresh, DevInfo_External);
+		}
+
+		/// <summary>
+		/// Lists the given memories as tmListLoadWM does: one ListAllFiles per present memory, each
+		/// counted in _listCount before it is sent, so the callback that ends the last one turns the
+		/// loading state off. A refresh (state "Refresh") also lists the music playlists again,
+		/// because RefreshList cleared them (InitListFlag) and lists them itself only from root.
+		/// </summary>
+		private void ListMemoryFiles(string isRefresh, params IDeviceConnectionInfo[] conInfos)
+		{
+			if (Plugin.IsDispose || Plugin.DeviceHelper == null)
+				return;
+
+			foreach (IDeviceConnectionInfo conInfo in conInfos)
+			{
+				if (conInfo == null)
+					continue;
+				_listCount++;
+				Plugin.DeviceHelper.ListAllFiles(conInfo, MyContentsType, new ExecCallback(Callback_ListProgress));
+			}
+
+			if (isRefresh == "Refresh" && !Plugin.DeviceHost.IsListingFromRoot)
+				ListPlayList();
 		}
 
 		private void SetStatusOfListed()
@@ -364,7 +395,7 @@ namespace Kies.Plugin.DeviceCommonLib
 				}
 
 				EMediaType mediaType = Plugin.DeviceHelper.RetrieveFileMediaType(rows[0]["FilePath"].ToString());
-				if (mediaType != EMediaType.None)
+				if (mediaType != EMediaType.Unknown)
 					Plugin.DeviceHelper.DeleteCacheFile(e.FileInfo, mediaType, CompareDuplicateCache.PUOID);
 
 				FileEvent(e);
@@ -442,6 +473,68 @@ namespace Kies.Plugin.DeviceCommonLib
 			Plugin.DeviceHelper.AddCacheFile(e.FileInfo);
 		}
 
+		/// <summary>
+		/// A deleted music file that is no row of the list may be a playlist. It is found by PUOID,
+		/// since a delete event may carry no path, and removed from the tree and the item cache as
+		/// after a playlist delete sent from this view (PlayListProcCallBack).
+		/// </summary>
+		private void RemoveDeletedPlaylist(FileServiceEventArgs e)
+		{
+			try
+			{
+				if (Plugin.IsDispose || PlaylistList == null)
+					return;
+
+				PlayListItemManager playlistManager = FindPlaylistItemMgr(e.FileInfo.PUOID, PlaylistFindType.PUOID);
+				if (playlistManager == null)
+					return;
+
+				PlaylistList.Remove(FindPluginPlaylist(playlistManager.PlaylistName));
+				PlaylistItemMgr.Remove(playlistManager);
+				OnPlaylistSelected(null, false);
+			}
+			catch (Exception ex)
+			{
+				THNRLogger.Log(ex.Message);
+			}
+		}
+
+		/// <summary>
+		/// A playlist changed on the device keeps its ObjectID, as files do in DirectUpdate. Its
+		/// tree entry and item cache take the new name, path and PUOID, and its items are listed
+		/// again the next time it is selected.
+		/// </summary>
+		private void UpdateDirectPlaylist(FileServiceEventArgs e)
+		{
+			try
+			{
+				if (Plugin.IsDispose || PlaylistList == null)
+					return;
+
+				PlayListItemManager playlistManager = FindPlaylistItemMgr(e.FileInfo.ObjectID, PlaylistFindType.ObjectID);
+				if (playlistManager == null)
+					return;
+
+				string playlistName = Path.GetFileNameWithoutExtension(e.FileInfo.Path);
+				PluginPlaylist playlist = FindPluginPlaylist(playlistManager.PlaylistName);
+				if (playlist != null)
+				{
+					playlist.Name = playlistName;
+					playlist.FullPath = e.FileInfo.Path;
+				}
+				playlistManager.PlaylistName = playlistName;
+				playlistManager.PlaylistPUOID = e.FileInfo.PUOID;
+				playlistManager.IsNeedUpdate = true;
+
+				PlaylistSort();
+				PlaylistMenuItems = null;
+			}
+			catch (Exception ex)
+			{
+				THNRLogger.Log(ex.Message);
+			}
+		}
+
 		private void DirectInsertUpdate(FileServiceEventArgs e)
 		{
 			if (Plugin.IsDispose)
@@ -454,7 +547,7 @@ namespace Kies.Plugin.DeviceCommonLib
 			bool isMyContent = false;
 			EMediaType mediaType = Plugin.DeviceHelper.RetrieveFileMediaType(e.FileInfo.Path);
 
-			if ((mediaType & EMediaType.Photo) == EMediaType.Photo && MyContentsType == EContentsType.Photo)
+			if ((mediaType & EMediaType.Image) == EMediaType.Image && MyContentsType == EContentsType.Photo)
 			{
 				isMyContent = true;
 			}
@@ -490,7 +583,7 @@ namespace Kies.Plugin.DeviceCommonLib
 			{
 				long freeSize = 0;
 				long totalSize = 0;
-				Plugin.DeviceHelper.GetMemorySize(DevInfo_External, ref freeSize, ref totalSize);
+				Plugin.DeviceHelper.GetMemorySize(DevInfo_External, ref totalSize, ref freeSize);
 				// A zero total size means no card is mounted, so the name is not set and no
 				// open-state handler is attached. Each event with a card attaches one more
 				// handler.

@@ -1,9 +1,4 @@
-using Kies.BinaryProcess;
-using Kies.Common.DeviceServiceLib;
-using Kies.Common.Locale;
 using Kies.Common.Util;
-using Kies.Framework.Configuration;
-using Kies.Framework.Essentials.DeviceServiceLib;
 using Kies.Interface.Device;
 using Kies.Interface.Framework;
 using Kies.Interface.Multimedia.Metadata;
@@ -13,15 +8,12 @@ using Kies.Interface.Multimedia;
 using Kies.Locale.Resources;
 using Kies.MVVM;
 using Kies.Plugin;
-using Kies.Plugin.Clipboard.UTIL;
-using Kies.Plugin.UTIL;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.IO;
-using System.IO.IsolatedStorage;
 using System.Linq;
 using System.Windows;
 using GongSolutions.Wpf.DragDrop;
@@ -366,7 +358,7 @@ namespace Kies.Plugin.DeviceCommonLib
 		{
 			get
 			{
-                if (ConMode == ConnectionMode.USB || ConMode == ConnectionMode.BT || ConMode == ConnectionMode.WLAN)
+                if (ConMode == ConnectionMode.USB || ConMode == ConnectionMode.BLUETOOTH || ConMode == ConnectionMode.WLAN)
 				{
 					return true;
 				}
@@ -714,7 +706,7 @@ namespace Kies.Plugin.DeviceCommonLib
 					height = long.Parse(df_Height);
 				}
 
-				if (MyContentsType == EContentsType.PICTURE)
+				if (MyContentsType == EContentsType.Photo)
 				{
 					// A cached picture without a valid size counts as a cache miss when the
 					// thumbnail DB is in use, so the caller reloads metadata from the file. The PC
@@ -741,7 +733,7 @@ namespace Kies.Plugin.DeviceCommonLib
 					localRow["PCFilePath"] = dbRow["PCFilePath"];
 					localRow["PCFileSize"] = dbRow["PCFileSize"];
 				}
-				else if (MyContentsType == EContentsType.VIDEO)
+				else if (MyContentsType == EContentsType.Video)
 				{
 					localRow["VideoThumbnail"] = dbRow["Image"];
 
@@ -853,7 +845,7 @@ namespace Kies.Plugin.DeviceCommonLib
 
 						switch (MyContentsType)
 						{
-							case EContentsType.MUSIC:
+							case EContentsType.Music:
 								AudioMetadata audioMetadata = GetMusicMetadata(info.FileInfo.Path);
 								if (audioMetadata != null)
 								{
@@ -870,7 +862,7 @@ namespace Kies.Plugin.DeviceCommonLib
 								}
 								break;
 
-							case EContentsType.PICTURE:
+							case EContentsType.Photo:
 								ImageMetadata imageMetadata = GetPhotoMetadata(info.FileInfo.Path);
 								if (imageMetadata != null)
 								{
@@ -879,7 +871,7 @@ namespace Kies.Plugin.DeviceCommonLib
 								}
 								break;
 
-							case EContentsType.VIDEO:
+							case EContentsType.Video:
 								VideoMetadata videoMetadata = GetVideoMetadata(info.FileInfo.Path);
 								if (videoMetadata != null)
 								{

@@ -33,7 +33,7 @@ namespace Kies.Plugin.DeviceCommonLib {
                 var fileInfoList = obj as IList<DataRow>;
                 var tempFilePath = LocalThumbnailFolder;
 
-                if (this.MyContentsType == EContentsType.Photos) {
+                if (this.MyContentsType == EContentsType.Photo) {
                     // Set only for photos, and cleared again in the finally block and in
                     // StopMetaDataThread, so the flag covers the whole run of this worker.
                     Plugin.IsGetMetaData = true;
@@ -91,7 +91,7 @@ namespace Kies.Plugin.DeviceCommonLib {
                         }
 
                         if (!Plugin.IsDispose) {
-                            if (this.MyContentsType == EContentsType.Photos) {
+                            if (this.MyContentsType == EContentsType.Photo) {
                                 ShowThumbnailStatusBar = true;
                                 PhotoThumbnailLoading = true;
 
@@ -129,7 +129,7 @@ namespace Kies.Plugin.DeviceCommonLib {
                         // For other connection modes, only photos with both a PC copy path and a
                         // PC size are registered with the device media file manager. Rows missing
                         // either value are left alone.
-                        if (MyContentsType == EContentsType.Photos) {
+                        if (MyContentsType == EContentsType.Photo) {
                             string mPCFilePath = boundRow["PCFilePath"].ToString();
                             string mFileSize = boundRow["PCFileSize"].ToString();
 
@@ -171,7 +171,7 @@ namespace Kies.Plugin.DeviceCommonLib {
                 THNRLogger.OutputDebugString("[jdoe] GetMetadataThreadFunc finally");
                 PhotoThumbnailLoading = false;
 
-                if (MyContentsType == EContentsType.Photos) {
+                if (MyContentsType == EContentsType.Photo) {
                     Plugin.IsGetMetaData = false;
                 }
 
@@ -195,7 +195,7 @@ namespace Kies.Plugin.DeviceCommonLib {
 
             PhotoThumbnailLoading = false;
 
-            if (MyContentsType == EContentsType.Photos) {
+            if (MyContentsType == EContentsType.Photo) {
                 if (Plugin.IsGetMetaData) {
                     Plugin.IsGetMetaData = false;
                 }
@@ -277,10 +277,10 @@ namespace Kies.Plugin.DeviceCommonLib {
                         }
 
                         break;
-                    case EContentsType.Photos:
+                    case EContentsType.Photo:
                         row["IsListing"] = true;
                         break;
-                    case EContentsType.Movies:
+                    case EContentsType.Video:
                         row["IsListing"] = true;
                         break;
                     case EContentsType.Contact_Face:
@@ -411,7 +411,7 @@ namespace Kies.Plugin.DeviceCommonLib {
 
                                 break;
 
-                            case EContentsType.Photos:
+                            case EContentsType.Photo:
                                 var mdPhoto = GetPhotoMetadata(strFilePos);
                                 if (mdPhoto != null) {
                                     SetMetaData(ref dtRow, mdPhoto);
@@ -419,7 +419,7 @@ namespace Kies.Plugin.DeviceCommonLib {
                                 }
 
                                 break;
-                            case EContentsType.Movies:
+                            case EContentsType.Video:
                                 var mdVideo = GetVideoMetadata(strFilePos);
                                 if (mdVideo != null) {
                                     SetMetaData(ref dtRow, mdVideo);
@@ -604,7 +604,7 @@ namespace Kies.Plugin.DeviceCommonLib {
                                         return;
                                     }
                                     break;
-                                case EContentsType.Photos:
+                                case EContentsType.Photo:
                                     if ((eType & EMediaType.Image) == EMediaType.Image) {
                                         mediaType = EMediaType.Image;
                                     }
@@ -612,7 +612,7 @@ namespace Kies.Plugin.DeviceCommonLib {
                                         return;
                                     }
                                     break;
-                                case EContentsType.Movies:
+                                case EContentsType.Video:
                                     // Both internal and external video types are listed as Video.
                                     if ((eType & EMediaType.Video) == EMediaType.Video || (eType & EMediaType.ExternalVideo) == EMediaType.ExternalVideo) {
                                         mediaType = EMediaType.Video;
@@ -721,7 +721,7 @@ namespace Kies.Plugin.DeviceCommonLib {
                             callbackinfo.FileInfo.ConInfo.VolumeInfo.ToString(),
                             callbackinfo.FileInfo.PUOID,null,callbackinfo.FileInfo.ObjectID});
 
-                    PlayStates ps = PlayStates.unchanged;
+                    PlayStates ps = PlayStates.UNKNOWN;
 
                     // Play state is changed only when an earlier play record exists for this path
                     // and memory type.

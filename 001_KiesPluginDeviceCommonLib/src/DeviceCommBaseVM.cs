@@ -1,10 +1,5 @@
 using GongSolutions.Wpf.DragDrop;
-using Kies.Common.ConfigInfo;
-using Kies.Common.ExtensionServices;
 using Kies.Common.Util;
-using Kies.DeviceCenter.BAT;
-using Kies.DeviceCenter.Framework;
-using Kies.Interface;
 using Kies.Interface.Device;
 using Kies.Interface.DeviceDataService;
 using Kies.Interface.Framework;
@@ -14,15 +9,7 @@ using Kies.Interface.Multimedia.Metadata;
 using Kies.Interface.Util;
 using Kies.Locale.Resources;
 using Kies.MVVM;
-using Kies.Plugin.DeviceCommonLib.DataServiceIFImpl;
-using Kies.Plugin.DeviceCommonLib.Utility;
-using Kies.Plugin.DeviceCommonLib.View;
 using Kies.UI.Controls;
-using Kies.UI.Framework;
-using Kies.UI.Framework.Converter;
-using Kies.UI.Localizable;
-using Kies.View;
-using Kies.View.Framework;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -138,11 +125,6 @@ namespace Kies.Plugin.DeviceCommonLib {
 
         private Action<IEnumerable<string>> _filesAction;
         private object _syncObject;
-
-        private enum ManagerType {
-            ListView ,
-            MultiMediaView 
-        }
 
         public bool PluginLoaded {
 

@@ -19,7 +19,6 @@ using Kies.Interface.Device;
 using Kies.Interface.Framework;
 using Kies.Interface.MainUI;
 using Kies.Interface.Multimedia;
-using Kies.Interface.Multimedia.LPlayer;
 using Kies.Interface.Util;
 using Kies.Locale.Resources;
 using Kies.MVVM;
@@ -74,7 +73,7 @@ namespace Kies.Plugin.DeviceCommonLib
 
                 // The spinner is shown only for these modes; EndPlaylistAddProvider or an error
                 // callback hides it.
-                if (ConMode == ConnectionMode.CONN_WIFI || ConMode == ConnectionMode.CONN_MTP || ConMode == ConnectionMode.CONN_INTERNAL)
+                if (ConMode == ConnectionMode.WLAN || ConMode == ConnectionMode.CONN_MTP || ConMode == ConnectionMode.CONN_INTERNAL)
                 {
                     ShowLoadingAnimation = true;
                 }
@@ -106,7 +105,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     return false;
                 }
 
-                if (info.Error == CallError.NONE)
+                if (info.Error == CallError.None)
                 {
                     if (info.Status == CallStatus.NONDATA)
                     {
@@ -121,7 +120,7 @@ namespace Kies.Plugin.DeviceCommonLib
 
                         // Over Wi-Fi items are keyed by PUOID; other connections use the file
                         // path. BindPlaylistItemtoTable later passes this ID to SetPlayListView.
-                        if (ConMode == ConnectionMode.CONN_WIFI)
+                        if (ConMode == ConnectionMode.WLAN)
                         {
                             itemGetFromDevice = new PlayListItem(info.FileInfo.PUOID, string.Empty);
                             PlaylistMgr.iteminPlaylist.Add(itemGetFromDevice);
@@ -217,7 +216,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     return false;
                 }
 
-                if (info.Error == CallError.NONE)
+                if (info.Error == CallError.None)
                 {
                     if (info.Status == CallStatus.BEGIN)
                     {
@@ -225,7 +224,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     }
                     else if (info.Status == CallStatus.NONDATA)
                     {
-                        if (ConMode == ConnectionMode.CONN_WIFI)
+                        if (ConMode == ConnectionMode.WLAN)
                         {
                             SetPlayListView(info.FileInfo.PUOID);
                         }
@@ -242,7 +241,7 @@ namespace Kies.Plugin.DeviceCommonLib
                             // playlist currently shown; progress still advances for any playlist.
                             if (_deleteFileTargetPlaylistName == SelectedPlaylist.Name)
                             {
-                                if (ConMode == ConnectionMode.CONN_WIFI)
+                                if (ConMode == ConnectionMode.WLAN)
                                     DeletePlayListView(info.FileInfo.PUOID);
                                 else
                                     DeletePlayListView(info.FileInfo.Path);
@@ -259,23 +258,23 @@ namespace Kies.Plugin.DeviceCommonLib
                             info.Provider.UnitFormat = "  " + info.Provider.Current + "/" + info.Provider.Max;
                             if (info.Provider.Current == info.Provider.Max)
                             {
-                                if (MyContentsType == EContentsType.TYPE_MUSIC)
+                                if (MyContentsType == EContentsType.Music)
                                 {
                                     info.Provider.Title = string.Format(Res.MSG_DevPLItemDeleteComplete, CheckedDeviceName, Res.MNU_Music);
                                 }
-                                else if (MyContentsType == EContentsType.TYPE_IMAGE)
+                                else if (MyContentsType == EContentsType.Photo)
                                 {
                                     info.Provider.Title = string.Format(Res.MSG_DevPLItemDeleteComplete, CheckedDeviceName, Res.MNU_Photo);
                                 }
-                                else if (MyContentsType == EContentsType.TYPE_VIDEO)
+                                else if (MyContentsType == EContentsType.Video)
                                 {
                                     info.Provider.Title = string.Format(Res.MSG_DevPLItemDeleteComplete, CheckedDeviceName, Res.MNU_Video);
                                 }
-                                else if (MyContentsType == EContentsType.TYPE_EBOOK)
+                                else if (MyContentsType == EContentsType.EBook)
                                 {
                                     info.Provider.Title = string.Format(Res.MSG_DevPLItemDeleteComplete, CheckedDeviceName, Res.MNU_EBOOK);
                                 }
-                                else if (MyContentsType == EContentsType.TYPE_RINGTONE)
+                                else if (MyContentsType == EContentsType.Ringtone)
                                 {
                                     info.Provider.Title = string.Format(Res.MSG_DevPLItemDeleteComplete, CheckedDeviceName, Res.MNU_Ringtones);
                                 }
@@ -434,7 +433,7 @@ namespace Kies.Plugin.DeviceCommonLib
 
                 // Wi-Fi rows are matched by PUOID. USB and soft-AP rows are matched by the table's
                 // primary key of (path, memory type).
-                if (ConMode == ConnectionMode.CONN_WIFI || ConMode == ConnectionMode.CONN_WIFI_P2P)
+                if (ConMode == ConnectionMode.WLAN || ConMode == ConnectionMode.CONN_WIFI_P2P)
                 {
                     DataRow[] rows = _PlayListItemsTable.Select("PUOID='" + EscapeFilterValue(FullPath) + "'");
                     int count = rows.GetLength(0);
@@ -516,7 +515,7 @@ namespace Kies.Plugin.DeviceCommonLib
         {
             if (Plugin.IsDispose) return;
             DataRow DataRow = null;
-            if (ConMode == ConnectionMode.CONN_WIFI)        // Searching DataRow fro playlist
+            if (ConMode == ConnectionMode.WLAN)        // Searching DataRow fro playlist
             {
                 if (IsPUOID)
                 {
@@ -808,15 +807,15 @@ namespace Kies.Plugin.DeviceCommonLib
             bAbortDownload = false;             //현재 다운로드 중지.
             string msg = string.Empty;
 
-            if (MyContentsType == EContentsType.TYPE_MUSIC)
+            if (MyContentsType == EContentsType.Music)
             {
                 msg = string.Format(Res.MSG_CancelPodcast, Res.MNU_Music + " " + Res.MNU_PlayBack);
             }
-            else if (MyContentsType == EContentsType.TYPE_VIDEO)
+            else if (MyContentsType == EContentsType.Video)
             {
                 msg = string.Format(Res.MSG_CancelPodcast, Res.MNU_Video + " " + Res.MNU_PlayBack);
             }
-            else if (MyContentsType == EContentsType.TYPE_IMAGE)
+            else if (MyContentsType == EContentsType.Photo)
             {
                 msg = string.Format(Res.MSG_CancelPodcast, Res.MNU_Photoview);
             }
@@ -845,10 +844,10 @@ namespace Kies.Plugin.DeviceCommonLib
 
             // The count only tests whether any of these media flags is set; it is true if at least
             // one is.
-            ret += ((mtype & EMediaType.VIDEO) > 0) ? 1 : 0;
-            ret += ((mtype & EMediaType.AUDIO) > 0) ? 1 : 0;
-            ret += ((mtype & EMediaType.PICTURE) > 0) ? 1 : 0;
-            ret += ((mtype & EMediaType.EBOOK) > 0) ? 1 : 0;
+            ret += ((mtype & EMediaType.Video) > 0) ? 1 : 0;
+            ret += ((mtype & EMediaType.Music) > 0) ? 1 : 0;
+            ret += ((mtype & EMediaType.Image) > 0) ? 1 : 0;
+            ret += ((mtype & EMediaType.Document) > 0) ? 1 : 0;
             ret += ((mtype & EMediaType.SEC_VIDEO) > 0) ? 1 : 0;
 
             return ret > 0;
@@ -878,7 +877,7 @@ namespace Kies.Plugin.DeviceCommonLib
             // requires the music player app, and the first match handles the drag.
             if ((govpod != null) || (govpodcast != null))
             {
-                if (Plugin.DeviceHelper.CheckSupportApp(DeviceServiceEnum.MusicPlayer))
+                if (Plugin.DeviceHelper.CheckSupportApp(DeviceServiceEnum.CONTENTS_PODCAST))
                 {
                     foreach (IDevicePlugin plugin in Plugin.DeviceHost.DevicePluginList)
                     {
@@ -905,7 +904,7 @@ namespace Kies.Plugin.DeviceCommonLib
                         // drag info object and forwarded the same way.
                         if (pdragInfo.GetType().Namespace == "Kies.Plugin.Phonebook")
                         {
-                            if (Plugin.DeviceHelper.CheckSupportApp(DeviceServiceEnum.Phonebook))
+                            if (Plugin.DeviceHelper.CheckSupportApp(DeviceServiceEnum.CONTENTS_PHONEBOOK))
                             {
                                 foreach (IDevicePlugin plugin in Plugin.DeviceHost.DevicePluginList)
                                 {

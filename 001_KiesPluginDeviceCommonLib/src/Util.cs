@@ -49,7 +49,7 @@ namespace Kies.Plugin.DeviceCommonLib
         }
 
         /// <summary>
-        /// Formats seconds as mm:ss, or hh:mm:ss above one hour; e.g. 3725 gives "01:02:05" and 125
+        /// Formats seconds as mm:ss, or hh:mm:ss from one hour on; e.g. 3725 gives "01:02:05" and 125
         /// gives "02:05". Zero gives an empty string.
         /// </summary>
         public static string GetPlayLength(long playLength)
@@ -57,10 +57,9 @@ namespace Kies.Plugin.DeviceCommonLib
             if (playLength == 0)
                 return string.Empty;
 
-            else if (playLength > OneHour)
+            else if (playLength >= OneHour)
             {
-                // The cast applies before the division, so the value is narrowed to int first.
-                int hour = (int)playLength / OneHour;
+                int hour = (int)(playLength / OneHour);
                 int minute = (int)(playLength % OneHour) / 60;
                 int second = (int)(playLength % OneHour) % 60;
 
@@ -73,7 +72,7 @@ namespace Kies.Plugin.DeviceCommonLib
         }
 
         /// <summary>
-        /// Picks the largest unit whose value exceeds 1, with up to two decimals; e.g. 1536 gives
+        /// Picks the largest unit whose value is at least 1, with up to two decimals; e.g. 1536 gives
         /// "1.5 KB". Zero gives an empty string.
         /// </summary>
         public static string GetFileSize(long fileSize)
@@ -83,15 +82,15 @@ namespace Kies.Plugin.DeviceCommonLib
             if (FileSize == 0)
                 return string.Empty;
 
-            else if ((FileSize / (1024 * 1024 * 1024)) > 1)
+            else if ((FileSize / (1024 * 1024 * 1024)) >= 1)
             {
                 return string.Format("{0:0.##} GB", FileSize / (1024 * 1024 * 1024));
             }
-            else if ((FileSize / (1024 * 1024)) > 1)
+            else if ((FileSize / (1024 * 1024)) >= 1)
             {
                 return string.Format("{0:0.##} MB", FileSize / (1024 * 1024));
             }
-            else if ((FileSize / (1024)) > 1)
+            else if ((FileSize / (1024)) >= 1)
             {
                 return string.Format("{0:0.##} KB", FileSize / (1024));
             }

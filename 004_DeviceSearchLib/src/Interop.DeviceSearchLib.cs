@@ -1185,7 +1185,7 @@ namespace DeviceSearchLib
     }
     
     /// <summary>
-    /// Each member is a different single bit from 1 to 512, so no two overlap. The enum has no
+    /// Each member is a different single bit from 1 to 1024, so no two overlap. The enum has no
     /// Flags attribute, so ToString on a combined value prints a number rather than member names.
     /// </summary>
     [global::System.Runtime.InteropServices.GuidAttribute("37C2F629-4042-4A46-8A00-593AA0AE2578")]
@@ -1215,9 +1215,14 @@ namespace DeviceSearchLib
         SEARCHED_CONNECTION_STATE_CORRUPTED = 256,
         
         /// <summary>
-        /// The only member whose name uses EVENT rather than STATE. It takes the highest bit.
+        /// The only member whose name uses EVENT rather than STATE. It takes bit 512.
         /// </summary>
         SEARCHED_CONNECTION_EVENT_CALL = 512,
+        
+        /// <summary>
+        /// A phone found in download (firmware) mode; the serial search shows it with its own icon.
+        /// </summary>
+        SEARCHED_CONNECTION_STATE_DOWNLOAD = 1024,
     }
     
     /// <summary>

@@ -15,18 +15,11 @@ namespace Kies
     using System.Xml.Serialization;
     using Microsoft.Win32;
     using Kies.Common.DBManager;
-    using Kies.Common.DBManager.DataSchema;
-    using Kies.Common.DBManager.QueryManager;
     using Kies.Common.DeviceServiceLib.DeviceDataService;
-    using Kies.Common.DeviceServiceLib.DeviceManagement;
-    using Kies.Common.DeviceServiceLib.DeviceManagement.Models;
-    using Kies.Common.StoreManager.Model.ResponseContracts;
-    using Kies.Common.StoreManager.Service;
     using Kies.Common.Util;
     using Kies.Interface.Framework;
     using Kies.MainFrame;
     using System.Threading;
-    using Kies.Interface.StoreManager;
     using Kies.Interface.Util;
     using Kies.Common.DeviceService;
     using Kies.Theme;
@@ -209,8 +202,8 @@ namespace Kies
                         }
                     }
                 }
-                CheckExistenceTrayAgent();
 			}
+            CheckExistenceTrayAgent();
 
             KiesExceptionHandler.Instance.App = this;
 
@@ -264,7 +257,7 @@ namespace Kies
 
         private void KiesActiveTimer_Tick(object sender, EventArgs e)
         {
-            if (RegistryManager.GetValue(string.Empty, "IsKiesPreloadActiveStart", 0) == 1)
+            if (Kies.Common.Util.RegistryManager.GetValue(string.Empty, "IsKiesPreloadActiveStart", 0) == 1)
             {
                 var timer = sender as DispatcherTimer;
                 if (timer != null)
@@ -385,6 +378,7 @@ namespace Kies
                         _astoreRemoteClientChannel = new IpcChannel(isolatedStorageTable,
                             new BinaryClientFormatterSinkProvider(isolatedStorageTable, null),
                             new BinaryServerFormatterSinkProvider(isolatedStorageTable, null));
+                        ChannelServices.RegisterChannel(_astoreRemoteClientChannel, false);
 
                         _astoreRemoteClientObject = Activator.GetObject(typeof(RemotingObj), "ipc://AStoreServer/AStoreRemoteObject") as RemotingObj;
                         if (_astoreRemoteClientObject != null)
@@ -408,6 +402,7 @@ namespace Kies
                             _astoreRemoteClientChannel = new IpcChannel(isolatedStorageTable,
                                 new BinaryClientFormatterSinkProvider(isolatedStorageTable, null),
                                 new BinaryServerFormatterSinkProvider(isolatedStorageTable, null));
+                            ChannelServices.RegisterChannel(_astoreRemoteClientChannel, false);
 
                             _astoreRemoteClientObject = Activator.GetObject(typeof(RemotingObj), "ipc://AStoreServer/AStoreRemoteObject") as RemotingObj;
                             if (_astoreRemoteClientObject != null)
@@ -470,6 +465,7 @@ namespace Kies
                             {
                                 IsShutDown = true;
                                 this.Shutdown();
+                                return;
                             }
                         }
                     }
@@ -478,6 +474,7 @@ namespace Kies
                 {
                     IsShutDown = true;
                     this.Shutdown();
+                    return;
                 }
             }
             catch (Exception ex)
@@ -491,16 +488,17 @@ namespace Kies
                 System.Windows.MessageBox.Show(message, "Kies", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Warning);
                 IsShutDown = true;
                 this.Shutdown();
+                return;
             }
 
             try
             {
-                string workingFolder = RegistryManager.GetValue(string.Empty, "WorkingFolder", "");
+                string workingFolder = Kies.Common.Util.RegistryManager.GetValue(string.Empty, "WorkingFolder", "");
 
                 if (string.IsNullOrEmpty(workingFolder) || Directory.Exists(workingFolder) == false)
                 {
                     workingFolder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-                    RegistryManager.SetValue(string.Empty, "WorkingFolder", workingFolder, RegistryValueKind.String);
+                    Kies.Common.Util.RegistryManager.SetValue(string.Empty, "WorkingFolder", workingFolder, RegistryValueKind.String);
                 }
                 System.Environment.CurrentDirectory = workingFolder;
             }
@@ -509,6 +507,7 @@ namespace Kies
                 System.Windows.MessageBox.Show(ex.Message + "\nHKEY_CURRENT_USER\\Software\\Quavilor\\SUABnR2.0", "Kies", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Warning);
                 IsShutDown = true;
                 this.Shutdown();
+                return;
             }
 
             StartAStoreServer();
@@ -524,7 +523,7 @@ namespace Kies
 
         public void StartKies()
         {
-            RegistryManager.SetValue(string.Empty, "IsKiesPreloadActiveStart", 0, RegistryValueKind.DWord);
+            Kies.Common.Util.RegistryManager.SetValue(string.Empty, "IsKiesPreloadActiveStart", 0, RegistryValueKind.DWord);
             if (_Preloadmutex != null)
             {
                 _Preloadmutex.Close();
@@ -809,7 +808,7 @@ namespace Kies
             #region Exception.
             Exception exception = e.Exception;
             string exceptionMessage = "";
-            for (int i = 1; exception != null; exception = exception.InnerException)
+            for (int i = 1; exception != null; exception = exception.InnerException, i++)
             {
                 if (exception is System.Reflection.TargetInvocationException)
                     continue;

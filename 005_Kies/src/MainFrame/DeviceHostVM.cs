@@ -1,7 +1,6 @@
 using Kies.Common.Util;
 using Kies.Interface.Device;
 using Kies.Interface.Framework;
-using Kies.Interface.PlugIn;
 using Kies.Interface.Util;
 using Kies.Locale.Resources;
 using Kies.MVVM;
@@ -14,7 +13,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Microsoft.WindowsAPICodePack.Shell;
 
 namespace Kies.MainFrame
 {
@@ -466,7 +464,7 @@ namespace Kies.MainFrame
             {
                 // A drag that came from this same device is refused, so items cannot be dropped
                 // back onto the device they were dragged from.
-                if (DeviceHost.PluginName.Equals(dropInfo.DragInfo.DeviceName))
+                if (Plugin.PluginName.Equals(dropInfo.DragInfo.DeviceName))
                 {
                     dropInfo.Effects = DragDropEffects.None;
                     return;

@@ -112,12 +112,12 @@ namespace Kies.MainFrame
             }
 
             // Directory.Exists is true only for directories, so this branch is taken for every
-            // existing folder.
+            // existing folder, and the next one for a file that stands in the folder's place.
             if (System.IO.Directory.Exists(directoryPath) && IsDirectory(directoryPath))
             {
                 return true;
             }
-            else if (System.IO.Directory.Exists(directoryPath) && System.IO.File.Exists(directoryPath) 
+            else if (System.IO.File.Exists(directoryPath) 
                 && !IsDirectory(directoryPath))
             {
                 try
@@ -277,14 +277,12 @@ namespace Kies.MainFrame
                     RegistryManager.SetValue<string>(string.Empty, "Language"
                         , CultureInfo.CurrentCulture.ToString(), Microsoft.Win32.RegistryValueKind.String);
                     locale = RegistryManager.GetValue(string.Empty, "Language", CultureInfo.CurrentCulture.ToString());
-                    // CheckLanguage resets the registry to "en-GB" for an unsupported culture, but
-                    // this call still returns the unsupported value; only the next read returns
-                    // "en-GB".
-                    CheckLanguage(locale);
                 }
-                else
+                // CheckLanguage resets the registry to "en-GB" for an unsupported culture, and
+                // this call returns "en-GB" as well.
+                if (!CheckLanguage(locale))
                 {
-                    CheckLanguage(locale);
+                    locale = "en-GB";
                 }
                 return locale;
             }

@@ -13,12 +13,10 @@ using Kies.Interface.Util;
 using Kies.MainFrame;
 using Kies.Interface.MainUI;
 using Kies.Interface.Multimedia.MediaPlay;
-using Kies.MainUI;
 
 using Microsoft.Win32;
 using Kies.Interface.Database;
 using Kies.Common.MediaPlay;
-using Kies.UI.Framework;
 using Kies.UI.Dialogs;
 using Kies.Interface;
 using Kies.Interface.Multimedia.Metadata;
@@ -46,7 +44,11 @@ namespace Kies.MainFrame
         {
             get
             {
-                return null;
+                if (_crmManager == null)
+                {
+                    _crmManager = new Common.CRMManager.CRMManager();
+                }
+                return _crmManager;
             }
         }
 
@@ -932,7 +934,7 @@ namespace Kies.MainFrame
             }
         }
 
-        private List<Kies.Common.Util.KiesPluginInfo> _NotsupportPluginLists = new List<Kies.Common.Util.KiesPluginInfo>();
+        private List<KiesPluginInfo> _NotsupportPluginLists = new List<KiesPluginInfo>();
         private Dictionary<IDeviceHost, List<KiesPluginInfo>> _dicNotSupportPlugins = new Dictionary<IDeviceHost, List<KiesPluginInfo>>();
 
         public void LoadDevicePlugin(IDeviceHost deviceHost)
@@ -941,10 +943,10 @@ namespace Kies.MainFrame
             // Dummy and foreign devices get only the completion event.
             if (deviceHost.DeviceHelper != null && !deviceHost.DeviceHelper.Device.IsDummyDevice && !deviceHost.DeviceHelper.Device.IsForeignClassic)
             {
-                // The shared list is cleared and then stored by reference for each host. Loading a
-                // second host clears the list already stored for the first.
-                _NotsupportPluginLists.Clear();
-                foreach (Common.Util.KiesPluginInfo devicePluginInfo in DevicePluginList)
+                // Each host gets a list of its own, so loading a second host keeps the list
+                // already stored for the first.
+                _NotsupportPluginLists = new List<KiesPluginInfo>();
+                foreach (KiesPluginInfo devicePluginInfo in DevicePluginList)
                 {
                     AddDevicePlugin(deviceHost, devicePluginInfo, false);
                 }
@@ -970,8 +972,8 @@ namespace Kies.MainFrame
             // true.
             if (_dicNotSupportPlugins.Count >0 && _dicNotSupportPlugins.ContainsKey(deviceHost))
             {
-                List<Common.Util.KiesPluginInfo> notSupportList = _dicNotSupportPlugins[deviceHost];
-                foreach (Common.Util.KiesPluginInfo devicePluginInfo in notSupportList)
+                List<KiesPluginInfo> notSupportList = _dicNotSupportPlugins[deviceHost];
+                foreach (KiesPluginInfo devicePluginInfo in notSupportList)
                 {
                     AddDevicePlugin(deviceHost, devicePluginInfo, true);
                 }
@@ -1037,7 +1039,7 @@ namespace Kies.MainFrame
 
                         // EBook plugins are created but are added to the tree only when the
                         // EBookTest registry switch is on.
-                        if (devicePlugin.PluginInfo.DeviceServiceType == DeviceServiceEnum.EBook && !IsSetEBookTestValue())
+                        if (devicePlugin.PluginInfo.DeviceServiceType == DeviceServiceEnum.POD_EBOOK && !IsSetEBookTestValue())
                         {
                             return;
                         }
@@ -2100,7 +2102,7 @@ namespace Kies.MainFrame
 
         public bool CheckSupportedMediaType(IDeviceHelper deviceHelper, string filePath, out Interface.Multimedia.EMediaType fixedFileType)
         {
-            fixedFileType = Interface.Multimedia.EMediaType.UnKnown;
+            fixedFileType = Interface.Multimedia.EMediaType.Unknown;
 
             try
             {
@@ -2109,7 +2111,7 @@ namespace Kies.MainFrame
                 Interface.Multimedia.EMediaType fileType = FileFormatManager.RetrieveFileMediaType(filePath);
 
                 // check file type first
-                if (fileType != Interface.Multimedia.EMediaType.UnKnown)
+                if (fileType != Interface.Multimedia.EMediaType.Unknown)
                 {
                     bool checkSupport = CheckSupportedMediaType(deviceHelper, fileType);
                     fixedFileType = fileType;
@@ -2260,7 +2262,7 @@ namespace Kies.MainFrame
         // To make get requested MediaType
         private Interface.Multimedia.EMediaType PrefixMediaTypeAdapt(string extension)
         {
-            Interface.Multimedia.EMediaType mediaType = Interface.Multimedia.EMediaType.UnKnown;
+            Interface.Multimedia.EMediaType mediaType = Interface.Multimedia.EMediaType.Unknown;
 
             // This string is not used in the result.
             string str = mediaType.ToString();

@@ -56,11 +56,15 @@ namespace Kies.MainFrame
                 {
                     try
                     {
-                        // Only the DeviceHost name maps to a type; any other name returns null.
+                        // The DeviceHost is built into Kies; any other name is a type of the
+                        // plugin's own assembly, and null when that assembly does not hold it.
                         switch (PluginName)
                         {
                             case "Kies.Plugin.DeviceHost.DeviceHost":
                                 _PluginType = typeof(Kies.Plugin.DeviceHost.DeviceHost);
+                                break;
+                            default:
+                                _PluginType = PluginAssembly.GetType(PluginName);
                                 break;
                         }
                     }

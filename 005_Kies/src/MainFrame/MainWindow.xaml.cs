@@ -33,16 +33,12 @@ namespace Kies.MainFrame
 {
     public partial class MainWindow : Window, IPopupFrameCount, IPopupFramePluginHost
     {
-        private AnimationTreeView ui_pluginTreeView;
-        private AnimationSupportColumnDefinition _sideColumn;
-
         private bool _isFullKies = false;
 
         private bool IsSelectedBusy = false;
         private TreeViewItem mouseDownItem;
         private TreeViewItem lastSelectionTreeViewItem;
         private bool isLoadingPlugin;
-        private UIElement MainTree;
         private bool bEndStoryBoard;
 
         /// <summary>
@@ -476,7 +472,7 @@ namespace Kies.MainFrame
                                         PluginVM plugin = this.lastSelectionTreeViewItem.DataContext as PluginVM;
                                         if (plugin != null && plugin.Plugin != null)
                                         {
-                                            if (plugin.Plugin.CategoryType == PluginCategoryEnum.Library || plugin.Plugin.CategoryType == PluginCategoryEnum.None || plugin.Plugin.CategoryType == PluginCategoryEnum.Store)
+                                            if (plugin.Plugin.CategoryType == PluginCategoryEnum.LOCAL_CONTENT || plugin.Plugin.CategoryType == PluginCategoryEnum.NoCategory || plugin.Plugin.CategoryType == PluginCategoryEnum.STORE)
                                             {
                                                 isSame = true;
                                             }
@@ -597,15 +593,24 @@ namespace Kies.MainFrame
         {
             return _isFullKies;
         }
+        /// <summary>
+        /// Full mode shows the side bar at its saved width; lite mode has no side bar, so the
+        /// side column (Auto) shrinks to nothing.
+        /// </summary>
         public void ChangeFullModeKiesUI()
         {
+            _isFullKies = true;
+            MainTree.Width = ((MainWindowVM)this.DataContext).SideBarWidth;
+            VisibilityMainTree(Visibility.Visible);
         }
         public void ChangeLiteModeKiesUI()
         {
+            _isFullKies = false;
+            VisibilityMainTree(Visibility.Collapsed);
         }
         public void VisibilityMainTree(System.Windows.Visibility visibilty)
         {
-
+            MainTree.Visibility = visibilty;
         }
 
         public void SideBarMoveAniMation()

@@ -17,9 +17,7 @@ using System.Xml;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
-using DeviceHost;
 using Kies.Common.DBManager;
-using Kies.Common.Multimedia;
 using Kies.Common.Util;
 using Kies.Interface.Device;
 using Kies.Interface.Framework;
@@ -28,7 +26,6 @@ using Kies.Interface.Multimedia;
 using Kies.Locale.Resources;
 using Kies.MainFrame.Popup;
 using Kies.MVVM;
-using Kies.PhoneModel.Pages;
 using Kies.UI.Controls;
 using Kies.UI.Dialogs;
 using Kies.UI.Util;
@@ -40,7 +37,6 @@ using System.Management;
 using System.ComponentModel;
 using GongSolutions.Wpf.DragDrop;
 using Kies.Common.DeviceService;
-using Kies.Interface.StoreManager;
 using Kies.Interface.Util;
 using CabLib;
 using Kies.Interface;
@@ -1183,6 +1179,17 @@ namespace Kies.MainFrame
         }
         public void MediaControllerLoadedCommand_Execute(object sender)
         {
+            if (isMediaControllerLoadedCommandCalled == false)
+            {
+                isMediaControllerLoadedCommandCalled = true;
+
+                FrameworkElement mediaController = sender as FrameworkElement;
+                if (mediaController != null)
+                {
+                    _MediaControllerVM = new MediaControllerVM(PluginHost);
+                    mediaController.DataContext = _MediaControllerVM;
+                }
+            }
         }
         #endregion
 
@@ -1236,6 +1243,12 @@ namespace Kies.MainFrame
 
         public void SizeChangedCommand_Execute(object sender)
         {
+            SizeChangedEventArgs sce = sender as SizeChangedEventArgs;
+            if (sce != null)
+            {
+                MainDockPanelWidth = sce.NewSize.Width;
+                MainDockPanelHeight = sce.NewSize.Height;
+            }
         }
 
         void iria_RichInfoAreaWidthChanged(double width)
@@ -1661,7 +1674,7 @@ namespace Kies.MainFrame
                             if (ValidateCurrnetPluginAndDataContext())
                             {
                                 if (this.PluginHost.PluginTree.CurrentPlugin.PluginName.Equals(Res.MNU_Music)
-                                    && this.PluginHost.PluginTree.CurrentPlugin.CategoryType == PluginCategoryEnum.PC)
+                                    && this.PluginHost.PluginTree.CurrentPlugin.CategoryType == PluginCategoryEnum.LOCAL_CONTENT)
                                 {
                                     this.FindPropertyInfoAndCommandThenExecute("MakeSmartPlaylistCommand", null);
                                 }
@@ -2150,6 +2163,12 @@ namespace Kies.MainFrame
 
         public void RightThumbResizeDragDeltaCommand_Execute(object sender)
         {
+            System.Windows.Controls.Primitives.DragDeltaEventArgs dde = sender as System.Windows.Controls.Primitives.DragDeltaEventArgs;
+            Window mw = Application.Current.MainWindow;
+            if (dde != null && mw != null)
+            {
+                mw.Width = Math.Max(mw.MinWidth, mw.ActualWidth + dde.HorizontalChange);
+            }
         }
 
 
@@ -2306,6 +2325,47 @@ namespace Kies.MainFrame
                 }
 
                 return _SerialSearchCommand;
+            }
+        }
+
+        /// <summary>
+        /// Shows the search popup over the native device search: each device found is listed as
+        /// "name|address", and the one the user connects is connected by that name and address.
+        /// The popup is modal, so the search is stopped once it has closed.
+        /// </summary>
+        public void SerialSearchCommand_Execute()
+        {
+            SerialSearchVM serialSearchVM = new SerialSearchVM();
+            SerialSearch serialSearch = new SerialSearch();
+            serialSearch.DataContext = serialSearchVM;
+
+            try
+            {
+                DeviceSearchLib.DeviceSearch deviceSearch = new DeviceSearchLib.DeviceSearch();
+                DeviceSearchLib._IDeviceSearchEvents_SearchDeviceEventEventHandler searched = (mediaType, deviceType, connectionState, pairingState, deviceName, deviceAddress, g, h) =>
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        serialSearchVM.OnSerialSearch_Event(deviceSearch, new SerialSearchEventArgs(deviceName + "|" + deviceAddress, "ITEM"));
+                    }));
+                };
+                deviceSearch.SearchDeviceEvent += searched;
+                serialSearchVM.OnFindDevice += (object s, EventArgs e) => { deviceSearch.SearchDevice(); };
+                serialSearchVM.OnConnectDevice += (object s, SerialSearchEventArgs e) =>
+                {
+                    SerialDeviceItem item = serialSearchVM.SearchListItems.First(i => i.HWID == e.hwid);
+                    deviceSearch.ConnectByName(item.DisplayName, item.HWID);
+                    serialSearch.Close();
+                };
+
+                KiesPopupFrame.Show(Application.Current.MainWindow, serialSearch, Res.MNU_ConnectedDevice);
+
+                deviceSearch.SearchDeviceEvent -= searched;
+                deviceSearch.SearchStop();
+            }
+            catch (Exception e)
+            {
+                KiesLogger.Log("SerialSearchCommand_Execute : " + e.ToString());
             }
         }
         #endregion

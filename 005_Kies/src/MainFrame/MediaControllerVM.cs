@@ -1,5 +1,4 @@
 namespace Kies.MainFrame {
-    using Kies.Common.MediaPlay.Music;
     using Kies.Common.MediaPlay.Video;
     using Kies.Interface.AllShare;
     using Kies.Interface.Framework;

@@ -155,7 +155,7 @@ namespace Kies.MainFrame
 
             // First category sends the drag to its first child; second to the device host under
             // the cursor; third to the plugin under the cursor.
-            if(this.CategoryType == PluginCategoryEnum.FirstCategory)
+            if(this.CategoryType == PluginCategoryEnum.LOCAL_CONTENT)
             {
                 this.IsDragOver = true;
 
@@ -173,7 +173,7 @@ namespace Kies.MainFrame
                     puginVM.DragOver(dropInfo);
                 }
             }
-            else if(this.CategoryType == PluginCategoryEnum.SecondCategory)
+            else if(this.CategoryType == PluginCategoryEnum.DeviceHost)
             {
                 // The highlight is left off here, so the device host under the cursor can show it
                 // on its own.
@@ -185,7 +185,7 @@ namespace Kies.MainFrame
                     hostVm.DragOver(dropInfo);
                 }
             }
-            else if(this.CategoryType == PluginCategoryEnum.ThirdCategory)
+            else if(this.CategoryType == PluginCategoryEnum.STORE)
             {
                 this.IsDragOver = true;
 
@@ -202,7 +202,7 @@ namespace Kies.MainFrame
             base.Drop(dropInfo);
 
             this.IsDragOver = false;
-            if(this.CategoryType == PluginCategoryEnum.FirstCategory)
+            if(this.CategoryType == PluginCategoryEnum.LOCAL_CONTENT)
             {
                 PluginVM puginVM = Children.FirstOrDefault() as PluginVM;
                 if(puginVM != null)
@@ -210,7 +210,7 @@ namespace Kies.MainFrame
                     puginVM.Drop(dropInfo);
                 }
             }
-            else if(this.CategoryType == PluginCategoryEnum.SecondCategory)
+            else if(this.CategoryType == PluginCategoryEnum.DeviceHost)
             {
                 DeviceHostVM hostVm = FindPluginVM<DeviceHostVM>(dropInfo);
                 if (hostVm != null)
@@ -219,7 +219,7 @@ namespace Kies.MainFrame
                 }
                 
             }
-            else if(CategoryType == PluginCategoryEnum.ThirdCategory)
+            else if(CategoryType == PluginCategoryEnum.STORE)
             {
                 // Unlike DragOver, the drop goes to the first child, not to the plugin under the
                 // cursor.
@@ -288,7 +288,7 @@ namespace Kies.MainFrame
                 PluginCategoryVM pluginCategoryVM = selected.Header as PluginCategoryVM;
                 if(pluginCategoryVM != null)
                 {
-                    if (pluginCategoryVM.CategoryType == PluginCategoryEnum.FirstCategory)
+                    if (pluginCategoryVM.CategoryType == PluginCategoryEnum.LOCAL_CONTENT)
                     {
                         this.IsDragOver = true;
                     }

@@ -7,12 +7,10 @@ using GongSolutions.Wpf.DragDrop;
 using System.Collections.Specialized;
 using System.Windows.Controls;
 using Kies.Interface;
-using KiesSvrProxy;
 using Kies.UI;
 using Kies.Theme;
 using Kies.Interface.Util;
 using Kies.Common;
-using Kies.Common.Util;
 using Kies.Locale;
 using Kies.Locale.Resources;
 
@@ -312,7 +310,7 @@ namespace Kies.MainFrame
                 // store accepts anything, and any other plugin name rejects the drag.
                 if (((PluginVM)this.Parent).Plugin.PluginName.Equals(Res.MNU_Music))
                 {
-                    validFile = this.CheckIsVaildFileDragOver(dropInfo, EMediaType.Audio);
+                    validFile = this.CheckIsVaildFileDragOver(dropInfo, EMediaType.Music);
                 }
                 else if (((PluginVM)this.Parent).Plugin.PluginName.Equals(Res.MNU_Photo))
                 {
@@ -356,7 +354,7 @@ namespace Kies.MainFrame
 
                     if (((PluginVM)this.Parent).Plugin.PluginName.Equals(Res.MNU_Music))
                     {
-                        validFile = this.CheckIsVaildFileDrop(dropInfo, EMediaType.Audio);
+                        validFile = this.CheckIsVaildFileDrop(dropInfo, EMediaType.Music);
                     }
                     else if (((PluginVM)this.Parent).Plugin.PluginName.Equals(Res.MNU_Photo))
                     {

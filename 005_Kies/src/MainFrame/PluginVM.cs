@@ -4,7 +4,6 @@ using Kies.Interface.Device;
 using Kies.Interface.Framework;
 using Kies.Interface.Util;
 using Kies.Locale.Resources;
-using Kies.Plugin.DeviceHost;
 using GongSolutions.Wpf.DragDrop;
 
 namespace Kies.MainFrame
@@ -192,7 +191,7 @@ namespace Kies.MainFrame
                 {
                     // A device plugin whose contents are still loading, or which asked to skip one
                     // selection, is refused and the old selection is put back.
-                    if (Plugin.CategoryType == PluginCategoryEnum.DEVICE && !Plugin.IsLoading && Plugin is IDeviceHost && (Plugin as IDeviceHost).DeviceHelper != null)
+                    if (Plugin.CategoryType == PluginCategoryEnum.Device && !Plugin.IsLoading && Plugin is IDeviceHost && (Plugin as IDeviceHost).DeviceHelper != null)
                     {
                         ILoadingDeviceContents contents = Plugin as ILoadingDeviceContents;
                         if (contents != null && !contents.isContentsLoadingCompleted)
@@ -469,7 +468,7 @@ namespace Kies.MainFrame
                                         if (targetDeviceHostDragOver != null)
                                         {
                                             //drag from device local content same device case
-                                            DeviceHost dragFromDeviceHost = targetDeviceHostDragOver.DataContext as DeviceHost;
+                                            Kies.Plugin.DeviceHost.DeviceHost dragFromDeviceHost = targetDeviceHostDragOver.DataContext as Kies.Plugin.DeviceHost.DeviceHost;
                                             // Dragging local content onto a plugin of the same
                                             // device it came from is refused, so content is not
                                             // copied onto itself.
@@ -605,9 +604,8 @@ namespace Kies.MainFrame
                 // category's children, whichever entry received the drop.
                 if (dropInfo.DragInfo != null && dropInfo.DragInfo.SourceItem != null && dropInfo.DragInfo.SourceItem.ToString().Contains("MusicStore"))
                 {
-                    // Assumes the parent is a category and every child is a PluginVM; other shapes
-                    // throw here.
-                    var models = (Parent as PluginCategoryVM).Children;
+                    // Assumes every child of the parent is a PluginVM; other shapes throw here.
+                    var models = Parent.Children;
                     foreach (var model in models)
                     {
                         if (((PluginVM)model).Plugin.PluginName == Res.MNU_MusicStore)

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using Kies.UI.Dialogs;
-using Kies.Common.DeviceServiceLib.DeviceManagement;
 
 namespace Kies.Popup
 {

@@ -33,7 +33,7 @@ namespace Kies.Popup
 
         private void WebDownLoaingPopup_Loaded(object sender, RoutedEventArgs e)
         {
-
+            btnCancel.Focus();
         }
 
         public event Close Closed

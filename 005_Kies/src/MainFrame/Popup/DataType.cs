@@ -2,7 +2,6 @@
  * Declares plain state enums for a search button, the stages of a connection and of a search, and
  * two smartphone platform types.
  */
-using DeviceHost;
 
 
 namespace Kies.MainFrame.Popup

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Kies.Common.Util;
 
 namespace Kies.MainFrame.Popup
 {

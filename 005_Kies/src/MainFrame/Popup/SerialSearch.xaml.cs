@@ -53,9 +53,17 @@ namespace Kies.MainFrame.Popup
         }
         #endregion
 
+        /// <summary>
+        /// Hands the newly selected device (or null) to the view model, which decides whether it
+        /// can be connected.
+        /// </summary>
         private void ListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-
+            SerialSearchVM vm = this.DataContext as SerialSearchVM;
+            if (vm != null)
+            {
+                vm.ListBox_SelectionChanged(lsv_One.SelectedItem);
+            }
         }
     }
     /// <summary>

@@ -69,7 +69,7 @@ namespace Kies.MainFrame.Popup
 		
         /// <summary>
         /// Bound to the Connect button's enabled state; only ListBox_SelectionChanged sets it, and
-        /// only to true when an item in MTP state is selected.
+        /// only to true when a device not yet connected is selected.
         /// </summary>
         public bool EnableConnectButton
         {
@@ -245,8 +245,8 @@ namespace Kies.MainFrame.Popup
 
         /// <summary>
         /// The parameter is the newly selected item or null. Every item is deselected first so at
-        /// most one stays marked. The connect button is then enabled only if the selected item's
-        /// ConnectState is MTP, and disabled for any other state or when nothing is selected.
+        /// most one stays marked. The connect button is then enabled only if the selected item is
+        /// not connected yet, and disabled for any other state or when nothing is selected.
         /// </summary>
         public void ListBox_SelectionChanged(object sender)
         {
@@ -258,7 +258,7 @@ namespace Kies.MainFrame.Popup
             if (item != null)
             {
                 item.IsSelected = true;
-                if (item.ConnectState == DeviceSearchLib.SEARCHEDCONNECTIONSTATE.SEARCHED_CONNECTION_STATE_MTP)
+                if (item.ConnectState == CONNECTSTATE.DISCONNECTED)
                 {
                     EnableConnectButton = true;
                 }

@@ -1,28 +1,25 @@
 using System.Windows;
-using Evvinor.MVVM;
+using Kies.MVVM;
 using System.Data;
 using System.Collections.Generic;
-using Evvinor.Interface.Device;
-using Evvinor.Interface.Extension;
-using Evvinor.Interface.Framework;
-using Evvinor.Interface.Multimedia;
-using Evvinor.Interface.MainUI;
-using Evvinor.UI;
-using Evvinor.Interface;
+using Kies.Interface.Device;
+using Kies.Interface.Framework;
+using Kies.Interface.Multimedia;
+using Kies.Interface.MainUI;
+using Kies.UI;
+using Kies.Interface;
 using GongSolutions.Wpf.DragDrop;
-using Evvinor.Interface.Util;
-using Evvinor.Locale.Resources;
-using Evvinor.Plugin.DeviceServiceLib.Interface;
+using Kies.Interface.Util;
+using Kies.Locale.Resources;
+using Kies.Common.DeviceServiceLib.Interface;
 using System.Text;
-using Evvinor.UI.Windows;
 using System.Threading;
 using System.Windows.Threading;
-using System.ComponentModel.Composition;
 using System.Linq;
 using System;
 using System.IO;
 
-namespace Evvinor.Plugin.DeviceCommonLib
+namespace Kies.Plugin.DeviceCommonLib
 {
     public abstract partial class DeviceCommBaseVM : ViewModelBase, IDropTarget, IDragSource, IDropCallBackObject, IDragInfoObject, IShowLoadingAnimation, IViewProperties, IViewInWindowsExplorer
     {
@@ -173,12 +170,38 @@ namespace Evvinor.Plugin.DeviceCommonLib
             }));
         }
 
+        /// <summary>
+        /// Callback of the BAT folder listing. Files are added to the list as in a normal listing;
+        /// the end or the cancel of the listing sends the BAT result.
+        /// </summary>
+        private bool Callback_ListDir(CallbackInfo info)
+        {
+            if (this.Plugin.IsDispose)
+                return false;
+
+            if (info.Status == CallStatus.LOAD_COMPLETED)
+            {
+                ShowLoadingAnimation = false;
+                EndTest(BATErrorCode.None, string.Empty);
+                return true;
+            }
+
+            if (info.Status == CallStatus.Cancelled)
+            {
+                ShowLoadingAnimation = false;
+                EndTest(BATErrorCode.BATERROR_CANCELED, "Cancelled by User");
+                return true;
+            }
+
+            return Callback_ListProgress(info);
+        }
+
         private bool Callback_BATDeleteProgress(CallbackInfo info)
         {
             if (this.Plugin.IsDispose || info == null)
                 return false;
 
-            if (info.Status == CallStatus.Complete)
+            if (info.Status == CallStatus.COMPLETED)
             {
                 // A completed callback with no connection info cannot be matched to a requested
                 // path. It returns false before anything is counted.
@@ -188,7 +211,7 @@ namespace Evvinor.Plugin.DeviceCommonLib
                 if (info.Error == CallError.None)
                 {
                     BATSuccessCount++;
-                    BATTotalValidFileSize += info.FileInfo.Size;
+                    BATTotalValidFileSize += (long)info.FileInfo.Size;
 
                     // Every entry equal to the deleted path is removed, not just the first one.
                     // This keeps duplicate requests for the same file from being reported as
@@ -223,7 +246,7 @@ namespace Evvinor.Plugin.DeviceCommonLib
 
                         Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, (Action)(() =>
                         {
-                            RefreshDeviceList();
+                            RefreshList();
                         }));
                     }
                 }
@@ -553,7 +576,7 @@ namespace Evvinor.Plugin.DeviceCommonLib
                 if (info.Error == CallError.None || info.Error == CallError.AlreadyExist)
                 {
                     BATSuccessCount++;
-                    BATTotalValidFileSize += info.FileInfo.Size;
+                    BATTotalValidFileSize += (long)info.FileInfo.Size;
                     BATStringBuilder.Append("Success - TransferToDevice : " + BATSuccessCount.ToString() + "\n");
                 }
             }
@@ -585,7 +608,7 @@ namespace Evvinor.Plugin.DeviceCommonLib
             else if (info.Status == CallStatus.Cancelled)
             {
                 BATStringBuilder.Append("Cancel - TransferToDevice\n");
-                EndTest(BATErrorCode.Cancell, BATStringBuilder.ToString(), BATSuccessCount, BATTotalValidFileSize);
+                EndTest(BATErrorCode.BATERROR_CANCELED, BATStringBuilder.ToString(), BATSuccessCount, BATTotalValidFileSize);
             }
             return true;
         }
@@ -601,7 +624,7 @@ namespace Evvinor.Plugin.DeviceCommonLib
                 if (info.Error == CallError.None)
                 {
                     BATSuccessCount++;
-                    BATTotalValidFileSize += info.FileInfo.Size;
+                    BATTotalValidFileSize += (long)info.FileInfo.Size;
                     BATStringBuilder.Append("Success - TransferToPC : " + BATSuccessCount.ToString() + "\n");
                 }
             }
@@ -631,7 +654,7 @@ namespace Evvinor.Plugin.DeviceCommonLib
             else if (info.Status == CallStatus.Cancelled)
             {
                 BATStringBuilder.Append("Cancel - TransferToPC\n");
-                EndTest(BATErrorCode.Cancell, BATStringBuilder.ToString(), BATSuccessCount, BATTotalValidFileSize);
+                EndTest(BATErrorCode.BATERROR_CANCELED, BATStringBuilder.ToString(), BATSuccessCount, BATTotalValidFileSize);
             }// BAT Transfer Cancel End
             return true;
         }
@@ -685,6 +708,20 @@ namespace Evvinor.Plugin.DeviceCommonLib
                 isAddTolist = false;
             }
         }
+
+        /// <summary>
+        /// Callback of each AddTrackBATPlaylist call; it is counted and ends the test like the
+        /// other BAT playlist actions.
+        /// </summary>
+        private bool BATAddToListCallback(CallbackInfo info)
+        {
+            if (info.Status == CallStatus.INSERT_PLAYLIST_ITEM_OK && info.FileInfo != null)
+            {
+                this.BATStringBuilder.Append("Add To Playlist - " + info.FileInfo.Path + "\n");
+            }
+
+            return BATPlayListCallBack(info);
+        }
         public void BATAddPlaylist(string playlist, BATAction action, EMediaType MediaType)
         {
             BATStringBuilder = new StringBuilder();
@@ -692,7 +729,7 @@ namespace Evvinor.Plugin.DeviceCommonLib
             if (!this.Plugin.DeviceHelper.CheckSupportApp(DeviceServiceEnum.Playlist))
             {
                 BATStringBuilder.Append("\nNot Support Playlist.\n");
-                this.EndTest(BATErrorCode.Unkown, BATStringBuilder.ToString());
+                this.EndTest(BATErrorCode.Unknown_Error, BATStringBuilder.ToString());
                 return;
             }
 

@@ -1,0 +1,225 @@
+// Kies.Common.DeviceService.Device: a connected stand-in phone as the pages see it. What the phone
+// says about itself comes from its phone.ini (see stubs/DevicePhone); what it does not say is
+// taken from its folder. Its one memory is the phone's folder.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+using DevicePhone;
+using Kies.Common.DeviceServiceLib.Interface.DeviceManagement;
+using Kies.Interface.Device;
+using IDevice = Kies.Interface.Device.IDevice;
+using IManagedDevice = Kies.Common.DeviceServiceLib.Interface.DeviceManagement.IDevice;
+
+namespace Kies.Common.DeviceService
+{
+    public class Device : IDevice, IManagedDevice
+    {
+        private const string DefaultMusicFormats = ".mp3,.wma,.wav,.flac,.m4a,.3ga";
+        private const string DefaultPhotoFormats = ".jpg,.jpeg,.bmp,.png,.gif";
+        private const string DefaultVideoFormats = ".mp4,.m4v,.3gp,.avi,.wmv,.asf,.mkv";
+
+        private readonly StandInPhone _phone;
+        private readonly Dictionary<string, string> _info;
+        private readonly List<IDeviceConnectionInfo> _deviceConnectionList = new List<IDeviceConnectionInfo>();
+        private readonly MusicInfo _musicInfo = new MusicInfo();
+        private readonly PhotoInfo _photoInfo = new PhotoInfo();
+        private readonly VideoInfo _videoInfo = new VideoInfo();
+        private readonly PhoneInfoHelper _phoneInfoHelper;
+        private bool _isUsedPhoneinfo;
+        private DeviceOperation[] _workingOperations = new DeviceOperation[0];
+
+        public event EventHandler AddableConnectionEvent;
+
+        /// <summary>
+        /// Raised by Close, when the user ends the connection from the program.
+        /// </summary>
+        public event Action<Device> Closed;
+
+        public Device(DeviceHelper helper, StandInPhone phone)
+        {
+            Helper = helper;
+            _phone = phone;
+            _info = phone.ReadInfo();
+            _phoneInfoHelper = new PhoneInfoHelper(_info);
+            _deviceConnectionList.Add(new DeviceConnectionInfo(this, phone, _info));
+
+            AddFormats("MusicFormats", DefaultMusicFormats, format => _musicInfo.FormatInfos.Add(new MusicFormatInfo { formatType = format }));
+            AddFormats("PhotoFormats", DefaultPhotoFormats, format => _photoInfo.FormatInfos.Add(new PhotoFormatInfo { formatType = format }));
+            AddFormats("VideoFormats", DefaultVideoFormats, format => _videoInfo.FormatInfos.Add(new VideoFormatInfo { formatType = format }));
+            _videoInfo.videoTrasferOption = GetInfo("VideoTransferOption", string.Empty);
+        }
+
+        /// <summary>
+        /// A format list given in phone.ini is kept whole, as a comma list; without one, each
+        /// default format is a single token.
+        /// </summary>
+        private void AddFormats(string key, string defaultFormats, Action<string> add)
+        {
+            string formats;
+            if (_info.TryGetValue(key, out formats))
+            {
+                _isUsedPhoneinfo = true;
+                add(formats);
+            }
+            else
+            {
+                foreach (string format in defaultFormats.Split(','))
+                {
+                    add(format);
+                }
+            }
+        }
+
+        internal string GetInfo(string key, string defaultValue)
+        {
+            string value;
+            return _info.TryGetValue(key, out value) ? value : defaultValue;
+        }
+
+        public DeviceHelper Helper { get; private set; }
+
+        public StandInPhone Phone
+        {
+            get { return _phone; }
+        }
+
+        /// <summary>
+        /// The phone's one memory, its folder.
+        /// </summary>
+        public DeviceConnectionInfo Memory
+        {
+            get { return (DeviceConnectionInfo)_deviceConnectionList[0]; }
+        }
+
+        #region Properties
+
+        public string ModelName
+        {
+            get { return GetInfo("ModelName", Path.GetFileName(_phone.Root)); }
+        }
+
+        public string Platform
+        {
+            get { return GetInfo("Platform", string.Empty); }
+        }
+
+        public string DisplayName
+        {
+            get { return GetInfo("DisplayName", ModelName); }
+        }
+
+        public string PhoneNumber
+        {
+            get { return GetInfo("PhoneNumber", string.Empty); }
+        }
+
+        /// <summary>
+        /// Serves as the device's ID in the device media database; without one in phone.ini the
+        /// phone's folder identifies it.
+        /// </summary>
+        public string IMEI
+        {
+            get { return GetInfo("IMEI", _phone.Root); }
+        }
+
+        public string Operator
+        {
+            get { return GetInfo("Operator", string.Empty); }
+        }
+
+        public string DCAProgID
+        {
+            get { return GetInfo("DCAProgID", string.Empty); }
+        }
+
+        public DeviceType Type
+        {
+            get { return DeviceType.MassStorage; }
+        }
+
+        public DeviceConnectMode DeviceConnectionMode
+        {
+            get { return DeviceConnectMode.Connected_MTP; }
+        }
+
+        public List<IDeviceConnectionInfo> DeviceConnectionList
+        {
+            get { return _deviceConnectionList; }
+        }
+
+        /// <summary>
+        /// The stand-in phone is known in full as soon as it connects, so it is never shown as a
+        /// placeholder while connecting.
+        /// </summary>
+        public bool IsDummyDevice
+        {
+            get { return false; }
+        }
+
+        public bool IsForeignClassic
+        {
+            get { return false; }
+        }
+
+        public MusicInfo MusicInfo
+        {
+            get { return _musicInfo; }
+        }
+
+        public PhotoInfo PhotoInfo
+        {
+            get { return _photoInfo; }
+        }
+
+        public VideoInfo VideoInfo
+        {
+            get { return _videoInfo; }
+        }
+
+        public PhoneInfoHelper PhoneInfoHelper
+        {
+            get { return _phoneInfoHelper; }
+        }
+
+        public bool IsUsedPhoneinfo()
+        {
+            return _isUsedPhoneinfo;
+        }
+
+        /// <summary>
+        /// A profile value is the phone.ini key "section.id", for example "Contents.131105=2.1".
+        /// </summary>
+        public string GetPropertyValueFromProfile(string section, int id)
+        {
+            return GetInfo(section + "." + id, string.Empty);
+        }
+
+        #endregion
+
+        #region Working state
+
+        /// <summary>
+        /// The operations of the helper's running job; empty while it is idle.
+        /// </summary>
+        public DeviceOperation[] WorkingOperations
+        {
+            set { _workingOperations = value; }
+        }
+
+        public bool CheckWorking(DeviceOperation operation)
+        {
+            return _workingOperations.Contains(operation);
+        }
+
+        #endregion
+
+        public void Close(DisconnectionOrigin origin)
+        {
+            Helper.CancelOperations();
+            if (Closed != null)
+                Closed(this);
+        }
+    }
+}

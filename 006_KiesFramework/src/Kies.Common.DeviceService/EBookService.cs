@@ -1,0 +1,77 @@
+// Kies.Common.DeviceService.EBookService: the e-book data service of a stand-in phone. A scan
+// collects the phone's e-book files; Load hands their list over as the MedialLibrary XML that the
+// e-book page reads.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Xml.Linq;
+
+using DevicePhone;
+using Kies.Interface.DeviceDataService;
+using Kies.Interface.Multimedia;
+
+namespace Kies.Common.DeviceService
+{
+    public class EBookService : IEBook
+    {
+        private const uint ScanDone = 0;
+        private const uint Scanning = 2;
+
+        private readonly StandInPhone _phone;
+        private readonly DeviceHelper _helper;
+        private List<string> _eBooks = new List<string>();
+        private bool _isScanning;
+
+        public EBookService(StandInPhone phone, DeviceHelper helper)
+        {
+            _phone = phone;
+            _helper = helper;
+        }
+
+        public void EbookScan()
+        {
+            _isScanning = true;
+            ThreadPool.QueueUserWorkItem(state =>
+            {
+                _eBooks = _phone.ListFiles(string.Empty, true).Where(path => _helper.IsOfKind(path, EContentsType.EBook)).ToList();
+                _isScanning = false;
+            });
+        }
+
+        public void CheckScan(CheckScanDataHandler handler)
+        {
+            handler(_isScanning ? Scanning : ScanDone);
+        }
+
+        /// <summary>
+        /// Sends the whole list as the last part. Each book is named by its folder below the
+        /// phone's root ("internal:/Ebook/import") and its file name; its title is the file name
+        /// without extension.
+        /// </summary>
+        public void Load(LoadDataHandler handler)
+        {
+            XElement library = new XElement("MedialLibrary",
+                _eBooks.Select(path => new XElement("MediaItem",
+                    new XElement("Path", "internal:/" + Path.GetDirectoryName(path).Substring(_phone.Root.Length).TrimStart(Path.DirectorySeparatorChar).Replace(Path.DirectorySeparatorChar, '/')),
+                    new XElement("Filename", Path.GetFileName(path)),
+                    new XElement("Title", Path.GetFileNameWithoutExtension(path)))));
+            handler(0, Encoding.UTF8.GetBytes(library.ToString()));
+        }
+
+        /// <summary>
+        /// The list of books just imported onto the phone: the phone takes them in by scanning
+        /// again.
+        /// </summary>
+        public void Refresh(byte[] xml)
+        {
+            EbookScan();
+        }
+
+        public void DeInit()
+        {
+            _eBooks = new List<string>();
+        }
+    }
+}

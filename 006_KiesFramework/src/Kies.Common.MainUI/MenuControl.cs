@@ -1,0 +1,118 @@
+// Kies.Common.MainUI.MenuControl: the main menu. Top-level categories (File, Edit, View, ...) and
+// their entries are made the first time a caller names them, and plug-ins then bind, unbind, show
+// and hide entries by the localized names. Each entry keeps the name it was made with in Tag, so a
+// caption changed with ChangeDisplayMenuName is still found by that name. An entry without a
+// plug-in command carries ApplicationCommands.NotACommand, which can never execute.
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using Kies.Interface.MainUI;
+
+namespace Kies.Common.MainUI
+{
+    public class MenuControl : IMenuControl
+    {
+        #region Variables & Properties
+        private readonly ObservableCollection<MenuItem> _categoryMenuItemList = new ObservableCollection<MenuItem>();
+
+        public IList<MenuItem> CategoryMenuItemList
+        {
+            get { return _categoryMenuItemList; }
+        }
+        #endregion
+
+        #region Menu lookup
+        /// <summary>
+        /// Returns the entry named subName under parent, making it when it is missing. A null
+        /// parent gives null.
+        /// </summary>
+        public MenuItem GetSubMenu(string subName, MenuItem parent)
+        {
+            if (parent == null)
+            {
+                return null;
+            }
+
+            foreach (object child in parent.Items)
+            {
+                MenuItem item = child as MenuItem;
+                if (item != null && Equals(item.Tag, subName))
+                {
+                    return item;
+                }
+            }
+
+            MenuItem newItem = CreateMenuItem(subName);
+            parent.Items.Add(newItem);
+            return newItem;
+        }
+
+        public MenuItem GetCategorySubMenu(string category, string sub)
+        {
+            return GetSubMenu(sub, GetCategory(category));
+        }
+
+        private MenuItem GetCategory(string category)
+        {
+            foreach (MenuItem item in _categoryMenuItemList)
+            {
+                if (Equals(item.Tag, category))
+                {
+                    return item;
+                }
+            }
+
+            MenuItem newItem = CreateMenuItem(category);
+            _categoryMenuItemList.Add(newItem);
+            return newItem;
+        }
+
+        private MenuItem CreateMenuItem(string name)
+        {
+            return new MenuItem
+            {
+                Header = name,
+                Tag = name,
+                Command = ApplicationCommands.NotACommand
+            };
+        }
+        #endregion
+
+        #region Menu commands
+        public void SetMenuCommand(string category, string sub, ICommand command)
+        {
+            SetMenuCommand(GetCategorySubMenu(category, sub), command);
+        }
+
+        public void SetMenuCommand(MenuItem item, ICommand command)
+        {
+            if (item != null)
+            {
+                item.Command = command ?? ApplicationCommands.NotACommand;
+            }
+        }
+
+        public void UnSetMenuCommand(string category, string sub)
+        {
+            SetMenuCommand(GetCategorySubMenu(category, sub), null);
+        }
+
+        public void ShowMenuCommand(string category, string sub)
+        {
+            GetCategorySubMenu(category, sub).Visibility = Visibility.Visible;
+        }
+
+        public void HideMenuCommand(string category, string sub)
+        {
+            GetCategorySubMenu(category, sub).Visibility = Visibility.Collapsed;
+        }
+
+        public void ChangeDisplayMenuName(string category, string sub, string name)
+        {
+            GetCategorySubMenu(category, sub).Header = name;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,12 @@
+// Kies.Common.MediaPlay.Video.VideoScreenSizeType: how VideoFullScreenView sizes the video: fitted
+// to the view, or at its own size, half of it or twice it.
+namespace Kies.Common.MediaPlay.Video
+{
+    public enum VideoScreenSizeType
+    {
+        ScreenSize,
+        OriginalSize,
+        HalfSize,
+        DoubleSize
+    }
+}

@@ -1,0 +1,249 @@
+// Kies.Common.MediaPlay.MediaPlayManager: the playback engine behind the player bar. It keeps the
+// play list and the play state, picks the play control for each file by its media type (video
+// files go to the video adaptor, everything else to the music adaptor) and passes the control's
+// events on, after noting the state they mean.
+using System;
+using System.Windows.Threading;
+using Kies.Common.MediaPlay.Video;
+using Kies.Interface.Framework;
+using Kies.Interface.Multimedia;
+using Kies.Interface.Multimedia.MediaPlay;
+
+namespace Kies.Common.MediaPlay
+{
+    public class MediaPlayManager : IPlayManager
+    {
+        #region Variables & Properties
+        private readonly Dispatcher _dispatcher;
+
+        private readonly IPluginHost _host;
+
+        private BassPlayerAdaptor _musicPlayer;
+
+        private VideoPlayerAdaptor _videoPlayer;
+
+        private MediaPlayerAdaptor _current;
+
+        private double _volume = 0.5;
+
+        private bool _isMuted;
+
+        public event Action<IMediaPlayControl> Played;
+        public event Action<IMediaPlayControl> PlayStarted;
+        public event Action<IMediaPlayControl> Paused;
+        public event Action<IMediaPlayControl> Stopped;
+        public event Action<IMediaPlayControl> Ended;
+        public event Action<IMediaPlayControl> Closed;
+        public event Action<IMediaPlayControl, Exception> Failed;
+
+        public Dispatcher Dispatcher
+        {
+            get { return _dispatcher; }
+        }
+
+        /// <summary>
+        /// Made on first use; the video view paints its frames.
+        /// </summary>
+        public VideoPlayerAdaptor VideoPlayer
+        {
+            get
+            {
+                if (_videoPlayer == null)
+                {
+                    _videoPlayer = new VideoPlayerAdaptor(_dispatcher);
+                    Hook(_videoPlayer);
+                }
+                return _videoPlayer;
+            }
+        }
+
+        private BassPlayerAdaptor MusicPlayer
+        {
+            get
+            {
+                if (_musicPlayer == null)
+                {
+                    _musicPlayer = new BassPlayerAdaptor(_dispatcher);
+                    Hook(_musicPlayer);
+                }
+                return _musicPlayer;
+            }
+        }
+
+        /// <summary>
+        /// The control of the open file; null before the first file and after Reset.
+        /// </summary>
+        public MediaPlayerAdaptor CurrentPlayControl
+        {
+            get { return _current; }
+        }
+
+        public string Source
+        {
+            get { return _current != null ? _current.Source : null; }
+        }
+
+        public EMediaType MediaType { get; private set; }
+
+        public PlayStates State { get; private set; }
+
+        /// <summary>
+        /// Playing or paused: a file is under way.
+        /// </summary>
+        public bool IsPlaying
+        {
+            get { return State == PlayStates.Playing || State == PlayStates.Paused; }
+        }
+
+        public IPlaylistProvider PlayList { get; set; }
+
+        /// <summary>
+        /// Kept here and given to every control that opens a file, so music and video share it.
+        /// </summary>
+        public double Volume
+        {
+            get { return _volume; }
+            set
+            {
+                _volume = value;
+                if (_current != null)
+                {
+                    _current.Volume = value;
+                }
+            }
+        }
+
+        public bool IsMuted
+        {
+            get { return _isMuted; }
+            set
+            {
+                _isMuted = value;
+                if (_current != null)
+                {
+                    _current.IsMuted = value;
+                }
+            }
+        }
+        #endregion
+
+        public MediaPlayManager(Dispatcher dispatcher, IPluginHost host)
+        {
+            _dispatcher = dispatcher;
+            _host = host;
+            State = PlayStates.UNKNOWN;
+            MediaType = EMediaType.Unknown;
+        }
+
+        #region Playback
+        /// <summary>
+        /// Opens the file stopped, in the control for its media type. A control left for the other
+        /// type is closed first.
+        /// </summary>
+        public void Open(string path)
+        {
+            EMediaType type = _host.FileFormatManager.RetrieveFileMediaType(path);
+            MediaPlayerAdaptor control = ((type & EMediaType.Video) == EMediaType.Video) ? (MediaPlayerAdaptor)VideoPlayer : MusicPlayer;
+
+            if (_current != null && _current != control && _current.Source != null)
+            {
+                _current.Close();
+            }
+
+            _current = control;
+            MediaType = type;
+            State = PlayStates.UNKNOWN;
+            _current.Volume = _volume;
+            _current.IsMuted = _isMuted;
+            _current.Open(path);
+        }
+
+        public void Play()
+        {
+            if (_current != null && _current.Source != null)
+            {
+                _current.Play();
+            }
+        }
+
+        public void Pause()
+        {
+            if (_current != null && State == PlayStates.Playing)
+            {
+                _current.Pause();
+            }
+        }
+
+        public void Stop()
+        {
+            if (_current != null && _current.Source != null)
+            {
+                _current.Stop();
+            }
+        }
+
+        public void Seek(TimeSpan position)
+        {
+            if (_current != null)
+            {
+                _current.Seek(position);
+            }
+        }
+
+        public void Close()
+        {
+            if (_current != null && _current.Source != null)
+            {
+                _current.Close();
+            }
+        }
+
+        public void CloseHandle()
+        {
+            if (_current != null)
+            {
+                _current.CloseHandle();
+            }
+        }
+
+        /// <summary>
+        /// Closes the open file and forgets its control; the next file picks a control again.
+        /// </summary>
+        public void Reset()
+        {
+            Close();
+            _current = null;
+            MediaType = EMediaType.Unknown;
+        }
+        #endregion
+
+        #region Private
+        private void Hook(MediaPlayerAdaptor control)
+        {
+            control.Played += (c) => OnStateEvent(c, PlayStates.Playing, Played);
+            control.Paused += (c) => OnStateEvent(c, PlayStates.Paused, Paused);
+            control.Stopped += (c) => OnStateEvent(c, PlayStates.UNKNOWN, Stopped);
+            control.Ended += (c) => OnStateEvent(c, PlayStates.UNKNOWN, Ended);
+            control.Closed += (c) => OnStateEvent(c, PlayStates.UNKNOWN, Closed);
+            control.PlayStarted += (c) => OnStateEvent(c, State, PlayStarted);
+            control.Failed += (c, e) =>
+            {
+                State = PlayStates.UNKNOWN;
+                if (Failed != null)
+                {
+                    Failed(c, e);
+                }
+            };
+        }
+
+        private void OnStateEvent(IMediaPlayControl control, PlayStates state, Action<IMediaPlayControl> handler)
+        {
+            State = state;
+            if (handler != null)
+            {
+                handler(control);
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,182 @@
+// Kies.Common.MediaPlay.MediaPlayerAdaptor: one play control over WPF's own player
+// (System.Windows.Media.MediaPlayer) for local files. The player lives on the dispatcher the
+// adaptor is made with; calls from other threads are run there. Every event names the adaptor
+// itself as its sender, and the main window tells music from video playback by the adaptor's type
+// name (BassPlayerAdaptor, Video.VideoPlayerAdaptor).
+using System;
+using System.Windows.Media;
+using System.Windows.Threading;
+using Kies.Interface.Multimedia.MediaPlay;
+
+namespace Kies.Common.MediaPlay
+{
+    public abstract class MediaPlayerAdaptor : IMediaPlayControl
+    {
+        #region Variables & Properties
+        private readonly Dispatcher _dispatcher;
+
+        private MediaPlayer _player;
+
+        public event Action<IMediaPlayControl> Played;
+        public event Action<IMediaPlayControl> PlayStarted;
+        public event Action<IMediaPlayControl> Paused;
+        public event Action<IMediaPlayControl> Stopped;
+        public event Action<IMediaPlayControl> Ended;
+        public event Action<IMediaPlayControl> Closed;
+        public event Action<IMediaPlayControl, Exception> Failed;
+
+        /// <summary>
+        /// The file that is open, or null when nothing is.
+        /// </summary>
+        public string Source { get; private set; }
+
+        /// <summary>
+        /// For the video view, which draws this player's frames.
+        /// </summary>
+        protected MediaPlayer Player
+        {
+            get { return _player; }
+        }
+
+        public TimeSpan Current
+        {
+            get { return Invoke(() => _player.Position); }
+        }
+
+        /// <summary>
+        /// Zero until the open file has been read far enough to know its length.
+        /// </summary>
+        public TimeSpan Total
+        {
+            get { return Invoke(() => _player.NaturalDuration.HasTimeSpan ? _player.NaturalDuration.TimeSpan : TimeSpan.Zero); }
+        }
+
+        public double Volume
+        {
+            get { return Invoke(() => _player.Volume); }
+            set { Invoke(() => _player.Volume = value); }
+        }
+
+        public bool IsMuted
+        {
+            get { return Invoke(() => _player.IsMuted); }
+            set { Invoke(() => _player.IsMuted = value); }
+        }
+        #endregion
+
+        protected MediaPlayerAdaptor(Dispatcher dispatcher)
+        {
+            _dispatcher = dispatcher;
+            Invoke(() =>
+            {
+                _player = new MediaPlayer();
+                _player.MediaOpened += (s, e) => Raise(PlayStarted);
+                _player.MediaEnded += (s, e) =>
+                {
+                    // Rewound, so that the next Play starts the file over.
+                    _player.Stop();
+                    Raise(Ended);
+                };
+                _player.MediaFailed += (s, e) =>
+                {
+                    if (Failed != null)
+                    {
+                        Failed(this, e.ErrorException);
+                    }
+                };
+                return _player;
+            });
+        }
+
+        #region Playback
+        /// <summary>
+        /// Loads the file without starting it.
+        /// </summary>
+        public void Open(string path)
+        {
+            Invoke(() =>
+            {
+                _player.Open(new Uri(path, UriKind.RelativeOrAbsolute));
+                return path;
+            });
+            Source = path;
+        }
+
+        public void Play()
+        {
+            Invoke(() =>
+            {
+                _player.Play();
+                return true;
+            });
+            Raise(Played);
+        }
+
+        public void Pause()
+        {
+            Invoke(() =>
+            {
+                _player.Pause();
+                return true;
+            });
+            Raise(Paused);
+        }
+
+        /// <summary>
+        /// Stops and rewinds; the file stays open.
+        /// </summary>
+        public void Stop()
+        {
+            Invoke(() =>
+            {
+                _player.Stop();
+                return true;
+            });
+            Raise(Stopped);
+        }
+
+        public void Seek(TimeSpan position)
+        {
+            Invoke(() => _player.Position = position);
+        }
+
+        public void Close()
+        {
+            CloseHandle();
+            Source = null;
+            Raise(Closed);
+        }
+
+        /// <summary>
+        /// Lets go of the file (so that it can be deleted) without telling the listeners.
+        /// </summary>
+        public void CloseHandle()
+        {
+            Invoke(() =>
+            {
+                _player.Close();
+                return true;
+            });
+        }
+        #endregion
+
+        #region Private
+        private T Invoke<T>(Func<T> action)
+        {
+            if (_dispatcher.CheckAccess())
+            {
+                return action();
+            }
+            return _dispatcher.Invoke(action);
+        }
+
+        private void Raise(Action<IMediaPlayControl> handler)
+        {
+            if (handler != null)
+            {
+                handler(this);
+            }
+        }
+        #endregion
+    }
+}

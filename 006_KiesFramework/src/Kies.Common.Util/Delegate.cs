@@ -1,0 +1,7 @@
+// Kies.Common.Util delegates: the events of WebDownloader.
+namespace Kies.Common.Util
+{
+    public delegate void DownloadFileProgressChangedHandler(object sender, long bytesReceived, long totalBytesToReceive);
+
+    public delegate void DownloadFileCompletedHandler(object sender, bool isSuccess);
+}

@@ -1,0 +1,29 @@
+/*
+ * An AllShare (DLNA) renderer that can play the player's media. IsDummy marks the entry of the
+ * local PC.
+ */
+
+namespace Kies.Interface.AllShare
+{
+    public interface IAllShareDevice
+    {
+        string DeviceID { get; }
+
+        string ModelName { get; }
+
+        bool IsDummy { get; }
+
+        bool IsSelected { get; set; }
+
+        AllShareState PlayState { get; }
+
+        string CurrentMediaPath { get; }
+
+        /// <summary>
+        /// Plays the file on the renderer from the given second.
+        /// </summary>
+        void PlayNSeek(string path, long seconds, AllShareMusicMetaData metadata);
+
+        void StopMedia();
+    }
+}

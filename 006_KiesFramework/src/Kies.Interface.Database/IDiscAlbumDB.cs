@@ -1,0 +1,10 @@
+/*
+ * The albums of optical discs.
+ */
+
+namespace Kies.Interface.Database
+{
+    public interface IDiscAlbumDB
+    {
+    }
+}

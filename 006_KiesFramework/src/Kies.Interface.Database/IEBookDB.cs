@@ -1,0 +1,10 @@
+/*
+ * The PC library of e-books.
+ */
+
+namespace Kies.Interface.Database
+{
+    public interface IEBookDB
+    {
+    }
+}

@@ -1,0 +1,10 @@
+/*
+ * The PC library of music.
+ */
+
+namespace Kies.Interface.Database
+{
+    public interface IMusicDB
+    {
+    }
+}

@@ -1,0 +1,10 @@
+/*
+ * The PC library of photos.
+ */
+
+namespace Kies.Interface.Database
+{
+    public interface IPhotoDB
+    {
+    }
+}

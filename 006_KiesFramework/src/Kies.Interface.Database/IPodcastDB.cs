@@ -1,0 +1,10 @@
+/*
+ * The PC library of podcasts.
+ */
+
+namespace Kies.Interface.Database
+{
+    public interface IPodcastDB
+    {
+    }
+}

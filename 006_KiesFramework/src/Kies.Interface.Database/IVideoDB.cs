@@ -1,0 +1,10 @@
+/*
+ * The PC library of videos.
+ */
+
+namespace Kies.Interface.Database
+{
+    public interface IVideoDB
+    {
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * A device plugin that reports whether its contents have finished loading; the sidebar refuses to
+ * select it until they have.
+ */
+
+namespace Kies.Interface.Framework
+{
+    public interface ILoadingDeviceContents
+    {
+        bool isContentsLoadingCompleted { get; }
+    }
+}

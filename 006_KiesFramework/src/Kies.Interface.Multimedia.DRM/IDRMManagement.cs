@@ -1,0 +1,7 @@
+namespace Kies.Interface.Multimedia.DRM
+{
+    public interface IDRMManagement
+    {
+        IDRMManager GetDRMManager();
+    }
+}

@@ -1,0 +1,9 @@
+namespace Kies.Interface.Multimedia.MediaPlay
+{
+    /// <summary>
+    /// The full-screen video view.
+    /// </summary>
+    public interface IVideoPlayerUI
+    {
+    }
+}

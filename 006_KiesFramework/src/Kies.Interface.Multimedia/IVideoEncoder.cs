@@ -1,0 +1,9 @@
+namespace Kies.Interface.Multimedia
+{
+    /// <summary>
+    /// The host's video encoder.
+    /// </summary>
+    public interface IVideoEncoder
+    {
+    }
+}

@@ -1,0 +1,11 @@
+/*
+ * The stores that IStoreManager passes messages to.
+ */
+
+namespace Kies.Interface.StoreService
+{
+    public enum StoreType
+    {
+        AStore
+    }
+}

@@ -1,0 +1,65 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Data;
+using Kies.UI.Dialogs;
+
+namespace Kies.UI.Controls
+{
+    /// <summary>
+    /// Download progress panel: a message, a progress bar and a cancel button, bound to a view
+    /// model with DownLoadingProgressMessage, BytesReceived and TotalBytesToReceive. Cancel or
+    /// Close() raises Closed, which also closes the popup that hosts it.
+    /// </summary>
+    public class BasicProgressControl : UserControl, IPopupFrame
+    {
+        private event Close CloseEvent;
+        private event SetTitle SetTitleEvent;
+
+        public BasicProgressControl()
+        {
+            StackPanel panel = new StackPanel { Margin = new Thickness(12), MinWidth = 320 };
+            TextBlock message = new TextBlock();
+            message.SetBinding(TextBlock.TextProperty, new Binding("DownLoadingProgressMessage"));
+            ProgressBar bar = new ProgressBar { Height = 16, Margin = new Thickness(0, 8, 0, 8) };
+            bar.SetBinding(RangeBase.MaximumProperty, new Binding("TotalBytesToReceive"));
+            bar.SetBinding(RangeBase.ValueProperty, new Binding("BytesReceived"));
+            Button cancel = new Button { Content = "Cancel", HorizontalAlignment = HorizontalAlignment.Right, MinWidth = 80 };
+            cancel.Click += delegate { Close(); };
+            panel.Children.Add(message);
+            panel.Children.Add(bar);
+            panel.Children.Add(cancel);
+            Content = panel;
+        }
+
+        public event Close Closed
+        {
+            add { CloseEvent += value; }
+            remove { CloseEvent -= value; }
+        }
+
+        public event SetTitle TitleChange
+        {
+            add { SetTitleEvent += value; }
+            remove { SetTitleEvent -= value; }
+        }
+
+        public bool DialogResult { get; set; }
+
+        public void Close()
+        {
+            if (CloseEvent != null)
+            {
+                CloseEvent();
+            }
+        }
+
+        public void SetTitle(string title)
+        {
+            if (SetTitleEvent != null)
+            {
+                SetTitleEvent(title);
+            }
+        }
+    }
+}

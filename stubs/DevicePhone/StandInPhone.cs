@@ -1,0 +1,257 @@
+// Stand-in for the phone and the native file service behind it (the DevFileService COM server
+// that 003_DevFileServiceLib describes). The phone's storage is a plain folder on this machine,
+// the one named by KIES_STANDIN_PHONE_DIR (see PhoneService). Phone paths are full paths inside
+// that folder. Optional files at the folder's root:
+//   phone.ini   lines "Key=Value" with the phone's properties (ModelName, PhoneNumber, IMEI, ...)
+//   phone.lock  while present the phone is locked
+//   Playlists\  one "<name>.m3u" file per playlist, one item path (relative to the root) a line
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace DevicePhone
+{
+    public class StandInPhone : IDisposable
+    {
+        public const string InfoFileName = "phone.ini";
+        public const string LockFileName = "phone.lock";
+        public const string PlaylistFolderName = "Playlists";
+        private const string PlaylistExtension = ".m3u";
+
+        private readonly FileSystemWatcher _watcher;
+
+        /// <summary>
+        /// Raised with the full path of a file that appeared, changed or went away on the phone
+        /// while it is connected.
+        /// </summary>
+        public event Action<string> FileCreated;
+        public event Action<string> FileChanged;
+        public event Action<string> FileDeleted;
+
+        public StandInPhone(string folder)
+        {
+            Root = Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar);
+
+            _watcher = new FileSystemWatcher(Root);
+            _watcher.IncludeSubdirectories = true;
+            _watcher.Created += (s, e) => Raise(FileCreated, e.FullPath);
+            _watcher.Changed += (s, e) => Raise(FileChanged, e.FullPath);
+            _watcher.Deleted += (s, e) => Raise(FileDeleted, e.FullPath);
+            _watcher.Renamed += (s, e) =>
+            {
+                Raise(FileDeleted, e.OldFullPath);
+                Raise(FileCreated, e.FullPath);
+            };
+            _watcher.EnableRaisingEvents = true;
+        }
+
+        /// <summary>
+        /// Full path of the phone's storage folder, without a trailing separator.
+        /// </summary>
+        public string Root { get; private set; }
+
+        public bool IsLocked
+        {
+            get { return File.Exists(Path.Combine(Root, LockFileName)); }
+        }
+
+        private void Raise(Action<string> handler, string path)
+        {
+            if (handler != null && !IsControlFile(path))
+                handler(path);
+        }
+
+        private bool IsControlFile(string path)
+        {
+            return string.Equals(Path.GetDirectoryName(path), Root, StringComparison.OrdinalIgnoreCase) &&
+                (string.Equals(Path.GetFileName(path), InfoFileName, StringComparison.OrdinalIgnoreCase) ||
+                 string.Equals(Path.GetFileName(path), LockFileName, StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>
+        /// Turns a path relative to the phone's root into a full path; full paths stay as they are.
+        /// </summary>
+        public string GetFullPath(string phonePath)
+        {
+            return Path.GetFullPath(Path.Combine(Root, phonePath));
+        }
+
+        /// <summary>
+        /// Reads the phone's properties from phone.ini; empty when the file is missing.
+        /// </summary>
+        public Dictionary<string, string> ReadInfo()
+        {
+            Dictionary<string, string> info = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            string infoFile = Path.Combine(Root, InfoFileName);
+            if (File.Exists(infoFile))
+            {
+                foreach (string line in File.ReadAllLines(infoFile))
+                {
+                    int index = line.IndexOf('=');
+                    if (index > 0)
+                        info[line.Substring(0, index).Trim()] = line.Substring(index + 1).Trim();
+                }
+            }
+            return info;
+        }
+
+        #region Files
+
+        /// <summary>
+        /// Lists the files (not folders) under a phone folder, without the phone's own control files.
+        /// </summary>
+        public string[] ListFiles(string phoneFolder, bool recursive)
+        {
+            string folder = GetFullPath(phoneFolder);
+            if (!Directory.Exists(folder))
+                return new string[0];
+
+            return Directory.GetFiles(folder, "*", recursive ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly)
+                .Where(path => !IsControlFile(path))
+                .ToArray();
+        }
+
+        /// <summary>
+        /// Copies a file from the PC (or from another place on the phone) into a phone folder and
+        /// returns the new phone path; null when the file is there already and overwrite is false.
+        /// </summary>
+        public string Import(string sourceFile, string phoneFolder, bool overwrite)
+        {
+            return Copy(sourceFile, GetFullPath(phoneFolder), overwrite);
+        }
+
+        /// <summary>
+        /// Copies a phone file into a PC folder and returns the PC path; null when the file is
+        /// there already and overwrite is false.
+        /// </summary>
+        public string Export(string phonePath, string pcFolder, bool overwrite)
+        {
+            return Copy(GetFullPath(phonePath), pcFolder, overwrite);
+        }
+
+        private static string Copy(string sourceFile, string targetFolder, bool overwrite)
+        {
+            string target = Path.Combine(targetFolder, Path.GetFileName(sourceFile));
+            if (!overwrite && File.Exists(target))
+                return null;
+
+            Directory.CreateDirectory(targetFolder);
+            File.Copy(sourceFile, target, true);
+            return target;
+        }
+
+        public void Delete(string phonePath)
+        {
+            string path = GetFullPath(phonePath);
+            if (Directory.Exists(path))
+                Directory.Delete(path, true);
+            else
+                File.Delete(path);
+        }
+
+        /// <summary>
+        /// Renames a phone file in its folder and returns the new phone path.
+        /// </summary>
+        public string Rename(string phonePath, string newName)
+        {
+            string path = GetFullPath(phonePath);
+            string target = Path.Combine(Path.GetDirectoryName(path), newName);
+            File.Move(path, target);
+            return target;
+        }
+
+        /// <summary>
+        /// The phone's storage size is that of the disk holding its folder.
+        /// </summary>
+        public void GetSpace(out long total, out long free)
+        {
+            DriveInfo drive = new DriveInfo(Path.GetPathRoot(Root));
+            total = drive.TotalSize;
+            free = drive.AvailableFreeSpace;
+        }
+
+        #endregion
+
+        #region Playlists
+
+        public string GetPlaylistPath(string name)
+        {
+            return Path.Combine(Root, PlaylistFolderName, name + PlaylistExtension);
+        }
+
+        public string[] ListPlaylists()
+        {
+            string folder = Path.Combine(Root, PlaylistFolderName);
+            if (!Directory.Exists(folder))
+                return new string[0];
+
+            return Directory.GetFiles(folder, "*" + PlaylistExtension)
+                .Select(Path.GetFileNameWithoutExtension)
+                .ToArray();
+        }
+
+        /// <summary>
+        /// Creates an empty playlist unless one of that name exists; returns false in that case.
+        /// </summary>
+        public bool CreatePlaylist(string name)
+        {
+            string file = GetPlaylistPath(name);
+            if (File.Exists(file))
+                return false;
+
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, string.Empty);
+            return true;
+        }
+
+        public void DeletePlaylist(string name)
+        {
+            File.Delete(GetPlaylistPath(name));
+        }
+
+        /// <summary>
+        /// Returns the full phone paths of a playlist's items, in order.
+        /// </summary>
+        public string[] ListPlaylistItems(string name)
+        {
+            string file = GetPlaylistPath(name);
+            if (!File.Exists(file))
+                return new string[0];
+
+            return File.ReadAllLines(file)
+                .Where(line => line.Length > 0)
+                .Select(GetFullPath)
+                .ToArray();
+        }
+
+        public void AddPlaylistItem(string name, string phonePath)
+        {
+            string file = GetPlaylistPath(name);
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.AppendAllLines(file, new[] { GetRelativePath(phonePath) });
+        }
+
+        public void RemovePlaylistItem(string name, string phonePath)
+        {
+            string file = GetPlaylistPath(name);
+            string item = GetRelativePath(phonePath);
+            List<string> lines = File.ReadAllLines(file).ToList();
+            lines.RemoveAll(line => string.Equals(line, item, StringComparison.OrdinalIgnoreCase));
+            File.WriteAllLines(file, lines);
+        }
+
+        private string GetRelativePath(string phonePath)
+        {
+            string path = GetFullPath(phonePath);
+            return path.Substring(Root.Length).TrimStart(Path.DirectorySeparatorChar);
+        }
+
+        #endregion
+
+        public void Dispose()
+        {
+            _watcher.Dispose();
+        }
+    }
+}

@@ -1,0 +1,94 @@
+// Tests of the helpers in Kies.Plugin.DeviceCommonLib that load without WPF: the list column
+// formatting, playlist bookkeeping, the device-to-device drag source and the background sync job.
+using System.Collections.Generic;
+using System.Globalization;
+using System.Threading;
+using Kies.Interface.Device;
+using Kies.Plugin.DeviceCommonLib;
+using Xunit;
+
+public class DeviceCommonLibTests
+{
+    [Fact]
+    public void GetPlayLengthShowsMinutesBelowOneHourAndHoursFromOneHour()
+    {
+        Assert.Equal(string.Empty, Util.GetPlayLength(0));
+        Assert.Equal("59:59", Util.GetPlayLength(3599));
+        Assert.Equal("01:00:00", Util.GetPlayLength(3600));
+        Assert.Equal("01:02:05", Util.GetPlayLength(3725));
+    }
+
+    [Fact]
+    public void GetFileSizePicksTheLargestUnitThatIsAtLeastOne()
+    {
+        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+        try
+        {
+            Assert.Equal(string.Empty, Util.GetFileSize(0));
+            Assert.Equal("1023 B", Util.GetFileSize(1023));
+            Assert.Equal("1 KB", Util.GetFileSize(1024));
+            Assert.Equal("1.5 KB", Util.GetFileSize(1536));
+            Assert.Equal("1 MB", Util.GetFileSize(1024 * 1024));
+            Assert.Equal("3 GB", Util.GetFileSize(3L * 1024 * 1024 * 1024));
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = culture;
+        }
+    }
+
+    [Fact]
+    public void PlayListItemManagerStartsStaleAndKeepsItsItems()
+    {
+        PlayListItemManager manager = new PlayListItemManager("Road", "obj-1", "puoid-1");
+
+        Assert.True(manager.IsNeedUpdate);
+        Assert.False(manager.IsHaveItem);
+
+        manager.iteminPlaylist.Add(new PlayListItem("item-1", "Internal"));
+
+        Assert.Same(manager.iteminPlaylist, manager.iteminPlaylist);
+        Assert.Equal("item-1", Assert.Single(manager.iteminPlaylist).ID);
+    }
+
+    [Fact]
+    public void SourceConnectionInfoHandsTheDragSelectionToTheDrop()
+    {
+        List<string> dragged = new List<string> { "a.mp3" };
+
+        // The drag source writes the shared record; the drop target reads it again later.
+        SourceConnectionInfo.CreateInstInfo.SelectedItems = dragged;
+
+        Assert.Same(SourceConnectionInfo.CreateInstInfo, SourceConnectionInfo.CreateInstInfo);
+        Assert.Same(dragged, SourceConnectionInfo.CreateInstInfo.SelectedItems);
+    }
+
+    [Fact]
+    public void SyncJobRunsBeginFuncInTheBackgroundWithItsParameter()
+    {
+        object parameter = new object();
+        object received = null;
+        string threadName = null;
+        bool isBackground = false;
+        ManualResetEvent done = new ManualResetEvent(false);
+        SyncJob job = new SyncJob();
+        job.Parameter = parameter;
+        IDeviceJob deviceJob = job;
+        deviceJob.DeviceName = "Phone";
+        deviceJob.BeginFunc = arg =>
+        {
+            received = arg;
+            threadName = Thread.CurrentThread.Name;
+            isBackground = Thread.CurrentThread.IsBackground;
+            done.Set();
+        };
+
+        deviceJob.Begin();
+
+        Assert.True(done.WaitOne(5000));
+        Assert.Same(parameter, received);
+        Assert.Equal("Phone", threadName);
+        Assert.True(isBackground);
+    }
+}
