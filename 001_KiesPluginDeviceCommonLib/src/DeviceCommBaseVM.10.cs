@@ -86,11 +86,12 @@ namespace Kies.Plugin.DeviceCommonLib
                     if (IsItemPlayed(strFilePath, MemType, ref playState))
                     { dtRow["PlayState"] = (int)playState; }
                 }
-                else if (dataType == EMediaType.Video)
+                else if (dataType == EMediaType.Image)
                 {
-                    // Video rows leave PlayState as DBNull, and Width and Height as 0, until
-                    // metadata is read. The modified time and the file path are stored a second
-                    // time in the Filter columns.
+                    // Photo rows (the EPhotoColumnType order, as in InsertDataRowOthers) leave
+                    // PlayState as DBNull, and Width and Height as 0, until metadata is read. The
+                    // modified time and the file path are stored a second time in the Filter
+                    // columns.
                     dtRow = dataTable.Rows.Add(
                         false, // IsChecked
                         false, // IsSelected
@@ -101,7 +102,7 @@ namespace Kies.Plugin.DeviceCommonLib
                         (long)callbackinfo.FileInfo.Size, // FileSize
                         0, //Width
                         0, //Height
-                        "", // PlayTime
+                        "",
                         MemType, // MemoryType
                         strFilePath, // FilePath
                         callbackinfo.FileInfo.ConInfo.VolumeInfo.ToString(), //VolumeInfo
@@ -134,30 +135,31 @@ namespace Kies.Plugin.DeviceCommonLib
                         }
                     }
                 }
-                else if (dataType == EMediaType.Image) //Photo 
+                else if (dataType == EMediaType.Video)
                 {
-                    // Photo rows leave DateTaken, Width and Height empty or zero for later
-                    // metadata. FilterDateTaken starts out as the modified time.
+                    // Video rows (the EVideoColumnType order, as in InsertDataRowOthers) start as
+                    // not played and leave PlayLength, Width and Height empty or zero for later
+                    // metadata. A Filter column starts out as the modified time.
                     dtRow = dataTable.Rows.Add(
                         false, // IsChecked
                         false, // IsSelected
                         (int)ImgPlayState.NONE, //PlayState
                         strName, // Title
-                        "", // DateTaken
+                        "", // PlayLength
                         callbackinfo.FileInfo.CreatedTime.ToString(),  // CreatedTime
                         callbackinfo.FileInfo.ModifiedTime.ToString(), //ModifiedTime
                         (long)callbackinfo.FileInfo.Size, // FileSize
                         0, //Width
                         0, //Height
-                        "", // EquipmentModel
+                        "",
                         MemType, // MemoryType
                         strFilePath, // FilePath
                         "", // Thumbnail
                         callbackinfo.FileInfo.ConInfo.VolumeInfo.ToString(), //VolumeInfo
-                        "",// FavoriteDate
-                        DBNull.Value,//FilterModifyDate
                         "",
-                        callbackinfo.FileInfo.ModifiedTime.ToString(),//FilterDateTaken
+                        DBNull.Value,
+                        "",
+                        callbackinfo.FileInfo.ModifiedTime.ToString(),
                         strFilePath,// FilterFilePath
                         ""//FilterShared
                         );
@@ -727,8 +729,8 @@ namespace Kies.Plugin.DeviceCommonLib
         #region Playlist Help
 
         /// <summary>
-        /// A playlist is exposed only for photo albums. The dispose check dereferences Plugin
-        /// before the null check below runs.
+        /// Photo albums, and plugins that keep no playlists, expose no playlist; other views give
+        /// the plugin's selected playlist.
         /// </summary>
         public IPluginPlaylist SelectedPlaylist
         {
@@ -736,9 +738,9 @@ namespace Kies.Plugin.DeviceCommonLib
             {
                 if (this.Plugin.IsDispose)
                     return null;
-                if (MyContentsType != EContentsType.PHOTO_ALBUM)
+                if (MyContentsType == EContentsType.PHOTO_ALBUM)
                     return null;
-                if (this.Plugin != null)
+                if (this.Plugin is IPlaylistFramework)
                     return ((IPlaylistFramework)this.Plugin).SelectedPlaylist;
                 else
                     return null;

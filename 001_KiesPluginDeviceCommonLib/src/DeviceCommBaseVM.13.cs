@@ -399,11 +399,11 @@ namespace Kies.Plugin.DeviceCommonLib
                                         }
                                         else
                                         {
-                                            // Several memories and a view not set to Whole: the
-                                            // current memory is used directly. Otherwise the menu
-                                            // opens so the user can pick, but only when it has two
-                                            // or more entries.
-                                            if (Memorymenu.Items.Count != 1 && UseViewEMemoryType != EMemoryType.Whole)
+                                            // A single memory, or a view set to one memory: the
+                                            // internal memory (or the external one without it) is
+                                            // used directly. Otherwise the menu opens so the user
+                                            // can pick, but only when it has two or more entries.
+                                            if (Memorymenu.Items.Count == 1 || UseViewEMemoryType != EMemoryType.Whole)
                                             {
                                                 this._bDragAndDropContextOpened = true;
                                                 if (DevInfo_Internal != null)
@@ -430,7 +430,7 @@ namespace Kies.Plugin.DeviceCommonLib
                             }
                             else if (dropInfo.ActualDropTarget.ToString().Contains("Kies.UI.Controls.MultiDragListView"))
                             {
-                                if (Memorymenu.Items.Count != 1 && UseViewEMemoryType != EMemoryType.Whole)
+                                if (Memorymenu.Items.Count == 1 || UseViewEMemoryType != EMemoryType.Whole)
                                 {
                                     this._bDragAndDropContextOpened = true;
                                     // With more than one memory, the target follows the memory the
@@ -616,7 +616,7 @@ namespace Kies.Plugin.DeviceCommonLib
                                         }
                                         else
                                         {
-                                            if (Memorymenu.Items.Count != 1 && UseViewEMemoryType != EMemoryType.Whole)
+                                            if (Memorymenu.Items.Count == 1 || UseViewEMemoryType != EMemoryType.Whole)
                                             {
                                                 this._bDragAndDropContextOpened = true;
                                                 if (DevInfo_Internal != null)

@@ -377,11 +377,11 @@ namespace Kies.Plugin.DeviceCommonLib
                 {
                     if (info.Error == CallError.None)
                     {
-                        SetPerformance(PerformanceType.Device2PC, true, false);
+                        SetPerformance(PerformanceType.Device2PC, false, false);
                     }
                     else
                     {
-                        SetPerformance(PerformanceType.Device2PC, true, true);
+                        SetPerformance(PerformanceType.Device2PC, false, true);
                     }
                     ShowLoadingAnimation = false;
                
@@ -395,7 +395,7 @@ namespace Kies.Plugin.DeviceCommonLib
                 }
                 else if (info.Status == CallStatus.Cancelled)
                 {
-                    SetPerformance(PerformanceType.Device2PC, true, true);
+                    SetPerformance(PerformanceType.Device2PC, false, true);
 
                     ShowLoadingAnimation = false;
                   

@@ -61,11 +61,12 @@ namespace Kies.Plugin.DeviceCommonLib
                     _deleteSuccessCnt++;
                     foreach (object[] array in listForRetryDelete)
                     {
-                        // A file leaves the retry list when its path and connection both match.
-                        // The connection is compared by reference, so it must be the same object
+                        // A file leaves the retry list when its path (plain, or in the "[PUOID]"
+                        // + id + path form it was deleted by) and connection both match. The
+                        // connection is compared by reference, so it must be the same object
                         // that was queued. Breaking right after Remove keeps the foreach
                         // enumerator valid.
-                        if (array[0].ToString() == info.FileInfo.Path.ToString() && array[1] == info.FileInfo.ConInfo)
+                        if ((array[0].ToString() == info.FileInfo.Path || (array.Length > 2 && "[PUOID]" + array[2] + array[0] == info.FileInfo.Path)) && array[1] == info.FileInfo.ConInfo)
                         {
                             listForRetryDelete.Remove(array);
                             break;
@@ -231,7 +232,8 @@ namespace Kies.Plugin.DeviceCommonLib
                 // delay on moment.
                 System.Threading.Thread.Sleep(100);
                 // A two-element entry holds the path and the connection. A longer entry also holds
-                // a prefix in slot 2, which goes in front of the path.
+                // the PUOID in slot 2, and the file is named "[PUOID]" + id + path as in the first
+                // pass.
                 if (array.ToList().Count == 2)
                 {
                     this.Plugin.DeviceHelper.Delete(array[1] as IDeviceConnectionInfo, array[0].ToString(), provider, Callback_RetryDeleteProgress);
@@ -239,7 +241,7 @@ namespace Kies.Plugin.DeviceCommonLib
                 else
                 {
                     this.Plugin.DeviceHelper.Delete(array[1] as IDeviceConnectionInfo,
-                                                         array[2].ToString() + array[0].ToString(), provider, Callback_RetryDeleteProgress);
+                                                         "[PUOID]" + array[2].ToString() + array[0].ToString(), provider, Callback_RetryDeleteProgress);
                 }
             }
         }
@@ -262,7 +264,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     {
                         foreach (object[] array in listForRetryDelete)
                         {
-                            if (array[0].ToString() == info.FileInfo.Path.ToString() && array[1] == info.FileInfo.ConInfo)
+                            if ((array[0].ToString() == info.FileInfo.Path || (array.Length > 2 && "[PUOID]" + array[2] + array[0] == info.FileInfo.Path)) && array[1] == info.FileInfo.ConInfo)
                             {
                                 listForRetryDelete.Remove(array);
                                 break;
@@ -688,9 +690,8 @@ namespace Kies.Plugin.DeviceCommonLib
 
                 if (this.ItemsTable != null && this.ItemsTable.Columns != null && SelectedItems != null)
                 {
-                    // Compares the column count with the selection count. This sets IsAllSelected
-                    // only when the two numbers happen to match.
-                    if ((this.ItemsTable.Columns.Count) == SelectedItems.Count)
+                    // All rows are selected when the selection holds every row of the view.
+                    if ((this.ItemsTable.DefaultView.Count) == SelectedItems.Count)
                         IsAllSelected = true;
                     else
                         IsAllSelected = false;

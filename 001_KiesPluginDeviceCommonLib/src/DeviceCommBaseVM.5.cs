@@ -673,6 +673,9 @@ namespace Kies.Plugin.DeviceCommonLib
 
                 DataRow foundRow = null;
                 int nSrcListIndex = -1;
+                // A view sorted on the key finds the row: DefaultView's indexes follow its filter
+                // and sort, not the order of ItemsTable.Rows.
+                DataView keyView = new DataView(ItemsTable, null, "FilePath, Position", DataViewRowState.CurrentRows);
                 foreach (object item in SelectedItems)
                 {
                     dataRowView = (DataRowView)item;
@@ -686,9 +689,9 @@ namespace Kies.Plugin.DeviceCommonLib
                         foundRow = ItemsTable.Rows.Find(new object[] { dataRowView.Row["FilePath"].ToString(), dataRowView.Row["Position"].ToString() });
                         if (foundRow != null)
                         {
-                            nSrcListIndex = ItemsTable.Rows.IndexOf(foundRow);
-                            if (ItemsTable.DefaultView[0] != null && nSrcListIndex > -1)
-                                Plugin.PluginHost.ClipboardManager.SelectedItems.Add(ItemsTable.DefaultView[0].DataView[ItemsTable.Rows.IndexOf(foundRow)] as DataRowView);
+                            nSrcListIndex = keyView.Find(new object[] { foundRow["FilePath"], foundRow["Position"] });
+                            if (nSrcListIndex > -1)
+                                Plugin.PluginHost.ClipboardManager.SelectedItems.Add(keyView[nSrcListIndex]);
                         }
                     }
                     else

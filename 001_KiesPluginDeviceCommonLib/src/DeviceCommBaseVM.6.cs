@@ -567,12 +567,12 @@ namespace Kies.Plugin.DeviceCommonLib
 			case EMemoryType.Whole:
 				if (this.DevInfo_Internal == null)
 				{
-					this._addMemoryPosiotion = "in";
+					this._addMemoryPosiotion = "out_add1";
 					this.DevInfo_Current = this.DevInfo_External;
 				}
 				else
 				{
-					this._addMemoryPosiotion = "out_add1";
+					this._addMemoryPosiotion = "in";
 					this.DevInfo_Current = this.DevInfo_Internal;
 				}
 				break;

@@ -549,12 +549,14 @@ namespace Kies
                 else
                 {
                     Application.Current.Dispatcher.InvokeShutdown();
+                    return;
                 }
             }
 
             if (MainWindow is MainWindow)
                 return;
 
+            _mainWindowVM.splashWindowShow();
             KiesPluginHost pluginHost = _mainWindowVM.PluginHost;
             pluginHost.LoadPluginCoreModule();
 

@@ -785,14 +785,16 @@ namespace Kies.MainFrame
             {
                 // A dummy device that arrives before any config has loaded forces the default
                 // DeviceHost XML to load early, so a host can still be created.
-                if (_deviceHostPluginInfo == null && deviceHelper.Device.IsDummyDevice && IsDeviceDetectTime)
+                if (_deviceHostPluginInfo == null && deviceHelper != null && deviceHelper.Device.IsDummyDevice && IsDeviceDetectTime)
                 {
                     LoadPluginConfiguration(DEFAULT_DEVICEHOST_XML_FILENAME);
                 }
 
-                // The null check on deviceHelper comes after line 755 already dereferences it.
-                // That is why only the _deviceHostPluginInfo half protects the creation below.
                 if (_deviceHostPluginInfo == null || deviceHelper == null)
+                    return;
+
+                // A phone whose host LoadPluginConfiguration already made is not added again.
+                if (_pluginTree.FindDeviceHostVM(deviceHelper) != null)
                     return;
 
                 // The plugin type must have a public constructor that takes this host. Activator
@@ -996,7 +998,7 @@ namespace Kies.MainFrame
 
             if (devicePluginInfo == null || devicePluginInfo.PluginType == null)
             {
-                KiesLogger.Log(devicePluginInfo.PluginName + @"을 로딩하는데 문제가 있습니다.");
+                KiesLogger.Log(devicePluginInfo?.PluginName + @"을 로딩하는데 문제가 있습니다.");
                 return;
             }
 
@@ -1159,6 +1161,16 @@ namespace Kies.MainFrame
                             }
                         }
                     }
+                }
+            }
+
+            // A phone that connected before the DeviceHost config was read was skipped by
+            // DeviceServiceCenter_OnDeviceConnected; its host is made now.
+            if (_deviceCenter != null)
+            {
+                foreach (IDeviceInfo device in _deviceCenter.GetConnectedDeviceList())
+                {
+                    DeviceServiceCenter_OnDeviceConnected(_deviceCenter.GetDeviceHelper(device));
                 }
             }
 
@@ -1460,11 +1472,8 @@ namespace Kies.MainFrame
                     return false;
                 }
 
-                // The comparison is an ordinal string CompareTo, not a numeric one. A plugin is
-                // rejected only when its SDKVersion string sorts after the host's. For example,
-                // "2.0" against a host "10.0" counts as lower, because the character '2' sorts
-                // after '1'.
-                if (pInfo.SDKVersion.CompareTo(EnvironVar.SDKVersion) > 0)
+                // A plugin is rejected when its SDK version is numerically higher than the host's.
+                if (new Version(pInfo.SDKVersion) > new Version(EnvironVar.SDKVersion))
                 {
                     KiesMessageBox.Show(Application.Current.MainWindow, pInfo.DllName + Kies.Locale.Resources.Res.MSG_CannotPluginLoad + Kies.Locale.Resources.Res.MSG_UpperSDKVersionInfo);
                     return false;

@@ -69,6 +69,11 @@ namespace Kies.MainFrame
             this.Loaded += new RoutedEventHandler(MainWindow_Loaded);
 
             Closing += MainWindow_Closing;
+            Closed += MainWindow_Closed;
+            // The splitter marks its own drags handled, so the side-bar width is taken from them
+            // with handledEventsToo.
+            ui_sidebarSplitter.AddHandler(System.Windows.Controls.Primitives.Thumb.DragDeltaEvent,
+                new System.Windows.Controls.Primitives.DragDeltaEventHandler(ui_sidebarSplitter_DragDelta), true);
 
             // When reading Settings throws ConfigurationException, the window keeps its default
             // size and start-up goes on.
@@ -113,6 +118,24 @@ namespace Kies.MainFrame
             }
 
             #endregion Auto Run Thread Control
+
+            // A device that connects before the detect time ends counts as connected before the
+            // start (KiesPluginHost.IsDeviceDetectTime).
+            Thread deviceDetectTimeThread = new Thread(VM.DeviceDetectTimeThread);
+            deviceDetectTimeThread.IsBackground = true;
+            deviceDetectTimeThread.Start();
+
+            // LoadedCommand hides the window while the plug-ins load behind the splash window, and
+            // may shut the application down; otherwise the window comes back once they are loaded.
+            MainWindowVM mainWindowVM = VM;
+            mainWindowVM.LoadedCommand.Execute(null);
+            mainWindowVM.splashWindowClose();
+            if (!((App)(Application.Current)).IsShutDown)
+            {
+                mainWindowVM.PluginHost.MainMenu.SetMenuCommand(Res.MNU_File, Res.MNU_ConnectedDevice, mainWindowVM.SerialSearchCommand);
+                mainWindowVM.PluginHost.MainMenu.SetMenuCommand(Res.MNU_Help, Res.MNU_Help, mainWindowVM.KiesHelpCommand);
+                Show();
+            }
         }
 
         /// <summary>
@@ -121,6 +144,8 @@ namespace Kies.MainFrame
         /// </summary>
         void MainWindow_Closed(object sender, EventArgs e)
         {
+            VM.ClosedCommand.Execute(null);
+
             this.Closing -= new CancelEventHandler(MainWindow_Closing);
             this.Closed -= new EventHandler(MainWindow_Closed);
 
@@ -151,12 +176,12 @@ namespace Kies.MainFrame
                 return;
             }
 
-            this.IsSelectedBusy = true;
-
             PluginTreeItemVM newItem = e.NewValue as PluginTreeItemVM;
             if (newItem == null) return;
             TreeView tempTreeView = sender as TreeView;
             if (tempTreeView == null) return;
+
+            this.IsSelectedBusy = true;
 
             // The ItemsSource must contain only PluginCategoryVM. Any other element type makes the
             // foreach cast throw.
@@ -594,18 +619,19 @@ namespace Kies.MainFrame
             return _isFullKies;
         }
         /// <summary>
-        /// Full mode shows the side bar at its saved width; lite mode has no side bar, so the
-        /// side column (Auto) shrinks to nothing.
+        /// Full mode shows the side bar at its saved width, which the splitter then changes; lite
+        /// mode has no side bar, so the side column (Auto) shrinks to nothing.
         /// </summary>
         public void ChangeFullModeKiesUI()
         {
             _isFullKies = true;
-            MainTree.Width = ((MainWindowVM)this.DataContext).SideBarWidth;
+            _sideColumn.Width = new GridLength(((MainWindowVM)this.DataContext).SideBarWidth);
             VisibilityMainTree(Visibility.Visible);
         }
         public void ChangeLiteModeKiesUI()
         {
             _isFullKies = false;
+            _sideColumn.Width = GridLength.Auto;
             VisibilityMainTree(Visibility.Collapsed);
         }
         public void VisibilityMainTree(System.Windows.Visibility visibilty)
@@ -634,6 +660,88 @@ namespace Kies.MainFrame
         private void ui_InitializeColumn(object sender, RoutedEventArgs e)
         {
         }
+
+        #region View events handed to the view model's commands
+
+        private MainWindowVM VM
+        {
+            get { return (MainWindowVM)this.DataContext; }
+        }
+
+        /// <summary>
+        /// Alt+F4 is marked handled once the view model has started its close flow, so the window
+        /// closes only when that flow, which first asks about running device tasks, closes it.
+        /// </summary>
+        private void MainWindow_PreviewKeyDown(object sender, KeyEventArgs e)
+        {
+            VM.PreviewKeyDownCommand.Execute(e);
+            if (e.KeyboardDevice.Modifiers == ModifierKeys.Alt && e.SystemKey == Key.F4)
+            {
+                e.Handled = true;
+            }
+        }
+
+        private void MainWindow_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            VM.PreviewMouseLeftButtonDownCommand.Execute(e);
+        }
+
+        private void MainWindow_Activated(object sender, EventArgs e)
+        {
+            VM.ActivatedCommand.Execute(e);
+        }
+
+        private void MainWindow_Deactivated(object sender, EventArgs e)
+        {
+            VM.DeactivatedCommand.Execute(e);
+        }
+
+        private void ui_titleBar_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            VM.TitlebarMouseLeftButtonDownCommand.Execute(this);
+        }
+
+        private void ui_statusBar_Loaded(object sender, RoutedEventArgs e)
+        {
+            VM.StatusBarLoadedCommand.Execute(sender);
+        }
+
+        private void ui_mediaController_Loaded(object sender, RoutedEventArgs e)
+        {
+            VM.MediaControllerLoadedCommand.Execute(sender);
+        }
+
+        private void ui_playerSlider_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            ((MediaControllerVM)ui_mediaController.DataContext).PlayerSliderPreviewMouseLeftButtonDownCommand.Execute(e);
+        }
+
+        private void ui_playerSlider_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            ((MediaControllerVM)ui_mediaController.DataContext).PlayerSliderPreviewMouseLeftButtonUpCommand.Execute(e);
+        }
+
+        private void ui_mainPanel_SizeChanged(object sender, SizeChangedEventArgs e)
+        {
+            VM.SizeChangedCommand.Execute(e);
+        }
+
+        private void ui_contentArea_SizeChanged(object sender, SizeChangedEventArgs e)
+        {
+            VM.ContentAreaSizeChangedCommand.Execute(e);
+        }
+
+        private void ui_sidebarSplitter_DragDelta(object sender, System.Windows.Controls.Primitives.DragDeltaEventArgs e)
+        {
+            VM.SidebarDragDeltaCommand.Execute(e);
+        }
+
+        private void ui_rightThumb_DragDelta(object sender, System.Windows.Controls.Primitives.DragDeltaEventArgs e)
+        {
+            VM.RightThumbResizeDragDeltaCommand.Execute(e);
+        }
+
+        #endregion
 
         /// <summary>
         /// Number of popup frames currently open, as tracked by KiesPopupFrame.

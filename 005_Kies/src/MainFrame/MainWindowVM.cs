@@ -82,6 +82,7 @@ namespace Kies.MainFrame
         private Visibility _SplashLoadingVisbility = Visibility.Collapsed;
         private IntPtr hWindow = IntPtr.Zero;
         private SplashWindow _splashWindow;
+        private volatile bool _isSplashClosed = false;
         private RelayCommand _TitlebarMouseLeftButtonDownCommand;
         private int _LastTitleClickTickCount = 0;
         private RelayCommand _PreviewMouseLeftButtonDownCommand;
@@ -1015,7 +1016,22 @@ namespace Kies.MainFrame
                 {
                     _splashWindow.Dispatcher.InvokeShutdown();
                 };
+            if (_isSplashClosed)
+                _splashWindow.Dispatcher.BeginInvoke(new Action(_splashWindow.Close));
             System.Windows.Threading.Dispatcher.Run();
+        }
+
+        /// <summary>
+        /// Closes the splash window on its own thread once the main window has loaded, and tells
+        /// the host. A splash thread that has not built its window yet closes it as soon as it has.
+        /// </summary>
+        public void splashWindowClose()
+        {
+            _isSplashClosed = true;
+            SplashWindow splashWindow = _splashWindow;
+            if (splashWindow != null)
+                splashWindow.Dispatcher.BeginInvoke(new Action(splashWindow.Close));
+            PluginHost.SplashWindowClosed();
         }
         #endregion
 

@@ -1032,7 +1032,7 @@ namespace Kies.MainFrame {
                 if (PluginHost.PluginTree.CurrentPlugin != null
                     && PluginHost.PluginTree.CurrentPlugin.ToString() == "Kies.Plugin.MusicStore.CP.GarnoFen.GarnoFenStorePlugin")
                 {
-                    ThumbnailToolbarPlayAndPasuseButton.Enabled = false;
+                    ThumbnailToolbarPreviousButton.Enabled = false;
                 }
                 else
                 {
@@ -1373,7 +1373,7 @@ namespace Kies.MainFrame {
                 if (PluginHost.PluginTree.CurrentPlugin != null
                     && PluginHost.PluginTree.CurrentPlugin.ToString() == "Kies.Plugin.MusicStore.CP.GarnoFen.GarnoFenStorePlugin")
                 {
-                    ThumbnailToolbarPlayAndPasuseButton.Enabled = false;
+                    ThumbnailToolbarNextButton.Enabled = false;
                 }
                 else
                 {
@@ -1846,8 +1846,8 @@ namespace Kies.MainFrame {
         }
 
         /// <summary>
-        /// The subtitle toggle offers Hide while subtitles are shown. Both items are hidden when no
-        /// video is shown.
+        /// The subtitle toggle offers Hide while subtitles are shown and Show while they are hidden.
+        /// Both items are hidden when no video is shown.
         /// </summary>
         public bool SetShowHideSubtitleCommand_CanExecute()
         {
@@ -1860,16 +1860,13 @@ namespace Kies.MainFrame {
                     {
                         if (vfsv.IsShowSubtitle())
                         {
-                            if (vfsv.IsShowSubtitle())
-                            {
-                                PluginHost.MainMenu.ShowMenuCommand(Res.MNU_View, Res.MNU_HideSubtitles);
-                                PluginHost.MainMenu.HideMenuCommand(Res.MNU_View, Res.MNU_ShowSubtitles);
-                            }
-                            else
-                            {
-                                PluginHost.MainMenu.ShowMenuCommand(Res.MNU_View, Res.MNU_ShowSubtitles);
-                                PluginHost.MainMenu.HideMenuCommand(Res.MNU_View, Res.MNU_HideSubtitles);
-                            }
+                            PluginHost.MainMenu.ShowMenuCommand(Res.MNU_View, Res.MNU_HideSubtitles);
+                            PluginHost.MainMenu.HideMenuCommand(Res.MNU_View, Res.MNU_ShowSubtitles);
+                        }
+                        else
+                        {
+                            PluginHost.MainMenu.ShowMenuCommand(Res.MNU_View, Res.MNU_ShowSubtitles);
+                            PluginHost.MainMenu.HideMenuCommand(Res.MNU_View, Res.MNU_HideSubtitles);
                         }
                     }
                 }
@@ -2251,7 +2248,7 @@ namespace Kies.MainFrame {
                         if (VolumePosition > 0)
                             _prevVolume = VolumePosition;
 
-                        Player.Volume = (!_IsMute) ? 0 : _prevVolume;
+                        Player.Volume = (_IsMute) ? 0 : _prevVolume;
 
                         VolumePosition = 0;
 

@@ -100,12 +100,10 @@ namespace Kies.MainFrame
                 if (Children.Count > 0)
                 {
                     // The index now names the item after the removed one. Example: removing index
-                    // 1 of 3 leaves 2 children, and the selection moves to index 2 if it exists,
-                    // otherwise to the last child (index 1).
-                    if (currentIndex + 1 > Children.Count)
+                    // 1 of 3 leaves 2 children, and the selection moves to the old index 2, now
+                    // index 1; removing the last child moves it to the new last child.
+                    if (currentIndex >= Children.Count)
                         currentIndex = Children.Count - 1;
-                    else
-                        currentIndex++;
 
                     if (currentIndex >= 0 && currentIndex < Children.Count)
                         ((PluginVM)Children[currentIndex]).IsSelected = true;

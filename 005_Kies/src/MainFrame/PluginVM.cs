@@ -189,9 +189,9 @@ namespace Kies.MainFrame
             {
                 if (IsSelected && this.Plugin != PluginTree.CurrentPlugin)
                 {
-                    // A device plugin whose contents are still loading, or which asked to skip one
+                    // A device host whose contents are still loading, or which asked to skip one
                     // selection, is refused and the old selection is put back.
-                    if (Plugin.CategoryType == PluginCategoryEnum.Device && !Plugin.IsLoading && Plugin is IDeviceHost && (Plugin as IDeviceHost).DeviceHelper != null)
+                    if (Plugin.CategoryType == PluginCategoryEnum.DeviceHost && !Plugin.IsLoading && Plugin is IDeviceHost && (Plugin as IDeviceHost).DeviceHelper != null)
                     {
                         ILoadingDeviceContents contents = Plugin as ILoadingDeviceContents;
                         if (contents != null && !contents.isContentsLoadingCompleted)

@@ -242,7 +242,7 @@ namespace Kies.MainFrame
             if (dt != null)
             {
                 dt.Stop();
-                dt.Tick -= dt_Tick;
+                dt.Tick -= dtTask_Tick;
 
                 if (_AllTaskList != null)
                 {
@@ -604,7 +604,7 @@ namespace Kies.MainFrame
             {
                 TaskItemVM mvfirst = TaskList.FirstOrDefault();
                 //현재 강조중인 Task가 없으면 - idle인 상태 일경우 
-                if (mvfirst != null && !mvfirst.IsRunning)
+                if (mvfirst != null && mvfirst != vm && !mvfirst.IsRunning)
                 {
                     // An idle front item that is being displaced gets its count set to the limit,
                     // so rotation does not pick it again.

@@ -13,7 +13,10 @@ namespace Kies.Popup
             this.SizeChanged += new SizeChangedEventHandler(HelpWindow_SizeChanged);
             Topmost = false;
            // Language and region are inserted into the query string as given, without escaping.
-           string url = string.Format("http://helpserver.example/help/kies20.jsp?lang={0}&region={1}", language, region);
+           // The help server is the setting HelpServerURL; the window needs an address, so the
+           // original server stays the default.
+           string url = string.Format("{0}/help/kies20.jsp?lang={1}&region={2}",
+               Kies.Common.Util.RegistryManager.GetValue(string.Empty, "HelpServerURL", "http://helpserver.example"), language, region);
             ui_webBrowser.Source = new Uri(url);
         }
 

@@ -115,7 +115,9 @@ namespace Kies.MainFrame.Popup
         bool _isReported = false;
         int _userSelection = 0;
 
-        String _ccrUrl = "http://crashreport.example/crashLog/upload/crashdata/";
+        // The crash-report server is the setting CCRServerURL; without it the upload fails and is
+        // only logged.
+        String _ccrUrl = Kies.Common.Util.RegistryManager.GetValue(string.Empty, "CCRServerURL", string.Empty) + "/crashLog/upload/crashdata/";
 
 
         public ExceptionPopupVM(string strOutput, Exception orgException, Kies.Interface.Framework.IPluginHost pluginHost)
