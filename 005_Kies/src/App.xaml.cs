@@ -28,6 +28,8 @@ namespace Kies
     using System.Runtime.Remoting;
     using Kies.UI.Util;
 	using Kies.Locale.Resources;
+    using Kies.MainFrame.Popup;
+    using Kies.UI.Dialogs;
     /// <summary>
     /// Interaction logic for App.xaml
     /// </summary>
@@ -826,6 +828,17 @@ namespace Kies
 
             KiesLogger.Log("Unhandled Exception : " + exceptionMessage);
             #endregion
+
+            // The crash popup reads the host's settings, so it is shown once the main window has
+            // one; the user's choice (1 sent, 2 go on) is the result.
+            if (pluginHost != null)
+            {
+                ExceptionPopupVM exceptionPopupVM = new ExceptionPopupVM(exceptionMessage, e.Exception, pluginHost);
+                ExceptionPopup exceptionPopup = new ExceptionPopup();
+                exceptionPopup.DataContext = exceptionPopupVM;
+                KiesPopupFrame.Show(Application.Current.MainWindow, exceptionPopup, Res.MNU_Notice);
+                return exceptionPopupVM.UserSelection;
+            }
 
             return 2; //Shutdown
         }

@@ -41,11 +41,6 @@ namespace DevicePhone
             _timer.Change(PollInterval, Timeout.Infinite);
         }
 
-        public StandInPhone Phone
-        {
-            get { return _phone; }
-        }
-
         private void Poll(object state)
         {
             lock (this)

@@ -2,7 +2,10 @@
 // that 003_DevFileServiceLib describes). The phone's storage is a plain folder on this machine,
 // the one named by KIES_STANDIN_PHONE_DIR (see PhoneService). Phone paths are full paths inside
 // that folder. Optional files at the folder's root:
-//   phone.ini   lines "Key=Value" with the phone's properties (ModelName, PhoneNumber, IMEI, ...)
+//   phone.ini   lines "Key=Value" with the phone's properties (ModelName, PhoneNumber, IMEI, ...),
+//               read when the phone connects; it may also change what the device service reports
+//               of every phone (Type, DeviceConnectionMode, ConnectionMode, IsDummyDevice,
+//               IsForeignClassic, Services), whose plain values are the defaults below
 //   phone.lock  while present the phone is locked
 //   Playlists\  one "<name>.m3u" file per playlist, one item path (relative to the root) a line
 using System;
@@ -32,6 +35,7 @@ namespace DevicePhone
         public StandInPhone(string folder)
         {
             Root = Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar);
+            Info = ReadInfo();
 
             _watcher = new FileSystemWatcher(Root);
             _watcher.IncludeSubdirectories = true;
@@ -56,6 +60,69 @@ namespace DevicePhone
             get { return File.Exists(Path.Combine(Root, LockFileName)); }
         }
 
+        /// <summary>
+        /// The phone's properties from phone.ini as it was when the phone connected; empty when
+        /// there is no such file.
+        /// </summary>
+        public Dictionary<string, string> Info { get; private set; }
+
+        #region What the device service reports
+
+        /// <summary>
+        /// The kind of device, a name of DeviceType: a plain folder is mass storage.
+        /// </summary>
+        public string Type
+        {
+            get { return GetInfo("Type", "MassStorage"); }
+        }
+
+        /// <summary>
+        /// How the phone as a whole is connected, a name of DeviceConnectMode.
+        /// </summary>
+        public string DeviceConnectionMode
+        {
+            get { return GetInfo("DeviceConnectionMode", "Connected_MTP"); }
+        }
+
+        /// <summary>
+        /// How the phone's memory is reached, a name of ConnectionMode: a folder is mass storage.
+        /// </summary>
+        public string ConnectionMode
+        {
+            get { return GetInfo("ConnectionMode", "MassStorageClass"); }
+        }
+
+        /// <summary>
+        /// True for a placeholder shown while a phone is still being identified; the stand-in is
+        /// known in full as soon as it connects.
+        /// </summary>
+        public bool IsDummyDevice
+        {
+            get { return bool.Parse(GetInfo("IsDummyDevice", bool.FalseString)); }
+        }
+
+        public bool IsForeignClassic
+        {
+            get { return bool.Parse(GetInfo("IsForeignClassic", bool.FalseString)); }
+        }
+
+        /// <summary>
+        /// The services the phone offers, a comma list of DeviceServiceEnum names: the media
+        /// players, e-books and playlists that the stand-in carries out.
+        /// </summary>
+        public string Services
+        {
+            get { return GetInfo("Services", "PodMusicPlayer,PodVideoPlayer,PodPhoto,POD_EBOOK,PODPlayList,Playlist,SUPPORT_APP_CP"); }
+        }
+
+        private string GetInfo(string key, string defaultValue)
+        {
+            string value;
+            return Info.TryGetValue(key, out value) ? value : defaultValue;
+        }
+
+        #endregion
+
         private void Raise(Action<string> handler, string path)
         {
             if (handler != null && !IsControlFile(path))
@@ -77,10 +144,7 @@ namespace DevicePhone
             return Path.GetFullPath(Path.Combine(Root, phonePath));
         }
 
-        /// <summary>
-        /// Reads the phone's properties from phone.ini; empty when the file is missing.
-        /// </summary>
-        public Dictionary<string, string> ReadInfo()
+        private Dictionary<string, string> ReadInfo()
         {
             Dictionary<string, string> info = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             string infoFile = Path.Combine(Root, InfoFileName);

@@ -24,19 +24,9 @@ namespace GongSolutions.Wpf.DragDrop
         // The drag in progress in this application, handed to every DropInfo while it runs.
         private static DragInfo _currentDrag;
 
-        public static bool GetIsDragSource(UIElement target)
-        {
-            return (bool)target.GetValue(IsDragSourceProperty);
-        }
-
         public static void SetIsDragSource(UIElement target, bool value)
         {
             target.SetValue(IsDragSourceProperty, value);
-        }
-
-        public static bool GetIsDropTarget(UIElement target)
-        {
-            return (bool)target.GetValue(IsDropTargetProperty);
         }
 
         public static void SetIsDropTarget(UIElement target, bool value)

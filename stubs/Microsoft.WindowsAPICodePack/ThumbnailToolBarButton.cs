@@ -1,6 +1,6 @@
 // Stand-in for the Windows API Code Pack (Microsoft.WindowsAPICodePack.Taskbar): a button on a
-// window's taskbar thumbnail. It keeps its icon, tooltip and state and raises Click when a host
-// clicks it.
+// window's taskbar thumbnail. It keeps the icon, tooltip and state the program gives it; with no
+// taskbar behind the stand-in, nothing clicks it, so Click is never raised.
 using System;
 using System.Drawing;
 
@@ -12,7 +12,6 @@ namespace Microsoft.WindowsAPICodePack.Taskbar
         {
             Icon = icon;
             Tooltip = tooltip;
-            Enabled = true;
         }
 
         public event EventHandler<ThumbnailButtonClickedEventArgs> Click;
@@ -23,24 +22,11 @@ namespace Microsoft.WindowsAPICodePack.Taskbar
 
         public bool Enabled { get; set; }
 
-        internal bool IsDisposed { get; private set; }
-
         /// <summary>
-        /// Clicks the button as the taskbar would: only an enabled button that is not disposed
-        /// raises Click.
+        /// The button holds nothing of the taskbar's to let go of.
         /// </summary>
-        public void PerformClick()
-        {
-            EventHandler<ThumbnailButtonClickedEventArgs> handler = Click;
-            if (Enabled && !IsDisposed && handler != null)
-            {
-                handler(this, new ThumbnailButtonClickedEventArgs());
-            }
-        }
-
         public void Dispose()
         {
-            IsDisposed = true;
         }
     }
 }

@@ -708,6 +708,18 @@ namespace Kies.MainFrame
 
         private void DeviceCenter_OnDiscInsertedEvent(string driveLetter, bool isAudioCD)
         {
+            // A disc host is made from the DiscHost config, like a device host from the DeviceHost
+            // one; without that config (read with the plugin tree) there is none. It is named after
+            // its drive, which is how the eject finds it again.
+            if (_discHostPluginInfo == null)
+            {
+                return;
+            }
+
+            IDiscHost discHost = (IDiscHost)Activator.CreateInstance(_discHostPluginInfo.PluginType, this);
+            discHost.PluginInfo = _discHostPluginInfo;
+            discHost.PluginName = driveLetter;
+            _pluginTree.AddPlugin(discHost);
         }
 
         private void DeviceCenter_OnDeviceDisconnected(IDeviceHelper deviceHelper)

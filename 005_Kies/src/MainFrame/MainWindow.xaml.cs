@@ -133,7 +133,13 @@ namespace Kies.MainFrame
             if (!((App)(Application.Current)).IsShutDown)
             {
                 mainWindowVM.PluginHost.MainMenu.SetMenuCommand(Res.MNU_File, Res.MNU_ConnectedDevice, mainWindowVM.SerialSearchCommand);
+                mainWindowVM.PluginHost.MainMenu.SetMenuCommand(Res.MNU_File, Res.MNU_AirMessage, mainWindowVM.ExecKiesAirMessageCommand);
+                mainWindowVM.PluginHost.MainMenu.SetMenuCommand(Res.MNU_View, Res.MNU_DefaultTheme, mainWindowVM.DefaultThemeCommand);
+                mainWindowVM.PluginHost.MainMenu.SetMenuCommand(Res.MNU_View, Res.MNU_SimpleTheme, mainWindowVM.SimpleThemeCommand);
                 mainWindowVM.PluginHost.MainMenu.SetMenuCommand(Res.MNU_Help, Res.MNU_Help, mainWindowVM.KiesHelpCommand);
+                mainWindowVM.PluginHost.MainMenu.SetMenuCommand(Res.MNU_Help, Res.MNU_VideoGuide, mainWindowVM.ExecKiesVideoGuideCommand);
+                mainWindowVM.PluginHost.MainMenu.SetMenuCommand(Res.MNU_Help, Res.MNU_AllShareWeb, mainWindowVM.ExecAllShareCommand);
+                mainWindowVM.PluginHost.MainMenu.SetMenuCommand(Res.MNU_Help, Res.MNU_ForceCrash, mainWindowVM.ForceCrashMenuCommand);
                 Show();
             }
         }

@@ -2494,7 +2494,7 @@ namespace Kies.MainFrame
             {
                 try
                 {
-                    System.Diagnostics.Process.Start("http://www.media-play.example");
+                    System.Diagnostics.Process.Start(RegistryManager.GetValue(string.Empty, "AllShareURL", "http://www.media-play.example"));
                 }
                 catch (Exception)
                 {

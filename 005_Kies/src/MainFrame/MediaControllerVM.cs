@@ -3182,8 +3182,18 @@ namespace Kies.MainFrame {
             }
         }
 
+        /// <summary>
+        /// The View menu's checkable size items (see InitMainMenu) act as one choice: the item of
+        /// the chosen size is checked and the other cleared. Full screen is not one of them and
+        /// leaves them as they are.
+        /// </summary>
         public void CheckContextMenuOfVideoSize(object Parameter)
         {
+            if (VideoScreenSizeContextType.FullScreen.Equals(Parameter))
+                return;
+
+            PluginHost.MainMenu.GetCategorySubMenu(Res.MNU_View, Res.MNU_VideoScreenRealSize).IsChecked = VideoScreenSizeContextType.OriginalSize.Equals(Parameter);
+            PluginHost.MainMenu.GetCategorySubMenu(Res.MNU_View, Res.MNU_SetWindow).IsChecked = VideoScreenSizeContextType.ScreenSize.Equals(Parameter);
         }
 
         /// <summary>

@@ -166,8 +166,28 @@ namespace Kies.MainFrame
 
         }
 
+        /// <summary>
+        /// Selecting a playlist hands it to its plugin as the selected playlist and makes that
+        /// plugin current (the new one loads before the old one unloads, as in PluginVM); the tree
+        /// is then told a playlist was selected, which shows the plugin's view again.
+        /// </summary>
         protected override void OnSelected()
         {
+            if (!IsSelected)
+                return;
+
+            IPlugin plugin = ((PluginVM)Parent).Plugin;
+            ((IPlaylistFramework)plugin).SelectedPlaylist = this.PluginPlaylist;
+            if (PluginTree.CurrentPlugin != plugin)
+            {
+                plugin.LoadPlugin();
+                if (PluginTree.CurrentPlugin != null)
+                {
+                    PluginTree.CurrentPlugin.UnloadPlugin();
+                }
+                PluginTree.CurrentPlugin = plugin;
+            }
+            PluginTree.IsPlayListSelected = true;
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 // Kies.Common.DeviceService.Device: a connected stand-in phone as the pages see it. What the phone
 // says about itself comes from its phone.ini (see stubs/DevicePhone); what it does not say is
-// taken from its folder. Its one memory is the phone's folder.
+// taken from its folder. What the device service reports of it (its kind, how it is connected,
+// whether it is a placeholder) comes from the phone. Its one memory is the phone's folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -41,7 +42,7 @@ namespace Kies.Common.DeviceService
         {
             Helper = helper;
             _phone = phone;
-            _info = phone.ReadInfo();
+            _info = phone.Info;
             _phoneInfoHelper = new PhoneInfoHelper(_info);
             _deviceConnectionList.Add(new DeviceConnectionInfo(this, phone, _info));
 
@@ -72,7 +73,7 @@ namespace Kies.Common.DeviceService
             }
         }
 
-        internal string GetInfo(string key, string defaultValue)
+        private string GetInfo(string key, string defaultValue)
         {
             string value;
             return _info.TryGetValue(key, out value) ? value : defaultValue;
@@ -136,12 +137,12 @@ namespace Kies.Common.DeviceService
 
         public DeviceType Type
         {
-            get { return DeviceType.MassStorage; }
+            get { return (DeviceType)Enum.Parse(typeof(DeviceType), _phone.Type); }
         }
 
         public DeviceConnectMode DeviceConnectionMode
         {
-            get { return DeviceConnectMode.Connected_MTP; }
+            get { return (DeviceConnectMode)Enum.Parse(typeof(DeviceConnectMode), _phone.DeviceConnectionMode); }
         }
 
         public List<IDeviceConnectionInfo> DeviceConnectionList
@@ -149,18 +150,14 @@ namespace Kies.Common.DeviceService
             get { return _deviceConnectionList; }
         }
 
-        /// <summary>
-        /// The stand-in phone is known in full as soon as it connects, so it is never shown as a
-        /// placeholder while connecting.
-        /// </summary>
         public bool IsDummyDevice
         {
-            get { return false; }
+            get { return _phone.IsDummyDevice; }
         }
 
         public bool IsForeignClassic
         {
-            get { return false; }
+            get { return _phone.IsForeignClassic; }
         }
 
         public MusicInfo MusicInfo

@@ -1,6 +1,7 @@
 // Kies.Common.DeviceService.DeviceConnectionInfo: the memory of a connected phone, reached as a
-// plain folder (mass storage). Its files are named by their full paths, which start with Drive;
-// their PUOID and object ID are the path below the memory's root, written with '/'.
+// plain folder; the connection mode it reports is the phone's. Its files are named by their full
+// paths, which start with Drive; their PUOID and object ID are the path below the memory's root,
+// written with '/'.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,9 +33,12 @@ namespace Kies.Common.DeviceService
 
         public ConnectionMode ConnectionMode
         {
-            get { return ConnectionMode.MassStorageClass; }
+            get { return (ConnectionMode)Enum.Parse(typeof(ConnectionMode), _phone.ConnectionMode); }
         }
 
+        /// <summary>
+        /// The stand-in phone has one memory, its folder: its own, the first internal one.
+        /// </summary>
         public VolumeInfo VolumeInfo
         {
             get { return VolumeInfo.Internal; }

@@ -22,7 +22,6 @@ namespace Kies.Common.DeviceService
     public class DeviceHelper : IDeviceHelper
     {
         private const string PuoidPrefix = "[PUOID]";
-        private const string DefaultServices = "PodMusicPlayer,PodVideoPlayer,PodPhoto,POD_EBOOK,PODPlayList,Playlist,SUPPORT_APP_CP";
 
         private readonly StandInPhone _phone;
         private readonly IFileFormatManager _fileFormatManager;
@@ -75,12 +74,11 @@ namespace Kies.Common.DeviceService
         }
 
         /// <summary>
-        /// The services are the phone.ini list "Services"; a phone that gives none offers the
-        /// media players, e-books and playlists that the stand-in phone carries out.
+        /// The services are the ones the phone names.
         /// </summary>
         public bool CheckSupportApp(DeviceServiceEnum service)
         {
-            return _device.GetInfo("Services", DefaultServices).Split(',')
+            return _phone.Services.Split(',')
                 .Any(name => string.Equals(name.Trim(), service.ToString(), StringComparison.OrdinalIgnoreCase));
         }
 

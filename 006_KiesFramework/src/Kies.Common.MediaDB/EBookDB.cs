@@ -1,18 +1,13 @@
-// Kies.Common.MediaDB.EBookDB: the PC library of e-books. Its records live in the core database's
-// "EBook" table.
-using System.Data;
-
+// Kies.Common.MediaDB.EBookDB: the PC library of e-books, made by the host on its core database
+// (PluginHost.EBookDB). No job of the program reads or writes it.
 using Kies.Interface.Database;
 
 namespace Kies.Common.MediaDB
 {
     public class EBookDB : IEBookDB
     {
-        private readonly DataTable _table;
-
         public EBookDB(IDBManager db)
         {
-            _table = ((DBManager.DBManager)db).OpenTable("EBook");
         }
     }
 }

@@ -1,7 +1,5 @@
-// Kies.Common.MediaDB.MusicDB: the PC library of music. Its records live in the core database's
-// "Music" table. It keeps the image helper it is made with.
-using System.Data;
-
+// Kies.Common.MediaDB.MusicDB: the PC library of music, made by the host on its core database
+// (PluginHost.MusicDB). No job of the program reads or writes it.
 using Kies.Interface.Database;
 using Kies.Interface.Multimedia.Imaging;
 
@@ -9,13 +7,8 @@ namespace Kies.Common.MediaDB
 {
     public class MusicDB : IMusicDB
     {
-        private readonly DataTable _table;
-        private readonly IImageHelper _imageHelper;
-
         public MusicDB(IDBManager db, IImageHelper imageHelper)
         {
-            _table = ((DBManager.DBManager)db).OpenTable("Music");
-            _imageHelper = imageHelper;
         }
     }
 }

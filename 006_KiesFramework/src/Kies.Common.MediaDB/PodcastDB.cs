@@ -1,18 +1,13 @@
-// Kies.Common.MediaDB.PodcastDB: the PC library of podcasts. Its records live in the core database's
-// "Podcast" table.
-using System.Data;
-
+// Kies.Common.MediaDB.PodcastDB: the PC library of podcasts, made by the host on its core database
+// (PluginHost.PodcastDB). No job of the program reads or writes it.
 using Kies.Interface.Database;
 
 namespace Kies.Common.MediaDB
 {
     public class PodcastDB : IPodcastDB
     {
-        private readonly DataTable _table;
-
         public PodcastDB(IDBManager db)
         {
-            _table = ((DBManager.DBManager)db).OpenTable("Podcast");
         }
     }
 }

@@ -1,5 +1,5 @@
 // Kies.Common.MediaPlay.VideoEncoderManager: the host's video encoder service
-// (PluginHost.VideoEncoderManager), made for the plug-in host.
+// (PluginHost.VideoEncoderManager), made for the plug-in host. No job of the program encodes video.
 using Kies.Interface.Framework;
 using Kies.Interface.Multimedia;
 
@@ -7,11 +7,8 @@ namespace Kies.Common.MediaPlay
 {
     public class VideoEncoderManager : IVideoEncoder
     {
-        private readonly IPluginHost _host;
-
         public VideoEncoderManager(IPluginHost host)
         {
-            _host = host;
         }
     }
 }

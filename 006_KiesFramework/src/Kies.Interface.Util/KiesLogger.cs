@@ -1,10 +1,10 @@
 /*
  * The program's static log. InitLogLevel takes the level from the settings; a level of 0 or less
- * turns Log off. Lines go to the trace listeners (the debugger output on Windows), each with its
- * time. OutputDebugString writes to the same output whatever the level.
+ * turns Log off. Lines go to the program's log file (THNRLogger). OutputDebugString writes to the
+ * trace listeners (the debugger output on Windows) whatever the level.
  */
-using System;
 using System.Diagnostics;
+using Kies.Common.Util;
 
 namespace Kies.Interface.Util
 {
@@ -21,7 +21,7 @@ namespace Kies.Interface.Util
         {
             if (_logLevel > 0)
             {
-                Trace.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + " " + message, "Kies");
+                THNRLogger.Log(message);
             }
         }
 

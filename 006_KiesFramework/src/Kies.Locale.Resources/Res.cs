@@ -76,6 +76,14 @@ namespace Kies.Locale.Resources
             }
         }
 
+        public static string MNU_AirMessage
+        {
+            get
+            {
+                return resourceManager.GetString("MNU_AirMessage", resourceCulture);
+            }
+        }
+
         public static string MNU_AlbumName
         {
             get
@@ -89,6 +97,14 @@ namespace Kies.Locale.Resources
             get
             {
                 return resourceManager.GetString("MNU_AllShare", resourceCulture);
+            }
+        }
+
+        public static string MNU_AllShareWeb
+        {
+            get
+            {
+                return resourceManager.GetString("MNU_AllShareWeb", resourceCulture);
             }
         }
 
@@ -137,6 +153,14 @@ namespace Kies.Locale.Resources
             get
             {
                 return resourceManager.GetString("MNU_Copy", resourceCulture);
+            }
+        }
+
+        public static string MNU_DefaultTheme
+        {
+            get
+            {
+                return resourceManager.GetString("MNU_DefaultTheme", resourceCulture);
             }
         }
 
@@ -201,6 +225,14 @@ namespace Kies.Locale.Resources
             get
             {
                 return resourceManager.GetString("MNU_File", resourceCulture);
+            }
+        }
+
+        public static string MNU_ForceCrash
+        {
+            get
+            {
+                return resourceManager.GetString("MNU_ForceCrash", resourceCulture);
             }
         }
 
@@ -428,6 +460,14 @@ namespace Kies.Locale.Resources
             }
         }
 
+        public static string MNU_SimpleTheme
+        {
+            get
+            {
+                return resourceManager.GetString("MNU_SimpleTheme", resourceCulture);
+            }
+        }
+
         public static string MNU_SortDecrease
         {
             get
@@ -489,6 +529,14 @@ namespace Kies.Locale.Resources
             get
             {
                 return resourceManager.GetString("MNU_Video", resourceCulture);
+            }
+        }
+
+        public static string MNU_VideoGuide
+        {
+            get
+            {
+                return resourceManager.GetString("MNU_VideoGuide", resourceCulture);
             }
         }
 

@@ -7,7 +7,5 @@ namespace Kies.UI.Dialogs
     public interface IPopupFrameXButton
     {
         event SetXButtonEnable XButtonEnabled;
-
-        void SetXButtonEnable(bool isEnabled);
     }
 }

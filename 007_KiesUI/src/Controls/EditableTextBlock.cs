@@ -32,9 +32,6 @@ namespace Kies.UI.Controls
         public static readonly DependencyProperty IsInEditModeProperty = DependencyProperty.Register("IsInEditMode", typeof(bool), typeof(EditableTextBlock),
             new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnIsInEditModeChanged));
 
-        public static readonly DependencyProperty MaxLengthProperty = DependencyProperty.Register("MaxLength", typeof(int), typeof(EditableTextBlock),
-            new FrameworkPropertyMetadata(0));
-
         public static readonly RoutedEvent EditableTextChangedEvent = EventManager.RegisterRoutedEvent("EditableTextChanged", RoutingStrategy.Bubble,
             typeof(EditableTextChangedEventHandler), typeof(EditableTextBlock));
 
@@ -68,12 +65,6 @@ namespace Kies.UI.Controls
             set { SetValue(IsInEditModeProperty, value); }
         }
 
-        public int MaxLength
-        {
-            get { return (int)GetValue(MaxLengthProperty); }
-            set { SetValue(MaxLengthProperty, value); }
-        }
-
         private static void OnTextChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             ((EditableTextBlock)d)._textBlock.Text = e.NewValue as string;
@@ -95,7 +86,6 @@ namespace Kies.UI.Controls
         private void BeginEdit()
         {
             _isCanceled = false;
-            _textBox.MaxLength = MaxLength;
             _textBox.Text = Text;
             Content = _textBox;
             _textBox.SelectAll();

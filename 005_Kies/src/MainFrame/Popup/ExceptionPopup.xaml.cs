@@ -62,6 +62,7 @@ namespace Kies.MainFrame.Popup
         {
             InitializeComponent();
             this.Loaded += new RoutedEventHandler(ExceptionPopup_Loaded);
+            this.Unloaded += delegate { ((ExceptionPopupVM)DataContext).ExceptionPopupUnloadedCommand.Execute(null); };
         }
 
         private void ExceptionPopup_Loaded(object sender, RoutedEventArgs e)

@@ -16,10 +16,10 @@ using GongSolutions.Wpf.DragDrop;
 using Kies.Common.Util;
 using Kies.Interface.Device;
 using Kies.Interface.Framework;
-using Kies.Interface.MainUI;
 using Kies.Interface.Multimedia;
 using Kies.Locale.Resources;
 using Kies.MainFrame;
+using Kies.Plugin.DeviceCommonLib;
 
 namespace Kies.Plugin.DeviceHost
 {
@@ -261,23 +261,25 @@ namespace Kies.Plugin.DeviceHost
             {
                 table.Clear();
             }
-            SetDevicePluginViewModelValue("IsListed", false);
+            foreach (DeviceCommBaseVM viewModel in DevicePluginViewModels())
+            {
+                viewModel.IsListed = false;
+            }
         }
 
         public void SetListedStatusofDevicePlugin()
         {
-            SetDevicePluginViewModelValue("IsListed", true);
+            foreach (DeviceCommBaseVM viewModel in DevicePluginViewModels())
+            {
+                viewModel.IsListed = true;
+            }
         }
 
         public void ShowLoadingAnimationofDevicePlugin(bool show)
         {
-            foreach (IDevicePlugin devicePlugin in _devicePluginList)
+            foreach (DeviceCommBaseVM viewModel in DevicePluginViewModels())
             {
-                IShowLoadingAnimation view = (devicePlugin.MainView != null) ? devicePlugin.MainView.DataContext as IShowLoadingAnimation : null;
-                if (view != null)
-                {
-                    view.ShowLoadingAnimation = show;
-                }
+                viewModel.ShowLoadingAnimation = show;
             }
         }
 
@@ -295,14 +297,9 @@ namespace Kies.Plugin.DeviceHost
         /// </summary>
         public void RefreshMetadata()
         {
-            foreach (IDevicePlugin devicePlugin in _devicePluginList)
+            foreach (DeviceCommBaseVM viewModel in DevicePluginViewModels())
             {
-                object viewModel = (devicePlugin.MainView != null) ? devicePlugin.MainView.DataContext : null;
-                System.Reflection.MethodInfo method = (viewModel != null) ? viewModel.GetType().GetMethod("GetMetaData", Type.EmptyTypes) : null;
-                if (method != null)
-                {
-                    method.Invoke(viewModel, null);
-                }
+                viewModel.GetMetaData();
             }
         }
 
@@ -411,20 +408,13 @@ namespace Kies.Plugin.DeviceHost
         }
 
         /// <summary>
-        /// The device plugins' view models come from the device common library, which this
-        /// program does not reference, so the property is set by name.
+        /// The view models of the device plugins, which come from the device common library.
         /// </summary>
-        private void SetDevicePluginViewModelValue(string propertyName, object value)
+        private IEnumerable<DeviceCommBaseVM> DevicePluginViewModels()
         {
-            foreach (IDevicePlugin devicePlugin in _devicePluginList)
-            {
-                object viewModel = (devicePlugin.MainView != null) ? devicePlugin.MainView.DataContext : null;
-                System.Reflection.PropertyInfo property = (viewModel != null) ? viewModel.GetType().GetProperty(propertyName) : null;
-                if (property != null && property.CanWrite)
-                {
-                    property.SetValue(viewModel, value, null);
-                }
-            }
+            return _devicePluginList.Where(p => p.MainView != null)
+                .Select(p => p.MainView.DataContext as DeviceCommBaseVM)
+                .Where(vm => vm != null);
         }
     }
 }
