@@ -23,6 +23,15 @@ public class ExceptionPopupTests : IDisposable
     public void Dispose()
     {
         Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _oldConfig);
+        // The popup joins the log's path with backslashes, which Mono keeps in the names.
+        File.Delete(_appData + "\\Quavilor\\SUABnR\\Log_Exception.log");
+        foreach (string folder in new[] { _appData + "\\Quavilor\\SUABnR", _appData + "\\Quavilor" })
+        {
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
+        }
         Directory.Delete(_appData, true);
     }
 

@@ -40,11 +40,22 @@ namespace Kies.Common.DBManager
                     }
                     else
                     {
-                        table.WriteXml(file, XmlWriteMode.WriteSchema);
+                        SaveTable(table);
                     }
                     _tables.Add(name, table);
                 }
                 return table;
+            }
+        }
+
+        /// <summary>
+        /// Writes the table, schema and rows, to its file.
+        /// </summary>
+        public void SaveTable(DataTable table)
+        {
+            lock (_tables)
+            {
+                table.WriteXml(Path.Combine(_databaseFolder, table.TableName + ".xml"), XmlWriteMode.WriteSchema);
             }
         }
     }

@@ -11,11 +11,13 @@ namespace Kies.Common.Util
 {
     public class DeviceMediaDBManager : IDeviceFileDBManager
     {
+        private readonly Kies.Common.DBManager.DBManager _dbManager;
         private readonly DataTable _table;
 
         public DeviceMediaDBManager(IDBManager dbManager)
         {
-            _table = ((Kies.Common.DBManager.DBManager)dbManager).OpenTable("DeviceMediaFile");
+            _dbManager = (Kies.Common.DBManager.DBManager)dbManager;
+            _table = _dbManager.OpenTable("DeviceMediaFile");
             lock (_table)
             {
                 AddColumn("DeviceSpecificID", typeof(string));
@@ -59,6 +61,7 @@ namespace Kies.Common.Util
                 row["MetaDimmension"] = info.metaDimmension;
                 row["PCFilePath"] = info.PCFilePath;
                 row["PCFileSize"] = info.PCFileSize;
+                _dbManager.SaveTable(_table);
             }
         }
 
@@ -70,6 +73,7 @@ namespace Kies.Common.Util
                 if (row != null)
                 {
                     _table.Rows.Remove(row);
+                    _dbManager.SaveTable(_table);
                 }
             }
         }

@@ -1,0 +1,170 @@
+// Tests of the framework services that read the settings (HKCU\Software\Quavilor\SUABnR2.0) or
+// write under the application data folder.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using Kies.Common.CRMManager;
+using Kies.Common.DBManager;
+using Kies.Common.StoreManager;
+using Kies.Common.Util;
+using Kies.Interface.Framework;
+using Kies.Interface.StoreService;
+using Kies.Interface.Util;
+using Microsoft.Win32;
+using Xunit;
+
+// Other tests read these settings and folder (XDG_CONFIG_HOME under Mono): these run alone and
+// put back what they change.
+[CollectionDefinition("Settings", DisableParallelization = true)]
+public class SettingsCollection
+{
+}
+
+[Collection("Settings")]
+public abstract class SettingsTest : IDisposable
+{
+    private readonly Dictionary<string, object> _saved = new Dictionary<string, object>();
+    private readonly string _oldConfig = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+    protected readonly string Folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+
+    protected SettingsTest()
+    {
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Folder);
+    }
+
+    public void Dispose()
+    {
+        foreach (KeyValuePair<string, object> value in _saved)
+        {
+            Set(value.Key, value.Value);
+        }
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _oldConfig);
+        Directory.Delete(Folder, true);
+    }
+
+    // Stores the setting, or removes it for null.
+    protected void Set(string name, object value)
+    {
+        using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Quavilor\SUABnR2.0"))
+        {
+            if (!_saved.ContainsKey(name))
+                _saved[name] = key.GetValue(name);
+            if (value == null)
+                key.DeleteValue(name, false);
+            else
+                key.SetValue(name, value);
+        }
+    }
+}
+
+public class StoreManagerTests : SettingsTest
+{
+    // Answers every call with the one value.
+    private class Fake : RealProxy
+    {
+        private readonly object _value;
+
+        public Fake(Type type, object value) : base(type)
+        {
+            _value = value;
+        }
+
+        public override IMessage Invoke(IMessage msg)
+        {
+            return new ReturnMessage(_value, null, 0, null, (IMethodCallMessage)msg);
+        }
+    }
+
+    [Fact]
+    public void NoAnswerWithoutAReachableStore()
+    {
+        object environVar = new Fake(typeof(IEnvironVar), "KR").GetTransparentProxy();
+        StoreManager store = new StoreManager((IPluginHost)new Fake(typeof(IPluginHost), environVar).GetTransparentProxy());
+        AStoreMarketingWebEventArgs item = new AStoreMarketingWebEventArgs("KR", "app", "42");
+
+        Set("StoreServerURL", null);
+        Assert.Null(store.SendMessageToStorePlugin(StoreType.AStore, item));
+        // Nothing listens on port 1.
+        Set("StoreServerURL", "http://127.0.0.1:1");
+        Assert.Null(store.SendMessageToStorePlugin(StoreType.AStore, item));
+    }
+}
+
+public class CRMManagerTests : SettingsTest
+{
+    [Fact]
+    public void ActionIsPostedToTheAddressAndNothingWithoutOne()
+    {
+        CRMManager crm = new CRMManager();
+        TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+        server.Start();
+        try
+        {
+            Set("CRMServerURL", "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/crm");
+            crm.AddAction(CRM_Category.Installer, InstallerAction.Install_CPU, "x64", true);
+            IAsyncResult post = server.BeginAcceptTcpClient(null, null);
+            Assert.True(post.AsyncWaitHandle.WaitOne(5000));
+            using (TcpClient client = server.EndAcceptTcpClient(post))
+            {
+                Assert.Equal("POST /crm HTTP/1.1", new StreamReader(client.GetStream()).ReadLine());
+            }
+
+            Set("CRMServerURL", null);
+            crm.AddAction(CRM_Category.Installer, InstallerAction.Install_CPU, true);
+            Assert.False(server.BeginAcceptTcpClient(null, null).AsyncWaitHandle.WaitOne(1000));
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+}
+
+public class WebDownloaderTests : SettingsTest
+{
+    [Fact]
+    public void NothingStartsWithoutAServerAddress()
+    {
+        Set("ServerURL", null);
+        WebDownloader downloader = new WebDownloader(null);
+
+        Assert.False(downloader.StartDownloadFiles(WebDownloader.KIES_APPID_TYPE));
+        Assert.False(downloader.IsBusy);
+    }
+}
+
+public class DeviceMediaDBManagerTests : SettingsTest
+{
+    private static DeviceMediaFileInfo Item(string device, string memory, ulong size)
+    {
+        return new DeviceMediaFileInfo { DeviceSpecificID = device, DeviceFilePath = "/a.jpg", DeviceMemType = memory, fileSize = size };
+    }
+
+    [Fact]
+    public void RecordIsKeyedByDevicePathAndMemory()
+    {
+        DeviceMediaDBManager cache = new DeviceMediaDBManager(new DBManager());
+        cache.AddDeviceMediaFileItem(Item("phone1", "0", 1));
+        cache.AddDeviceMediaFileItem(Item("phone1", "1", 2));
+        cache.AddDeviceMediaFileItem(Item("phone2", "0", 3));
+        cache.AddDeviceMediaFileItem(Item("phone1", "0", 4));
+        cache.DeleteDeviceMediaFileItem("phone2", "/a.jpg", "0");
+
+        Assert.Equal(4UL, cache.GetDataRowFromDB("phone1", "/a.jpg", "0")["FileSize"]);
+        Assert.Null(cache.GetDataRowFromDB("phone2", "/a.jpg", "0"));
+        // The device's copy keeps the key that the pages find records by.
+        DataTable table = cache.GetSpecificIDTable("phone1");
+        Assert.Equal(2, table.Rows.Count);
+        Assert.Equal(2UL, table.Rows.Find(new object[] { "phone1", "/a.jpg", "1" })["FileSize"]);
+
+        // The cache outlives the program: a new database reads the same records back.
+        DeviceMediaDBManager reopened = new DeviceMediaDBManager(new DBManager());
+        Assert.Equal(4UL, reopened.GetDataRowFromDB("phone1", "/a.jpg", "0")["FileSize"]);
+        Assert.Null(reopened.GetDataRowFromDB("phone2", "/a.jpg", "0"));
+    }
+}
