@@ -18,14 +18,10 @@ using Kies.Interface.Util;
 using Microsoft.Win32;
 using Xunit;
 
-// Other tests read these settings and folder (XDG_CONFIG_HOME under Mono): these run alone and
-// put back what they change.
-[CollectionDefinition("Settings", DisableParallelization = true)]
-public class SettingsCollection
-{
-}
+// Tests share the process's settings, registry and folders (XDG_CONFIG_HOME under Mono), so
+// they run one at a time; these put back what they change.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-[Collection("Settings")]
 public abstract class SettingsTest : IDisposable
 {
     private readonly Dictionary<string, object> _saved = new Dictionary<string, object>();
