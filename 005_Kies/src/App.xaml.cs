@@ -204,8 +204,8 @@ namespace Kies
                         }
                     }
                 }
+                CheckExistenceTrayAgent();
 			}
-            CheckExistenceTrayAgent();
 
             KiesExceptionHandler.Instance.App = this;
 

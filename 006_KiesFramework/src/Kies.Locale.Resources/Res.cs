@@ -116,6 +116,14 @@ namespace Kies.Locale.Resources
             }
         }
 
+        public static string MNU_Browse
+        {
+            get
+            {
+                return resourceManager.GetString("MNU_Browse", resourceCulture);
+            }
+        }
+
         public static string MNU_Cancel
         {
             get
@@ -137,6 +145,22 @@ namespace Kies.Locale.Resources
             get
             {
                 return resourceManager.GetString("MNU_CheckboxText", resourceCulture);
+            }
+        }
+
+        public static string MNU_Close
+        {
+            get
+            {
+                return resourceManager.GetString("MNU_Close", resourceCulture);
+            }
+        }
+
+        public static string MNU_Connect
+        {
+            get
+            {
+                return resourceManager.GetString("MNU_Connect", resourceCulture);
             }
         }
 
@@ -180,6 +204,14 @@ namespace Kies.Locale.Resources
             }
         }
 
+        public static string MNU_Details
+        {
+            get
+            {
+                return resourceManager.GetString("MNU_Details", resourceCulture);
+            }
+        }
+
         public static string MNU_DeviceCreateMusicPlayList
         {
             get
@@ -220,11 +252,27 @@ namespace Kies.Locale.Resources
             }
         }
 
+        public static string MNU_Email
+        {
+            get
+            {
+                return resourceManager.GetString("MNU_Email", resourceCulture);
+            }
+        }
+
         public static string MNU_File
         {
             get
             {
                 return resourceManager.GetString("MNU_File", resourceCulture);
+            }
+        }
+
+        public static string MNU_Find
+        {
+            get
+            {
+                return resourceManager.GetString("MNU_Find", resourceCulture);
             }
         }
 
@@ -260,6 +308,14 @@ namespace Kies.Locale.Resources
             }
         }
 
+        public static string MNU_Install
+        {
+            get
+            {
+                return resourceManager.GetString("MNU_Install", resourceCulture);
+            }
+        }
+
         public static string MNU_Library
         {
             get
@@ -289,6 +345,14 @@ namespace Kies.Locale.Resources
             get
             {
                 return resourceManager.GetString("MNU_MusicStore", resourceCulture);
+            }
+        }
+
+        public static string MNU_Name
+        {
+            get
+            {
+                return resourceManager.GetString("MNU_Name", resourceCulture);
             }
         }
 
@@ -436,6 +500,14 @@ namespace Kies.Locale.Resources
             }
         }
 
+        public static string MNU_Send
+        {
+            get
+            {
+                return resourceManager.GetString("MNU_Send", resourceCulture);
+            }
+        }
+
         public static string MNU_SetWindow
         {
             get
@@ -524,6 +596,14 @@ namespace Kies.Locale.Resources
             }
         }
 
+        public static string MNU_Update
+        {
+            get
+            {
+                return resourceManager.GetString("MNU_Update", resourceCulture);
+            }
+        }
+
         public static string MNU_Video
         {
             get
@@ -569,6 +649,14 @@ namespace Kies.Locale.Resources
             get
             {
                 return resourceManager.GetString("MNU_Yes", resourceCulture);
+            }
+        }
+
+        public static string MSG_AirMessageNotInstalled
+        {
+            get
+            {
+                return resourceManager.GetString("MSG_AirMessageNotInstalled", resourceCulture);
             }
         }
 
@@ -780,6 +868,14 @@ namespace Kies.Locale.Resources
             }
         }
 
+        public static string MSG_DownLoadLanguageGuide
+        {
+            get
+            {
+                return resourceManager.GetString("MSG_DownLoadLanguageGuide", resourceCulture);
+            }
+        }
+
         public static string MSG_DownLoadLanguageWebNotify
         {
             get
@@ -836,6 +932,14 @@ namespace Kies.Locale.Resources
             }
         }
 
+        public static string MSG_ExceptionOccurred
+        {
+            get
+            {
+                return resourceManager.GetString("MSG_ExceptionOccurred", resourceCulture);
+            }
+        }
+
         public static string MSG_FWU_AgentUpdateGuide1
         {
             get
@@ -857,6 +961,14 @@ namespace Kies.Locale.Resources
             get
             {
                 return resourceManager.GetString("MSG_FWU_ExistAgentFile", resourceCulture);
+            }
+        }
+
+        public static string MSG_FWU_SelectBinaryFile
+        {
+            get
+            {
+                return resourceManager.GetString("MSG_FWU_SelectBinaryFile", resourceCulture);
             }
         }
 
@@ -948,6 +1060,22 @@ namespace Kies.Locale.Resources
             }
         }
 
+        public static string MSG_SearchDeviceGuide
+        {
+            get
+            {
+                return resourceManager.GetString("MSG_SearchDeviceGuide", resourceCulture);
+            }
+        }
+
+        public static string MSG_SearchingDevice
+        {
+            get
+            {
+                return resourceManager.GetString("MSG_SearchingDevice", resourceCulture);
+            }
+        }
+
         public static string MSG_SelectedItemsNotFound
         {
             get
@@ -985,6 +1113,22 @@ namespace Kies.Locale.Resources
             get
             {
                 return resourceManager.GetString("MSG_WebSyncLoginConnectFailRetry", resourceCulture);
+            }
+        }
+
+        public static string MSG_WifiApprovalGuide
+        {
+            get
+            {
+                return resourceManager.GetString("MSG_WifiApprovalGuide", resourceCulture);
+            }
+        }
+
+        public static string MSG_WifiUSBConversion
+        {
+            get
+            {
+                return resourceManager.GetString("MSG_WifiUSBConversion", resourceCulture);
             }
         }
     }

@@ -68,6 +68,24 @@ namespace Kies.MainFrame.Popup
         }
 		
         /// <summary>
+        /// IDLE until Find is pressed, SEARCHING from then on (no signal tells the end of the
+        /// search), CONNECTING once Connect is pressed for a device.
+        /// </summary>
+        private SearchState _searchState = SearchState.IDLE;
+        public SearchState SearchState
+        {
+            get
+            {
+                return _searchState;
+            }
+            set
+            {
+                _searchState = value;
+                OnPropertyChanged("SearchState");
+            }
+        }
+
+        /// <summary>
         /// Bound to the Connect button's enabled state; only ListBox_SelectionChanged sets it, and
         /// only to true when a device not yet connected is selected.
         /// </summary>
@@ -203,6 +221,7 @@ namespace Kies.MainFrame.Popup
         private void FindButtonClickCommandExecute(object sender)
         {
             FindBtnVisibility = Visibility.Collapsed;
+            SearchState = SearchState.SEARCHING;
             Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.ContextIdle, new Action(() =>
             {
                 OnFindDeviceHandler(this, null);
@@ -236,6 +255,7 @@ namespace Kies.MainFrame.Popup
             if (item != null && !String.IsNullOrEmpty(item.HWID))
             {
                 SerialSearchEventArgs args = new SerialSearchEventArgs(item.HWID,String.Empty);
+                SearchState = SearchState.CONNECTING;
                 Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.ContextIdle, new Action(() =>
                 {
                     OnConnectDeviceHandler(this, args);
