@@ -810,6 +810,7 @@ namespace Kies.MainFrame
                 }
 
                 PluginHost.LoadPluginConfiguration();
+                InstallerCRMOperator.Do(PluginHost.CRMManager);
 
                 string path = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\TempFiles";
                 if (Directory.Exists(path) == true)
