@@ -32,10 +32,12 @@ public class ConnectionManagerLibTests
 
     /// <summary>
     /// Releasing a managed stand-in, which is no COM object, throws from Marshal.ReleaseComObject.
+    /// The other interop tests use this check too.
     /// </summary>
-    static void AssertReleaseReached(Action action)
+    internal static void AssertReleaseReached(Exception e)
     {
-        Assert.Equal("ReleaseComObject", Assert.Throws<ArgumentException>(action).TargetSite.Name);
+        Assert.IsType<ArgumentException>(e);
+        Assert.Equal("ReleaseComObject", e.TargetSite.Name);
     }
 
     [Fact]
@@ -76,8 +78,8 @@ public class ConnectionManagerLibTests
         events.OnDeviceDisconnect += handler;
         dispEvents.OnDeviceDisconnect += dispHandler;
 
-        AssertReleaseReached(() => events.OnDeviceDisconnect -= handler);
-        AssertReleaseReached(() => dispEvents.OnDeviceDisconnect -= dispHandler);
+        AssertReleaseReached(Record.Exception(() => events.OnDeviceDisconnect -= handler));
+        AssertReleaseReached(Record.Exception(() => dispEvents.OnDeviceDisconnect -= dispHandler));
         Assert.Empty(server.Points[EventIid].Sinks);
         Assert.Empty(server.Points[DispEventIid].Sinks);
     }
@@ -89,8 +91,8 @@ public class ConnectionManagerLibTests
         events.OnDeviceDisconnect += id => { };
         dispEvents.OnDeviceDisconnect += id => { };
 
-        AssertReleaseReached(((IDisposable)events).Dispose);
-        AssertReleaseReached(((IDisposable)dispEvents).Dispose);
+        AssertReleaseReached(Record.Exception(((IDisposable)events).Dispose));
+        AssertReleaseReached(Record.Exception(((IDisposable)dispEvents).Dispose));
         Assert.Empty(server.Points[EventIid].Sinks);
         Assert.Empty(server.Points[DispEventIid].Sinks);
     }

@@ -53,12 +53,6 @@ public class DevFileServiceLibTests
     static object Arg(ParameterInfo p) =>
         p.ParameterType == typeof(string) ? "s" + p.Position : p.ParameterType == typeof(uint) ? (object)(uint)(p.Position + 10) : null;
 
-    static void AssertReleaseReached(Exception e)
-    {
-        Assert.IsType<ArgumentException>(e);
-        Assert.Equal("ReleaseComObject", e.TargetSite.Name);
-    }
-
     [Theory, MemberData(nameof(Sources))]
     public void EachNotification_ReachesOnlyItsOwnHandler_WithItsArguments(Type eventInterface, Guid iid)
     {
@@ -86,7 +80,7 @@ public class DevFileServiceLibTests
             events[i].RemoveEventHandler(provider, handlers[i]);
             Assert.Equal(Enumerable.Range(1, i), server.Points[iid].Sinks.Keys);
         }
-        AssertReleaseReached(Assert.Throws<TargetInvocationException>(() => events[0].RemoveEventHandler(provider, handlers[0])).InnerException);
+        ConnectionManagerLibTests.AssertReleaseReached(Assert.Throws<TargetInvocationException>(() => events[0].RemoveEventHandler(provider, handlers[0])).InnerException);
         Assert.Empty(server.Points[iid].Sinks);
     }
 
@@ -95,7 +89,7 @@ public class DevFileServiceLibTests
     {
         object provider = Subscribe(eventInterface, out _, out _);
 
-        AssertReleaseReached(Record.Exception(((IDisposable)provider).Dispose));
+        ConnectionManagerLibTests.AssertReleaseReached(Record.Exception(((IDisposable)provider).Dispose));
         Assert.Empty(server.Points[iid].Sinks);
     }
 }

@@ -24,14 +24,6 @@ public class DeviceSearchLibTests
         bluetooth = new _IBluetoothCWEvents_EventProvider(server);
     }
 
-    /// <summary>
-    /// Releasing a managed stand-in, which is no COM object, throws from Marshal.ReleaseComObject.
-    /// </summary>
-    static void AssertReleaseReached(Action action)
-    {
-        Assert.Equal("ReleaseComObject", Assert.Throws<ArgumentException>(action).TargetSite.Name);
-    }
-
     [Fact]
     public void SearchEvents_ReachOnlyTheirOwnHandlers_WithTheirArguments()
     {
@@ -88,7 +80,7 @@ public class DeviceSearchLibTests
         Assert.Equal(new[] { 1, 2 }, point.Sinks.Keys);
         search.SearchCompleteEvent -= complete;
         Assert.Equal(new[] { 1 }, point.Sinks.Keys);
-        AssertReleaseReached(() => search.SearchDeviceEvent -= device);
+        ConnectionManagerLibTests.AssertReleaseReached(Record.Exception(() => search.SearchDeviceEvent -= device));
         Assert.Empty(point.Sinks);
     }
 
@@ -107,7 +99,7 @@ public class DeviceSearchLibTests
         Assert.Equal(new[] { 1, 2 }, point.Sinks.Keys);
         bluetooth.EnumBT -= enumerated;
         Assert.Equal(new[] { 1 }, point.Sinks.Keys);
-        AssertReleaseReached(() => bluetooth.InitTest -= init);
+        ConnectionManagerLibTests.AssertReleaseReached(Record.Exception(() => bluetooth.InitTest -= init));
         Assert.Empty(point.Sinks);
     }
 }

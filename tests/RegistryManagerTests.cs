@@ -19,27 +19,22 @@ public class RegistryManagerTests : IDisposable
     public void ValuesWrittenAreReadBack()
     {
         RegistryManager.SetValue<int>(_subKey, "CR_Count", 3, RegistryValueKind.DWord);
+        // A value written again replaces the earlier one.
+        RegistryManager.SetValue<int>(_subKey, "MonitorPosition", 1, RegistryValueKind.DWord);
+        RegistryManager.SetValue<int>(_subKey, "MonitorPosition", 0, RegistryValueKind.DWord);
         RegistryManager.SetValue<string>(_subKey, "LastSentException", "boom", RegistryValueKind.String);
         RegistryManager.SetValue<int>(_subKey, "RunDayOfYear", 42);
 
         Assert.Equal(3, RegistryManager.GetValue<int>(_subKey, "CR_Count", 0));
         Assert.Equal("boom", RegistryManager.GetValue<string>(_subKey, "LastSentException", ""));
         Assert.Equal(42, RegistryManager.GetValue(_subKey, "RunDayOfYear", -1));
+        Assert.Equal(0, RegistryManager.GetValue(_subKey, "MonitorPosition", 5));
 
         // The three-argument SetValue stores an int as a DWORD.
         using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\Quavilor\SUABnR2.0\" + _subKey))
         {
             Assert.Equal(RegistryValueKind.DWord, key.GetValueKind("RunDayOfYear"));
         }
-    }
-
-    [Fact]
-    public void ValueIsReplaced()
-    {
-        RegistryManager.SetValue<int>(_subKey, "MonitorPosition", 1, RegistryValueKind.DWord);
-        RegistryManager.SetValue<int>(_subKey, "MonitorPosition", 0, RegistryValueKind.DWord);
-
-        Assert.Equal(0, RegistryManager.GetValue(_subKey, "MonitorPosition", 5));
     }
 
     [Fact]

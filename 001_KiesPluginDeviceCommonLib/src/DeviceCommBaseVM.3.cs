@@ -61,12 +61,8 @@ namespace Kies.Plugin.DeviceCommonLib
                     _deleteSuccessCnt++;
                     foreach (object[] array in listForRetryDelete)
                     {
-                        // A file leaves the retry list when its path (plain, or in the "[PUOID]"
-                        // + id + path form it was deleted by) and connection both match. The
-                        // connection is compared by reference, so it must be the same object
-                        // that was queued. Breaking right after Remove keeps the foreach
-                        // enumerator valid.
-                        if ((array[0].ToString() == info.FileInfo.Path || (array.Length > 2 && "[PUOID]" + array[2] + array[0] == info.FileInfo.Path)) && array[1] == info.FileInfo.ConInfo)
+                        // Breaking right after Remove keeps the foreach enumerator valid.
+                        if (IsRetryEntryOf(array, info))
                         {
                             listForRetryDelete.Remove(array);
                             break;
@@ -214,6 +210,17 @@ namespace Kies.Plugin.DeviceCommonLib
         }
 
         /// <summary>
+        /// True when a retry entry is the file a delete callback reports: its path (plain, or in
+        /// the "[PUOID]" + id + path form it was deleted by) and its connection both match. The
+        /// connection is compared by reference, so it must be the same object that was queued.
+        /// </summary>
+        private static bool IsRetryEntryOf(object[] array, CallbackInfo info)
+        {
+            return (array[0].ToString() == info.FileInfo.Path || (array.Length > 2 && "[PUOID]" + array[2] + array[0] == info.FileInfo.Path))
+                && array[1] == info.FileInfo.ConInfo;
+        }
+
+        /// <summary>
         /// Re-sends the delete for each file left in listForRetryDelete, using the same provider so
         /// progress carries on. Does nothing if the plugin is disposed or has no device helper.
         /// </summary>
@@ -264,7 +271,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     {
                         foreach (object[] array in listForRetryDelete)
                         {
-                            if ((array[0].ToString() == info.FileInfo.Path || (array.Length > 2 && "[PUOID]" + array[2] + array[0] == info.FileInfo.Path)) && array[1] == info.FileInfo.ConInfo)
+                            if (IsRetryEntryOf(array, info))
                             {
                                 listForRetryDelete.Remove(array);
                                 break;

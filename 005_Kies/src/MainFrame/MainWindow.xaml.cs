@@ -631,7 +631,7 @@ namespace Kies.MainFrame
         public void ChangeFullModeKiesUI()
         {
             _isFullKies = true;
-            _sideColumn.Width = new GridLength(((MainWindowVM)this.DataContext).SideBarWidth);
+            _sideColumn.Width = new GridLength(VM.SideBarWidth);
             VisibilityMainTree(Visibility.Visible);
         }
         public void ChangeLiteModeKiesUI()

@@ -6,15 +6,13 @@ using System.Collections.Specialized;
 using System.Net;
 using System.Threading;
 
-using Microsoft.Win32;
+using Kies.Common.Util;
 using Kies.Interface.Util;
 
 namespace Kies.Common.CRMManager
 {
     public class CRMManager : ICRMManager
     {
-        private const string SettingKey = @"HKEY_CURRENT_USER\Software\Quavilor\SUABnR2.0";
-
         public void AddAction(CRM_Category category, Enum action, bool flag)
         {
             AddAction(category, action, string.Empty, flag);
@@ -26,7 +24,7 @@ namespace Kies.Common.CRMManager
         /// </summary>
         public void AddAction(CRM_Category category, Enum action, string value, bool flag)
         {
-            string url = Registry.GetValue(SettingKey, "CRMServerURL", string.Empty) as string;
+            string url = RegistryManager.GetValue(string.Empty, "CRMServerURL", string.Empty);
             if (string.IsNullOrEmpty(url))
                 return;
 

@@ -9,6 +9,7 @@ using System.Linq;
 using System.Threading;
 
 using DevicePhone;
+using Kies.Common.Metadata;
 using Kies.Interface.Device;
 using Kies.Interface.DeviceDataService;
 using Kies.Interface.Framework;
@@ -298,32 +299,7 @@ namespace Kies.Common.DeviceService
         /// </summary>
         internal bool IsOfKind(string path, EContentsType type)
         {
-            EMediaType kind;
-            switch (type)
-            {
-                case EContentsType.Music:
-                case EContentsType.AUDIO:
-                case EContentsType.Sound:
-                case EContentsType.Ringtone:
-                    kind = EMediaType.Music;
-                    break;
-                case EContentsType.Playlist:
-                    kind = EMediaType.PLAYLIST;
-                    break;
-                case EContentsType.Photo:
-                case EContentsType.PHOTO_ALBUM:
-                    kind = EMediaType.Image;
-                    break;
-                case EContentsType.Video:
-                case EContentsType.VideoBase:
-                    kind = EMediaType.Video;
-                    break;
-                case EContentsType.EBook:
-                    kind = EMediaType.Document;
-                    break;
-                default:
-                    return true;
-            }
+            EMediaType kind = (type == EContentsType.Playlist) ? EMediaType.PLAYLIST : FileFormat.GetMediaKind(type);
             return (RetrieveFileMediaType(path) & kind) == kind;
         }
 

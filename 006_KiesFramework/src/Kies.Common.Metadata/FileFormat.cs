@@ -1,5 +1,6 @@
 // Kies.Common.Metadata.FileFormat: tells a file's media type from its extension. The same table
-// gives the extensions of a media type for the file pickers' filters.
+// gives the extensions of a media type for the file pickers' filters; GetMediaKind gives the kind
+// of media that a contents type's page takes.
 using System.Collections.Generic;
 using System.IO;
 using Kies.Interface.Multimedia;
@@ -66,6 +67,32 @@ namespace Kies.Common.Metadata
                 {
                     yield return entry.Key;
                 }
+            }
+        }
+
+        /// <summary>
+        /// The media kind whose files a page of the contents type (music, photo, video or e-book)
+        /// takes; Unknown for a contents type that names no kind.
+        /// </summary>
+        public static EMediaType GetMediaKind(EContentsType contentsType)
+        {
+            switch (contentsType)
+            {
+                case EContentsType.Music:
+                case EContentsType.AUDIO:
+                case EContentsType.Sound:
+                case EContentsType.Ringtone:
+                    return EMediaType.Music;
+                case EContentsType.Photo:
+                case EContentsType.PHOTO_ALBUM:
+                    return EMediaType.Image;
+                case EContentsType.Video:
+                case EContentsType.VideoBase:
+                    return EMediaType.Video;
+                case EContentsType.EBook:
+                    return EMediaType.Document;
+                default:
+                    return EMediaType.Unknown;
             }
         }
     }

@@ -3,7 +3,7 @@
 using System;
 using System.Net;
 
-using Microsoft.Win32;
+using Kies.Common.Util;
 using Kies.Interface.Framework;
 using Kies.Interface.StoreService;
 
@@ -11,8 +11,6 @@ namespace Kies.Common.StoreManager
 {
     public class StoreManager : IStoreManager
     {
-        private const string SettingKey = @"HKEY_CURRENT_USER\Software\Quavilor\SUABnR2.0";
-
         private readonly IPluginHost _pluginHost;
 
         public StoreManager(IPluginHost host)
@@ -27,7 +25,7 @@ namespace Kies.Common.StoreManager
         /// </summary>
         public object SendMessageToStorePlugin(StoreType type, AStoreMarketingWebEventArgs args)
         {
-            string url = Registry.GetValue(SettingKey, "StoreServerURL", string.Empty) as string;
+            string url = RegistryManager.GetValue(string.Empty, "StoreServerURL", string.Empty);
             if (string.IsNullOrEmpty(url))
                 return null;
 

@@ -12,6 +12,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using GongSolutions.Wpf.DragDrop;
+using Kies.Common.Metadata;
 using Kies.Interface.Framework;
 using Kies.Interface.Multimedia;
 using Kies.Interface.Multimedia.Metadata;
@@ -151,7 +152,7 @@ namespace Kies.Common.Util
         /// </summary>
         public void OnFileDragOver(DropInfo dropInfo, IFileFormatManager fileFormatManager, EContentsType contentsType)
         {
-            dropInfo.Effects = HasDroppableFile(dropInfo, fileFormatManager, GetMediaKind(contentsType)) ? DragDropEffects.Copy : DragDropEffects.None;
+            dropInfo.Effects = HasDroppableFile(dropInfo, fileFormatManager, FileFormat.GetMediaKind(contentsType)) ? DragDropEffects.Copy : DragDropEffects.None;
         }
 
         /// <summary>
@@ -195,31 +196,6 @@ namespace Kies.Common.Util
                 }
             }
             return false;
-        }
-
-        /// <summary>
-        /// The media kind whose files a page of the contents type takes; Unknown for any kind.
-        /// </summary>
-        private static EMediaType GetMediaKind(EContentsType contentsType)
-        {
-            switch (contentsType)
-            {
-                case EContentsType.Music:
-                case EContentsType.AUDIO:
-                case EContentsType.Sound:
-                case EContentsType.Ringtone:
-                    return EMediaType.Music;
-                case EContentsType.Photo:
-                case EContentsType.PHOTO_ALBUM:
-                    return EMediaType.Image;
-                case EContentsType.Video:
-                case EContentsType.VideoBase:
-                    return EMediaType.Video;
-                case EContentsType.EBook:
-                    return EMediaType.Document;
-                default:
-                    return EMediaType.Unknown;
-            }
         }
 
         #endregion

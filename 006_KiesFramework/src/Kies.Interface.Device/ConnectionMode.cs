@@ -1,8 +1,7 @@
 namespace Kies.Interface.Device
 {
     /// <summary>
-    /// How a device memory is reached. Each mode has one name; the spellings used by older parts
-    /// of the code are listed in the enum map that goes with these contracts.
+    /// How a device memory is reached.
     /// </summary>
     public enum ConnectionMode
     {

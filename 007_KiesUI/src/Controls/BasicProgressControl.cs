@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
+using Kies.Locale.Resources;
 using Kies.UI.Dialogs;
 
 namespace Kies.UI.Controls
@@ -13,8 +14,8 @@ namespace Kies.UI.Controls
     /// </summary>
     public class BasicProgressControl : UserControl, IPopupFrame
     {
-        private event Close CloseEvent;
-        private event SetTitle SetTitleEvent;
+        private Close _closed;
+        private SetTitle _titleChange;
 
         public BasicProgressControl()
         {
@@ -24,7 +25,7 @@ namespace Kies.UI.Controls
             ProgressBar bar = new ProgressBar { Height = 16, Margin = new Thickness(0, 8, 0, 8) };
             bar.SetBinding(RangeBase.MaximumProperty, new Binding("TotalBytesToReceive"));
             bar.SetBinding(RangeBase.ValueProperty, new Binding("BytesReceived"));
-            Button cancel = new Button { Content = "Cancel", HorizontalAlignment = HorizontalAlignment.Right, MinWidth = 80 };
+            Button cancel = new Button { Content = Res.MNU_Cancel, HorizontalAlignment = HorizontalAlignment.Right, MinWidth = 80 };
             cancel.Click += delegate { Close(); };
             panel.Children.Add(message);
             panel.Children.Add(bar);
@@ -34,31 +35,31 @@ namespace Kies.UI.Controls
 
         public event Close Closed
         {
-            add { CloseEvent += value; }
-            remove { CloseEvent -= value; }
+            add { _closed += value; }
+            remove { _closed -= value; }
         }
 
         public event SetTitle TitleChange
         {
-            add { SetTitleEvent += value; }
-            remove { SetTitleEvent -= value; }
+            add { _titleChange += value; }
+            remove { _titleChange -= value; }
         }
 
         public bool DialogResult { get; set; }
 
         public void Close()
         {
-            if (CloseEvent != null)
+            if (_closed != null)
             {
-                CloseEvent();
+                _closed();
             }
         }
 
         public void SetTitle(string title)
         {
-            if (SetTitleEvent != null)
+            if (_titleChange != null)
             {
-                SetTitleEvent(title);
+                _titleChange(title);
             }
         }
     }

@@ -62,7 +62,7 @@ namespace Kies.MainFrame.Popup
         {
             InitializeComponent();
             this.Loaded += new RoutedEventHandler(ExceptionPopup_Loaded);
-            this.Unloaded += delegate { ((ExceptionPopupVM)DataContext).ExceptionPopupUnloadedCommand.Execute(null); };
+            this.Unloaded += new RoutedEventHandler(ExceptionPopup_Unloaded);
         }
 
         private void ExceptionPopup_Loaded(object sender, RoutedEventArgs e)
@@ -74,6 +74,11 @@ namespace Kies.MainFrame.Popup
             }
 
             ui_btn.Focus();
+        }
+
+        private void ExceptionPopup_Unloaded(object sender, RoutedEventArgs e)
+        {
+            ((ExceptionPopupVM)DataContext).ExceptionPopupUnloadedCommand.Execute(null);
         }
 
         /// <summary>
