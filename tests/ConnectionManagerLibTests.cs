@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>
 /// Disconnect notifications through both event providers, driven as a caller does (+= and -= on
-/// the _Event interfaces) against a managed stand-in for the connection manager's connection points.
+/// the _Event interfaces) against a stand-in for the connection manager's connection points.
 /// </summary>
 public class ConnectionManagerLibTests
 {
@@ -31,13 +31,13 @@ public class ConnectionManagerLibTests
     }
 
     /// <summary>
-    /// Releasing a managed stand-in, which is no COM object, throws from Marshal.ReleaseComObject.
-    /// The other interop tests use this check too.
+    /// After the last sink goes, the provider has unadvised every cookie and released its wrapper
+    /// of the connection point. The other interop tests use this check too.
     /// </summary>
-    internal static void AssertReleaseReached(Exception e)
+    internal static void AssertReleased(ConnectionPoint point)
     {
-        Assert.IsType<ArgumentException>(e);
-        Assert.Equal("ReleaseComObject", e.TargetSite.Name);
+        Assert.Empty(point.Sinks);
+        Assert.Equal(0, point.References);
     }
 
     [Fact]
@@ -71,17 +71,23 @@ public class ConnectionManagerLibTests
     }
 
     [Fact]
-    public void RemovingTheLastHandler_UnadvisesIt_ThenReleasesTheConnectionPoint()
+    public void RemovingTheLastHandler_ReleasesTheConnectionPoint_AndANewSubscriptionLooksItUpAgain()
     {
         IConnectionEvent_OnDeviceDisconnectEventHandler handler = id => { };
         _IConnectionEvent_OnDeviceDisconnectEventHandler dispHandler = id => { };
         events.OnDeviceDisconnect += handler;
         dispEvents.OnDeviceDisconnect += dispHandler;
 
-        AssertReleaseReached(Record.Exception(() => events.OnDeviceDisconnect -= handler));
-        AssertReleaseReached(Record.Exception(() => dispEvents.OnDeviceDisconnect -= dispHandler));
-        Assert.Empty(server.Points[EventIid].Sinks);
-        Assert.Empty(server.Points[DispEventIid].Sinks);
+        events.OnDeviceDisconnect -= handler;
+        dispEvents.OnDeviceDisconnect -= dispHandler;
+        AssertReleased(server.Points[EventIid]);
+        AssertReleased(server.Points[DispEventIid]);
+
+        events.OnDeviceDisconnect += id => got.Add("again " + id);
+        dispEvents.OnDeviceDisconnect += id => got.Add("dispAgain " + id);
+        Assert.Equal(new[] { EventIid, DispEventIid, EventIid, DispEventIid }, server.Lookups);
+        Disconnect("id");
+        Assert.Equal(new[] { "again id", "dispAgain id" }, got);
     }
 
     [Fact]
@@ -91,9 +97,9 @@ public class ConnectionManagerLibTests
         events.OnDeviceDisconnect += id => { };
         dispEvents.OnDeviceDisconnect += id => { };
 
-        AssertReleaseReached(Record.Exception(((IDisposable)events).Dispose));
-        AssertReleaseReached(Record.Exception(((IDisposable)dispEvents).Dispose));
-        Assert.Empty(server.Points[EventIid].Sinks);
-        Assert.Empty(server.Points[DispEventIid].Sinks);
+        ((IDisposable)events).Dispose();
+        ((IDisposable)dispEvents).Dispose();
+        AssertReleased(server.Points[EventIid]);
+        AssertReleased(server.Points[DispEventIid]);
     }
 }

@@ -9,7 +9,7 @@ using DevFileServiceLib;
 using Xunit;
 
 /// <summary>
-/// The eighteen device file service notifications through both event providers, against a managed
+/// The eighteen device file service notifications through both event providers, against a
 /// stand-in for the service's connection points. With 2 x 18 events the cases walk the _Event
 /// interfaces by reflection: the provider comes from ComEventInterface, as the runtime finds it,
 /// and each handler logs its event name and the arguments it received.
@@ -80,8 +80,8 @@ public class DevFileServiceLibTests
             events[i].RemoveEventHandler(provider, handlers[i]);
             Assert.Equal(Enumerable.Range(1, i), server.Points[iid].Sinks.Keys);
         }
-        ConnectionManagerLibTests.AssertReleaseReached(Assert.Throws<TargetInvocationException>(() => events[0].RemoveEventHandler(provider, handlers[0])).InnerException);
-        Assert.Empty(server.Points[iid].Sinks);
+        events[0].RemoveEventHandler(provider, handlers[0]);
+        ConnectionManagerLibTests.AssertReleased(server.Points[iid]);
     }
 
     [Theory, MemberData(nameof(Sources))]
@@ -89,7 +89,7 @@ public class DevFileServiceLibTests
     {
         object provider = Subscribe(eventInterface, out _, out _);
 
-        ConnectionManagerLibTests.AssertReleaseReached(Record.Exception(((IDisposable)provider).Dispose));
-        Assert.Empty(server.Points[iid].Sinks);
+        ((IDisposable)provider).Dispose();
+        ConnectionManagerLibTests.AssertReleased(server.Points[iid]);
     }
 }

@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>
 /// Device search and Bluetooth events through their providers, driven as a caller does (+= and -=
-/// on the _Event interfaces) against a managed stand-in for the component's connection points.
+/// on the _Event interfaces) against a stand-in for the component's connection points.
 /// </summary>
 public class DeviceSearchLibTests
 {
@@ -80,8 +80,8 @@ public class DeviceSearchLibTests
         Assert.Equal(new[] { 1, 2 }, point.Sinks.Keys);
         search.SearchCompleteEvent -= complete;
         Assert.Equal(new[] { 1 }, point.Sinks.Keys);
-        ConnectionManagerLibTests.AssertReleaseReached(Record.Exception(() => search.SearchDeviceEvent -= device));
-        Assert.Empty(point.Sinks);
+        search.SearchDeviceEvent -= device;
+        ConnectionManagerLibTests.AssertReleased(point);
     }
 
     [Fact]
@@ -99,7 +99,7 @@ public class DeviceSearchLibTests
         Assert.Equal(new[] { 1, 2 }, point.Sinks.Keys);
         bluetooth.EnumBT -= enumerated;
         Assert.Equal(new[] { 1 }, point.Sinks.Keys);
-        ConnectionManagerLibTests.AssertReleaseReached(Record.Exception(() => bluetooth.InitTest -= init));
-        Assert.Empty(point.Sinks);
+        bluetooth.InitTest -= init;
+        ConnectionManagerLibTests.AssertReleased(point);
     }
 }

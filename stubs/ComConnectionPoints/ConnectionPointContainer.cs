@@ -1,6 +1,6 @@
 // Stand-in for the native COM servers (connection manager, device file service, device search)
 // as event sources: a managed connection point container that hands out one connection point per
-// source interface and records each interface ID it is asked for.
+// source interface, as a COM object, and records each interface ID it is asked for.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices.ComTypes;
@@ -28,10 +28,10 @@ namespace ComConnectionPoints
             ConnectionPoint point;
             if (!Points.TryGetValue(riid, out point))
             {
-                point = new ConnectionPoint(this, riid);
+                point = new ConnectionPoint();
                 Points.Add(riid, point);
             }
-            ppCP = point;
+            ppCP = point.GetComObject();
         }
 
         /// <summary>
