@@ -8,88 +8,108 @@ using ComConnectionPoints;
 using DevFileServiceLib;
 using Xunit;
 
-/// <summary>
-/// The eighteen device file service notifications through both event providers, against a
-/// stand-in for the service's connection points. With 2 x 18 events the cases walk the _Event
-/// interfaces by reflection: the provider comes from ComEventInterface, as the runtime finds it,
-/// and each handler logs its event name and the arguments it received.
-/// </summary>
-public class DevFileServiceLibTests
+namespace Kies.Tests
 {
-    readonly ConnectionPointContainer server = new ConnectionPointContainer();
-    readonly List<string> got = new List<string>();
-
-    public static IEnumerable<object[]> Sources => new[]
-    {
-        new object[] { typeof(IDevFileServiceEvents_Event), new Guid("EE03DF7B-C160-4CB2-9FD3-D5699878C3B4") },
-        new object[] { typeof(_IDevFileServiceEvents_Event), new Guid("BF29E271-2272-4BE3-A078-725C485D409C") },
-    };
-
-    object Subscribe(Type eventInterface, out EventInfo[] events, out Delegate[] handlers)
-    {
-        object provider = Activator.CreateInstance(eventInterface.GetCustomAttribute<ComEventInterfaceAttribute>().EventProvider, server);
-        events = eventInterface.GetEvents();
-        handlers = events.Select(Logger).ToArray();
-        for (int i = 0; i < events.Length; i++)
-        {
-            events[i].AddEventHandler(provider, handlers[i]);
-        }
-        return provider;
-    }
-
-    Delegate Logger(EventInfo e)
-    {
-        Action<string, object[]> log = (name, args) => got.Add(Entry(name, args));
-        ParameterExpression[] ps = e.EventHandlerType.GetMethod("Invoke").GetParameters().Select(p => Expression.Parameter(p.ParameterType)).ToArray();
-        NewArrayExpression args = Expression.NewArrayInit(typeof(object), ps.Select(p => Expression.Convert(p, typeof(object))));
-        return Expression.Lambda(e.EventHandlerType, Expression.Invoke(Expression.Constant(log), Expression.Constant(e.Name), args), ps).Compile();
-    }
-
-    static string Entry(string name, object[] args) => name + "(" + string.Join(",", args) + ")";
-
     /// <summary>
-    /// Distinct values by position, so swapped strings or numbers show; jobs and file infos are null.
+    /// The eighteen device file service notifications through both event providers, against a
+    /// stand-in for the service's connection points. With 2 x 18 events the cases walk the _Event
+    /// interfaces by reflection: the provider comes from ComEventInterface, as the runtime finds it,
+    /// and each handler logs its event name and the arguments it received.
     /// </summary>
-    static object Arg(ParameterInfo p) =>
-        p.ParameterType == typeof(string) ? "s" + p.Position : p.ParameterType == typeof(uint) ? (object)(uint)(p.Position + 10) : null;
-
-    [Theory, MemberData(nameof(Sources))]
-    public void EachNotification_ReachesOnlyItsOwnHandler_WithItsArguments(Type eventInterface, Guid iid)
+    public class DevFileServiceLibTests
     {
-        Subscribe(eventInterface, out _, out _);
+        private readonly ConnectionPointContainer _server = new ConnectionPointContainer();
+        private readonly List<string> _got = new List<string>();
 
-        Assert.Equal(new[] { iid }, server.Lookups);
-        List<string> expected = new List<string>();
-        foreach (MethodInfo m in eventInterface.GetCustomAttribute<ComEventInterfaceAttribute>().SourceInterface.GetMethods())
+        public static IEnumerable<object[]> Sources
         {
-            object[] args = m.GetParameters().Select(Arg).ToArray();
-            server.Points[iid].Raise(sink => m.Invoke(sink, args));
-            expected.Add(Entry(m.Name, args));
+            get
+            {
+                return new[]
+                {
+                    new object[] { typeof(IDevFileServiceEvents_Event), new Guid("EE03DF7B-C160-4CB2-9FD3-D5699878C3B4") },
+                    new object[] { typeof(_IDevFileServiceEvents_Event), new Guid("BF29E271-2272-4BE3-A078-725C485D409C") },
+                };
+            }
         }
-        Assert.Equal(18, expected.Count);
-        Assert.Equal(expected, got);
-    }
 
-    [Theory, MemberData(nameof(Sources))]
-    public void RemovingEachHandler_UnadvisesItsCookie_AndTheLastReleasesTheConnectionPoint(Type eventInterface, Guid iid)
-    {
-        object provider = Subscribe(eventInterface, out EventInfo[] events, out Delegate[] handlers);
-
-        for (int i = events.Length - 1; i > 0; i--)
+        private object Subscribe(Type eventInterface, out EventInfo[] events, out Delegate[] handlers)
         {
-            events[i].RemoveEventHandler(provider, handlers[i]);
-            Assert.Equal(Enumerable.Range(1, i), server.Points[iid].Sinks.Keys);
+            object provider = Activator.CreateInstance(eventInterface.GetCustomAttribute<ComEventInterfaceAttribute>().EventProvider, _server);
+            events = eventInterface.GetEvents();
+            handlers = events.Select(Logger).ToArray();
+            for (int i = 0; i < events.Length; i++)
+            {
+                events[i].AddEventHandler(provider, handlers[i]);
+            }
+            return provider;
         }
-        events[0].RemoveEventHandler(provider, handlers[0]);
-        ConnectionManagerLibTests.AssertReleased(server.Points[iid]);
-    }
 
-    [Theory, MemberData(nameof(Sources))]
-    public void Dispose_UnadvisesEverySink_ThenReleasesTheConnectionPoint(Type eventInterface, Guid iid)
-    {
-        object provider = Subscribe(eventInterface, out _, out _);
+        private Delegate Logger(EventInfo e)
+        {
+            Action<string, object[]> log = (name, args) => _got.Add(Entry(name, args));
+            ParameterExpression[] ps = e.EventHandlerType.GetMethod("Invoke").GetParameters().Select(p => Expression.Parameter(p.ParameterType)).ToArray();
+            NewArrayExpression args = Expression.NewArrayInit(typeof(object), ps.Select(p => Expression.Convert(p, typeof(object))));
+            return Expression.Lambda(e.EventHandlerType, Expression.Invoke(Expression.Constant(log), Expression.Constant(e.Name), args), ps).Compile();
+        }
 
-        ((IDisposable)provider).Dispose();
-        ConnectionManagerLibTests.AssertReleased(server.Points[iid]);
+        private static string Entry(string name, object[] args)
+        {
+            return name + "(" + string.Join(",", args) + ")";
+        }
+
+        /// <summary>
+        /// Distinct values by position, so swapped strings or numbers show; jobs and file infos are null.
+        /// </summary>
+        private static object Arg(ParameterInfo p)
+        {
+            return p.ParameterType == typeof(string) ? "s" + p.Position : p.ParameterType == typeof(uint) ? (object)(uint)(p.Position + 10) : null;
+        }
+
+        [Theory, MemberData(nameof(Sources))]
+        public void EachNotification_ReachesOnlyItsOwnHandler_WithItsArguments(Type eventInterface, Guid iid)
+        {
+            EventInfo[] events;
+            Delegate[] handlers;
+            Subscribe(eventInterface, out events, out handlers);
+
+            Assert.Equal(new[] { iid }, _server.Lookups);
+            List<string> expected = new List<string>();
+            foreach (MethodInfo m in eventInterface.GetCustomAttribute<ComEventInterfaceAttribute>().SourceInterface.GetMethods())
+            {
+                object[] args = m.GetParameters().Select(Arg).ToArray();
+                _server.Points[iid].Raise(sink => m.Invoke(sink, args));
+                expected.Add(Entry(m.Name, args));
+            }
+            Assert.Equal(18, expected.Count);
+            Assert.Equal(expected, _got);
+        }
+
+        [Theory, MemberData(nameof(Sources))]
+        public void RemovingEachHandler_UnadvisesItsCookie_AndTheLastReleasesTheConnectionPoint(Type eventInterface, Guid iid)
+        {
+            EventInfo[] events;
+            Delegate[] handlers;
+            object provider = Subscribe(eventInterface, out events, out handlers);
+
+            for (int i = events.Length - 1; i > 0; i--)
+            {
+                events[i].RemoveEventHandler(provider, handlers[i]);
+                Assert.Equal(Enumerable.Range(1, i), _server.Points[iid].Sinks.Keys);
+            }
+            events[0].RemoveEventHandler(provider, handlers[0]);
+            ConnectionManagerLibTests.AssertReleased(_server.Points[iid]);
+        }
+
+        [Theory, MemberData(nameof(Sources))]
+        public void Dispose_UnadvisesEverySink_ThenReleasesTheConnectionPoint(Type eventInterface, Guid iid)
+        {
+            EventInfo[] events;
+            Delegate[] handlers;
+            object provider = Subscribe(eventInterface, out events, out handlers);
+
+            ((IDisposable)provider).Dispose();
+            ConnectionManagerLibTests.AssertReleased(_server.Points[iid]);
+        }
     }
 }

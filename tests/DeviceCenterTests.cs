@@ -1,5 +1,7 @@
-// Tests of the device centre's phone events (Kies.Common.DeviceService.DeviceCenterBase, the part
-// of DeviceCenter that loads without WPF) over the stand-in phone of stubs/DevicePhone.
+/*
+ * Tests of the device centre's phone events (Kies.Common.DeviceService.DeviceCenterBase, the part
+ * of DeviceCenter that loads without WPF) over the stand-in phone of stubs/DevicePhone.
+ */
 using System;
 using System.IO;
 using System.Threading;

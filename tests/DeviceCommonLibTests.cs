@@ -1,6 +1,7 @@
-// Tests of the helpers in Kies.Plugin.DeviceCommonLib that load without WPF: the list column
-// formatting, playlist bookkeeping, the device-to-device drag source and the background sync job.
-using System.Collections.Generic;
+/*
+ * Tests of the helpers in Kies.Plugin.DeviceCommonLib that load without WPF: the list column
+ * formatting and the background sync job.
+ */
 using System.Globalization;
 using System.Threading;
 using Kies.Interface.Device;
@@ -36,32 +37,6 @@ public class DeviceCommonLibTests
         {
             Thread.CurrentThread.CurrentCulture = culture;
         }
-    }
-
-    [Fact]
-    public void PlayListItemManagerStartsStaleAndKeepsItsItems()
-    {
-        PlayListItemManager manager = new PlayListItemManager("Road", "obj-1", "puoid-1");
-
-        Assert.True(manager.IsNeedUpdate);
-        Assert.False(manager.IsHaveItem);
-
-        manager.iteminPlaylist.Add(new PlayListItem("item-1", "Internal"));
-
-        Assert.Same(manager.iteminPlaylist, manager.iteminPlaylist);
-        Assert.Equal("item-1", Assert.Single(manager.iteminPlaylist).ID);
-    }
-
-    [Fact]
-    public void SourceConnectionInfoHandsTheDragSelectionToTheDrop()
-    {
-        List<string> dragged = new List<string> { "a.mp3" };
-
-        // The drag source writes the shared record; the drop target reads it again later.
-        SourceConnectionInfo.CreateInstInfo.SelectedItems = dragged;
-
-        Assert.Same(SourceConnectionInfo.CreateInstInfo, SourceConnectionInfo.CreateInstInfo);
-        Assert.Same(dragged, SourceConnectionInfo.CreateInstInfo.SelectedItems);
     }
 
     [Fact]

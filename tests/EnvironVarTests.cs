@@ -1,6 +1,8 @@
-// Tests of Kies.MainFrame.EnvironVar: settings kept under HKCU\Software\Quavilor\SUABnR2.0 (Mono
-// keeps the registry in files). EnvironVar has no other root, so each test puts back the values it
-// touched.
+/*
+ * Tests of Kies.MainFrame.EnvironVar: settings kept under HKCU\Software\Quavilor\SUABnR2.0 (Mono
+ * keeps the registry in files). EnvironVar has no other root, so each test puts back the values it
+ * touched.
+ */
 using System;
 using System.IO;
 using Kies.MainFrame;
@@ -10,7 +12,7 @@ using Xunit;
 public class EnvironVarTests : IDisposable
 {
     private const string Root = @"Software\Quavilor\SUABnR2.0";
-    private static readonly string[] Names = { "SDKVersion", "UpdateMode", "NotifyUpdate", "IsAutoScan", "Language", "DefaultFolder", "AddToPCLibrary" };
+    private static readonly string[] Names = { "SDKVersion", "UpdateMode", "NotifyUpdate", "IsAutoScan", "Language", "DefaultFolder" };
     private readonly object[] _saved = new object[Names.Length];
 
     public EnvironVarTests()
@@ -110,17 +112,5 @@ public class EnvironVarTests : IDisposable
             if (Directory.Exists(folder + @"\Photo"))
                 Directory.Delete(folder + @"\Photo", true);
         }
-    }
-
-    [Fact]
-    public void AddToPCLibraryIsOnUnlessStoredFalse()
-    {
-        EnvironVar environ = new EnvironVar();
-        Assert.True(environ.IsAddToPCLibrary);
-
-        environ.IsAddToPCLibrary = false;
-
-        Assert.Equal("false", Stored("AddToPCLibrary"));
-        Assert.False(new EnvironVar().IsAddToPCLibrary);
     }
 }

@@ -1,4 +1,6 @@
-// Tests of Kies.MainFrame.Popup.ExceptionPopupVM: the record of each crash in the exception log.
+/*
+ * Tests of Kies.MainFrame.Popup.ExceptionPopupVM: the record of each crash in the exception log.
+ */
 using System;
 using System.IO;
 using System.Runtime.Remoting.Messaging;

@@ -1,5 +1,7 @@
-// Tests of Kies.MainFrame.KiesPluginInfo: plugin descriptors read from XML as KiesPluginHost reads
-// them, and the plugin type a descriptor names.
+/*
+ * Tests of Kies.MainFrame.KiesPluginInfo: plugin descriptors read from XML as KiesPluginHost reads
+ * them, and the plugin type a descriptor names.
+ */
 using System;
 using System.IO;
 using System.Xml.Serialization;

@@ -1,4 +1,6 @@
-// Tests of a file's media type and DRM, and of DeviceHelper's file jobs on a stand-in phone.
+/*
+ * Tests of a file's media type and DRM, and of DeviceHelper's file jobs on a stand-in phone.
+ */
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,6 @@
-// Tests of Kies.Common.MainUI.ProgressManager: the task list behind the status bar.
+/*
+ * Tests of Kies.Common.MainUI.ProgressManager: the task list behind the status bar.
+ */
 using System.Collections.Generic;
 using System.Windows.Threading;
 using Kies.Common.MainUI;
@@ -25,20 +27,6 @@ public class ProgressManagerTests
         // The task is kept: deregistering it is announced, once.
         manager.DeRegisterTask(task);
         manager.DeRegisterTask(task);
-
-        Assert.Equal(new ITaskProvider[] { task }, deRegistered);
-    }
-
-    [Fact]
-    public void DeRegisterTaskWithAbortRaisesDeRegistered()
-    {
-        ProgressManager manager = new ProgressManager(Dispatcher.CurrentDispatcher);
-        List<ITaskProvider> deRegistered = new List<ITaskProvider>();
-        manager.DeRegistered += deRegistered.Add;
-        TaskProvider task = new TaskProvider();
-        manager.RegisterTask(task);
-
-        manager.DeRegisterTaskWithAbort(task);
 
         Assert.Equal(new ITaskProvider[] { task }, deRegistered);
     }

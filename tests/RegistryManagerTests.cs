@@ -1,6 +1,8 @@
-// Tests of Kies.Common.Util.RegistryManager: the settings under
-// HKEY_CURRENT_USER\Software\Quavilor\SUABnR2.0. Each test works in a sub-key of its own and
-// deletes it at the end.
+/*
+ * Tests of Kies.Common.Util.RegistryManager: the settings under
+ * HKEY_CURRENT_USER\Software\Quavilor\SUABnR2.0. Each test works in a sub-key of its own and
+ * deletes it at the end.
+ */
 using System;
 using Kies.Common.Util;
 using Microsoft.Win32;

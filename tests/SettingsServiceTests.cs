@@ -1,5 +1,7 @@
-// Tests of the framework services that read the settings (HKCU\Software\Quavilor\SUABnR2.0) or
-// write under the application data folder.
+/*
+ * Tests of the framework services that read the settings (HKCU\Software\Quavilor\SUABnR2.0) or
+ * write under the application data folder.
+ */
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -124,13 +126,31 @@ public class CRMManagerTests : SettingsTest
 public class WebDownloaderTests : SettingsTest
 {
     [Fact]
-    public void NothingStartsWithoutAServerAddress()
+    public void DownloadAsksTheServerForTheFirstFileAndNothingStartsWithoutAnAddress()
     {
-        Set("ServerURL", null);
         WebDownloader downloader = new WebDownloader(null);
+        TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+        server.Start();
+        try
+        {
+            Set("ServerURL", null);
+            Assert.False(downloader.StartDownloadFiles(WebDownloader.KIES_APPID_TYPE));
+            Assert.False(downloader.IsBusy);
 
-        Assert.False(downloader.StartDownloadFiles(WebDownloader.KIES_APPID_TYPE));
-        Assert.False(downloader.IsBusy);
+            Set("ServerURL", "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/update/");
+            Assert.True(downloader.StartDownloadFiles(WebDownloader.KIES_APPID_TYPE));
+            IAsyncResult request = server.BeginAcceptTcpClient(null, null);
+            Assert.True(request.AsyncWaitHandle.WaitOne(5000));
+            using (TcpClient client = server.EndAcceptTcpClient(request))
+            {
+                Assert.Equal("GET /update/KiesAirMessage.exe HTTP/1.1", new StreamReader(client.GetStream()).ReadLine());
+            }
+        }
+        finally
+        {
+            // The closed connection ends the download as failed.
+            server.Stop();
+        }
     }
 }
 

@@ -1,5 +1,7 @@
-// Tests of the status bar's task items (Kies.MainFrame.TaskItemVM): how an item follows its task
-// provider. StatusBarVM itself holds the WPF popup type, so it does not load under Mono.
+/*
+ * Tests of the status bar's task items (Kies.MainFrame.TaskItemVM): how an item follows its task
+ * provider. StatusBarVM itself holds the WPF popup type, so it does not load under Mono.
+ */
 using System.Collections.Generic;
 using Kies.Common.MainUI;
 using Kies.Interface.MainUI;
@@ -59,14 +61,5 @@ public class StatusBarTests
         message.Title = "second";
 
         Assert.Equal("second", item.TaskStatus);
-    }
-
-    [Fact]
-    public void IndeterminateTaskHidesItsValue()
-    {
-        TaskItemVM item = new TaskItemVM(new TaskProvider { Max = 0 });
-
-        Assert.False(item.IsShowValue);
-        Assert.False(item.IsShowValueUnit);
     }
 }

@@ -1,5 +1,7 @@
-// Stand-in for the CabLib cabinet extractor: hands each cabinet to the cabextract tool (Debian
-// package cabextract), which must be on the PATH.
+/*
+ * Stand-in for the CabLib cabinet extractor: hands each cabinet to the cabextract tool (Debian
+ * package cabextract), which must be on the PATH.
+ */
 using System.Diagnostics;
 using System.IO;
 

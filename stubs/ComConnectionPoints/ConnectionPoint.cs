@@ -1,8 +1,10 @@
-// Stand-in for one connection point of the native COM servers: it keeps the advised sinks by
-// cookie and fires an event by calling the source interface method on every advised sink. Like a
-// server's, it is handed out as a COM object: an unmanaged object whose IConnectionPoint vtable
-// calls back into this class, so the caller holds a runtime callable wrapper that
-// Marshal.ReleaseComObject releases, and the object is freed with its last reference.
+/*
+ * Stand-in for one connection point of the native COM servers: it keeps the advised sinks by
+ * cookie and fires an event by calling the source interface method on every advised sink. Like a
+ * server's, it is handed out as a COM object: an unmanaged object whose IConnectionPoint vtable
+ * calls back into this class, so the caller holds a runtime callable wrapper that
+ * Marshal.ReleaseComObject releases, and the object is freed with its last reference.
+ */
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;

@@ -1,6 +1,8 @@
-// Stand-in for the native COM servers (connection manager, device file service, device search)
-// as event sources: a managed connection point container that hands out one connection point per
-// source interface, as a COM object, and records each interface ID it is asked for.
+/*
+ * Stand-in for the native COM servers (connection manager, device file service, device search)
+ * as event sources: a managed connection point container that hands out one connection point per
+ * source interface, as a COM object, and records each interface ID it is asked for.
+ */
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices.ComTypes;

@@ -1,9 +1,11 @@
-// Stand-in for the native device service (the device-manager COM server that
-// 002_ConnectionManagerLib and 004_DeviceSearchLib describe): it does not talk to USB or Wi-Fi.
-// It watches one folder on this machine, named by the environment variable
-// KIES_STANDIN_PHONE_DIR. While the folder exists the stand-in phone is connected; when it
-// disappears the phone is disconnected. While a file "phone.lock" lies in the folder the phone
-// is locked; removing the file unlocks it.
+/*
+ * Stand-in for the native device service (the device-manager COM server that
+ * 002_ConnectionManagerLib and 004_DeviceSearchLib describe): it does not talk to USB or Wi-Fi.
+ * It watches one folder on this machine, named by the environment variable
+ * KIES_STANDIN_PHONE_DIR. While the folder exists the stand-in phone is connected; when it
+ * disappears the phone is disconnected. While a file "phone.lock" lies in the folder the phone
+ * is locked; removing the file unlocks it.
+ */
 using System;
 using System.IO;
 using System.Threading;

@@ -1,6 +1,8 @@
-// Stand-in for the GongSolutions.Wpf.DragDrop library (old concrete-class API): the attached
-// properties that make an element a drag source or a drop target. The element's data context is
-// the handler: an IDragSource starts the drag, an IDropTarget answers drag-over and drop.
+/*
+ * Stand-in for the GongSolutions.Wpf.DragDrop library (old concrete-class API): the attached
+ * properties that make an element a drag source or a drop target. The element's data context is
+ * the handler: an IDragSource starts the drag, an IDropTarget answers drag-over and drop.
+ */
 using System;
 using System.Windows;
 using System.Windows.Controls.Primitives;

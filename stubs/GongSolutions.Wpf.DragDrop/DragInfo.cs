@@ -1,6 +1,8 @@
-// Stand-in for the GongSolutions.Wpf.DragDrop library (old concrete-class API): what a drag
-// started from, handed to IDragSource.StartDrag, which fills in Data and Effects. DeviceName is a
-// local addition: the device host the dragged items come from.
+/*
+ * Stand-in for the GongSolutions.Wpf.DragDrop library (old concrete-class API): what a drag
+ * started from, handed to IDragSource.StartDrag, which fills in Data and Effects. DeviceName is a
+ * local addition: the device host the dragged items come from.
+ */
 using System.Windows;
 
 namespace GongSolutions.Wpf.DragDrop

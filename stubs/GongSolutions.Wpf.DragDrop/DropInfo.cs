@@ -1,6 +1,8 @@
-// Stand-in for the GongSolutions.Wpf.DragDrop library (old concrete-class API): one drag-over or
-// drop on an element marked DragDrop.IsDropTarget, handed to IDropTarget. ActualDropTarget,
-// DropTarget and CurrentPosition are local additions.
+/*
+ * Stand-in for the GongSolutions.Wpf.DragDrop library (old concrete-class API): one drag-over or
+ * drop on an element marked DragDrop.IsDropTarget, handed to IDropTarget. ActualDropTarget,
+ * DropTarget and CurrentPosition are local additions.
+ */
 using System.Windows;
 using System.Windows.Media;
 

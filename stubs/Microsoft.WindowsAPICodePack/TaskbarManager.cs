@@ -1,5 +1,7 @@
-// Stand-in for the Windows API Code Pack (Microsoft.WindowsAPICodePack.Taskbar): the entry point to
-// the Windows 7 taskbar. Here it only hands out the thumbnail tool bar stand-in.
+/*
+ * Stand-in for the Windows API Code Pack (Microsoft.WindowsAPICodePack.Taskbar): the entry point to
+ * the Windows 7 taskbar. Here it only hands out the thumbnail tool bar stand-in.
+ */
 using System;
 
 namespace Microsoft.WindowsAPICodePack.Taskbar

@@ -1,6 +1,8 @@
-// Stand-in for the Windows API Code Pack (Microsoft.WindowsAPICodePack.Taskbar): a button on a
-// window's taskbar thumbnail. It keeps the icon, tooltip and state the program gives it; with no
-// taskbar behind the stand-in, nothing clicks it, so Click is never raised.
+/*
+ * Stand-in for the Windows API Code Pack (Microsoft.WindowsAPICodePack.Taskbar): a button on a
+ * window's taskbar thumbnail. It keeps the icon, tooltip and state the program gives it; with no
+ * taskbar behind the stand-in, nothing clicks it, so Click is never raised.
+ */
 using System;
 using System.Drawing;
 

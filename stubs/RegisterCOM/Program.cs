@@ -1,11 +1,13 @@
-// Stand-in for the native device service's registration tool (RegisterCOM.exe in
-// External\DeviceModules), which registers the device-manager and device-file-service COM servers.
-// The stand-in phone of stubs/DevicePhone needs no COM server, so this tool only records the two
-// services as registered for the current user: it writes the class and interface keys that
-// KiesPluginHost.IsDeviceManagerCOMRegistered looks for under HKCU\Software\Classes, which Windows
-// shows in HKEY_CLASSES_ROOT.
-//   RegisterCOM.exe /DEVICEMANAGER     the device manager
-//   RegisterCOM.exe /DEVFILESERVICE    the device file service
+/*
+ * Stand-in for the native device service's registration tool (RegisterCOM.exe in
+ * External\DeviceModules), which registers the device-manager and device-file-service COM servers.
+ * The stand-in phone of stubs/DevicePhone needs no COM server, so this tool only records the two
+ * services as registered for the current user: it writes the class and interface keys that
+ * KiesPluginHost.IsDeviceManagerCOMRegistered looks for under HKCU\Software\Classes, which Windows
+ * shows in HKEY_CLASSES_ROOT.
+ *   RegisterCOM.exe /DEVICEMANAGER     the device manager
+ *   RegisterCOM.exe /DEVFILESERVICE    the device file service
+ */
 using System;
 using Microsoft.Win32;
 

@@ -1,16 +1,18 @@
-// Stand-in for the web servers that the program talks to: the help and notice pages, the update
-// check, the crash-report upload, the usage (CRM) server, the application store and the media
-// sharing page. It answers on http://127.0.0.1:<port>/ (18631 unless a port is given) until it is
-// stopped with Ctrl+C, and writes one line per request. The program finds it through its
-// settings, the registry values under HKCU\Software\Quavilor\SUABnR2.0 (see the README's Start
-// section):
-//   HelpServerURL   http://127.0.0.1:<port>       GET  /help/kies20.jsp?lang=&region=  help page
-//                                                  GET  /notice                         notice page
-//   ServerURL       http://127.0.0.1:<port>       GET  /PluginHostServlet?...          no update
-//   CCRServerURL    http://127.0.0.1:<port>       POST /crashLog/upload/crashdata/     crash report
-//   CRMServerURL    http://127.0.0.1:<port>/crm   POST /crm                            usage record
-//   StoreServerURL  http://127.0.0.1:<port>       GET  /<store>/purchase?...           "unpaid"
-//   AllShareURL     http://127.0.0.1:<port>/allshare GET /allshare                    media sharing page
+/*
+ * Stand-in for the web servers that the program talks to: the help and notice pages, the update
+ * check, the crash-report upload, the usage (CRM) server, the application store and the media
+ * sharing page. It answers on http://127.0.0.1:<port>/ (18631 unless a port is given) until it is
+ * stopped with Ctrl+C, and writes one line per request. The program finds it through its
+ * settings, the registry values under HKCU\Software\Quavilor\SUABnR2.0 (see the README's Start
+ * section):
+ *   HelpServerURL   http://127.0.0.1:<port>       GET  /help/kies20.jsp?lang=&region=  help page
+ *                                                  GET  /notice                         notice page
+ *   ServerURL       http://127.0.0.1:<port>       GET  /PluginHostServlet?...          no update
+ *   CCRServerURL    http://127.0.0.1:<port>       POST /crashLog/upload/crashdata/     crash report
+ *   CRMServerURL    http://127.0.0.1:<port>/crm   POST /crm                            usage record
+ *   StoreServerURL  http://127.0.0.1:<port>       GET  /<store>/purchase?...           "unpaid"
+ *   AllShareURL     http://127.0.0.1:<port>/allshare GET /allshare                    media sharing page
+ */
 using System;
 using System.IO;
 using System.Net;

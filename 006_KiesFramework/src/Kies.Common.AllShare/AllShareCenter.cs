@@ -1,7 +1,9 @@
-// Kies.Common.AllShare.AllShareCenter: the list of targets the media bar can play to. This program
-// carries no DLNA stack, so no network renderer is ever found: the list holds the entry of this PC
-// (IsDummy, selected at start) and the entry that asks for a new search, which the media bar does
-// not count as devices.
+/*
+ * Kies.Common.AllShare.AllShareCenter: the list of targets the media bar can play to. This program
+ * carries no DLNA stack, so no network renderer is ever found: the list holds the entry of this PC
+ * (IsDummy, selected at start) and the entry that asks for a new search, which the media bar does
+ * not count as devices.
+ */
 using System;
 using System.Collections.Generic;
 using Kies.Interface.AllShare;

@@ -1,5 +1,7 @@
-// Kies.Common.DBManager.PimsEnvironment: places used by the personal-information (phonebook)
-// data. Phonebook pictures are unpacked into a temporary folder that the program deletes on exit.
+/*
+ * Kies.Common.DBManager.PimsEnvironment: places used by the personal-information (phonebook)
+ * data. Phonebook pictures are unpacked into a temporary folder that the program deletes on exit.
+ */
 using System.IO;
 
 namespace Kies.Common.DBManager

@@ -1,7 +1,9 @@
-// Kies.Common.DeviceService.DeviceConnectionInfo: the memory of a connected phone, reached as a
-// plain folder; the connection mode it reports is the phone's. Its files are named by their full
-// paths, which start with Drive; their PUOID and object ID are the path below the memory's root,
-// written with '/'.
+/*
+ * Kies.Common.DeviceService.DeviceConnectionInfo: the memory of a connected phone, reached as a
+ * plain folder; the connection mode it reports is the phone's. Its files are named by their full
+ * paths, which start with Drive; their PUOID and object ID are the path below the memory's root,
+ * written with '/'.
+ */
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,6 +1,8 @@
-// Kies.Common.DeviceService.EBookService: the e-book data service of a stand-in phone. A scan
-// collects the phone's e-book files; Load hands their list over as the MedialLibrary XML that the
-// e-book page reads.
+/*
+ * Kies.Common.DeviceService.EBookService: the e-book data service of a stand-in phone. A scan
+ * collects the phone's e-book files; Load hands their list over as the MedialLibrary XML that the
+ * e-book page reads.
+ */
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

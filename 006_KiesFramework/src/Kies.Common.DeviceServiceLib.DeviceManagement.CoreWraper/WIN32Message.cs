@@ -1,5 +1,7 @@
-// Kies.Common.DeviceServiceLib.DeviceManagement.CoreWraper.WIN32Message: the window messages that
-// the program and its tray agent exchange. The tray agent uses the same values.
+/*
+ * Kies.Common.DeviceServiceLib.DeviceManagement.CoreWraper.WIN32Message: the window messages that
+ * the program and its tray agent exchange. The tray agent uses the same values.
+ */
 namespace Kies.Common.DeviceServiceLib.DeviceManagement.CoreWraper
 {
     public static class WIN32Message

@@ -1,6 +1,8 @@
-// Kies.Common.MainUI.OpenFileDialog: the file picker that CommonDialog.OpenFileDlg hands out. It
-// wraps WPF's Microsoft.Win32.OpenFileDialog, owned by the main window; SetFilter builds the
-// filter from media types through the extension table of Kies.Common.Metadata.FileFormat.
+/*
+ * Kies.Common.MainUI.OpenFileDialog: the file picker that CommonDialog.OpenFileDlg hands out. It
+ * wraps WPF's Microsoft.Win32.OpenFileDialog, owned by the main window; SetFilter builds the
+ * filter from media types through the extension table of Kies.Common.Metadata.FileFormat.
+ */
 using System.Collections.Generic;
 using System.Windows;
 using Kies.Common.Metadata;

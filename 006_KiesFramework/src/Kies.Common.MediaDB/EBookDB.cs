@@ -1,5 +1,7 @@
-// Kies.Common.MediaDB.EBookDB: the PC library of e-books, made by the host on its core database
-// (PluginHost.EBookDB). No job of the program reads or writes it.
+/*
+ * Kies.Common.MediaDB.EBookDB: the PC library of e-books, made by the host on its core database
+ * (PluginHost.EBookDB). No job of the program reads or writes it.
+ */
 using Kies.Interface.Database;
 
 namespace Kies.Common.MediaDB

@@ -1,5 +1,7 @@
-// Kies.Common.MediaDB.MusicDB: the PC library of music, made by the host on its core database
-// (PluginHost.MusicDB). No job of the program reads or writes it.
+/*
+ * Kies.Common.MediaDB.MusicDB: the PC library of music, made by the host on its core database
+ * (PluginHost.MusicDB). No job of the program reads or writes it.
+ */
 using Kies.Interface.Database;
 using Kies.Interface.Multimedia.Imaging;
 

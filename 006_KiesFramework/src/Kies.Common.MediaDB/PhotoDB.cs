@@ -1,5 +1,7 @@
-// Kies.Common.MediaDB.PhotoDB: the PC library of photos, made by the host on its core database
-// (PluginHost.PhotoDB). No job of the program reads or writes it.
+/*
+ * Kies.Common.MediaDB.PhotoDB: the PC library of photos, made by the host on its core database
+ * (PluginHost.PhotoDB). No job of the program reads or writes it.
+ */
 using Kies.Interface.Database;
 using Kies.Interface.Multimedia.Imaging;
 

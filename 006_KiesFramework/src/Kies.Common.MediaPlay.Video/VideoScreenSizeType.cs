@@ -1,5 +1,7 @@
-// Kies.Common.MediaPlay.Video.VideoScreenSizeType: how VideoFullScreenView sizes the video: fitted
-// to the view, or at its own size, half of it or twice it.
+/*
+ * Kies.Common.MediaPlay.Video.VideoScreenSizeType: how VideoFullScreenView sizes the video: fitted
+ * to the view, or at its own size, half of it or twice it.
+ */
 namespace Kies.Common.MediaPlay.Video
 {
     public enum VideoScreenSizeType

@@ -1,7 +1,9 @@
-// Kies.Common.MediaPlay.MediaPlayManager: the playback engine behind the player bar. It keeps the
-// play list and the play state, picks the play control for each file by its media type (video
-// files go to the video adaptor, everything else to the music adaptor) and passes the control's
-// events on, after noting the state they mean.
+/*
+ * Kies.Common.MediaPlay.MediaPlayManager: the playback engine behind the player bar. It keeps the
+ * play list and the play state, picks the play control for each file by its media type (video
+ * files go to the video adaptor, everything else to the music adaptor) and passes the control's
+ * events on, after noting the state they mean.
+ */
 using System;
 using System.Windows.Threading;
 using Kies.Common.MediaPlay.Video;

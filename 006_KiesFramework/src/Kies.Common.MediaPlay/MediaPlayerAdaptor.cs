@@ -1,8 +1,10 @@
-// Kies.Common.MediaPlay.MediaPlayerAdaptor: one play control over WPF's own player
-// (System.Windows.Media.MediaPlayer) for local files. The player lives on the dispatcher the
-// adaptor is made with; calls from other threads are run there. Every event names the adaptor
-// itself as its sender, and the main window tells music from video playback by the adaptor's type
-// name (BassPlayerAdaptor, Video.VideoPlayerAdaptor).
+/*
+ * Kies.Common.MediaPlay.MediaPlayerAdaptor: one play control over WPF's own player
+ * (System.Windows.Media.MediaPlayer) for local files. The player lives on the dispatcher the
+ * adaptor is made with; calls from other threads are run there. Every event names the adaptor
+ * itself as its sender, and the main window tells music from video playback by the adaptor's type
+ * name (BassPlayerAdaptor, Video.VideoPlayerAdaptor).
+ */
 using System;
 using System.Windows.Media;
 using System.Windows.Threading;

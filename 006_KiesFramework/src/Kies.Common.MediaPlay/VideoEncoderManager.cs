@@ -1,5 +1,7 @@
-// Kies.Common.MediaPlay.VideoEncoderManager: the host's video encoder service
-// (PluginHost.VideoEncoderManager), made for the plug-in host. No job of the program encodes video.
+/*
+ * Kies.Common.MediaPlay.VideoEncoderManager: the host's video encoder service
+ * (PluginHost.VideoEncoderManager), made for the plug-in host. No job of the program encodes video.
+ */
 using Kies.Interface.Framework;
 using Kies.Interface.Multimedia;
 

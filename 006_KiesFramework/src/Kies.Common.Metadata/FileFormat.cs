@@ -1,6 +1,8 @@
-// Kies.Common.Metadata.FileFormat: tells a file's media type from its extension. The same table
-// gives the extensions of a media type for the file pickers' filters; GetMediaKind gives the kind
-// of media that a contents type's page takes.
+/*
+ * Kies.Common.Metadata.FileFormat: tells a file's media type from its extension. The same table
+ * gives the extensions of a media type for the file pickers' filters; GetMediaKind gives the kind
+ * of media that a contents type's page takes.
+ */
 using System.Collections.Generic;
 using System.IO;
 using Kies.Interface.Multimedia;

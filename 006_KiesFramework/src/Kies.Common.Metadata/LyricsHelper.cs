@@ -1,5 +1,7 @@
-// Kies.Common.Metadata.LyricsHelper: the lyrics service of the host (PluginHost.LyricsHelper),
-// made for the user's region (EnvironVar.Region). No job of the program asks it for lyrics.
+/*
+ * Kies.Common.Metadata.LyricsHelper: the lyrics service of the host (PluginHost.LyricsHelper),
+ * made for the user's region (EnvironVar.Region). No job of the program asks it for lyrics.
+ */
 using Kies.Interface.Multimedia.Metadata;
 
 namespace Kies.Common.Metadata

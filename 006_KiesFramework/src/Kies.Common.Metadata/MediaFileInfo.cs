@@ -1,5 +1,7 @@
-// Kies.Common.Metadata.MediaFileInfo: the host's media file information service
-// (PluginHost.MediaFileInfo).
+/*
+ * Kies.Common.Metadata.MediaFileInfo: the host's media file information service
+ * (PluginHost.MediaFileInfo).
+ */
 using Kies.Interface.Multimedia.Metadata;
 
 namespace Kies.Common.Metadata

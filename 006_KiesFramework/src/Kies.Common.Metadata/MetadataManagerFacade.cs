@@ -1,8 +1,10 @@
-// Kies.Common.Metadata.MetadataManagerFacade: the metadata of media files on the PC, as far as the
-// program reads them itself: name, size and extension of every file, and for pictures the size,
-// resolution, shooting date and a thumbnail through WPF's own image decoders. The program carries
-// no tag reader or writer, so music takes its title from the file name, and metadata handed to
-// SetMetadata is kept for the file for as long as the program runs.
+/*
+ * Kies.Common.Metadata.MetadataManagerFacade: the metadata of media files on the PC, as far as the
+ * program reads them itself: name, size and extension of every file, and for pictures the size,
+ * resolution, shooting date and a thumbnail through WPF's own image decoders. The program carries
+ * no tag reader or writer, so music takes its title from the file name, and metadata handed to
+ * SetMetadata is kept for the file for as long as the program runs.
+ */
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,5 +1,7 @@
-// Kies.Common.StoreManager.StoreManager: the link to the application store, a web service whose
-// address is the registry value StoreServerURL under HKCU\Software\Quavilor\SUABnR2.0.
+/*
+ * Kies.Common.StoreManager.StoreManager: the link to the application store, a web service whose
+ * address is the registry value StoreServerURL under HKCU\Software\Quavilor\SUABnR2.0.
+ */
 using System;
 using System.Net;
 

@@ -1,4 +1,6 @@
-// Kies.Common.Util delegates: the events of WebDownloader.
+/*
+ * Kies.Common.Util delegates: the events of WebDownloader.
+ */
 namespace Kies.Common.Util
 {
     public delegate void DownloadFileProgressChangedHandler(object sender, long bytesReceived, long totalBytesToReceive);

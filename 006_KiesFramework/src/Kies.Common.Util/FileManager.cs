@@ -1,4 +1,6 @@
-// Kies.Common.Util.FileManager: file moves of the program's downloads and installs.
+/*
+ * Kies.Common.Util.FileManager: file moves of the program's downloads and installs.
+ */
 using System.IO;
 
 namespace Kies.Common.Util

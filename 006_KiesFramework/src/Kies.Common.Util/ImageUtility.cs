@@ -1,5 +1,7 @@
-// Kies.Common.Util.ImageUtility: the host's image helper, handed to the music, photo and video
-// databases.
+/*
+ * Kies.Common.Util.ImageUtility: the host's image helper, handed to the music, photo and video
+ * databases.
+ */
 using Kies.Interface.Multimedia.Imaging;
 
 namespace Kies.Common.Util

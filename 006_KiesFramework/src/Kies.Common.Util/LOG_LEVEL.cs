@@ -1,5 +1,7 @@
-// Kies.Common.Util.LOG_LEVEL: the level of a log line. A line is written when its level is at
-// most RegistryManager.LogLevel.
+/*
+ * Kies.Common.Util.LOG_LEVEL: the level of a log line. A line is written when its level is at
+ * most RegistryManager.LogLevel.
+ */
 namespace Kies.Common.Util
 {
     public enum LOG_LEVEL

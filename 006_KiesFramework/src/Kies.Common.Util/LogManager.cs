@@ -1,5 +1,7 @@
-// Kies.Common.Util.LogManager: the host's log that plugins reach through IPluginHost.KiesLogger;
-// lines go to THNRLogger.
+/*
+ * Kies.Common.Util.LogManager: the host's log that plugins reach through IPluginHost.KiesLogger;
+ * lines go to THNRLogger.
+ */
 using Kies.Interface.Util;
 
 namespace Kies.Common.Util

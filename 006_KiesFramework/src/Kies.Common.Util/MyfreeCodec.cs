@@ -1,5 +1,7 @@
-// Kies.Common.Util.MyfreeCodec: the media player's codec check. The media controller gives it the
-// plugin host it works through.
+/*
+ * Kies.Common.Util.MyfreeCodec: the media player's codec check. The media controller gives it the
+ * plugin host it works through.
+ */
 using Kies.Interface.Framework;
 using Kies.Interface.Util;
 

@@ -1,4 +1,6 @@
-// Kies.Common.Util.OBRARENLogger: another name of the program's log; lines go to THNRLogger.
+/*
+ * Kies.Common.Util.OBRARENLogger: another name of the program's log; lines go to THNRLogger.
+ */
 namespace Kies.Common.Util
 {
     public static class OBRARENLogger

@@ -1,7 +1,9 @@
-// Kies.Common.Util.RegistryManager: the program's settings in the registry, under
-// HKEY_CURRENT_USER\Software\Quavilor\SUABnR2.0. A sub-key of "" names that key itself; other
-// sub-keys (such as "Setting") lie under it. A missing value, or one that does not convert to the
-// asked type, reads as the given default.
+/*
+ * Kies.Common.Util.RegistryManager: the program's settings in the registry, under
+ * HKEY_CURRENT_USER\Software\Quavilor\SUABnR2.0. A sub-key of "" names that key itself; other
+ * sub-keys (such as "Setting") lie under it. A missing value, or one that does not convert to the
+ * asked type, reads as the given default.
+ */
 using System;
 using System.Globalization;
 using System.IO;

@@ -1,7 +1,9 @@
-// Kies.Common.Util.WebDownloader: downloads the files of an add-on program (Kies Air Message)
-// into the install folder. The files are fetched one after another from the update server that
-// the setting ServerURL names, as <ServerURL>/<file name>, into a temporary folder; once all have
-// arrived they are moved into the install folder. Progress counts the bytes of all files so far.
+/*
+ * Kies.Common.Util.WebDownloader: downloads the files of an add-on program (Kies Air Message)
+ * into the install folder. The files are fetched one after another from the update server that
+ * the setting ServerURL names, as <ServerURL>/<file name>, into a temporary folder; once all have
+ * arrived they are moved into the install folder. Progress counts the bytes of all files so far.
+ */
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

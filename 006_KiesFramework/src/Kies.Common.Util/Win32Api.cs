@@ -1,5 +1,7 @@
-// Kies.Common.Util.Win32Api: the Windows calls that reach the program's other windows (the tray
-// agent, the slide show, the backup and restore program "SUABnR") by window messages.
+/*
+ * Kies.Common.Util.Win32Api: the Windows calls that reach the program's other windows (the tray
+ * agent, the slide show, the backup and restore program "SUABnR") by window messages.
+ */
 using System;
 using System.Runtime.InteropServices;
 

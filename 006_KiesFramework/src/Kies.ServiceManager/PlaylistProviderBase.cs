@@ -1,7 +1,9 @@
-// Kies.ServiceManager.PlaylistProviderBase: a play list over rows of a DataView, the base of the
-// plug-ins' play list providers. Each row is one item; its FilePath column is the file to play and
-// an AlbumArtLocalPath column, where there is one, the picture the media bar shows. The player
-// moves through the list with CurrentIndex.
+/*
+ * Kies.ServiceManager.PlaylistProviderBase: a play list over rows of a DataView, the base of the
+ * plug-ins' play list providers. Each row is one item; its FilePath column is the file to play and
+ * an AlbumArtLocalPath column, where there is one, the picture the media bar shows. The player
+ * moves through the list with CurrentIndex.
+ */
 using System;
 using System.Data;
 using System.IO;

@@ -1,6 +1,8 @@
-// Kies.Theme.KiesTheme: the program's own (missing) theme table. Each theme maps to its resource
-// dictionary in the Kies.Theme assembly, which the main window loads into the application's
-// resources.
+/*
+ * Kies.Theme.KiesTheme: the program's own (missing) theme table. Each theme maps to its resource
+ * dictionary in the Kies.Theme assembly, which the main window loads into the application's
+ * resources.
+ */
 using System;
 using System.Collections.Generic;
 using System.IO.Packaging;

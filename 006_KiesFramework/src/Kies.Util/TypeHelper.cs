@@ -1,5 +1,7 @@
-// Kies.Util.TypeHelper: names of members taken from expressions, so that a property-change
-// notice names its property without a string literal.
+/*
+ * Kies.Util.TypeHelper: names of members taken from expressions, so that a property-change
+ * notice names its property without a string literal.
+ */
 using System;
 using System.Linq.Expressions;
 
