@@ -1010,7 +1010,7 @@ namespace Kies.MainFrame
 
             if (devicePluginInfo == null || devicePluginInfo.PluginType == null)
             {
-                KiesLogger.Log(devicePluginInfo?.PluginName + @"을 로딩하는데 문제가 있습니다.");
+                KiesLogger.Log((devicePluginInfo == null ? null : devicePluginInfo.PluginName) + @"을 로딩하는데 문제가 있습니다.");
                 return;
             }
 

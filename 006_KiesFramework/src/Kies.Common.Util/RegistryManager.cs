@@ -97,7 +97,15 @@ namespace Kies.Common.Util
                 {
                     return (T)Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture);
                 }
-                catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is OverflowException)
+                catch (FormatException)
+                {
+                    return defaultValue;
+                }
+                catch (InvalidCastException)
+                {
+                    return defaultValue;
+                }
+                catch (OverflowException)
                 {
                     return defaultValue;
                 }

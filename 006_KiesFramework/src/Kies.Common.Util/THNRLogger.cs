@@ -45,11 +45,19 @@ namespace Kies.Common.Util
                         return;
                     }
 
+                    // Named as ExceptionPopup names Log_Exception.log in this folder, after the
+                    // program's name as its crash-report file names and its modelName carry it.
                     Directory.CreateDirectory(LogFolder);
                     File.AppendAllText(Path.Combine(LogFolder, "Log_Kies.log"),
                         string.Format("{0:yyyy-MM-dd HH:mm:ss.fff} [{1}] {2}{3}", DateTime.Now, level, message, Environment.NewLine));
                 }
-                catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException || ex is SecurityException)
+                catch (IOException)
+                {
+                }
+                catch (UnauthorizedAccessException)
+                {
+                }
+                catch (SecurityException)
                 {
                 }
             }

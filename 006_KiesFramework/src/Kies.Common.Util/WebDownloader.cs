@@ -1,5 +1,5 @@
 /*
- * Kies.Common.Util.WebDownloader: downloads the files of an add-on program (Kies Air Message)
+ * Kies.Common.Util.WebDownloader: downloads the files of an add-on program (KiesAirMessage.exe)
  * into the install folder. The files are fetched one after another from the update server that
  * the setting ServerURL names, as <ServerURL>/<file name>, into a temporary folder; once all have
  * arrived they are moved into the install folder. Progress counts the bytes of all files so far.
@@ -16,7 +16,7 @@ namespace Kies.Common.Util
     public class WebDownloader
     {
         /// <summary>
-        /// The application ID of Kies Air Message.
+        /// The application ID of the add-on program KiesAirMessage.exe.
         /// </summary>
         public const int KIES_APPID_TYPE = 1;
 
@@ -123,7 +123,11 @@ namespace Kies.Common.Util
                     FileManager.FileMove(_tempFolder, _environVar.InstallPath);
                     isSuccess = true;
                 }
-                catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+                catch (IOException ex)
+                {
+                    THNRLogger.Log("[WebDownloader] Install failed : " + ex.Message, LOG_LEVEL.ERR);
+                }
+                catch (UnauthorizedAccessException ex)
                 {
                     THNRLogger.Log("[WebDownloader] Install failed : " + ex.Message, LOG_LEVEL.ERR);
                 }

@@ -27,7 +27,7 @@ namespace Kies.Interface.Util
 
         public static void OutputDebugString(string message)
         {
-            Trace.WriteLine(message, "Kies");
+            Trace.WriteLine(message);
         }
     }
 }
