@@ -123,9 +123,7 @@ namespace ConnectionManagerLib
         /// subscribed, so subscribing the same handler twice gives two sinks and two calls per
         /// event. Locking on the provider instance serializes this with remove_OnDeviceDisconnect.
         /// </summary>
-        public event IConnectionEvent_OnDeviceDisconnectEventHandler OnDeviceDisconnect
-        {
-        add
+        public void add_OnDeviceDisconnect(IConnectionEvent_OnDeviceDisconnectEventHandler newDelegate)
         {
             System.Threading.Monitor.Enter(this);
             try
@@ -141,7 +139,7 @@ namespace ConnectionManagerLib
                 // is never added to the list.
                 this.m_ConnectionPoint.Advise(eventSink, out cookie);
                 eventSink.m_dwCookie = cookie;
-                eventSink.m_OnDeviceDisconnectDelegate = value;
+                eventSink.m_OnDeviceDisconnectDelegate = newDelegate;
                 this.m_aEventSinkHelpers.Add(eventSink);
             }
             finally
@@ -155,7 +153,7 @@ namespace ConnectionManagerLib
         /// equality compares both target and method. Any other sinks holding an equal delegate stay
         /// advised. An unknown delegate, or a call made before any subscription, does nothing.
         /// </summary>
-        remove
+        public void remove_OnDeviceDisconnect(IConnectionEvent_OnDeviceDisconnectEventHandler oldDelegate)
         {
             System.Threading.Monitor.Enter(this);
             try
@@ -171,7 +169,7 @@ namespace ConnectionManagerLib
                         // The null test comes first because Equals is called on the stored
                         // delegate; a sink whose delegate was never set can never match.
                         if ((((eventSink.m_OnDeviceDisconnectDelegate != null) 
-                                    && eventSink.m_OnDeviceDisconnectDelegate.Equals(value)) 
+                                    && eventSink.m_OnDeviceDisconnectDelegate.Equals(oldDelegate)) 
                                     == true))
                         {
                             this.m_aEventSinkHelpers.RemoveAt(i);
@@ -196,6 +194,20 @@ namespace ConnectionManagerLib
                 System.Threading.Monitor.Exit(this);
             }
         }
+        
+        /// <summary>
+        /// The interface's event: += and -= go to the add_ and remove_ methods above.
+        /// </summary>
+        event IConnectionEvent_OnDeviceDisconnectEventHandler IConnectionEvent_Event.OnDeviceDisconnect
+        {
+            add
+            {
+                this.add_OnDeviceDisconnect(value);
+            }
+            remove
+            {
+                this.remove_OnDeviceDisconnect(value);
+            }
         }
         
         /// <summary>
@@ -330,9 +342,7 @@ namespace ConnectionManagerLib
         /// Advises a new sink on every call, under a lock on this instance; duplicate subscriptions
         /// give duplicate callbacks.
         /// </summary>
-        public event _IConnectionEvent_OnDeviceDisconnectEventHandler OnDeviceDisconnect
-        {
-        add
+        public void add_OnDeviceDisconnect(_IConnectionEvent_OnDeviceDisconnectEventHandler newDelegate)
         {
             System.Threading.Monitor.Enter(this);
             try
@@ -345,7 +355,7 @@ namespace ConnectionManagerLib
                 int cookie = 0;
                 this.m_ConnectionPoint.Advise(eventSink, out cookie);
                 eventSink.m_dwCookie = cookie;
-                eventSink.m_OnDeviceDisconnectDelegate = value;
+                eventSink.m_OnDeviceDisconnectDelegate = newDelegate;
                 this.m_aEventSinkHelpers.Add(eventSink);
             }
             finally
@@ -358,7 +368,7 @@ namespace ConnectionManagerLib
         /// Unadvises only the first sink whose delegate equals oldDelegate; unknown delegates and
         /// calls made before any subscription are ignored.
         /// </summary>
-        remove
+        public void remove_OnDeviceDisconnect(_IConnectionEvent_OnDeviceDisconnectEventHandler oldDelegate)
         {
             System.Threading.Monitor.Enter(this);
             try
@@ -370,7 +380,7 @@ namespace ConnectionManagerLib
                     {
                         _IConnectionEvent_SinkHelper eventSink = ((_IConnectionEvent_SinkHelper)(this.m_aEventSinkHelpers[i]));
                         if ((((eventSink.m_OnDeviceDisconnectDelegate != null) 
-                                    && eventSink.m_OnDeviceDisconnectDelegate.Equals(value)) 
+                                    && eventSink.m_OnDeviceDisconnectDelegate.Equals(oldDelegate)) 
                                     == true))
                         {
                             this.m_aEventSinkHelpers.RemoveAt(i);
@@ -394,6 +404,20 @@ namespace ConnectionManagerLib
                 System.Threading.Monitor.Exit(this);
             }
         }
+        
+        /// <summary>
+        /// The interface's event: += and -= go to the add_ and remove_ methods above.
+        /// </summary>
+        event _IConnectionEvent_OnDeviceDisconnectEventHandler _IConnectionEvent_Event.OnDeviceDisconnect
+        {
+            add
+            {
+                this.add_OnDeviceDisconnect(value);
+            }
+            remove
+            {
+                this.remove_OnDeviceDisconnect(value);
+            }
         }
         
         /// <summary>

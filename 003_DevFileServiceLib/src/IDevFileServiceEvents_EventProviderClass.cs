@@ -62,9 +62,7 @@ namespace DevFileServiceLib
 		/// <summary>
 		/// Custom event code for Listed.
 		/// </summary>
-		public event IDevFileServiceEvents_ListedEventHandler Listed
-		{
-		add
+		public void add_Listed(IDevFileServiceEvents_ListedEventHandler handler)
 		{
 			// Locks the instance so that concurrent adds and removes, for this event and every
 			// other, see one consistent connection point and helper list.
@@ -91,7 +89,7 @@ namespace DevFileServiceLib
 				tempSinkHelper.m_dwCookie = tempCookie;
 				// Only the Listed field is set. The other delegate fields stay null, which is how
 				// the remove_ methods for other events skip this helper.
-				tempSinkHelper.m_ListedDelegate = value;
+				tempSinkHelper.m_ListedDelegate = handler;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
@@ -100,7 +98,7 @@ namespace DevFileServiceLib
 		/// Ends the first subscription whose Listed delegate equals the given one, scanning helpers
 		/// in the order they were added.
 		/// </summary>
-		remove
+		public void remove_Listed(IDevFileServiceEvents_ListedEventHandler handler)
 		{
 			lock(this)
 			{
@@ -120,7 +118,7 @@ namespace DevFileServiceLib
 					// Delegate equality compares target and method, so a new delegate built from
 					// the same object and method matches one added earlier. Helpers for other
 					// events fail the null check.
-					if (tempSinkHelper.m_ListedDelegate != null && tempSinkHelper.m_ListedDelegate.Equals(value))
+					if (tempSinkHelper.m_ListedDelegate != null && tempSinkHelper.m_ListedDelegate.Equals(handler))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						// Unadvise uses the stored cookie, so only this helper's registration
@@ -146,14 +144,26 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+
+		/// <summary>
+		/// The interface's event: += and -= go to the add_ and remove_ methods above.
+		/// </summary>
+		event IDevFileServiceEvents_ListedEventHandler IDevFileServiceEvents_Event.Listed
+		{
+			add
+			{
+				add_Listed(value);
+			}
+			remove
+			{
+				remove_Listed(value);
+			}
 		}
 
 		/// <summary>
 		/// Custom event code for Created.
 		/// </summary>
-		public event IDevFileServiceEvents_CreatedEventHandler Created
-		{
-		add
+		public void add_Created(IDevFileServiceEvents_CreatedEventHandler handler)
 		{
 			lock(this)
 			{
@@ -168,12 +178,12 @@ namespace DevFileServiceLib
 				tempSinkHelper.m_dwCookie = tempCookie;
 				// Ties this helper to Created only. A handler subscribed to both Created and
 				// Direct_Created gets two separate helpers and two registrations.
-				tempSinkHelper.m_CreatedDelegate = value;
+				tempSinkHelper.m_CreatedDelegate = handler;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		remove
+		public void remove_Created(IDevFileServiceEvents_CreatedEventHandler handler)
 		{
 			lock(this)
 			{
@@ -187,7 +197,7 @@ namespace DevFileServiceLib
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
 					// Compares only the Created delegate, so removing a handler here leaves its
 					// subscriptions to other events in place.
-					if (tempSinkHelper.m_CreatedDelegate != null && tempSinkHelper.m_CreatedDelegate.Equals(value))
+					if (tempSinkHelper.m_CreatedDelegate != null && tempSinkHelper.m_CreatedDelegate.Equals(handler))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -203,14 +213,26 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+
+		/// <summary>
+		/// The interface's event: += and -= go to the add_ and remove_ methods above.
+		/// </summary>
+		event IDevFileServiceEvents_CreatedEventHandler IDevFileServiceEvents_Event.Created
+		{
+			add
+			{
+				add_Created(value);
+			}
+			remove
+			{
+				remove_Created(value);
+			}
 		}
 
 		/// <summary>
 		/// Custom event code for Deleted.
 		/// </summary>
-		public event IDevFileServiceEvents_DeletedEventHandler Deleted
-		{
-		add
+		public void add_Deleted(IDevFileServiceEvents_DeletedEventHandler handler)
 		{
 			lock(this)
 			{
@@ -226,12 +248,12 @@ namespace DevFileServiceLib
 				// Deleted subscription make two.
 				m_ConnectionPoint.Advise(tempSinkHelper, out tempCookie);
 				tempSinkHelper.m_dwCookie = tempCookie;
-				tempSinkHelper.m_DeletedDelegate = value;
+				tempSinkHelper.m_DeletedDelegate = handler;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		remove
+		public void remove_Deleted(IDevFileServiceEvents_DeletedEventHandler handler)
 		{
 			lock(this)
 			{
@@ -243,7 +265,7 @@ namespace DevFileServiceLib
 				while (tempIndex < tempCount)
 				{
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
-					if (tempSinkHelper.m_DeletedDelegate != null && tempSinkHelper.m_DeletedDelegate.Equals(value))
+					if (tempSinkHelper.m_DeletedDelegate != null && tempSinkHelper.m_DeletedDelegate.Equals(handler))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -262,14 +284,26 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+
+		/// <summary>
+		/// The interface's event: += and -= go to the add_ and remove_ methods above.
+		/// </summary>
+		event IDevFileServiceEvents_DeletedEventHandler IDevFileServiceEvents_Event.Deleted
+		{
+			add
+			{
+				add_Deleted(value);
+			}
+			remove
+			{
+				remove_Deleted(value);
+			}
 		}
 
 		/// <summary>
 		/// Custom event code for NameChanged.
 		/// </summary>
-		public event IDevFileServiceEvents_NameChangedEventHandler NameChanged
-		{
-		add
+		public void add_NameChanged(IDevFileServiceEvents_NameChangedEventHandler handler)
 		{
 			lock(this)
 			{
@@ -284,12 +318,12 @@ namespace DevFileServiceLib
 				
 				m_ConnectionPoint.Advise(tempSinkHelper, out tempCookie);
 				tempSinkHelper.m_dwCookie = tempCookie;
-				tempSinkHelper.m_NameChangedDelegate = value;
+				tempSinkHelper.m_NameChangedDelegate = handler;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		remove
+		public void remove_NameChanged(IDevFileServiceEvents_NameChangedEventHandler handler)
 		{
 			lock(this)
 			{
@@ -303,7 +337,7 @@ namespace DevFileServiceLib
 				while (tempIndex < tempCount)
 				{
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
-					if (tempSinkHelper.m_NameChangedDelegate != null && tempSinkHelper.m_NameChangedDelegate.Equals(value))
+					if (tempSinkHelper.m_NameChangedDelegate != null && tempSinkHelper.m_NameChangedDelegate.Equals(handler))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -319,14 +353,26 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+
+		/// <summary>
+		/// The interface's event: += and -= go to the add_ and remove_ methods above.
+		/// </summary>
+		event IDevFileServiceEvents_NameChangedEventHandler IDevFileServiceEvents_Event.NameChanged
+		{
+			add
+			{
+				add_NameChanged(value);
+			}
+			remove
+			{
+				remove_NameChanged(value);
+			}
 		}
 
 		/// <summary>
 		/// Custom event code for AttributeChanged.
 		/// </summary>
-		public event IDevFileServiceEvents_AttributeChangedEventHandler AttributeChanged
-		{
-		add
+		public void add_AttributeChanged(IDevFileServiceEvents_AttributeChangedEventHandler handler)
 		{
 			lock(this)
 			{
@@ -339,14 +385,14 @@ namespace DevFileServiceLib
 				
 				m_ConnectionPoint.Advise(tempSinkHelper, out tempCookie);
 				tempSinkHelper.m_dwCookie = tempCookie;
-				tempSinkHelper.m_AttributeChangedDelegate = value;
+				tempSinkHelper.m_AttributeChangedDelegate = handler;
 
 				// Appending keeps helpers in subscription order, which is the order the remove_
 				// methods search.
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		remove
+		public void remove_AttributeChanged(IDevFileServiceEvents_AttributeChangedEventHandler handler)
 		{
 			lock(this)
 			{
@@ -360,7 +406,7 @@ namespace DevFileServiceLib
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
 					// A null handler never matches, because the stored delegate must be non-null
 					// and a delegate's Equals returns false for null.
-					if (tempSinkHelper.m_AttributeChangedDelegate != null && tempSinkHelper.m_AttributeChangedDelegate.Equals(value))
+					if (tempSinkHelper.m_AttributeChangedDelegate != null && tempSinkHelper.m_AttributeChangedDelegate.Equals(handler))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -376,14 +422,26 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+
+		/// <summary>
+		/// The interface's event: += and -= go to the add_ and remove_ methods above.
+		/// </summary>
+		event IDevFileServiceEvents_AttributeChangedEventHandler IDevFileServiceEvents_Event.AttributeChanged
+		{
+			add
+			{
+				add_AttributeChanged(value);
+			}
+			remove
+			{
+				remove_AttributeChanged(value);
+			}
 		}
 
 		/// <summary>
 		/// Custom event code for ProgressChanged.
 		/// </summary>
-		public event IDevFileServiceEvents_ProgressChangedEventHandler ProgressChanged
-		{
-		add
+		public void add_ProgressChanged(IDevFileServiceEvents_ProgressChangedEventHandler handler)
 		{
 			lock(this)
 			{
@@ -398,12 +456,12 @@ namespace DevFileServiceLib
 				// The cookie is stored before the helper joins the list, so every helper in the
 				// list carries the cookie for its later Unadvise.
 				tempSinkHelper.m_dwCookie = tempCookie;
-				tempSinkHelper.m_ProgressChangedDelegate = value;
+				tempSinkHelper.m_ProgressChangedDelegate = handler;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		remove
+		public void remove_ProgressChanged(IDevFileServiceEvents_ProgressChangedEventHandler handler)
 		{
 			lock(this)
 			{
@@ -415,7 +473,7 @@ namespace DevFileServiceLib
 				while (tempIndex < tempCount)
 				{
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
-					if (tempSinkHelper.m_ProgressChangedDelegate != null && tempSinkHelper.m_ProgressChangedDelegate.Equals(value))
+					if (tempSinkHelper.m_ProgressChangedDelegate != null && tempSinkHelper.m_ProgressChangedDelegate.Equals(handler))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						// By this point the helper is already out of the list; only its cookie is
@@ -433,14 +491,26 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+
+		/// <summary>
+		/// The interface's event: += and -= go to the add_ and remove_ methods above.
+		/// </summary>
+		event IDevFileServiceEvents_ProgressChangedEventHandler IDevFileServiceEvents_Event.ProgressChanged
+		{
+			add
+			{
+				add_ProgressChanged(value);
+			}
+			remove
+			{
+				remove_ProgressChanged(value);
+			}
 		}
 
 		/// <summary>
 		/// Custom event code for JobStart.
 		/// </summary>
-		public event IDevFileServiceEvents_JobStartEventHandler JobStart
-		{
-		add
+		public void add_JobStart(IDevFileServiceEvents_JobStartEventHandler handler)
 		{
 			lock(this)
 			{
@@ -453,7 +523,7 @@ namespace DevFileServiceLib
 				
 				m_ConnectionPoint.Advise(tempSinkHelper, out tempCookie);
 				tempSinkHelper.m_dwCookie = tempCookie;
-				tempSinkHelper.m_JobStartDelegate = value;
+				tempSinkHelper.m_JobStartDelegate = handler;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
@@ -462,7 +532,7 @@ namespace DevFileServiceLib
 		/// A removal here unregisters a COM sink, so each remove_JobStart undoes exactly one
 		/// earlier add_JobStart.
 		/// </summary>
-		remove
+		public void remove_JobStart(IDevFileServiceEvents_JobStartEventHandler handler)
 		{
 			lock(this)
 			{
@@ -474,7 +544,7 @@ namespace DevFileServiceLib
 				while (tempIndex < tempCount)
 				{
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
-					if (tempSinkHelper.m_JobStartDelegate != null && tempSinkHelper.m_JobStartDelegate.Equals(value))
+					if (tempSinkHelper.m_JobStartDelegate != null && tempSinkHelper.m_JobStartDelegate.Equals(handler))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -490,14 +560,26 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+
+		/// <summary>
+		/// The interface's event: += and -= go to the add_ and remove_ methods above.
+		/// </summary>
+		event IDevFileServiceEvents_JobStartEventHandler IDevFileServiceEvents_Event.JobStart
+		{
+			add
+			{
+				add_JobStart(value);
+			}
+			remove
+			{
+				remove_JobStart(value);
+			}
 		}
 
 		/// <summary>
 		/// Custom event code for JobEnd.
 		/// </summary>
-		public event IDevFileServiceEvents_JobEndEventHandler JobEnd
-		{
-		add
+		public void add_JobEnd(IDevFileServiceEvents_JobEndEventHandler handler)
 		{
 			lock(this)
 			{
@@ -512,12 +594,12 @@ namespace DevFileServiceLib
 				// against the shared connection point.
 				m_ConnectionPoint.Advise(tempSinkHelper, out tempCookie);
 				tempSinkHelper.m_dwCookie = tempCookie;
-				tempSinkHelper.m_JobEndDelegate = value;
+				tempSinkHelper.m_JobEndDelegate = handler;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		remove
+		public void remove_JobEnd(IDevFileServiceEvents_JobEndEventHandler handler)
 		{
 			lock(this)
 			{
@@ -532,7 +614,7 @@ namespace DevFileServiceLib
 				while (tempIndex < tempCount)
 				{
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
-					if (tempSinkHelper.m_JobEndDelegate != null && tempSinkHelper.m_JobEndDelegate.Equals(value))
+					if (tempSinkHelper.m_JobEndDelegate != null && tempSinkHelper.m_JobEndDelegate.Equals(handler))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -548,14 +630,26 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+
+		/// <summary>
+		/// The interface's event: += and -= go to the add_ and remove_ methods above.
+		/// </summary>
+		event IDevFileServiceEvents_JobEndEventHandler IDevFileServiceEvents_Event.JobEnd
+		{
+			add
+			{
+				add_JobEnd(value);
+			}
+			remove
+			{
+				remove_JobEnd(value);
+			}
 		}
 
 		/// <summary>
 		/// Custom event code for JobReady.
 		/// </summary>
-		public event IDevFileServiceEvents_JobReadyEventHandler JobReady
-		{
-		add
+		public void add_JobReady(IDevFileServiceEvents_JobReadyEventHandler handler)
 		{
 			lock(this)
 			{
@@ -570,12 +664,12 @@ namespace DevFileServiceLib
 				
 				m_ConnectionPoint.Advise(tempSinkHelper, out tempCookie);
 				tempSinkHelper.m_dwCookie = tempCookie;
-				tempSinkHelper.m_JobReadyDelegate = value;
+				tempSinkHelper.m_JobReadyDelegate = handler;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		remove
+		public void remove_JobReady(IDevFileServiceEvents_JobReadyEventHandler handler)
 		{
 			lock(this)
 			{
@@ -588,7 +682,7 @@ namespace DevFileServiceLib
 				{
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
 					// Only helpers created by add_JobReady have this field set.
-					if (tempSinkHelper.m_JobReadyDelegate != null && tempSinkHelper.m_JobReadyDelegate.Equals(value))
+					if (tempSinkHelper.m_JobReadyDelegate != null && tempSinkHelper.m_JobReadyDelegate.Equals(handler))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -604,14 +698,26 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+
+		/// <summary>
+		/// The interface's event: += and -= go to the add_ and remove_ methods above.
+		/// </summary>
+		event IDevFileServiceEvents_JobReadyEventHandler IDevFileServiceEvents_Event.JobReady
+		{
+			add
+			{
+				add_JobReady(value);
+			}
+			remove
+			{
+				remove_JobReady(value);
+			}
 		}
 
 		/// <summary>
 		/// Custom event code for JobIdle.
 		/// </summary>
-		public event IDevFileServiceEvents_JobIdleEventHandler JobIdle
-		{
-		add
+		public void add_JobIdle(IDevFileServiceEvents_JobIdleEventHandler handler)
 		{
 			lock(this)
 			{
@@ -624,14 +730,14 @@ namespace DevFileServiceLib
 				
 				m_ConnectionPoint.Advise(tempSinkHelper, out tempCookie);
 				tempSinkHelper.m_dwCookie = tempCookie;
-				tempSinkHelper.m_JobIdleDelegate = value;
+				tempSinkHelper.m_JobIdleDelegate = handler;
 
 				// The list holds the helper object itself, keeping it reachable while it is
 				// registered. The remove_ methods drop that reference.
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		remove
+		public void remove_JobIdle(IDevFileServiceEvents_JobIdleEventHandler handler)
 		{
 			lock(this)
 			{
@@ -643,7 +749,7 @@ namespace DevFileServiceLib
 				while (tempIndex < tempCount)
 				{
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
-					if (tempSinkHelper.m_JobIdleDelegate != null && tempSinkHelper.m_JobIdleDelegate.Equals(value))
+					if (tempSinkHelper.m_JobIdleDelegate != null && tempSinkHelper.m_JobIdleDelegate.Equals(handler))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -661,14 +767,26 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+
+		/// <summary>
+		/// The interface's event: += and -= go to the add_ and remove_ methods above.
+		/// </summary>
+		event IDevFileServiceEvents_JobIdleEventHandler IDevFileServiceEvents_Event.JobIdle
+		{
+			add
+			{
+				add_JobIdle(value);
+			}
+			remove
+			{
+				remove_JobIdle(value);
+			}
 		}
 
 		/// <summary>
 		/// Custom event code for SyncListed.
 		/// </summary>
-		public event IDevFileServiceEvents_SyncListedEventHandler SyncListed
-		{
-		add
+		public void add_SyncListed(IDevFileServiceEvents_SyncListedEventHandler handler)
 		{
 			lock(this)
 			{
@@ -683,12 +801,12 @@ namespace DevFileServiceLib
 				// is called with this cookie.
 				m_ConnectionPoint.Advise(tempSinkHelper, out tempCookie);
 				tempSinkHelper.m_dwCookie = tempCookie;
-				tempSinkHelper.m_SyncListedDelegate = value;
+				tempSinkHelper.m_SyncListedDelegate = handler;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		remove
+		public void remove_SyncListed(IDevFileServiceEvents_SyncListedEventHandler handler)
 		{
 			lock(this)
 			{
@@ -700,7 +818,7 @@ namespace DevFileServiceLib
 				while (tempIndex < tempCount)
 				{
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
-					if (tempSinkHelper.m_SyncListedDelegate != null && tempSinkHelper.m_SyncListedDelegate.Equals(value))
+					if (tempSinkHelper.m_SyncListedDelegate != null && tempSinkHelper.m_SyncListedDelegate.Equals(handler))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -719,14 +837,26 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+
+		/// <summary>
+		/// The interface's event: += and -= go to the add_ and remove_ methods above.
+		/// </summary>
+		event IDevFileServiceEvents_SyncListedEventHandler IDevFileServiceEvents_Event.SyncListed
+		{
+			add
+			{
+				add_SyncListed(value);
+			}
+			remove
+			{
+				remove_SyncListed(value);
+			}
 		}
 
 		/// <summary>
 		/// Custom event code for SyncAcquired.
 		/// </summary>
-		public event IDevFileServiceEvents_SyncAcquiredEventHandler SyncAcquired
-		{
-		add
+		public void add_SyncAcquired(IDevFileServiceEvents_SyncAcquiredEventHandler handler)
 		{
 			lock(this)
 			{
@@ -742,12 +872,12 @@ namespace DevFileServiceLib
 				// Matching at removal time is decided by Delegate.Equals. A delegate stored once
 				// and reused matches on remove, while two separately written lambdas with the same
 				// body may not.
-				tempSinkHelper.m_SyncAcquiredDelegate = value;
+				tempSinkHelper.m_SyncAcquiredDelegate = handler;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		remove
+		public void remove_SyncAcquired(IDevFileServiceEvents_SyncAcquiredEventHandler handler)
 		{
 			lock(this)
 			{
@@ -761,7 +891,7 @@ namespace DevFileServiceLib
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
 					// Compares only the SyncAcquired field, so SyncListed subscriptions of the
 					// same handler stay registered.
-					if (tempSinkHelper.m_SyncAcquiredDelegate != null && tempSinkHelper.m_SyncAcquiredDelegate.Equals(value))
+					if (tempSinkHelper.m_SyncAcquiredDelegate != null && tempSinkHelper.m_SyncAcquiredDelegate.Equals(handler))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -777,14 +907,26 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+
+		/// <summary>
+		/// The interface's event: += and -= go to the add_ and remove_ methods above.
+		/// </summary>
+		event IDevFileServiceEvents_SyncAcquiredEventHandler IDevFileServiceEvents_Event.SyncAcquired
+		{
+			add
+			{
+				add_SyncAcquired(value);
+			}
+			remove
+			{
+				remove_SyncAcquired(value);
+			}
 		}
 
 		/// <summary>
 		/// Custom event code for JobMetaData.
 		/// </summary>
-		public event IDevFileServiceEvents_JobMetaDataEventHandler JobMetaData
-		{
-		add
+		public void add_JobMetaData(IDevFileServiceEvents_JobMetaDataEventHandler handler)
 		{
 			lock(this)
 			{
@@ -799,12 +941,12 @@ namespace DevFileServiceLib
 				tempSinkHelper.m_dwCookie = tempCookie;
 				// The helper enters the list only after Advise, the cookie and the delegate are
 				// all in place.
-				tempSinkHelper.m_JobMetaDataDelegate = value;
+				tempSinkHelper.m_JobMetaDataDelegate = handler;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		remove
+		public void remove_JobMetaData(IDevFileServiceEvents_JobMetaDataEventHandler handler)
 		{
 			lock(this)
 			{
@@ -816,7 +958,7 @@ namespace DevFileServiceLib
 				while (tempIndex < tempCount)
 				{
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
-					if (tempSinkHelper.m_JobMetaDataDelegate != null && tempSinkHelper.m_JobMetaDataDelegate.Equals(value))
+					if (tempSinkHelper.m_JobMetaDataDelegate != null && tempSinkHelper.m_JobMetaDataDelegate.Equals(handler))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						// Unadvise runs while the lock is held, so no add_ call can use or release
@@ -834,14 +976,26 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+
+		/// <summary>
+		/// The interface's event: += and -= go to the add_ and remove_ methods above.
+		/// </summary>
+		event IDevFileServiceEvents_JobMetaDataEventHandler IDevFileServiceEvents_Event.JobMetaData
+		{
+			add
+			{
+				add_JobMetaData(value);
+			}
+			remove
+			{
+				remove_JobMetaData(value);
+			}
 		}
 
 		/// <summary>
 		/// Custom event code for DeviceEvent_RemovedStorageObject.
 		/// </summary>
-		public event IDevFileServiceEvents_DeviceEvent_RemovedStorageObjectEventHandler DeviceEvent_RemovedStorageObject
-		{
-		add
+		public void add_DeviceEvent_RemovedStorageObject(IDevFileServiceEvents_DeviceEvent_RemovedStorageObjectEventHandler handler)
 		{
 			lock(this)
 			{
@@ -856,12 +1010,12 @@ namespace DevFileServiceLib
 				tempSinkHelper.m_dwCookie = tempCookie;
 				// Storage-object events also get one helper per subscription: two subscribers to
 				// RemovedStorageObject mean two sinks with two cookies.
-				tempSinkHelper.m_DeviceEvent_RemovedStorageObjectDelegate = value;
+				tempSinkHelper.m_DeviceEvent_RemovedStorageObjectDelegate = handler;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		remove
+		public void remove_DeviceEvent_RemovedStorageObject(IDevFileServiceEvents_DeviceEvent_RemovedStorageObjectEventHandler handler)
 		{
 			lock(this)
 			{
@@ -875,7 +1029,7 @@ namespace DevFileServiceLib
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
 					// Only helpers created by add_DeviceEvent_RemovedStorageObject have this field
 					// set, so the scan skips all the others.
-					if (tempSinkHelper.m_DeviceEvent_RemovedStorageObjectDelegate != null && tempSinkHelper.m_DeviceEvent_RemovedStorageObjectDelegate.Equals(value))
+					if (tempSinkHelper.m_DeviceEvent_RemovedStorageObjectDelegate != null && tempSinkHelper.m_DeviceEvent_RemovedStorageObjectDelegate.Equals(handler))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -891,14 +1045,26 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+
+		/// <summary>
+		/// The interface's event: += and -= go to the add_ and remove_ methods above.
+		/// </summary>
+		event IDevFileServiceEvents_DeviceEvent_RemovedStorageObjectEventHandler IDevFileServiceEvents_Event.DeviceEvent_RemovedStorageObject
+		{
+			add
+			{
+				add_DeviceEvent_RemovedStorageObject(value);
+			}
+			remove
+			{
+				remove_DeviceEvent_RemovedStorageObject(value);
+			}
 		}
 
 		/// <summary>
 		/// Custom event code for Direct_Created.
 		/// </summary>
-		public event IDevFileServiceEvents_Direct_CreatedEventHandler Direct_Created
-		{
-		add
+		public void add_Direct_Created(IDevFileServiceEvents_Direct_CreatedEventHandler handler)
 		{
 			lock(this)
 			{
@@ -913,12 +1079,12 @@ namespace DevFileServiceLib
 				tempSinkHelper.m_dwCookie = tempCookie;
 				// Direct_Created and Created fill different delegate fields, so the same handler
 				// can be attached to both and removed from each on its own.
-				tempSinkHelper.m_Direct_CreatedDelegate = value;
+				tempSinkHelper.m_Direct_CreatedDelegate = handler;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		remove
+		public void remove_Direct_Created(IDevFileServiceEvents_Direct_CreatedEventHandler handler)
 		{
 			lock(this)
 			{
@@ -932,7 +1098,7 @@ namespace DevFileServiceLib
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
 					// A match here removes only the Direct_Created subscription. A Created
 					// subscription of the same handler is untouched.
-					if (tempSinkHelper.m_Direct_CreatedDelegate != null && tempSinkHelper.m_Direct_CreatedDelegate.Equals(value))
+					if (tempSinkHelper.m_Direct_CreatedDelegate != null && tempSinkHelper.m_Direct_CreatedDelegate.Equals(handler))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -948,14 +1114,26 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+
+		/// <summary>
+		/// The interface's event: += and -= go to the add_ and remove_ methods above.
+		/// </summary>
+		event IDevFileServiceEvents_Direct_CreatedEventHandler IDevFileServiceEvents_Event.Direct_Created
+		{
+			add
+			{
+				add_Direct_Created(value);
+			}
+			remove
+			{
+				remove_Direct_Created(value);
+			}
 		}
 
 		/// <summary>
 		/// Custom event code for Direct_Deleted.
 		/// </summary>
-		public event IDevFileServiceEvents_Direct_DeletedEventHandler Direct_Deleted
-		{
-		add
+		public void add_Direct_Deleted(IDevFileServiceEvents_Direct_DeletedEventHandler handler)
 		{
 			lock(this)
 			{
@@ -970,12 +1148,12 @@ namespace DevFileServiceLib
 				tempSinkHelper.m_dwCookie = tempCookie;
 				// The stored delegate is what remove_Direct_Deleted compares against later, so
 				// callers must pass an equal delegate to unsubscribe.
-				tempSinkHelper.m_Direct_DeletedDelegate = value;
+				tempSinkHelper.m_Direct_DeletedDelegate = handler;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		remove
+		public void remove_Direct_Deleted(IDevFileServiceEvents_Direct_DeletedEventHandler handler)
 		{
 			lock(this)
 			{
@@ -987,7 +1165,7 @@ namespace DevFileServiceLib
 				while (tempIndex < tempCount)
 				{
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
-					if (tempSinkHelper.m_Direct_DeletedDelegate != null && tempSinkHelper.m_Direct_DeletedDelegate.Equals(value))
+					if (tempSinkHelper.m_Direct_DeletedDelegate != null && tempSinkHelper.m_Direct_DeletedDelegate.Equals(handler))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -1006,14 +1184,26 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+
+		/// <summary>
+		/// The interface's event: += and -= go to the add_ and remove_ methods above.
+		/// </summary>
+		event IDevFileServiceEvents_Direct_DeletedEventHandler IDevFileServiceEvents_Event.Direct_Deleted
+		{
+			add
+			{
+				add_Direct_Deleted(value);
+			}
+			remove
+			{
+				remove_Direct_Deleted(value);
+			}
 		}
 
 		/// <summary>
 		/// Custom event code for AddedStorageObject.
 		/// </summary>
-		public event IDevFileServiceEvents_AddedStorageObjectEventHandler AddedStorageObject
-		{
-		add
+		public void add_AddedStorageObject(IDevFileServiceEvents_AddedStorageObjectEventHandler handler)
 		{
 			lock(this)
 			{
@@ -1028,12 +1218,12 @@ namespace DevFileServiceLib
 				tempSinkHelper.m_dwCookie = tempCookie;
 				// If the very first add fails in Advise, Init has still run, so the connection
 				// point and an empty list remain ready for the next add.
-				tempSinkHelper.m_AddedStorageObjectDelegate = value;
+				tempSinkHelper.m_AddedStorageObjectDelegate = handler;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		remove
+		public void remove_AddedStorageObject(IDevFileServiceEvents_AddedStorageObjectEventHandler handler)
 		{
 			lock(this)
 			{
@@ -1047,7 +1237,7 @@ namespace DevFileServiceLib
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
 					// The scan covers helpers for every event, but only those created by
 					// add_AddedStorageObject can match here.
-					if (tempSinkHelper.m_AddedStorageObjectDelegate != null && tempSinkHelper.m_AddedStorageObjectDelegate.Equals(value))
+					if (tempSinkHelper.m_AddedStorageObjectDelegate != null && tempSinkHelper.m_AddedStorageObjectDelegate.Equals(handler))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -1063,14 +1253,26 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+
+		/// <summary>
+		/// The interface's event: += and -= go to the add_ and remove_ methods above.
+		/// </summary>
+		event IDevFileServiceEvents_AddedStorageObjectEventHandler IDevFileServiceEvents_Event.AddedStorageObject
+		{
+			add
+			{
+				add_AddedStorageObject(value);
+			}
+			remove
+			{
+				remove_AddedStorageObject(value);
+			}
 		}
 
 		/// <summary>
 		/// Custom event code for Direct_Updated.
 		/// </summary>
-		public event IDevFileServiceEvents_Direct_UpdatedEventHandler Direct_Updated
-		{
-		add
+		public void add_Direct_Updated(IDevFileServiceEvents_Direct_UpdatedEventHandler handler)
 		{
 			lock(this)
 			{
@@ -1085,12 +1287,12 @@ namespace DevFileServiceLib
 				tempSinkHelper.m_dwCookie = tempCookie;
 				// Direct_Updated has its own delegate field, separate from AttributeChanged and
 				// NameChanged, so each needs its own subscription.
-				tempSinkHelper.m_Direct_UpdatedDelegate = value;
+				tempSinkHelper.m_Direct_UpdatedDelegate = handler;
 
 				m_aEventSinkHelpers.Add(tempSinkHelper);
 			}
 		}
-		remove
+		public void remove_Direct_Updated(IDevFileServiceEvents_Direct_UpdatedEventHandler handler)
 		{
 			lock(this)
 			{
@@ -1102,7 +1304,7 @@ namespace DevFileServiceLib
 				while (tempIndex < tempCount)
 				{
 					IDevFileServiceEvents_SinkHelper tempSinkHelper = (IDevFileServiceEvents_SinkHelper) m_aEventSinkHelpers[tempIndex];
-					if (tempSinkHelper.m_Direct_UpdatedDelegate != null && tempSinkHelper.m_Direct_UpdatedDelegate.Equals(value))
+					if (tempSinkHelper.m_Direct_UpdatedDelegate != null && tempSinkHelper.m_Direct_UpdatedDelegate.Equals(handler))
 					{
 						m_aEventSinkHelpers.RemoveAt(tempIndex);
 						m_ConnectionPoint.Unadvise(tempSinkHelper.m_dwCookie);
@@ -1120,6 +1322,20 @@ namespace DevFileServiceLib
 				}
 			}
 		}
+
+		/// <summary>
+		/// The interface's event: += and -= go to the add_ and remove_ methods above.
+		/// </summary>
+		event IDevFileServiceEvents_Direct_UpdatedEventHandler IDevFileServiceEvents_Event.Direct_Updated
+		{
+			add
+			{
+				add_Direct_Updated(value);
+			}
+			remove
+			{
+				remove_Direct_Updated(value);
+			}
 		}
 
 		#region IDisposable Members

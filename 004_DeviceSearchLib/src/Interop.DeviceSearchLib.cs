@@ -186,9 +186,7 @@ namespace DeviceSearchLib
         /// SearchDeviceEvent イベントのハンドラを追加します。
         /// </summary>
         /// <param name="value">イベント ハンドラのデリゲートを識別します。</param>
-        public event _IDeviceSearchEvents_SearchDeviceEventEventHandler SearchDeviceEvent
-        {
-        add
+        public void add_SearchDeviceEvent(_IDeviceSearchEvents_SearchDeviceEventEventHandler value)
         {
             // Every add and remove method locks the provider object itself. Changes to the shared
             // list and connection point therefore happen one at a time, across all four events.
@@ -229,7 +227,7 @@ namespace DeviceSearchLib
         /// SearchDeviceEvent イベントのハンドラを削除します。
         /// </summary>
         /// <param name="value">イベント ハンドラのデリゲートを識別します。</param>
-        remove
+        public void remove_SearchDeviceEvent(_IDeviceSearchEvents_SearchDeviceEventEventHandler value)
         {
             // Uses the same lock as the add methods, so a removal cannot interleave with an Advise
             // running on another thread.
@@ -289,15 +287,27 @@ namespace DeviceSearchLib
                 System.Threading.Monitor.Exit(this);
             }
         }
+
+        /// <summary>
+        /// The interface's event: += and -= go to the add_ and remove_ methods above.
+        /// </summary>
+        event _IDeviceSearchEvents_SearchDeviceEventEventHandler _IDeviceSearchEvents_Event.SearchDeviceEvent
+        {
+            add
+            {
+                this.add_SearchDeviceEvent(value);
+            }
+            remove
+            {
+                this.remove_SearchDeviceEvent(value);
+            }
         }
 
         /// <summary>
         /// SearchCompleteEvent イベントのハンドラを追加します。
         /// </summary>
         /// <param name="value">イベント ハンドラのデリゲートを識別します。</param>
-        public event _IDeviceSearchEvents_SearchCompleteEventEventHandler SearchCompleteEvent
-        {
-        add
+        public void add_SearchCompleteEvent(_IDeviceSearchEvents_SearchCompleteEventEventHandler value)
         {
             // Follows the same steps as add_SearchDeviceEvent: initialise if needed, advise a new
             // sink, record its cookie, and keep the sink in the shared list.
@@ -327,7 +337,7 @@ namespace DeviceSearchLib
         /// SearchCompleteEvent イベントのハンドラを削除します。
         /// </summary>
         /// <param name="value">イベント ハンドラのデリゲートを識別します。</param>
-        remove
+        public void remove_SearchCompleteEvent(_IDeviceSearchEvents_SearchCompleteEventEventHandler value)
         {
             System.Threading.Monitor.Enter(this);
             try
@@ -368,15 +378,27 @@ namespace DeviceSearchLib
                 System.Threading.Monitor.Exit(this);
             }
         }
+
+        /// <summary>
+        /// The interface's event: += and -= go to the add_ and remove_ methods above.
+        /// </summary>
+        event _IDeviceSearchEvents_SearchCompleteEventEventHandler _IDeviceSearchEvents_Event.SearchCompleteEvent
+        {
+            add
+            {
+                this.add_SearchCompleteEvent(value);
+            }
+            remove
+            {
+                this.remove_SearchCompleteEvent(value);
+            }
         }
 
         /// <summary>
         /// SelectSmartPhone イベントのハンドラを追加します。
         /// </summary>
         /// <param name="value">イベント ハンドラのデリゲートを識別します。</param>
-        public event _IDeviceSearchEvents_SelectSmartPhoneEventHandler SelectSmartPhone
-        {
-        add
+        public void add_SelectSmartPhone(_IDeviceSearchEvents_SelectSmartPhoneEventHandler value)
         {
             // Locks the provider, initialises on first use, then advises one sink that carries
             // only the SelectSmartPhone delegate.
@@ -406,7 +428,7 @@ namespace DeviceSearchLib
         /// SelectSmartPhone イベントのハンドラを削除します。
         /// </summary>
         /// <param name="value">イベント ハンドラのデリゲートを識別します。</param>
-        remove
+        public void remove_SelectSmartPhone(_IDeviceSearchEvents_SelectSmartPhoneEventHandler value)
         {
             System.Threading.Monitor.Enter(this);
             try
@@ -448,15 +470,27 @@ namespace DeviceSearchLib
                 System.Threading.Monitor.Exit(this);
             }
         }
+
+        /// <summary>
+        /// The interface's event: += and -= go to the add_ and remove_ methods above.
+        /// </summary>
+        event _IDeviceSearchEvents_SelectSmartPhoneEventHandler _IDeviceSearchEvents_Event.SelectSmartPhone
+        {
+            add
+            {
+                this.add_SelectSmartPhone(value);
+            }
+            remove
+            {
+                this.remove_SelectSmartPhone(value);
+            }
         }
 
         /// <summary>
         /// PairingCompleteEvent イベントのハンドラを追加します。
         /// </summary>
         /// <param name="value">イベント ハンドラのデリゲートを識別します。</param>
-        public event _IDeviceSearchEvents_PairingCompleteEventEventHandler PairingCompleteEvent
-        {
-        add
+        public void add_PairingCompleteEvent(_IDeviceSearchEvents_PairingCompleteEventEventHandler value)
         {
             // Uses the same lock and lazy Init as the other add methods, so handlers for different
             // events share one connection point.
@@ -486,7 +520,7 @@ namespace DeviceSearchLib
         /// PairingCompleteEvent イベントのハンドラを削除します。
         /// </summary>
         /// <param name="value">イベント ハンドラのデリゲートを識別します。</param>
-        remove
+        public void remove_PairingCompleteEvent(_IDeviceSearchEvents_PairingCompleteEventEventHandler value)
         {
             System.Threading.Monitor.Enter(this);
             try
@@ -526,6 +560,20 @@ namespace DeviceSearchLib
                 System.Threading.Monitor.Exit(this);
             }
         }
+
+        /// <summary>
+        /// The interface's event: += and -= go to the add_ and remove_ methods above.
+        /// </summary>
+        event _IDeviceSearchEvents_PairingCompleteEventEventHandler _IDeviceSearchEvents_Event.PairingCompleteEvent
+        {
+            add
+            {
+                this.add_PairingCompleteEvent(value);
+            }
+            remove
+            {
+                this.remove_PairingCompleteEvent(value);
+            }
         }
 
         /// <summary>
@@ -687,9 +735,7 @@ namespace DeviceSearchLib
         /// InitTest イベントのハンドラを追加します。
         /// </summary>
         /// <param name="value">イベント ハンドラのデリゲートを識別します。</param>
-        public event _IBluetoothCWEvents_InitTestEventHandler InitTest
-        {
-        add
+        public void add_InitTest(_IBluetoothCWEvents_InitTestEventHandler value)
         {
             // Locks the provider itself, as all add and remove methods here do, so the shared
             // fields change one at a time.
@@ -721,7 +767,7 @@ namespace DeviceSearchLib
         /// InitTest イベントのハンドラを削除します。
         /// </summary>
         /// <param name="value">イベント ハンドラのデリゲートを識別します。</param>
-        remove
+        public void remove_InitTest(_IBluetoothCWEvents_InitTestEventHandler value)
         {
             // Same lock as the add methods.
             System.Threading.Monitor.Enter(this);
@@ -765,15 +811,27 @@ namespace DeviceSearchLib
                 System.Threading.Monitor.Exit(this);
             }
         }
+
+        /// <summary>
+        /// The interface's event: += and -= go to the add_ and remove_ methods above.
+        /// </summary>
+        event _IBluetoothCWEvents_InitTestEventHandler _IBluetoothCWEvents_Event.InitTest
+        {
+            add
+            {
+                this.add_InitTest(value);
+            }
+            remove
+            {
+                this.remove_InitTest(value);
+            }
         }
 
         /// <summary>
         /// EnumBT イベントのハンドラを追加します。
         /// </summary>
         /// <param name="value">イベント ハンドラのデリゲートを識別します。</param>
-        public event _IBluetoothCWEvents_EnumBTEventHandler EnumBT
-        {
-        add
+        public void add_EnumBT(_IBluetoothCWEvents_EnumBTEventHandler value)
         {
             // Follows the same locking and lazy initialisation as add_InitTest.
             System.Threading.Monitor.Enter(this);
@@ -802,7 +860,7 @@ namespace DeviceSearchLib
         /// EnumBT イベントのハンドラを削除します。
         /// </summary>
         /// <param name="value">イベント ハンドラのデリゲートを識別します。</param>
-        remove
+        public void remove_EnumBT(_IBluetoothCWEvents_EnumBTEventHandler value)
         {
             System.Threading.Monitor.Enter(this);
             try
@@ -843,15 +901,27 @@ namespace DeviceSearchLib
                 System.Threading.Monitor.Exit(this);
             }
         }
+
+        /// <summary>
+        /// The interface's event: += and -= go to the add_ and remove_ methods above.
+        /// </summary>
+        event _IBluetoothCWEvents_EnumBTEventHandler _IBluetoothCWEvents_Event.EnumBT
+        {
+            add
+            {
+                this.add_EnumBT(value);
+            }
+            remove
+            {
+                this.remove_EnumBT(value);
+            }
         }
 
         /// <summary>
         /// BTError イベントのハンドラを追加します。
         /// </summary>
         /// <param name="value">イベント ハンドラのデリゲートを識別します。</param>
-        public event _IBluetoothCWEvents_BTErrorEventHandler BTError
-        {
-        add
+        public void add_BTError(_IBluetoothCWEvents_BTErrorEventHandler value)
         {
             // Lock, initialise if needed, advise, record the cookie, and list the sink, in that
             // order.
@@ -880,7 +950,7 @@ namespace DeviceSearchLib
         /// BTError イベントのハンドラを削除します。
         /// </summary>
         /// <param name="value">イベント ハンドラのデリゲートを識別します。</param>
-        remove
+        public void remove_BTError(_IBluetoothCWEvents_BTErrorEventHandler value)
         {
             System.Threading.Monitor.Enter(this);
             try
@@ -921,6 +991,20 @@ namespace DeviceSearchLib
                 System.Threading.Monitor.Exit(this);
             }
         }
+
+        /// <summary>
+        /// The interface's event: += and -= go to the add_ and remove_ methods above.
+        /// </summary>
+        event _IBluetoothCWEvents_BTErrorEventHandler _IBluetoothCWEvents_Event.BTError
+        {
+            add
+            {
+                this.add_BTError(value);
+            }
+            remove
+            {
+                this.remove_BTError(value);
+            }
         }
 
         /// <summary>
