@@ -28,11 +28,11 @@ public abstract class SettingsTest : IDisposable
 {
     private readonly Dictionary<string, object> _saved = new Dictionary<string, object>();
     private readonly string _oldConfig = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-    protected readonly string Folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+    private readonly string _folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
 
     protected SettingsTest()
     {
-        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Folder);
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _folder);
     }
 
     public void Dispose()
@@ -42,7 +42,7 @@ public abstract class SettingsTest : IDisposable
             Set(value.Key, value.Value);
         }
         Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _oldConfig);
-        Directory.Delete(Folder, true);
+        Directory.Delete(_folder, true);
     }
 
     // Stores the setting, or removes it for null.
