@@ -1,32 +1,51 @@
 /*
  * Example device content plug-in: the host creates it from ExampleDevicePlugin.xml with (host,
- * device host) for each device that supports music; MainView lists the music via ExampleMusicVM.
+ * device host) for each device that supports music; MainView lists the music via ExampleMusicVM,
+ * the phone's playlists hang under the plug-in in the sidebar, and a double click plays a row
+ * through the host's player.
  */
 using System;
+using System.Collections.ObjectModel;
+using System.Data;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
+using System.Windows.Input;
+using System.Windows.Media;
 using GongSolutions.Wpf.DragDrop;
 using Kies.Interface.Framework;
+using Kies.Interface.Multimedia.MediaPlay;
 using Kies.Locale.Resources;
+using Kies.ServiceManager;
+using Kies.UI.Controls;
 
 namespace Kies.Plugin.ExampleDevice
 {
-    public class ExampleDevicePlugin : DevicePluginBase
+    public class ExampleDevicePlugin : DevicePluginBase, IPlaylistFramework, IDisposable
     {
+        private readonly ObservableCollection<IPluginPlaylist> _playlistList = new ObservableCollection<IPluginPlaylist>();
         private readonly ExampleMusicVM _viewModel;
         private readonly ContentControl _mainView;
+        private readonly MultiDragListView _listView;
+        private IPluginPlaylist _selectedPlaylist;
 
         public ExampleDevicePlugin(IPluginHost pluginHost, IDeviceHost deviceHost)
             : base(pluginHost, deviceHost)
         {
             PluginName = Res.MNU_Music;
-            _viewModel = new ExampleMusicVM(this);
             _mainView = (ContentControl)Application.LoadComponent(new Uri("/ExampleDevicePlugin;component/ExampleMusicView.xaml", UriKind.Relative));
+            _listView = (MultiDragListView)LogicalTreeHelper.FindLogicalNode(_mainView, "ui_musicList");
+            _viewModel = new ExampleMusicVM(this, _listView);
             _mainView.DataContext = _viewModel;
             _mainView.Visibility = Visibility.Collapsed;
-            // The view model's delete and save commands act on the list's selection.
-            _mainView.AddHandler(Selector.SelectionChangedEvent, new SelectionChangedEventHandler((sender, e) => _viewModel.ItemSelectionChangedCommand.Execute(e)));
+
+            // The view model's delete, save and drag act on the list's selection, and a press tells
+            // the drag helper what it landed on.
+            _listView.SelectionChanged += (sender, e) => _viewModel.ItemSelectionChangedCommand.Execute(e);
+            _listView.PreviewMouseLeftButtonDown += (sender, e) => _viewModel.PreviewMouseLeftButtonDownCommand.Execute(e);
+            _listView.MouseDoubleClick += ListView_MouseDoubleClick;
+
+            // A playlist renamed in the sidebar ends its edit there; the event rises to the window.
+            Application.Current.MainWindow.AddHandler(EditableTextBlock.EditableTextChangedEvent, new EditableTextChangedEventHandler(Playlist_EditableTextChanged));
         }
 
         public override PluginCategoryEnum CategoryType
@@ -53,7 +72,8 @@ namespace Kies.Plugin.ExampleDevice
         }
 
         /// <summary>
-        /// Lists the music the first time, unless the device host listed it from the root.
+        /// Lists the music and the playlists the first time, unless the device host listed them
+        /// from the root.
         /// </summary>
         public override void LoadPlugin()
         {
@@ -62,6 +82,7 @@ namespace Kies.Plugin.ExampleDevice
             {
                 _viewModel.InitConnectionInfo();
                 _viewModel.DataLoading(false);
+                _viewModel.ListPlaylists();
             }
         }
 
@@ -78,11 +99,16 @@ namespace Kies.Plugin.ExampleDevice
         }
 
         /// <summary>
-        /// While shown, the view model handles device changes as for the page on screen.
+        /// While shown, the view model handles device changes as for the page on screen. The
+        /// plug-in's own entry shows all the music again.
         /// </summary>
         public override void OnPluginTreeItemSelected(bool isSelected)
         {
             _viewModel.PluginLoaded = isSelected;
+            if (isSelected && _selectedPlaylist != null)
+            {
+                SelectedPlaylist = null;
+            }
         }
 
         public override void DragOver(DropInfo dropInfo)
@@ -93,6 +119,94 @@ namespace Kies.Plugin.ExampleDevice
         public override void Drop(DropInfo dropInfo)
         {
             _viewModel.Drop(dropInfo);
+        }
+
+        #region IPlaylistFramework
+
+        public ObservableCollection<IPluginPlaylist> PlaylistList
+        {
+            get { return _playlistList; }
+        }
+
+        /// <summary>
+        /// The playlist chosen in the sidebar: the page shows its items, or all the music for null.
+        /// </summary>
+        public IPluginPlaylist SelectedPlaylist
+        {
+            get { return _selectedPlaylist; }
+            set
+            {
+                _selectedPlaylist = value;
+                _viewModel.OnPlaylistSelected(value, value != null);
+            }
+        }
+
+        public void OnStartDrag(DragInfo dragInfo, IPluginPlaylist playlist)
+        {
+            _viewModel.PlayListDrag(dragInfo, playlist);
+        }
+
+        public void OnDragOver(DropInfo dropInfo, IPluginPlaylist playlist)
+        {
+            _viewModel.DragOver(dropInfo);
+        }
+
+        public void OnDrop(DropInfo dropInfo, IPluginPlaylist playlist)
+        {
+            _viewModel.Drop(dropInfo, playlist);
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Plays the row under the pointer through the host's player, with the rows the page shows
+        /// (in their order, after the search) as the play list. Outside full mode the host has no
+        /// player.
+        /// </summary>
+        private void ListView_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            HitTestResult hit = VisualTreeHelper.HitTest(_listView, e.GetPosition(_listView));
+            ListViewItem item = (hit == null) ? null : ItemsControl.ContainerFromElement(_listView, hit.VisualHit) as ListViewItem;
+            IPlayerControl player = PluginHost.Player;
+            if (item == null || player == null)
+            {
+                return;
+            }
+
+            PlaylistProviderBase playList = new PlaylistProviderBase(((DataRowView)item.Content).DataView);
+            playList.CurrentIndex = _listView.ItemContainerGenerator.IndexFromContainer(item);
+            player.OwnerPlugin = this;
+            player.PlayListProvider = playList;
+            player.Source = playList.Current;
+            player.Play();
+        }
+
+        /// <summary>
+        /// Hands the end of a rename to the view model when the renamed tree item is one of this
+        /// plug-in's playlists. The view model reads the text block from Source, which the route
+        /// has moved up to the tree's item by the time the event reaches the window.
+        /// </summary>
+        private void Playlist_EditableTextChanged(object sender, EditableTextChangedEventArgs e)
+        {
+            EditableTextBlock textBlock = e.OriginalSource as EditableTextBlock;
+            IPluginTreeItem treeItem = (textBlock == null) ? null : textBlock.DataContext as IPluginTreeItem;
+            if (treeItem != null && _playlistList.Contains(treeItem.DataContext as IPluginPlaylist))
+            {
+                e.Source = textBlock;
+                _viewModel.RenamePlaylistCommand.Execute(e);
+            }
+        }
+
+        /// <summary>
+        /// Called by the sidebar tree when the device host goes: from here on the view model's
+        /// callbacks stop, and it leaves the device's and the host's events.
+        /// </summary>
+        public void Dispose()
+        {
+            IsDispose = true;
+            Application.Current.MainWindow.RemoveHandler(EditableTextBlock.EditableTextChangedEvent, new EditableTextChangedEventHandler(Playlist_EditableTextChanged));
+            _viewModel.DeleteMultiDragList();
+            _viewModel.Dispose();
         }
     }
 }

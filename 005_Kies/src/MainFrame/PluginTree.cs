@@ -170,7 +170,8 @@ namespace Kies.MainFrame
 
         /// <summary>
         /// A device plugin that is shown while its host goes away is unloaded, since its node goes
-        /// with the host's.
+        /// with the host's. The node's plugins are disposed as DisposeAllPlugin disposes them,
+        /// device plugins first.
         /// </summary>
         private void RemovePluginVM(PluginVM pluginVM)
         {
@@ -188,7 +189,11 @@ namespace Kies.MainFrame
 
             PluginTreeItemVM parent = pluginVM.Parent;
             parent.RemoveChildren(pluginVM);
-            pluginVM.Dispose();
+            foreach (PluginVM devicePluginVM in pluginVM.Children.OfType<PluginVM>().ToList())
+            {
+                DisposePlugin(devicePluginVM);
+            }
+            DisposePlugin(pluginVM);
 
             PluginCategoryVM categoryVM = parent as PluginCategoryVM;
             if (categoryVM != null && categoryVM.Children.Count == 0)

@@ -68,6 +68,14 @@ namespace Kies.Locale.Resources
             }
         }
 
+        public static string MNU_AddToPlaylist
+        {
+            get
+            {
+                return resourceManager.GetString("MNU_AddToPlaylist", resourceCulture);
+            }
+        }
+
         public static string MNU_AddVideo
         {
             get
@@ -81,6 +89,14 @@ namespace Kies.Locale.Resources
             get
             {
                 return resourceManager.GetString("MNU_AirMessage", resourceCulture);
+            }
+        }
+
+        public static string MNU_Album
+        {
+            get
+            {
+                return resourceManager.GetString("MNU_Album", resourceCulture);
             }
         }
 
@@ -105,6 +121,14 @@ namespace Kies.Locale.Resources
             get
             {
                 return resourceManager.GetString("MNU_AllShareWeb", resourceCulture);
+            }
+        }
+
+        public static string MNU_Artist
+        {
+            get
+            {
+                return resourceManager.GetString("MNU_Artist", resourceCulture);
             }
         }
 
@@ -460,6 +484,14 @@ namespace Kies.Locale.Resources
             }
         }
 
+        public static string MNU_PlayTime
+        {
+            get
+            {
+                return resourceManager.GetString("MNU_PlayTime", resourceCulture);
+            }
+        }
+
         public static string MNU_PlaylistName
         {
             get
@@ -476,6 +508,30 @@ namespace Kies.Locale.Resources
             }
         }
 
+        public static string MNU_Refresh
+        {
+            get
+            {
+                return resourceManager.GetString("MNU_Refresh", resourceCulture);
+            }
+        }
+
+        public static string MNU_ReloadDetails
+        {
+            get
+            {
+                return resourceManager.GetString("MNU_ReloadDetails", resourceCulture);
+            }
+        }
+
+        public static string MNU_Rename
+        {
+            get
+            {
+                return resourceManager.GetString("MNU_Rename", resourceCulture);
+            }
+        }
+
         public static string MNU_ResearchDevice
         {
             get
@@ -489,6 +545,14 @@ namespace Kies.Locale.Resources
             get
             {
                 return resourceManager.GetString("MNU_Ringtones", resourceCulture);
+            }
+        }
+
+        public static string MNU_SaveToPC
+        {
+            get
+            {
+                return resourceManager.GetString("MNU_SaveToPC", resourceCulture);
             }
         }
 
@@ -556,6 +620,14 @@ namespace Kies.Locale.Resources
             }
         }
 
+        public static string MNU_StopDetails
+        {
+            get
+            {
+                return resourceManager.GetString("MNU_StopDetails", resourceCulture);
+            }
+        }
+
         public static string MNU_Store
         {
             get
@@ -593,6 +665,14 @@ namespace Kies.Locale.Resources
             get
             {
                 return resourceManager.GetString("MNU_ThumbnailView", resourceCulture);
+            }
+        }
+
+        public static string MNU_Title
+        {
+            get
+            {
+                return resourceManager.GetString("MNU_Title", resourceCulture);
             }
         }
 
