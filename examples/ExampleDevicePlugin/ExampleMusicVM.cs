@@ -5,7 +5,9 @@
  * the library's.
  */
 using System.Data;
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Input;
 using Kies.Interface.Framework;
 using Kies.Interface.Multimedia;
@@ -70,9 +72,14 @@ namespace Kies.Plugin.ExampleDevice
         /// <summary>
         /// The menu of a user playlist in the sidebar. Each item is its own command parameter: the
         /// library finds the playlist through the item's data context, the playlist's tree item.
+        /// Every user playlist shares this one menu, so it takes that data context from the tree
+        /// item it opens on.
         /// </summary>
         public override void InitPluginContextMenu()
         {
+            Binding treeItem = new Binding("PlacementTarget.DataContext");
+            treeItem.RelativeSource = RelativeSource.Self;
+            UserPlaylistContextMenu.SetBinding(FrameworkElement.DataContextProperty, treeItem);
             AddPlaylistMenuItem(Res.MNU_Rename, RenamePlaylistCommand);
             AddPlaylistMenuItem(Res.MNU_Delete, DeletePlaylistCommand);
             AddPlaylistMenuItem(Res.MNU_SaveToPC, SaveToPCPlayListCommand);
