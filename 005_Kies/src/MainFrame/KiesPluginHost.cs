@@ -1177,13 +1177,17 @@ namespace Kies.MainFrame
             }
 
             // A phone that connected before the DeviceHost config was read was skipped by
-            // DeviceServiceCenter_OnDeviceConnected; its host is made now.
+            // DeviceServiceCenter_OnDeviceConnected; its host is made now. That skip left
+            // IsExistPreConnectedDevice set for the start page below, which the replay clears once
+            // the host is made, so the flag is kept.
             if (_deviceCenter != null)
             {
+                bool isExistPreConnectedDevice = IsExistPreConnectedDevice;
                 foreach (IDeviceInfo device in _deviceCenter.GetConnectedDeviceList())
                 {
                     DeviceServiceCenter_OnDeviceConnected(_deviceCenter.GetDeviceHelper(device));
                 }
+                IsExistPreConnectedDevice = isExistPreConnectedDevice;
             }
 
             // This must run after the configs are loaded, because it needs _deviceHostPluginInfo.

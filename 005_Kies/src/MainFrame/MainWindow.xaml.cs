@@ -747,6 +747,89 @@ namespace Kies.MainFrame
             VM.RightThumbResizeDragDeltaCommand.Execute(e);
         }
 
+        #region Side bar nodes
+
+        private static PluginTreeItemVM SidebarItem(object sender)
+        {
+            return (PluginTreeItemVM)((FrameworkElement)sender).DataContext;
+        }
+
+        private void OnSidebarItemPreviewDragEnter(object sender, DragEventArgs e)
+        {
+            SidebarItem(sender).PreviewDragEnterCommand.Execute(e);
+        }
+
+        private void OnSidebarItemPreviewDragLeave(object sender, DragEventArgs e)
+        {
+            SidebarItem(sender).PreviewDragLeaveCommand.Execute(e);
+        }
+
+        private void OnSidebarItemPreviewMouseRightButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            SidebarItem(sender).PreviewMouseRightButtonUpCommand.Execute(e);
+        }
+
+        /// <summary>
+        /// A node without a context menu (a playlist that offers none) opens nothing.
+        /// </summary>
+        private void OnSidebarItemContextMenuOpening(object sender, ContextMenuEventArgs e)
+        {
+            ContextMenu contextMenu = ((FrameworkElement)sender).ContextMenu;
+            if (contextMenu != null)
+            {
+                SidebarItem(sender).ContextMenuOpeningCommand.Execute(contextMenu);
+            }
+        }
+
+        private void OnSidebarItemContextMenuClosing(object sender, ContextMenuEventArgs e)
+        {
+            SidebarItem(sender).ContextMenuClosingCommand.Execute(e);
+        }
+
+        /// <summary>
+        /// The category's own item (the sender) tells whether it is the library category.
+        /// </summary>
+        private void OnCategoryPreviewDragEnter(object sender, DragEventArgs e)
+        {
+            ((PluginCategoryVM)SidebarItem(sender)).CategoryDragEnterCommand.Execute(sender);
+        }
+
+        private void OnCategoryPreviewDragLeave(object sender, DragEventArgs e)
+        {
+            ((PluginCategoryVM)SidebarItem(sender)).CategoryDragLeaveCommand.Execute(e);
+        }
+
+        private void OnCategoryPreviewDrop(object sender, DragEventArgs e)
+        {
+            ((PluginCategoryVM)SidebarItem(sender)).CategoryPreviewDropCommand.Execute(e);
+        }
+
+        /// <summary>
+        /// An edited playlist name goes to the RenamePlaylistCommand of its plugin's page, which
+        /// renames the playlist on the device or puts the old name back.
+        /// </summary>
+        private void ui_EditableTextBlockPlaylistName_EditableTextChanged(object sender, EditableTextChangedEventArgs e)
+        {
+            IPlugin plugin = ((PluginVM)SidebarItem(sender).Parent).Plugin;
+            if (plugin.MainView == null || plugin.MainView.DataContext == null)
+            {
+                return;
+            }
+
+            object pageVM = plugin.MainView.DataContext;
+            PropertyInfo propInfo = pageVM.GetType().GetProperty("RenamePlaylistCommand");
+            if (propInfo != null)
+            {
+                ICommand command = propInfo.GetValue(pageVM, null) as ICommand;
+                if (command != null && command.CanExecute(e))
+                {
+                    command.Execute(e);
+                }
+            }
+        }
+
+        #endregion
+
         #endregion
 
         /// <summary>

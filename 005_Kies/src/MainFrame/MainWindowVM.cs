@@ -76,6 +76,7 @@ namespace Kies.MainFrame
         private int _DownLoadingProgressValue;
         private string _DownLoadingProgressValueText = "";
         private bool _isLoadedCommandCalled = false;
+        private bool _isClosedCommandCalled = false;
         private RelayCommand _LoadedCommand;
         private bool _IsCurrentSetting = false;
         private string _SplashText = string.Empty;
@@ -2129,8 +2130,18 @@ namespace Kies.MainFrame
                 }
             }
         }
+        /// <summary>
+        /// Runs once: the host's NormalTerminate runs it before it shuts the application down,
+        /// and the main window's Closed, which that shutdown raises, would run it again.
+        /// </summary>
         public void ClosedCommand_Execute()
         {
+            if (_isClosedCommandCalled)
+            {
+                return;
+            }
+            _isClosedCommandCalled = true;
+
             RegistryManager.SetValue<int>(String.Empty, "IsKiesPreloadActiveStart", 0, RegistryValueKind.DWord);
             SendKiesPreloadStart();
             PluginHost.CloseHostService();

@@ -41,12 +41,28 @@ namespace Kies.MainFrame
 
         #region IPluginTree
 
+        /// <summary>
+        /// The current plugin's type is saved as the page the next start opens
+        /// (KiesPluginHost.LoadPluginConfiguration).
+        /// </summary>
         public IPlugin CurrentPlugin
         {
             get { return _currentPlugin; }
             set
             {
                 _currentPlugin = value;
+                if (value != null)
+                {
+                    Kies.Properties.Settings.Default.CurrentPlugin = value.GetType().FullName;
+                    try
+                    {
+                        Kies.Properties.Settings.Default.Save();
+                    }
+                    catch (Exception e)
+                    {
+                        KiesLogger.Log(e.ToString());
+                    }
+                }
                 OnPropertyChanged("CurrentPlugin");
             }
         }

@@ -1,7 +1,9 @@
-// Kies.Common.DeviceService.Device: a connected stand-in phone as the pages see it. What the phone
-// says about itself comes from its phone.ini (see stubs/DevicePhone); what it does not say is
-// taken from its folder. What the device service reports of it (its kind, how it is connected,
-// whether it is a placeholder) comes from the phone. Its one memory is the phone's folder.
+/*
+ * Kies.Common.DeviceService.Device: a connected stand-in phone as the pages see it. What the phone
+ * says about itself comes from its phone.ini (see stubs/DevicePhone); what it does not say is
+ * taken from its folder. What the device service reports of it (its kind, how it is connected,
+ * whether it is a placeholder) comes from the phone. Its one memory is the phone's folder.
+ */
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -106,9 +108,13 @@ namespace Kies.Common.DeviceService
             get { return GetInfo("Platform", string.Empty); }
         }
 
+        /// <summary>
+        /// A new name is the phone's for as long as it stays connected.
+        /// </summary>
         public string DisplayName
         {
             get { return GetInfo("DisplayName", ModelName); }
+            set { _info["DisplayName"] = value; }
         }
 
         public string PhoneNumber

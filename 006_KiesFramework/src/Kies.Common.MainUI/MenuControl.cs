@@ -1,8 +1,11 @@
-// Kies.Common.MainUI.MenuControl: the main menu. Top-level categories (File, Edit, View, ...) and
-// their entries are made the first time a caller names them, and plug-ins then bind, unbind, show
-// and hide entries by the localized names. Each entry keeps the name it was made with in Tag, so a
-// caption changed with ChangeDisplayMenuName is still found by that name. An entry without a
-// plug-in command carries ApplicationCommands.NotACommand, which can never execute.
+/*
+ * Kies.Common.MainUI.MenuControl: the main menu. Top-level categories (File, Edit, View, ...) and
+ * their entries are made the first time a caller binds, shows, hides or renames them by name;
+ * plug-ins then bind, unbind, show and hide entries by the localized names. A plain look-up
+ * (GetSubMenu) makes nothing. Each entry keeps the name it was made with in Tag, so a caption
+ * changed with ChangeDisplayMenuName is still found by that name. An entry without a plug-in
+ * command carries ApplicationCommands.NotACommand, which can never execute.
+ */
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
@@ -25,8 +28,8 @@ namespace Kies.Common.MainUI
 
         #region Menu lookup
         /// <summary>
-        /// Returns the entry named subName under parent, making it when it is missing. A null
-        /// parent gives null.
+        /// Returns the entry named subName under parent, or null when there is none or parent is
+        /// null; a look-up adds nothing to the menu.
         /// </summary>
         public MenuItem GetSubMenu(string subName, MenuItem parent)
         {
@@ -43,15 +46,22 @@ namespace Kies.Common.MainUI
                     return item;
                 }
             }
-
-            MenuItem newItem = CreateMenuItem(subName);
-            parent.Items.Add(newItem);
-            return newItem;
+            return null;
         }
 
+        /// <summary>
+        /// The entry named sub under the category, both made when they are missing.
+        /// </summary>
         public MenuItem GetCategorySubMenu(string category, string sub)
         {
-            return GetSubMenu(sub, GetCategory(category));
+            MenuItem parent = GetCategory(category);
+            MenuItem item = GetSubMenu(sub, parent);
+            if (item == null)
+            {
+                item = CreateMenuItem(sub);
+                parent.Items.Add(item);
+            }
+            return item;
         }
 
         private MenuItem GetCategory(string category)

@@ -1,3 +1,7 @@
+/*
+ * A connected device as the pages see it. Its display name is the one the user gave it in the
+ * sidebar, or the one it reports.
+ */
 using System;
 using System.Collections.Generic;
 
@@ -14,7 +18,7 @@ namespace Kies.Interface.Device
         /// </summary>
         event EventHandler AddableConnectionEvent;
 
-        string DisplayName { get; }
+        string DisplayName { get; set; }
 
         string PhoneNumber { get; }
 

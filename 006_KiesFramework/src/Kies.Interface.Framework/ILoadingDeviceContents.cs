@@ -1,6 +1,6 @@
 /*
- * A device plugin that reports whether its contents have finished loading; the sidebar refuses to
- * select it until they have.
+ * A device host that reports whether its device's contents have finished loading; the sidebar
+ * refuses to select it until they have.
  */
 
 namespace Kies.Interface.Framework

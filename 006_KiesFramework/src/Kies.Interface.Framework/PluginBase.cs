@@ -21,7 +21,7 @@ namespace Kies.Interface.Framework
 
         public IPluginInfo PluginInfo { get; set; }
 
-        public string PluginName { get; set; }
+        public virtual string PluginName { get; set; }
 
         public bool IsLoading { get; set; }
 

@@ -1,3 +1,7 @@
+/*
+ * Kies.UI.Controls.EditableTextBlock: a text that the user can edit in place, such as a playlist's
+ * or a device's name in the sidebar.
+ */
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -21,8 +25,10 @@ namespace Kies.UI.Controls
     }
 
     /// <summary>
-    /// Shows Text as a text block; in edit mode a LenTextBox takes its place. Enter or leaving the
-    /// box ends the edit and raises EditableTextChanged with the old and new text; Escape cancels.
+    /// Shows Text as a text block; in edit mode a LenTextBox takes its place. A double click starts
+    /// the edit; a disabled control never enters edit mode. Enter or leaving the box ends the edit:
+    /// Text takes the new text, then EditableTextChanged is raised with the old and new text;
+    /// Escape cancels.
     /// </summary>
     public class EditableTextBlock : ContentControl
     {
@@ -73,7 +79,11 @@ namespace Kies.UI.Controls
         private static void OnIsInEditModeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             EditableTextBlock control = (EditableTextBlock)d;
-            if ((bool)e.NewValue)
+            if ((bool)e.NewValue && !control.IsEnabled)
+            {
+                control.IsInEditMode = false;
+            }
+            else if ((bool)e.NewValue)
             {
                 control.BeginEdit();
             }
@@ -94,6 +104,10 @@ namespace Kies.UI.Controls
 
         private void EndEdit()
         {
+            if (Content != _textBox)
+            {
+                return;
+            }
             Content = _textBlock;
             string oldValue = Text;
             string newValue = _textBox.Text;
@@ -101,11 +115,17 @@ namespace Kies.UI.Controls
             {
                 return;
             }
-            EditableTextChangedEventArgs args = new EditableTextChangedEventArgs(EditableTextChangedEvent, this, oldValue, newValue);
-            RaiseEvent(args);
-            if (!args.Handled)
+            Text = newValue;
+            RaiseEvent(new EditableTextChangedEventArgs(EditableTextChangedEvent, this, oldValue, newValue));
+        }
+
+        protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
+        {
+            base.OnMouseLeftButtonDown(e);
+            if (e.ClickCount == 2 && !IsInEditMode)
             {
-                Text = args.NewValue;
+                IsInEditMode = true;
+                e.Handled = true;
             }
         }
 

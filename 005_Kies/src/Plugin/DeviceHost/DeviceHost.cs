@@ -23,7 +23,7 @@ using Kies.Plugin.DeviceCommonLib;
 
 namespace Kies.Plugin.DeviceHost
 {
-    public class DeviceHost : PluginBase, IDeviceHost
+    public class DeviceHost : PluginBase, IDeviceHost, ILoadingDeviceContents
     {
         /// <summary>
         /// Root listing fills one table per kind: [0] audio, [1] image, [2] video, [3] document.
@@ -88,9 +88,30 @@ namespace Kies.Plugin.DeviceHost
             }
         }
 
+        /// <summary>
+        /// The page's data context is this host's sidebar node, so the main window's Ctrl+E finds
+        /// the node's DeviceCloseCommand there.
+        /// </summary>
         public override void LoadPlugin()
         {
+            MainView.DataContext = ((PluginTree)PluginHost.PluginTree).FindDeviceHostVM(_deviceHelper);
             MainView.Visibility = Visibility.Visible;
+        }
+
+        /// <summary>
+        /// A rename of the host's node renames the device, whose name the node's tooltip shows.
+        /// </summary>
+        public override string PluginName
+        {
+            get { return base.PluginName; }
+            set
+            {
+                base.PluginName = value;
+                if (_deviceHelper != null)
+                {
+                    _deviceHelper.Device.DisplayName = value;
+                }
+            }
         }
 
         public override void UnloadPlugin()
@@ -239,9 +260,23 @@ namespace Kies.Plugin.DeviceHost
         /// </summary>
         public bool IsPrivacyLockCanceled { private get; set; }
 
+        /// <summary>
+        /// True while the device's contents are being listed and the listing was not cancelled:
+        /// the node's close button then only stops the listing, and the program does not close.
+        /// The user's own tasks are not counted; closing asks about them.
+        /// </summary>
         public bool IsTaskWorking
         {
-            get { return _deviceHelper != null && !string.IsNullOrEmpty(_deviceHelper.GetCurrentTask()); }
+            get { return _deviceHelper != null && !_deviceHelper.IsTaskCanceled && !isContentsLoadingCompleted; }
+        }
+
+        /// <summary>
+        /// False while a device plugin shows its loading animation, that is while it lists the
+        /// device's contents.
+        /// </summary>
+        public bool isContentsLoadingCompleted
+        {
+            get { return !DevicePluginViewModels().Any(vm => vm.ShowLoadingAnimation); }
         }
 
         public bool SkipOnSelectedOnce { get; set; }
