@@ -81,7 +81,8 @@ namespace Kies.UI.Controls
             EditableTextBlock control = (EditableTextBlock)d;
             if ((bool)e.NewValue && !control.IsEnabled)
             {
-                control.IsInEditMode = false;
+                // Put back after the change in progress, so that a binding hands it to its source.
+                control.Dispatcher.BeginInvoke(new System.Action(() => control.IsInEditMode = false));
             }
             else if ((bool)e.NewValue)
             {
