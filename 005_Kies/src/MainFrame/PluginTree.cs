@@ -252,7 +252,8 @@ namespace Kies.MainFrame
         }
 
         /// <summary>
-        /// Kies may close once no device host has a task still working.
+        /// The program may close once no device host has a task still working (a listing that
+        /// was not cancelled, DeviceHost.IsTaskWorking).
         /// </summary>
         public bool IsReadyToClose()
         {
