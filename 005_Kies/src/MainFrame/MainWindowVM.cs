@@ -2268,6 +2268,11 @@ namespace Kies.MainFrame
                                 device.CancelOperations();
                             }
                         }
+                        else if (device.GetCurrentTask() != "")
+                        {
+                            // The close is confirmed already: the other phones' tasks stop too.
+                            device.CancelOperations();
+                        }
                     }
                 }
             }
