@@ -108,9 +108,13 @@ namespace Kies.Common.DeviceService
             get { return GetInfo("Platform", string.Empty); }
         }
 
+        /// <summary>
+        /// A new name is the phone's for as long as it stays connected.
+        /// </summary>
         public string DisplayName
         {
             get { return GetInfo("DisplayName", ModelName); }
+            set { _info["DisplayName"] = value; }
         }
 
         public string PhoneNumber
