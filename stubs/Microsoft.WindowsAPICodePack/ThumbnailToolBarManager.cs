@@ -1,7 +1,12 @@
-// Stand-in for the Windows API Code Pack (Microsoft.WindowsAPICodePack.Taskbar): the thumbnail
-// tool bars of the windows on the taskbar. There is no taskbar behind the stand-in, so the buttons
-// are not handed on to the Windows shell.
+/*
+ * Stand-in for the Windows API Code Pack (Microsoft.WindowsAPICodePack.Taskbar): the thumbnail
+ * tool bars of the windows on the taskbar. The buttons are handed to WPF's own taskbar support:
+ * each becomes a ThumbButtonInfo in the TaskbarItemInfo of the WPF window behind the handle.
+ */
 using System;
+using System.Windows;
+using System.Windows.Interop;
+using System.Windows.Shell;
 
 namespace Microsoft.WindowsAPICodePack.Taskbar
 {
@@ -11,8 +16,28 @@ namespace Microsoft.WindowsAPICodePack.Taskbar
         {
         }
 
+        /// <summary>
+        /// Shows the buttons, in the given order, on the thumbnail of the WPF window whose handle
+        /// is given. A handle of no WPF window shows nothing.
+        /// </summary>
         public void AddButtons(IntPtr windowHandle, params ThumbnailToolBarButton[] buttons)
         {
+            HwndSource source = HwndSource.FromHwnd(windowHandle);
+            Window window = (source != null) ? source.RootVisual as Window : null;
+            if (window == null)
+            {
+                return;
+            }
+
+            if (window.TaskbarItemInfo == null)
+            {
+                window.TaskbarItemInfo = new TaskbarItemInfo();
+            }
+
+            foreach (ThumbnailToolBarButton button in buttons)
+            {
+                button.AddTo(window.TaskbarItemInfo);
+            }
         }
     }
 }

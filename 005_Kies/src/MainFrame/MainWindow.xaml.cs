@@ -727,6 +727,11 @@ namespace Kies.MainFrame
             ((MediaControllerVM)ui_mediaController.DataContext).PlayerSliderPreviewMouseLeftButtonUpCommand.Execute(e);
         }
 
+        private void ui_playToComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ((MediaControllerVM)ui_mediaController.DataContext).PlayToSelectionChangedCommand.Execute(e);
+        }
+
         private void ui_mainPanel_SizeChanged(object sender, SizeChangedEventArgs e)
         {
             VM.SizeChangedCommand.Execute(e);

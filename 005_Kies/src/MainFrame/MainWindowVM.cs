@@ -2133,6 +2133,10 @@ namespace Kies.MainFrame
         {
             RegistryManager.SetValue<int>(String.Empty, "IsKiesPreloadActiveStart", 0, RegistryValueKind.DWord);
             SendKiesPreloadStart();
+            if (_MediaControllerVM != null)
+            {
+                _MediaControllerVM.Dispose();
+            }
             PluginHost.CloseHostService();
         }
         #endregion

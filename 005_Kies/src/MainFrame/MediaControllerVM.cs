@@ -290,6 +290,15 @@ namespace Kies.MainFrame {
                 }
             }
 
+            SavePlaySettings();
+        }
+
+        /// <summary>
+        /// Saves volume, order and repeat, from the finalizer or, when the main window closes,
+        /// from OnDispose, since a disposed model is not finalized.
+        /// </summary>
+        private void SavePlaySettings()
+        {
             try
             {
                 global::Kies.Properties.Settings.Default.Volume = _VolumePosition;
@@ -1238,7 +1247,8 @@ namespace Kies.MainFrame {
             string nextMediaType = GetMediaTypeString(nextFilePath);
 
             // A prompt appears only when the next item's media kind differs from what the device
-            // is playing. The model name is trimmed of trailing NUL characters before it is shown.
+            // is playing, and only its No stops the play. The model name is trimmed of trailing
+            // NUL characters before it is shown.
             if (string.IsNullOrEmpty(nextMediaType) == false && nextMediaType != currentMediaType)
             {
                 string message = string.Format(Res.MSG_CurrentlyPlaytoOther, PluginHost.AllShareCenter.CurrentSelectedDevice.ModelName.TrimEnd('\0'), currentMediaType, nextMediaType);
@@ -1247,9 +1257,10 @@ namespace Kies.MainFrame {
                 {
                     return true;
                 }
+                return false;
             }
 
-            return false;
+            return true;
         }
 
         private string GetMediaTypeString(string filepath)
@@ -2248,7 +2259,7 @@ namespace Kies.MainFrame {
                         if (VolumePosition > 0)
                             _prevVolume = VolumePosition;
 
-                        Player.Volume = (_IsMute) ? 0 : _prevVolume;
+                        Player.Volume = 0;
 
                         VolumePosition = 0;
 
@@ -3194,6 +3205,8 @@ namespace Kies.MainFrame {
 
             PluginHost.MainMenu.GetCategorySubMenu(Res.MNU_View, Res.MNU_VideoScreenRealSize).IsChecked = VideoScreenSizeContextType.OriginalSize.Equals(Parameter);
             PluginHost.MainMenu.GetCategorySubMenu(Res.MNU_View, Res.MNU_SetWindow).IsChecked = VideoScreenSizeContextType.ScreenSize.Equals(Parameter);
+            PluginHost.MainMenu.GetCategorySubMenu(Res.MNU_View, Res.MNU_VideoScreenHalfSize).IsChecked = VideoScreenSizeContextType.HalfSize.Equals(Parameter);
+            PluginHost.MainMenu.GetCategorySubMenu(Res.MNU_View, Res.MNU_VideoScreenDoubleSize).IsChecked = VideoScreenSizeContextType.DoubleSize.Equals(Parameter);
         }
 
         /// <summary>
@@ -3225,6 +3238,16 @@ namespace Kies.MainFrame {
                 subMenuWindow.Command = SetVideoScreenSizeCommand;
                 subMenuWindow.CommandParameter = VideoScreenSizeContextType.ScreenSize;
             }
+
+            MenuItem subMenuHalf = PluginHost.MainMenu.GetCategorySubMenu(Res.MNU_View, Res.MNU_VideoScreenHalfSize);
+            subMenuHalf.IsCheckable = true;
+            subMenuHalf.Command = SetVideoHalfSizeCommand;
+            subMenuHalf.CommandParameter = VideoScreenSizeContextType.HalfSize;
+
+            MenuItem subMenuDouble = PluginHost.MainMenu.GetCategorySubMenu(Res.MNU_View, Res.MNU_VideoScreenDoubleSize);
+            subMenuDouble.IsCheckable = true;
+            subMenuDouble.Command = SetVideoDoubleSizeCommand;
+            subMenuDouble.CommandParameter = VideoScreenSizeContextType.DoubleSize;
 
             MenuItem subMenuFullScreen = PluginHost.MainMenu.GetCategorySubMenu(Res.MNU_View, Res.MNU_VideoScreenFullSize);
             if (subMenuFullScreen != null)
@@ -3409,6 +3432,8 @@ namespace Kies.MainFrame {
 
         protected override void OnDispose()
         {
+            SavePlaySettings();
+
             // The icons in the state map are disposed here. The buttons' own icons are disposed
             // below.
             foreach (KeyValuePair<ButtonStates, Icon> keyValuePair in ThumbnailToolbarButtonIcons)

@@ -620,11 +620,27 @@ namespace Kies.Locale.Resources
             }
         }
 
+        public static string MNU_VideoScreenDoubleSize
+        {
+            get
+            {
+                return resourceManager.GetString("MNU_VideoScreenDoubleSize", resourceCulture);
+            }
+        }
+
         public static string MNU_VideoScreenFullSize
         {
             get
             {
                 return resourceManager.GetString("MNU_VideoScreenFullSize", resourceCulture);
+            }
+        }
+
+        public static string MNU_VideoScreenHalfSize
+        {
+            get
+            {
+                return resourceManager.GetString("MNU_VideoScreenHalfSize", resourceCulture);
             }
         }
 
