@@ -1,12 +1,16 @@
-// Kies.Common.AllShare.AllShareCenter: the list of targets the media bar can play to. This program
-// carries no DLNA stack, so no network renderer is ever found: the list holds the entry of this PC
-// (IsDummy, selected at start) and the entry that asks for a new search, which the media bar does
-// not count as devices.
+/*
+ * Kies.Common.AllShare.AllShareCenter: the list of targets the media bar can play to (Play To).
+ * It holds the entry of this PC (IsDummy, selected at start), the entry that asks for a new search
+ * (the media bar counts neither as a device) and one RendererDevice for each renderer found on
+ * the network. The renderers are those of the stand-in network of stubs/MediaRenderer; they are
+ * looked for when the centre is made and on each new search.
+ */
 using System;
 using System.Collections.Generic;
 using Kies.Interface.AllShare;
 using Kies.Interface.Framework;
 using Kies.Locale.Resources;
+using MediaRenderer;
 
 namespace Kies.Common.AllShare
 {
@@ -80,17 +84,20 @@ namespace Kies.Common.AllShare
             _deviceList.Add(_researchDevice);
             _currentSelectedDevice = _dummyDevice;
             _dummyDevice.IsSelected = true;
+            SearchRenderers();
             IsInitialized = true;
         }
 
         #region Methods
         /// <summary>
-        /// Lists the targets again from the start: the PC becomes the target, listeners drop their
-        /// copies of the list, and each listed target is announced as connected.
+        /// Lists the targets again from the start: the PC becomes the target, the renderers are
+        /// looked for again, listeners drop their copies of the list, and each listed target is
+        /// announced as connected.
         /// </summary>
         public void ResearchAllShareDevices()
         {
             CurrentSelectedDevice = _dummyDevice;
+            SearchRenderers();
 
             if (DeviceListCleared != null)
             {
@@ -127,7 +134,35 @@ namespace Kies.Common.AllShare
             _currentSelectedDevice = null;
         }
 
-        private void Device_StateChanged(AllShareDevice device)
+        /// <summary>
+        /// A renderer still on the network keeps its entry, one gone away is dropped and a new one
+        /// is added.
+        /// </summary>
+        private void SearchRenderers()
+        {
+            string[] found = RendererNetwork.Search();
+            foreach (IAllShareDevice device in ConnectedDeviceList)
+            {
+                if (device is RendererDevice && Array.IndexOf(found, device.DeviceID) < 0)
+                {
+                    _deviceList.Remove(device);
+                    if (DeviceDisconnected != null)
+                    {
+                        DeviceDisconnected(device);
+                    }
+                }
+            }
+
+            foreach (string folder in found)
+            {
+                if (!_deviceList.Exists(device => device.DeviceID == folder))
+                {
+                    _deviceList.Add(new RendererDevice(new StandInRenderer(folder), Device_StateChanged));
+                }
+            }
+        }
+
+        private void Device_StateChanged(IAllShareDevice device)
         {
             if (device == _currentSelectedDevice && CurrentStateChanged != null)
             {

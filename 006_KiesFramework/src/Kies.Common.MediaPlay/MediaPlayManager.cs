@@ -1,10 +1,14 @@
-// Kies.Common.MediaPlay.MediaPlayManager: the playback engine behind the player bar. It keeps the
-// play list and the play state, picks the play control for each file by its media type (video
-// files go to the video adaptor, everything else to the music adaptor) and passes the control's
-// events on, after noting the state they mean.
+/*
+ * Kies.Common.MediaPlay.MediaPlayManager: the playback engine behind the player bar. It keeps the
+ * play list and the play state, picks the play control for each file (while a renderer of the
+ * network is the Play-To target, the play-to adaptor; otherwise by its media type: video files
+ * go to the video adaptor, everything else to the music adaptor) and passes the control's events
+ * on, after noting the state they mean.
+ */
 using System;
 using System.Windows.Threading;
 using Kies.Common.MediaPlay.Video;
+using Kies.Interface.AllShare;
 using Kies.Interface.Framework;
 using Kies.Interface.Multimedia;
 using Kies.Interface.Multimedia.MediaPlay;
@@ -21,6 +25,8 @@ namespace Kies.Common.MediaPlay
         private BassPlayerAdaptor _musicPlayer;
 
         private VideoPlayerAdaptor _videoPlayer;
+
+        private AllSharePlayToAdaptor _playToPlayer;
 
         private MediaPlayerAdaptor _current;
 
@@ -67,6 +73,19 @@ namespace Kies.Common.MediaPlay
                     Hook(_musicPlayer);
                 }
                 return _musicPlayer;
+            }
+        }
+
+        private AllSharePlayToAdaptor PlayToPlayer
+        {
+            get
+            {
+                if (_playToPlayer == null)
+                {
+                    _playToPlayer = new AllSharePlayToAdaptor(_dispatcher, _host.AllShareCenter);
+                    Hook(_playToPlayer);
+                }
+                return _playToPlayer;
             }
         }
 
@@ -137,13 +156,18 @@ namespace Kies.Common.MediaPlay
 
         #region Playback
         /// <summary>
-        /// Opens the file stopped, in the control for its media type. A control left for the other
-        /// type is closed first.
+        /// Opens the file stopped, in the control for the Play-To target or its media type. A
+        /// control left for another is closed first.
         /// </summary>
         public void Open(string path)
         {
             EMediaType type = _host.FileFormatManager.RetrieveFileMediaType(path);
             MediaPlayerAdaptor control = ((type & EMediaType.Video) == EMediaType.Video) ? (MediaPlayerAdaptor)VideoPlayer : MusicPlayer;
+            IAllShareDevice target = _host.AllShareCenter.CurrentSelectedDevice;
+            if (target != null && !target.IsDummy)
+            {
+                control = PlayToPlayer;
+            }
 
             if (_current != null && _current != control && _current.Source != null)
             {

@@ -1,8 +1,11 @@
-// Kies.Common.MediaPlay.MediaPlayerAdaptor: one play control over WPF's own player
-// (System.Windows.Media.MediaPlayer) for local files. The player lives on the dispatcher the
-// adaptor is made with; calls from other threads are run there. Every event names the adaptor
-// itself as its sender, and the main window tells music from video playback by the adaptor's type
-// name (BassPlayerAdaptor, Video.VideoPlayerAdaptor).
+/*
+ * Kies.Common.MediaPlay.MediaPlayerAdaptor: one play control over WPF's own player
+ * (System.Windows.Media.MediaPlayer) for local files. The player lives on the dispatcher the
+ * adaptor is made with; calls from other threads are run there. Every event names the adaptor
+ * itself as its sender, and the main window tells music from video playback by the adaptor's type
+ * name (BassPlayerAdaptor, Video.VideoPlayerAdaptor). AllSharePlayToAdaptor plays on a renderer
+ * of the network instead, keeping only the opening of the file here.
+ */
 using System;
 using System.Windows.Media;
 using System.Windows.Threading;
@@ -28,7 +31,7 @@ namespace Kies.Common.MediaPlay
         /// <summary>
         /// The file that is open, or null when nothing is.
         /// </summary>
-        public string Source { get; private set; }
+        public string Source { get; protected set; }
 
         /// <summary>
         /// For the video view, which draws this player's frames.
@@ -38,7 +41,7 @@ namespace Kies.Common.MediaPlay
             get { return _player; }
         }
 
-        public TimeSpan Current
+        public virtual TimeSpan Current
         {
             get { return Invoke(() => _player.Position); }
         }
@@ -92,7 +95,7 @@ namespace Kies.Common.MediaPlay
         /// <summary>
         /// Loads the file without starting it.
         /// </summary>
-        public void Open(string path)
+        public virtual void Open(string path)
         {
             Invoke(() =>
             {
@@ -102,7 +105,7 @@ namespace Kies.Common.MediaPlay
             Source = path;
         }
 
-        public void Play()
+        public virtual void Play()
         {
             Invoke(() =>
             {
@@ -112,7 +115,7 @@ namespace Kies.Common.MediaPlay
             Raise(Played);
         }
 
-        public void Pause()
+        public virtual void Pause()
         {
             Invoke(() =>
             {
@@ -125,7 +128,7 @@ namespace Kies.Common.MediaPlay
         /// <summary>
         /// Stops and rewinds; the file stays open.
         /// </summary>
-        public void Stop()
+        public virtual void Stop()
         {
             Invoke(() =>
             {
@@ -135,12 +138,12 @@ namespace Kies.Common.MediaPlay
             Raise(Stopped);
         }
 
-        public void Seek(TimeSpan position)
+        public virtual void Seek(TimeSpan position)
         {
             Invoke(() => _player.Position = position);
         }
 
-        public void Close()
+        public virtual void Close()
         {
             CloseHandle();
             Source = null;
@@ -168,6 +171,26 @@ namespace Kies.Common.MediaPlay
                 return action();
             }
             return _dispatcher.Invoke(action);
+        }
+
+        protected void RaisePlayed()
+        {
+            Raise(Played);
+        }
+
+        protected void RaisePaused()
+        {
+            Raise(Paused);
+        }
+
+        protected void RaiseStopped()
+        {
+            Raise(Stopped);
+        }
+
+        protected void RaiseEnded()
+        {
+            Raise(Ended);
         }
 
         private void Raise(Action<IMediaPlayControl> handler)

@@ -1,0 +1,93 @@
+/*
+ * Stand-in for a network media renderer (a TV or speaker on the network that the media bar can
+ * play to). It is one folder that RendererNetwork finds; the folder's name is the renderer's
+ * name. It plays the file it is sent with this machine's own player (WPF's MediaPlayer), from
+ * the position it is told, and reports every change of its state. The player is made on the
+ * thread of the first play, whose dispatcher then carries the player's events.
+ */
+using System;
+using System.IO;
+using System.Windows.Media;
+
+namespace MediaRenderer
+{
+    /// <summary>
+    /// Empty: nothing was sent yet; Playing: a file plays; Stopped: it was stopped or came to
+    /// its end.
+    /// </summary>
+    public enum RendererState
+    {
+        Empty,
+        Playing,
+        Stopped
+    }
+
+    public class StandInRenderer
+    {
+        private MediaPlayer _player;
+
+        private TimeSpan _startPosition;
+
+        public StandInRenderer(string folder)
+        {
+            Folder = folder;
+            Name = Path.GetFileName(folder);
+            State = RendererState.Empty;
+        }
+
+        public event Action<StandInRenderer> StateChanged;
+
+        /// <summary>
+        /// Tells the renderer apart from the others on the network.
+        /// </summary>
+        public string Folder { get; private set; }
+
+        public string Name { get; private set; }
+
+        public RendererState State { get; private set; }
+
+        /// <summary>
+        /// The file last sent, or null before the first.
+        /// </summary>
+        public string MediaPath { get; private set; }
+
+        /// <summary>
+        /// Plays the file from the given position; what played before is dropped.
+        /// </summary>
+        public void Play(string path, TimeSpan position)
+        {
+            if (_player == null)
+            {
+                _player = new MediaPlayer();
+                _player.MediaOpened += (s, e) => _player.Position = _startPosition;
+                _player.MediaEnded += (s, e) => SetState(RendererState.Stopped);
+                _player.MediaFailed += (s, e) => SetState(RendererState.Stopped);
+            }
+
+            _startPosition = position;
+            _player.Open(new Uri(path, UriKind.Absolute));
+            _player.Play();
+            MediaPath = path;
+            SetState(RendererState.Playing);
+        }
+
+        public void Stop()
+        {
+            if (_player != null)
+            {
+                _player.Stop();
+                _player.Close();
+            }
+            SetState(RendererState.Stopped);
+        }
+
+        private void SetState(RendererState state)
+        {
+            State = state;
+            if (StateChanged != null)
+            {
+                StateChanged(this);
+            }
+        }
+    }
+}
