@@ -1,4 +1,5 @@
-// Tests of a file's media type and DRM, and of DeviceHelper's file jobs on a stand-in phone.
+// Tests of a file's media type and DRM, of DeviceHelper's file jobs on a stand-in phone, and of
+// where the player's play list goes next.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -6,11 +7,13 @@ using System.Linq;
 using System.Threading;
 using DevicePhone;
 using Kies.Common.DeviceService;
+using Kies.Common.MediaPlay;
 using Kies.Common.Metadata;
 using Kies.Common.Metadata.DRM;
 using Kies.Interface.Device;
 using Kies.Interface.Multimedia;
 using Kies.Interface.Multimedia.DRM;
+using Kies.Interface.Multimedia.MediaPlay;
 using Xunit;
 
 public class FileFormatTests
@@ -149,5 +152,37 @@ public class DeviceHelperTests : IDisposable
         Assert.True(File.Exists(Path.Combine(_pc, "b.jpg")));
         Assert.Equal(CallError.WRONG_PATH, reports[0].Error);
         Assert.Equal(CallError.WRONG_PATH, reports.Last().Error);
+    }
+}
+
+namespace Kies.Tests
+{
+    // The play list's next and previous items, as MediaPlayManager gives them to the player.
+    public class PlayListStepTests
+    {
+        private readonly MediaPlayManager _manager = new MediaPlayManager(null, null);
+
+        [Fact]
+        public void InOrderTheListStepsOneItemEachWay()
+        {
+            Assert.Equal(2, _manager.NextIndex(1, 3, RepeatTypeEnum.None, PlayOrderTypeEnum.Sequential));
+            Assert.Equal(0, _manager.PrevIndex(1, 3, RepeatTypeEnum.None));
+        }
+
+        [Fact]
+        public void OnlyARepeatedListGoesRoundItsEnds()
+        {
+            Assert.Equal(-1, _manager.NextIndex(2, 3, RepeatTypeEnum.OneSong, PlayOrderTypeEnum.Sequential));
+            Assert.Equal(-1, _manager.PrevIndex(0, 3, RepeatTypeEnum.None));
+            Assert.Equal(0, _manager.NextIndex(2, 3, RepeatTypeEnum.All, PlayOrderTypeEnum.Sequential));
+            Assert.Equal(2, _manager.PrevIndex(0, 3, RepeatTypeEnum.All));
+        }
+
+        [Fact]
+        public void AShuffledListGoesOnPastItsLastItem()
+        {
+            Assert.InRange(_manager.NextIndex(2, 3, RepeatTypeEnum.None, PlayOrderTypeEnum.Suffle), 0, 2);
+            Assert.Equal(-1, _manager.NextIndex(0, 1, RepeatTypeEnum.None, PlayOrderTypeEnum.Suffle));
+        }
     }
 }

@@ -1,8 +1,11 @@
-// Kies.Common.MainUI.PlayerControl: the player that plug-ins and the media bar drive
-// (PluginHost.Player). It plays through the MediaPlayManager it is made with, moves through the
-// play list (in order or shuffled, with repeat of one item or of the list), keeps the texts,
-// buttons, mute and volume the bar shows, and hands the video view to the bar. The play events
-// come from the play control in use, so their sender tells music from video.
+/*
+ * Kies.Common.MainUI.PlayerControl: the player that plug-ins and the media bar drive
+ * (PluginHost.Player). It plays through the MediaPlayManager it is made with, moves through the
+ * play list (in order or shuffled, with repeat of one item or of the list, going where the
+ * manager says), keeps the texts, buttons, mute and volume the bar shows, and hands the video view
+ * to the bar. The play events come from the play control in use, so their sender tells music from
+ * video.
+ */
 using System;
 using System.Windows;
 using System.Windows.Threading;
@@ -21,8 +24,6 @@ namespace Kies.Common.MainUI
         private readonly MediaPlayManager _manager;
 
         private readonly DispatcherTimer _progressTimer;
-
-        private readonly Random _random = new Random();
 
         private VideoFullScreenView _videoFullScreenView;
 
@@ -426,14 +427,7 @@ namespace Kies.Common.MainUI
         public bool IsNextPlayItem()
         {
             PlaylistProviderBase list = PlayListProvider as PlaylistProviderBase;
-            if (list == null || list.Total == 0)
-            {
-                return false;
-            }
-
-            return list.CurrentIndex < list.LastIndex
-                || _repeatType == RepeatTypeEnum.All
-                || (_playOrderType == PlayOrderTypeEnum.Suffle && list.Total > 1);
+            return list != null && _manager.HasNextIndex(list.CurrentIndex, list.Total, _repeatType, _playOrderType);
         }
 
         public void PlayNext()
@@ -444,13 +438,13 @@ namespace Kies.Common.MainUI
                 return;
             }
 
+            int index = _manager.NextIndex(list.CurrentIndex, list.Total, _repeatType, _playOrderType);
             if (_playOrderType == PlayOrderTypeEnum.Suffle)
             {
-                PlayItem(list, _random.Next(list.Total), SpecificItemPlayed);
+                PlayItem(list, index, SpecificItemPlayed);
                 return;
             }
 
-            int index = (list.CurrentIndex < list.LastIndex) ? list.CurrentIndex + 1 : 0;
             PlayItem(list, index, NextItemPlayed);
         }
 
@@ -460,12 +454,12 @@ namespace Kies.Common.MainUI
         public void PlayPrev()
         {
             PlaylistProviderBase list = PlayListProvider as PlaylistProviderBase;
-            if (list == null || list.Total == 0 || (list.CurrentIndex == 0 && _repeatType != RepeatTypeEnum.All))
+            int index = (list != null) ? _manager.PrevIndex(list.CurrentIndex, list.Total, _repeatType) : -1;
+            if (index < 0)
             {
                 return;
             }
 
-            int index = (list.CurrentIndex > 0) ? list.CurrentIndex - 1 : list.LastIndex;
             PlayItem(list, index, PrevItemPlayed);
         }
 
@@ -521,7 +515,7 @@ namespace Kies.Common.MainUI
         {
             PlaylistProviderBase list = PlayListProvider as PlaylistProviderBase;
             _isEnableNextButton = IsNextPlayItem();
-            _isEnablePrevButton = list != null && list.Total > 0 && (list.CurrentIndex > 0 || _repeatType == RepeatTypeEnum.All);
+            _isEnablePrevButton = list != null && _manager.PrevIndex(list.CurrentIndex, list.Total, _repeatType) >= 0;
         }
         #endregion
 

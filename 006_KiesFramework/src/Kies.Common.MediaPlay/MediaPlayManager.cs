@@ -1,6 +1,7 @@
 /*
  * Kies.Common.MediaPlay.MediaPlayManager: the playback engine behind the player bar. It keeps the
- * play list and the play state, picks the play control for each file (while a renderer of the
+ * play list and the play state, says where the list goes next (by the repeat and the order),
+ * picks the play control for each file (while a renderer of the
  * network is the Play-To target, the play-to adaptor; otherwise by its media type: video files
  * go to the video adaptor, everything else to the music adaptor) and passes the control's events
  * on, after noting the state they mean.
@@ -21,6 +22,8 @@ namespace Kies.Common.MediaPlay
         private readonly Dispatcher _dispatcher;
 
         private readonly IPluginHost _host;
+
+        private readonly Random _random = new Random();
 
         private BassPlayerAdaptor _musicPlayer;
 
@@ -238,6 +241,49 @@ namespace Kies.Common.MediaPlay
             Close();
             _current = null;
             MediaType = EMediaType.Unknown;
+        }
+        #endregion
+
+        #region Play list
+        /// <summary>
+        /// Whether a list of total items goes on after item current: there are more items, the
+        /// list repeats, or the order is shuffled.
+        /// </summary>
+        public bool HasNextIndex(int current, int total, RepeatTypeEnum repeat, PlayOrderTypeEnum order)
+        {
+            return total > 0
+                && (current < total - 1 || repeat == RepeatTypeEnum.All || (order == PlayOrderTypeEnum.Suffle && total > 1));
+        }
+
+        /// <summary>
+        /// The item played after item current: any item when shuffled, else the next one, or the
+        /// first after the last; -1 when the list ends there.
+        /// </summary>
+        public int NextIndex(int current, int total, RepeatTypeEnum repeat, PlayOrderTypeEnum order)
+        {
+            if (!HasNextIndex(current, total, repeat, order))
+            {
+                return -1;
+            }
+
+            if (order == PlayOrderTypeEnum.Suffle)
+            {
+                return _random.Next(total);
+            }
+            return (current < total - 1) ? current + 1 : 0;
+        }
+
+        /// <summary>
+        /// The item played before item current; the first item goes back to the last only when
+        /// the list repeats, else -1.
+        /// </summary>
+        public int PrevIndex(int current, int total, RepeatTypeEnum repeat)
+        {
+            if (total == 0 || (current == 0 && repeat != RepeatTypeEnum.All))
+            {
+                return -1;
+            }
+            return (current > 0) ? current - 1 : total - 1;
         }
         #endregion
 
