@@ -49,19 +49,11 @@ namespace Kies.Common.MediaPlay
 
         /// <summary>
         /// The file goes to the target from the kept position, unless the target already plays
-        /// it. This PC as the target takes the file back into its own player, which closes this
-        /// control.
+        /// it.
         /// </summary>
         public override void Play()
         {
-            IAllShareDevice target = _center.CurrentSelectedDevice;
-            if (target.IsDummy)
-            {
-                target.PlayNSeek(Source, (long)Current.TotalSeconds, new AllShareMusicMetaData());
-                return;
-            }
-
-            _device = target;
+            _device = _center.CurrentSelectedDevice;
             if (_device.CurrentMediaPath != Source || _device.PlayState != AllShareState.PLAY)
             {
                 _device.PlayNSeek(Source, (long)_position.TotalSeconds, new AllShareMusicMetaData());

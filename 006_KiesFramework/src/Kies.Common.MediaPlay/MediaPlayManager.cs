@@ -165,12 +165,7 @@ namespace Kies.Common.MediaPlay
         public void Open(string path)
         {
             EMediaType type = _host.FileFormatManager.RetrieveFileMediaType(path);
-            MediaPlayerAdaptor control = ((type & EMediaType.Video) == EMediaType.Video) ? (MediaPlayerAdaptor)VideoPlayer : MusicPlayer;
-            IAllShareDevice target = _host.AllShareCenter.CurrentSelectedDevice;
-            if (target != null && !target.IsDummy)
-            {
-                control = PlayToPlayer;
-            }
+            MediaPlayerAdaptor control = ControlFor(type);
 
             if (_current != null && _current != control && _current.Source != null)
             {
@@ -185,10 +180,18 @@ namespace Kies.Common.MediaPlay
             _current.Open(path);
         }
 
+        /// <summary>
+        /// A file opened for another Play-To target than the current one is opened again for it
+        /// first.
+        /// </summary>
         public void Play()
         {
             if (_current != null && _current.Source != null)
             {
+                if (ControlFor(MediaType) != _current)
+                {
+                    Open(_current.Source);
+                }
                 _current.Play();
             }
         }
@@ -288,6 +291,16 @@ namespace Kies.Common.MediaPlay
         #endregion
 
         #region Private
+        private MediaPlayerAdaptor ControlFor(EMediaType type)
+        {
+            IAllShareDevice target = _host.AllShareCenter.CurrentSelectedDevice;
+            if (target != null && !target.IsDummy)
+            {
+                return PlayToPlayer;
+            }
+            return ((type & EMediaType.Video) == EMediaType.Video) ? (MediaPlayerAdaptor)VideoPlayer : MusicPlayer;
+        }
+
         private void Hook(MediaPlayerAdaptor control)
         {
             control.Played += (c) => OnStateEvent(c, PlayStates.Playing, Played);
