@@ -397,13 +397,14 @@ namespace Kies.Common.MainUI
         }
 
         /// <summary>
-        /// Opens the current file again, stopped, as a handover to another renderer needs.
+        /// Opens the current file again, stopped, as a handover to another renderer needs. Its
+        /// name is shown again, since closing the play control it leaves clears the texts.
         /// </summary>
         public void Open()
         {
             if (Source != null)
             {
-                _manager.Open(Source);
+                Source = Source;
             }
         }
 
