@@ -1,12 +1,15 @@
 /*
  * Kies.Common.MediaPlay.MediaPlayManager: the playback engine behind the player bar. It keeps the
- * play list and the play state, picks the play control for each file by its media type (video
- * files go to the video adaptor, everything else to the music adaptor) and passes the control's
- * events on, after noting the state they mean.
+ * play list and the play state, says where the list goes next (by the repeat and the order),
+ * picks the play control for each file (while a renderer of the
+ * network is the Play-To target, the play-to adaptor; otherwise by its media type: video files
+ * go to the video adaptor, everything else to the music adaptor) and passes the control's events
+ * on, after noting the state they mean.
  */
 using System;
 using System.Windows.Threading;
 using Kies.Common.MediaPlay.Video;
+using Kies.Interface.AllShare;
 using Kies.Interface.Framework;
 using Kies.Interface.Multimedia;
 using Kies.Interface.Multimedia.MediaPlay;
@@ -20,9 +23,13 @@ namespace Kies.Common.MediaPlay
 
         private readonly IPluginHost _host;
 
+        private readonly Random _random = new Random();
+
         private BassPlayerAdaptor _musicPlayer;
 
         private VideoPlayerAdaptor _videoPlayer;
+
+        private AllSharePlayToAdaptor _playToPlayer;
 
         private MediaPlayerAdaptor _current;
 
@@ -69,6 +76,19 @@ namespace Kies.Common.MediaPlay
                     Hook(_musicPlayer);
                 }
                 return _musicPlayer;
+            }
+        }
+
+        private AllSharePlayToAdaptor PlayToPlayer
+        {
+            get
+            {
+                if (_playToPlayer == null)
+                {
+                    _playToPlayer = new AllSharePlayToAdaptor(_dispatcher, _host.AllShareCenter);
+                    Hook(_playToPlayer);
+                }
+                return _playToPlayer;
             }
         }
 
@@ -139,13 +159,13 @@ namespace Kies.Common.MediaPlay
 
         #region Playback
         /// <summary>
-        /// Opens the file stopped, in the control for its media type. A control left for the other
-        /// type is closed first.
+        /// Opens the file stopped, in the control for the Play-To target or its media type. A
+        /// control left for another is closed first.
         /// </summary>
         public void Open(string path)
         {
             EMediaType type = _host.FileFormatManager.RetrieveFileMediaType(path);
-            MediaPlayerAdaptor control = ((type & EMediaType.Video) == EMediaType.Video) ? (MediaPlayerAdaptor)VideoPlayer : MusicPlayer;
+            MediaPlayerAdaptor control = ControlFor(type);
 
             if (_current != null && _current != control && _current.Source != null)
             {
@@ -160,10 +180,18 @@ namespace Kies.Common.MediaPlay
             _current.Open(path);
         }
 
+        /// <summary>
+        /// A file opened for another Play-To target than the current one is opened again for it
+        /// first.
+        /// </summary>
         public void Play()
         {
             if (_current != null && _current.Source != null)
             {
+                if (ControlFor(MediaType) != _current)
+                {
+                    Open(_current.Source);
+                }
                 _current.Play();
             }
         }
@@ -219,7 +247,60 @@ namespace Kies.Common.MediaPlay
         }
         #endregion
 
+        #region Play list
+        /// <summary>
+        /// Whether a list of total items goes on after item current: there are more items, the
+        /// list repeats, or the order is shuffled.
+        /// </summary>
+        public bool HasNextIndex(int current, int total, RepeatTypeEnum repeat, PlayOrderTypeEnum order)
+        {
+            return total > 0
+                && (current < total - 1 || repeat == RepeatTypeEnum.All || (order == PlayOrderTypeEnum.Suffle && total > 1));
+        }
+
+        /// <summary>
+        /// The item played after item current: any item when shuffled, else the next one, or the
+        /// first after the last; -1 when the list ends there.
+        /// </summary>
+        public int NextIndex(int current, int total, RepeatTypeEnum repeat, PlayOrderTypeEnum order)
+        {
+            if (!HasNextIndex(current, total, repeat, order))
+            {
+                return -1;
+            }
+
+            if (order == PlayOrderTypeEnum.Suffle)
+            {
+                return _random.Next(total);
+            }
+            return (current < total - 1) ? current + 1 : 0;
+        }
+
+        /// <summary>
+        /// The item played before item current; the first item goes back to the last only when
+        /// the list repeats, else -1.
+        /// </summary>
+        public int PrevIndex(int current, int total, RepeatTypeEnum repeat)
+        {
+            if (total == 0 || (current == 0 && repeat != RepeatTypeEnum.All))
+            {
+                return -1;
+            }
+            return (current > 0) ? current - 1 : total - 1;
+        }
+        #endregion
+
         #region Private
+        private MediaPlayerAdaptor ControlFor(EMediaType type)
+        {
+            IAllShareDevice target = _host.AllShareCenter.CurrentSelectedDevice;
+            if (target != null && !target.IsDummy)
+            {
+                return PlayToPlayer;
+            }
+            return ((type & EMediaType.Video) == EMediaType.Video) ? (MediaPlayerAdaptor)VideoPlayer : MusicPlayer;
+        }
+
         private void Hook(MediaPlayerAdaptor control)
         {
             control.Played += (c) => OnStateEvent(c, PlayStates.Playing, Played);
