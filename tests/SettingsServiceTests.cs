@@ -58,36 +58,34 @@ public abstract class SettingsTest : IDisposable
     }
 }
 
-public class StoreManagerTests : SettingsTest
+public class StoreManagerTests
 {
-    // Answers every call with the one value.
-    private class Fake : RealProxy
+    // A host whose store plug-in takes every message: it keeps the call that reaches it.
+    private class Host : RealProxy
     {
-        private readonly object _value;
+        public IMethodCallMessage Call { get; private set; }
 
-        public Fake(Type type, object value) : base(type)
+        public Host() : base(typeof(IPluginHost))
         {
-            _value = value;
         }
 
         public override IMessage Invoke(IMessage msg)
         {
-            return new ReturnMessage(_value, null, 0, null, (IMethodCallMessage)msg);
+            Call = (IMethodCallMessage)msg;
+            return new ReturnMessage(true, null, 0, null, Call);
         }
     }
 
     [Fact]
-    public void NoAnswerWithoutAReachableStore()
+    public void MarketingEventGoesToTheStorePluginAndItsAnswerComesBack()
     {
-        object environVar = new Fake(typeof(IEnvironVar), "KR").GetTransparentProxy();
-        StoreManager store = new StoreManager((IPluginHost)new Fake(typeof(IPluginHost), environVar).GetTransparentProxy());
+        Host host = new Host();
+        StoreManager store = new StoreManager((IPluginHost)host.GetTransparentProxy());
         AStoreMarketingWebEventArgs item = new AStoreMarketingWebEventArgs("KR", "app", "42");
 
-        Set("StoreServerURL", null);
-        Assert.Null(store.SendMessageToStorePlugin(StoreType.AStore, item));
-        // Nothing listens on port 1.
-        Set("StoreServerURL", "http://127.0.0.1:1");
-        Assert.Null(store.SendMessageToStorePlugin(StoreType.AStore, item));
+        Assert.Equal(true, store.SendMessageToStorePlugin(StoreType.AStore, item));
+        Assert.Equal("SendPluginMessage", host.Call.MethodName);
+        Assert.Equal(new object[] { PluginCategoryEnum.STORE, "Kies.Plugin.AStore.AStorePlugin", item }, host.Call.Args);
     }
 }
 

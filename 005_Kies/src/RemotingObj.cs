@@ -1,8 +1,9 @@
 /*
  * Exposed by reference to other processes or app domains, since it derives from
  * MarshalByRefObject. Remote callers can use it to ask the application to shut down normally or to
- * forward a store marketing event. Both methods move onto the UI dispatcher with a synchronous
- * Invoke, so the remote caller waits until the work on the UI thread finishes.
+ * forward a store marketing event to the store plug-in and get its answer. Both methods move onto
+ * the UI dispatcher with a synchronous Invoke, so the remote caller waits until the work on the UI
+ * thread finishes.
  */
 using System;
 using System.Windows;
@@ -39,11 +40,12 @@ namespace Kies
         /// Reads type and id from the current user's key and treats any read failure as empty;
         /// GetValue yields null when the key is absent. It then clears all three values before
         /// sending, so a later call sees empty values unless something writes them again. Errors
-        /// while clearing are ignored, and nothing is sent when the plugin host is null.
+        /// while clearing are ignored, and nothing is sent when the plugin host is null. Returns
+        /// the store plug-in's answer, null when nothing was sent.
         /// </summary>
-        public void SendAStoreEvent(string nationCode)
+        public object SendAStoreEvent(string nationCode)
         {
-            Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+            return Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal, new Func<object>(() =>
             {
                 IPluginHost pluginHost = ((App)Application.Current).PluginHost;
                 if (pluginHost != null)
@@ -72,8 +74,9 @@ namespace Kies
                     {
                     }
 
-                    pluginHost.StoreManager.SendMessageToStorePlugin(Kies.Interface.StoreService.StoreType.AStore, args);
+                    return pluginHost.StoreManager.SendMessageToStorePlugin(Kies.Interface.StoreService.StoreType.AStore, args);
                 }
+                return null;
             }));
         }
     }

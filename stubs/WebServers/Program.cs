@@ -1,16 +1,19 @@
-// Stand-in for the web servers that the program talks to: the help and notice pages, the update
-// check, the crash-report upload, the usage (CRM) server, the application store and the media
-// sharing page. It answers on http://127.0.0.1:<port>/ (18631 unless a port is given) until it is
-// stopped with Ctrl+C, and writes one line per request. The program finds it through its
-// settings, the registry values under HKCU\Software\Quavilor\SUABnR2.0 (see the README's Start
-// section):
-//   HelpServerURL   http://127.0.0.1:<port>       GET  /help/kies20.jsp?lang=&region=  help page
-//                                                  GET  /notice                         notice page
-//   ServerURL       http://127.0.0.1:<port>       GET  /PluginHostServlet?...          no update
-//   CCRServerURL    http://127.0.0.1:<port>       POST /crashLog/upload/crashdata/     crash report
-//   CRMServerURL    http://127.0.0.1:<port>/crm   POST /crm                            usage record
-//   StoreServerURL  http://127.0.0.1:<port>       GET  /<store>/purchase?...           "unpaid"
-//   AllShareURL     http://127.0.0.1:<port>/allshare GET /allshare                    media sharing page
+/*
+ * Stand-in for the web servers that the program talks to: the help page, the update check and
+ * the add-on download (Air Message), the crash-report upload, the usage (CRM) server and the
+ * media sharing page. It answers on http://127.0.0.1:<port>/ (18631 unless a port is given) until
+ * it is stopped with Ctrl+C, and writes one line per request:
+ *   WebServers.exe <files folder> <posts folder> [port]
+ * The program finds it through its settings, the registry values under
+ * HKCU\Software\Quavilor\SUABnR2.0 (see the README's Start section):
+ *   HelpServerURL   http://127.0.0.1:<port>       GET  /help/kies20.jsp?lang=&region=  help page
+ *   ServerURL       http://127.0.0.1:<port>       GET  /PluginHostServlet?...          no update
+ *                                                  GET  /<file>       a file of the files folder
+ *   CCRServerURL    http://127.0.0.1:<port>       POST /crashLog/upload/crashdata/     crash report
+ *   CRMServerURL    http://127.0.0.1:<port>/crm   POST /crm                            usage record
+ *   AllShareURL     http://127.0.0.1:<port>/allshare GET /allshare                    media sharing page
+ * Each crash report and usage record is saved as it came, one file per post in the posts folder.
+ */
 using System;
 using System.IO;
 using System.Net;
@@ -22,9 +25,19 @@ namespace WebServers
     {
         private const int DefaultPort = 18631;
 
-        public static void Main(string[] args)
+        private static string _filesFolder;
+        private static string _postsFolder;
+
+        public static int Main(string[] args)
         {
-            int port = (args.Length > 0) ? int.Parse(args[0]) : DefaultPort;
+            if (args.Length < 2)
+            {
+                Console.Error.WriteLine("usage: WebServers <files folder> <posts folder> [port]");
+                return 1;
+            }
+            _filesFolder = Path.GetFullPath(args[0]);
+            _postsFolder = Directory.CreateDirectory(args[1]).FullName;
+            int port = (args.Length > 2) ? int.Parse(args[2]) : DefaultPort;
             using (HttpListener listener = new HttpListener())
             {
                 listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
@@ -52,16 +65,13 @@ namespace WebServers
         private static void Answer(HttpListenerRequest request, HttpListenerResponse response)
         {
             string path = request.Url.AbsolutePath.TrimEnd('/');
-            string body = ReadBody(request);
+            byte[] body = ReadBody(request);
             Console.WriteLine("{0} {1} ({2} bytes)", request.HttpMethod, request.Url.PathAndQuery, body.Length);
 
+            string file = Path.Combine(_filesFolder, Uri.UnescapeDataString(path.TrimStart('/')));
             if (request.HttpMethod == "GET" && path == "/help/kies20.jsp")
             {
                 Write(response, "text/html", Page("Help", "Help for language " + request.QueryString["lang"] + ", region " + request.QueryString["region"] + "."));
-            }
-            else if (request.HttpMethod == "GET" && path == "/notice")
-            {
-                Write(response, "text/html", Page("Notice", "There is no notice."));
             }
             else if (request.HttpMethod == "GET" && path == "/allshare")
             {
@@ -72,14 +82,20 @@ namespace WebServers
                 // The answer names the server that an update would come from; none means no update.
                 Write(response, "text/xml", "<PluginHost><Resp><Url></Url></Resp></PluginHost>");
             }
-            else if (request.HttpMethod == "POST" && (path == "/crashLog/upload/crashdata" || path == "/crm"))
+            else if (request.HttpMethod == "POST" && path == "/crashLog/upload/crashdata")
             {
-                Write(response, "text/plain", string.Empty);
+                Save("crashdata", body);
             }
-            else if (request.HttpMethod == "GET" && path.EndsWith("/purchase"))
+            else if (request.HttpMethod == "POST" && path == "/crm")
             {
-                // Nothing is ever bought from the stand-in store.
-                Write(response, "text/plain", "unpaid");
+                Save("crm", body);
+            }
+            else if (request.HttpMethod == "GET" && path.Length > 0 && File.Exists(file))
+            {
+                byte[] data = File.ReadAllBytes(file);
+                response.ContentType = "application/octet-stream";
+                response.ContentLength64 = data.Length;
+                response.OutputStream.Write(data, 0, data.Length);
             }
             else
             {
@@ -87,12 +103,23 @@ namespace WebServers
             }
         }
 
-        private static string ReadBody(HttpListenerRequest request)
+        private static byte[] ReadBody(HttpListenerRequest request)
         {
-            using (StreamReader reader = new StreamReader(request.InputStream, request.ContentEncoding))
+            using (MemoryStream body = new MemoryStream())
             {
-                return reader.ReadToEnd();
+                request.InputStream.CopyTo(body);
+                return body.ToArray();
             }
+        }
+
+        /// <summary>
+        /// Keeps a post as it came, in a file named by the time it arrived and what it is.
+        /// </summary>
+        private static void Save(string kind, byte[] body)
+        {
+            string file = Path.Combine(_postsFolder, DateTime.Now.ToString("yyyyMMdd-HHmmss-fff") + "-" + kind + ".txt");
+            File.WriteAllBytes(file, body);
+            Console.WriteLine("saved " + file);
         }
 
         private static string Page(string title, string text)

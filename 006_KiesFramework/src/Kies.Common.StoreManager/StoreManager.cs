@@ -1,9 +1,8 @@
-// Kies.Common.StoreManager.StoreManager: the link to the application store, a web service whose
-// address is the registry value StoreServerURL under HKCU\Software\Quavilor\SUABnR2.0.
-using System;
-using System.Net;
-
-using Kies.Common.Util;
+/*
+ * Kies.Common.StoreManager.StoreManager: passes a store's messages (the marketing page's event
+ * that RemotingObj receives) to that store's plug-in, the one loaded in the host's sidebar tree,
+ * and hands back the plug-in's answer.
+ */
 using Kies.Interface.Framework;
 using Kies.Interface.StoreService;
 
@@ -11,6 +10,12 @@ namespace Kies.Common.StoreManager
 {
     public class StoreManager : IStoreManager
     {
+        /// <summary>
+        /// The plug-in of the one store type, AStore, as the host names it when it opens the store
+        /// at start.
+        /// </summary>
+        private const string AStorePluginName = "Kies.Plugin.AStore.AStorePlugin";
+
         private readonly IPluginHost _pluginHost;
 
         public StoreManager(IPluginHost host)
@@ -19,31 +24,12 @@ namespace Kies.Common.StoreManager
         }
 
         /// <summary>
-        /// Asks the store about the item that a marketing page names and returns the store's
-        /// answer, the item's purchase state (for example "unpaid"). Without a store address, or
-        /// when the store cannot be reached, the answer is null and nothing counts as purchased.
+        /// Hands the message to the store plug-in's OnReceivePluginMessage and returns its answer,
+        /// whether the plug-in took the message; false when no such plug-in is loaded.
         /// </summary>
         public object SendMessageToStorePlugin(StoreType type, AStoreMarketingWebEventArgs args)
         {
-            string url = RegistryManager.GetValue(string.Empty, "StoreServerURL", string.Empty);
-            if (string.IsNullOrEmpty(url))
-                return null;
-
-            string query = string.Format("{0}/{1}/purchase?nation={2}&type={3}&id={4}&region={5}",
-                url.TrimEnd('/'), type, Uri.EscapeDataString(args.NationCode ?? string.Empty),
-                Uri.EscapeDataString(args.Type ?? string.Empty), Uri.EscapeDataString(args.ID ?? string.Empty),
-                Uri.EscapeDataString(_pluginHost.EnvironVar.Region));
-            try
-            {
-                using (WebClient client = new WebClient())
-                {
-                    return client.DownloadString(query).Trim();
-                }
-            }
-            catch (WebException)
-            {
-                return null;
-            }
+            return _pluginHost.SendPluginMessage(PluginCategoryEnum.STORE, AStorePluginName, args);
         }
     }
 }

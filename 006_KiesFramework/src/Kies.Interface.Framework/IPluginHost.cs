@@ -70,6 +70,12 @@ namespace Kies.Interface.Framework
         /// </summary>
         bool SendBATResult(ActionResponse response);
 
+        /// <summary>
+        /// Hands a message to the loaded plug-in of that category and type name and returns its
+        /// OnReceivePluginMessage answer; false when there is no such plug-in.
+        /// </summary>
+        bool SendPluginMessage(PluginCategoryEnum pluginCategoryType, string targetPluginTypeFullName, object param);
+
         void NormalTerminate();
 
         #endregion

@@ -1,3 +1,6 @@
+/*
+ * The download progress panel that the program shows in a popup frame.
+ */
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -8,9 +11,10 @@ using Kies.UI.Dialogs;
 namespace Kies.UI.Controls
 {
     /// <summary>
-    /// Download progress panel: a message, a progress bar and a cancel button, bound to a view
-    /// model with DownLoadingProgressMessage, BytesReceived and TotalBytesToReceive. Cancel or
-    /// Close() raises Closed, which also closes the popup that hosts it.
+    /// Download progress panel: a message, a progress bar, the note on a failed download and a
+    /// cancel button, bound to a view model with DownLoadingProgressMessage, BytesReceived,
+    /// TotalBytesToReceive and DownLoadingErrMessage. Cancel or Close() raises Closed, which also
+    /// closes the popup that hosts it.
     /// </summary>
     public class BasicProgressControl : UserControl, IPopupFrame
     {
@@ -25,10 +29,13 @@ namespace Kies.UI.Controls
             ProgressBar bar = new ProgressBar { Height = 16, Margin = new Thickness(0, 8, 0, 8) };
             bar.SetBinding(RangeBase.MaximumProperty, new Binding("TotalBytesToReceive"));
             bar.SetBinding(RangeBase.ValueProperty, new Binding("BytesReceived"));
+            TextBlock errMessage = new TextBlock { TextWrapping = TextWrapping.Wrap, Margin = new Thickness(0, 0, 0, 8) };
+            errMessage.SetBinding(TextBlock.TextProperty, new Binding("DownLoadingErrMessage"));
             Button cancel = new Button { Content = Res.MNU_Cancel, HorizontalAlignment = HorizontalAlignment.Right, MinWidth = 80 };
             cancel.Click += delegate { Close(); };
             panel.Children.Add(message);
             panel.Children.Add(bar);
+            panel.Children.Add(errMessage);
             panel.Children.Add(cancel);
             Content = panel;
         }

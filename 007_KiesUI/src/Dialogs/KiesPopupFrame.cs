@@ -1,3 +1,6 @@
+/*
+ * The popup frame: shows a popup user control in a window of its own.
+ */
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
@@ -22,19 +25,20 @@ namespace Kies.UI.Dialogs
 
         public static bool? Show(Window owner, UserControl content, string title)
         {
-            return Show(owner, content, title, true);
+            return Show(owner, content, title, false);
         }
 
-        public static bool? Show(Window owner, UserControl content, string title, bool isModal)
+        public static bool? Show(Window owner, UserControl content, string title, bool isModeless)
         {
-            return Show(owner, content, title, isModal, false, false, true);
+            return Show(owner, content, title, isModeless, false, false, true);
         }
 
         /// <summary>
-        /// Shows the popup. A modal popup blocks until it closes and returns its DialogResult;
-        /// a modeless one returns null at once.
+        /// Shows the popup. By default it is modal: it blocks until it closes and returns its
+        /// DialogResult. A modeless popup (isModeless true, as the all-tasks list that its toggle
+        /// closes again) is shown beside the owner and null is returned at once.
         /// </summary>
-        public static bool? Show(Window owner, UserControl content, string title, bool isModal, bool isTopmost, bool isResizable, bool isCloseButtonEnabled)
+        public static bool? Show(Window owner, UserControl content, string title, bool isModeless, bool isTopmost, bool isResizable, bool isCloseButtonEnabled)
         {
             IPopupFrame popup = content as IPopupFrame;
             Window frame = new Window();
@@ -116,7 +120,7 @@ namespace Kies.UI.Dialogs
             };
 
             _kiesPopupFrameCount++;
-            if (!isModal)
+            if (isModeless)
             {
                 frame.Show();
                 return null;
