@@ -1185,7 +1185,7 @@ namespace DeviceSearchLib
     }
     
     /// <summary>
-    /// Each member is a different single bit from 1 to 1024, so no two overlap. The enum has no
+    /// Each member is a different single bit from 1 to 2048, so no two overlap. The enum has no
     /// Flags attribute, so ToString on a combined value prints a number rather than member names.
     /// </summary>
     [global::System.Runtime.InteropServices.GuidAttribute("37C2F629-4042-4A46-8A00-593AA0AE2578")]
@@ -1223,6 +1223,12 @@ namespace DeviceSearchLib
         /// A phone found in download (firmware) mode; the serial search shows it with its own icon.
         /// </summary>
         SEARCHED_CONNECTION_STATE_DOWNLOAD = 1024,
+        
+        /// <summary>
+        /// A phone found as a plain MTP device, not yet connected to the program; the serial
+        /// search lets only such a phone be connected.
+        /// </summary>
+        SEARCHED_CONNECTION_STATE_MTP = 2048,
     }
     
     /// <summary>

@@ -1,12 +1,18 @@
-// Stand-in for the native device service's registration tool (RegisterCOM.exe in
-// External\DeviceModules), which registers the device-manager and device-file-service COM servers.
-// The stand-in phone of stubs/DevicePhone needs no COM server, so this tool only records the two
-// services as registered for the current user: it writes the class and interface keys that
-// KiesPluginHost.IsDeviceManagerCOMRegistered looks for under HKCU\Software\Classes, which Windows
-// shows in HKEY_CLASSES_ROOT.
-//   RegisterCOM.exe /DEVICEMANAGER     the device manager
-//   RegisterCOM.exe /DEVFILESERVICE    the device file service
+/*
+ * Stand-in for the native device service's registration tool (RegisterCOM.exe in
+ * External\DeviceModules), which registers the device-manager and device-file-service COM servers.
+ * The stand-in phone of stubs/DevicePhone needs no COM server, so this tool records the two
+ * services as registered for the current user: it writes the class and interface keys that
+ * KiesPluginHost.IsDeviceManagerCOMRegistered looks for under HKCU\Software\Classes, which Windows
+ * shows in HKEY_CLASSES_ROOT. With the device manager it registers the one class of it that the
+ * program creates, the device search (stubs/DeviceSearchServer, beside this tool), as a .NET
+ * class that mscoree.dll loads.
+ *   RegisterCOM.exe /DEVICEMANAGER     the device manager
+ *   RegisterCOM.exe /DEVFILESERVICE    the device file service
+ */
 using System;
+using System.IO;
+using System.Reflection;
 using Microsoft.Win32;
 
 namespace RegisterCOM
@@ -28,6 +34,7 @@ namespace RegisterCOM
                 case "/DEVICEMANAGER":
                     Register(@"CLSID\{E0B46273-3EDF-40b5-BF4E-04AFE5BAD334}", "DeviceManager");
                     Register(@"Interface\{9DD16637-5B4D-410F-9B6A-72FD161E277F}", "IDeviceManagerFactory");
+                    RegisterManagedClass(@"CLSID\{369773B6-B67A-4C67-A2A6-E590834F6533}", "DeviceSearchServer.DeviceSearch", "DeviceSearchServer.dll");
                     return 0;
                 case "/DEVFILESERVICE":
                     Register(@"CLSID\{AE6923B9-72BF-41be-BE4B-33AD0C49D449}", "DevFileService");
@@ -38,6 +45,25 @@ namespace RegisterCOM
                 default:
                     Console.Error.WriteLine("usage: RegisterCOM /DEVICEMANAGER | /DEVFILESERVICE");
                     return 1;
+            }
+        }
+
+        /// <summary>
+        /// Registers a .NET class of an assembly in this tool's folder as an in-process server:
+        /// mscoree.dll creates it from the assembly that CodeBase names.
+        /// </summary>
+        private static void RegisterManagedClass(string key, string className, string fileName)
+        {
+            string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, fileName);
+            Register(key, className);
+            using (RegistryKey server = Registry.CurrentUser.CreateSubKey(ClassesKey + key + @"\InprocServer32"))
+            {
+                server.SetValue(string.Empty, "mscoree.dll");
+                server.SetValue("ThreadingModel", "Both");
+                server.SetValue("Class", className);
+                server.SetValue("Assembly", AssemblyName.GetAssemblyName(path).FullName);
+                server.SetValue("RuntimeVersion", "v4.0.30319");
+                server.SetValue("CodeBase", new Uri(path).AbsoluteUri);
             }
         }
 

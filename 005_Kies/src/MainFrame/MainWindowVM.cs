@@ -2347,7 +2347,8 @@ namespace Kies.MainFrame
 
         /// <summary>
         /// Shows the search popup over the native device search: each device found is listed as
-        /// "name|address", and the one the user connects is connected by that name and address.
+        /// "name|address" with the connection state the search gives it, the search's end puts the
+        /// popup back to idle, and the one the user connects is connected by that name and address.
         /// The popup is modal, so the search is stopped once it has closed.
         /// </summary>
         public void SerialSearchCommand_Execute()
@@ -2364,9 +2365,21 @@ namespace Kies.MainFrame
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         serialSearchVM.OnSerialSearch_Event(deviceSearch, new SerialSearchEventArgs(deviceName + "|" + deviceAddress, "ITEM"));
+                        serialSearchVM.SearchListItems.Last().ConnectState = connectionState;
+                    }));
+                };
+                DeviceSearchLib._IDeviceSearchEvents_SearchCompleteEventEventHandler completed = () =>
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        if (serialSearchVM.SearchState == SearchState.SEARCHING)
+                        {
+                            serialSearchVM.SearchState = SearchState.IDLE;
+                        }
                     }));
                 };
                 deviceSearch.SearchDeviceEvent += searched;
+                deviceSearch.SearchCompleteEvent += completed;
                 serialSearchVM.OnFindDevice += (object s, EventArgs e) => { deviceSearch.SearchDevice(); };
                 serialSearchVM.OnConnectDevice += (object s, SerialSearchEventArgs e) =>
                 {
@@ -2378,6 +2391,7 @@ namespace Kies.MainFrame
                 KiesPopupFrame.Show(Application.Current.MainWindow, serialSearch, Res.MNU_ConnectedDevice);
 
                 deviceSearch.SearchDeviceEvent -= searched;
+                deviceSearch.SearchCompleteEvent -= completed;
                 deviceSearch.SearchStop();
             }
             catch (Exception e)

@@ -73,7 +73,7 @@ namespace Kies.MainFrame.Popup
     public class SerialDeviceItem : ViewModelBase
     {
         private bool _isSelected;
-        private CONNECTSTATE _connectState;
+        private DeviceSearchLib.SEARCHEDCONNECTIONSTATE _connectState;
         private BitmapImage _iCon;
 
         private string _HWID = string.Empty;
@@ -107,7 +107,7 @@ namespace Kies.MainFrame.Popup
             }
         }
 
-        public CONNECTSTATE ConnectState
+        public DeviceSearchLib.SEARCHEDCONNECTIONSTATE ConnectState
         {
             get { return this._connectState; }
             set

@@ -68,8 +68,8 @@ namespace Kies.MainFrame.Popup
         }
 		
         /// <summary>
-        /// IDLE until Find is pressed, SEARCHING from then on (no signal tells the end of the
-        /// search), CONNECTING once Connect is pressed for a device.
+        /// IDLE until Find is pressed, SEARCHING until the search reports its end, then IDLE again;
+        /// CONNECTING once Connect is pressed for a device.
         /// </summary>
         private SearchState _searchState = SearchState.IDLE;
         public SearchState SearchState
@@ -87,7 +87,7 @@ namespace Kies.MainFrame.Popup
 
         /// <summary>
         /// Bound to the Connect button's enabled state; only ListBox_SelectionChanged sets it, and
-        /// only to true when a device not yet connected is selected.
+        /// only to true when an item in MTP state is selected.
         /// </summary>
         public bool EnableConnectButton
         {
@@ -265,8 +265,8 @@ namespace Kies.MainFrame.Popup
 
         /// <summary>
         /// The parameter is the newly selected item or null. Every item is deselected first so at
-        /// most one stays marked. The connect button is then enabled only if the selected item is
-        /// not connected yet, and disabled for any other state or when nothing is selected.
+        /// most one stays marked. The connect button is then enabled only if the selected item's
+        /// ConnectState is MTP, and disabled for any other state or when nothing is selected.
         /// </summary>
         public void ListBox_SelectionChanged(object sender)
         {
@@ -278,7 +278,7 @@ namespace Kies.MainFrame.Popup
             if (item != null)
             {
                 item.IsSelected = true;
-                if (item.ConnectState == CONNECTSTATE.DISCONNECTED)
+                if (item.ConnectState == DeviceSearchLib.SEARCHEDCONNECTIONSTATE.SEARCHED_CONNECTION_STATE_MTP)
                 {
                     EnableConnectButton = true;
                 }
