@@ -10,7 +10,8 @@
  * KIES_STANDIN_PHONE_DIR, while it exists. A phone is found with its model name (ModelName in its
  * phone.ini, or the folder's name) and the folder's full path as its address. It is in MTP state
  * while it answers as a plain MTP device (DeviceConnectionMode Connected_MTP, the default) and has
- * not been connected by this server; otherwise it is connected.
+ * not been connected by this server; otherwise it is connected. It is no Bluetooth device, so it is
+ * reported unpaired.
  */
 using System;
 using System.Collections.Generic;
