@@ -87,7 +87,7 @@ public class DeviceHelperTests : IDisposable
     }
 
     // Runs a job; its reports, up to one of the given status.
-    private static List<CallbackInfo> Run(Action<ExecCallback> job, CallStatus last)
+    internal static List<CallbackInfo> Run(Action<ExecCallback> job, CallStatus last)
     {
         List<CallbackInfo> reports = new List<CallbackInfo>();
         using (ManualResetEvent done = new ManualResetEvent(false))

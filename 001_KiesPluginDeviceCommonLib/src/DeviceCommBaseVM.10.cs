@@ -527,17 +527,18 @@ namespace Kies.Plugin.DeviceCommonLib
                                 {
                                     string path = reader.ReadString();
                                     // A path with the internal prefix maps to volume "in". Every
-                                    // other path is treated as external, volume "out_add1". For
-                                    // example, "internal:/Books" becomes "\Books".
+                                    // other path is treated as external, volume "out_add1". The
+                                    // prefix becomes the memory's drive, which starts the rows'
+                                    // paths: "internal:/Books" becomes "E:\Books" on drive "E:\".
                                     if (path.Contains("internal:/"))
                                     {
                                         volumeInfo = "in";
-                                        path1 = path.Replace("internal:/", "\\");
+                                        path1 = path.Replace("internal:/", DevInfo_Internal.Drive);
                                     }
                                     else
                                     {
                                         volumeInfo = "out_add1";
-                                        path1 = path.Replace("external:/", "\\");
+                                        path1 = path.Replace("external:/", DevInfo_External.Drive);
                                     }
                                     path1 = path1.Replace("/", "\\");
                                 }

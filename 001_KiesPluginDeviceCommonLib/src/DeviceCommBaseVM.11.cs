@@ -266,8 +266,13 @@ namespace Kies.Plugin.DeviceCommonLib
                         // because the tree entry already has the new name.
                         PlayListItemManager playListItemMgr = FindPlaylistItemMgr(Path.GetFileNameWithoutExtension(_renameTargetPlaylistPath), PlaylistFindType.Name);
 
+                        // The renamed file has a PUOID of its own, which the manager takes as
+                        // UpdateDirectPlaylist does.
                         if (playListItemMgr != null)
+                        {
                             playListItemMgr.PlaylistName = playListName;
+                            playListItemMgr.PlaylistPUOID = info.FileInfo.PUOID;
+                        }
 
                         // The saved path is cleared before the deferred step below refills it with
                         // the renamed playlist's new path.

@@ -340,9 +340,9 @@ namespace Kies.Plugin.DeviceCommonLib
                                 if (pbb != null)
                                 {
 
-                                    // Only normal playlists can be recreated on the device. Any
+                                    // Only user playlists can be recreated on the device. Any
                                     // other kind aborts the whole drop.
-                                    if (pbb.PlaylistType != EPlaylistType.Normal)
+                                    if (pbb.PlaylistType != EPlaylistType.USER_PL)
                                         return;
 
                                     if (pbb.ContentsType == EContentsType.Music)
@@ -515,7 +515,7 @@ namespace Kies.Plugin.DeviceCommonLib
                                 PlaylistProperty pbb = dobj.GetData(typeof(PlaylistProperty)) as PlaylistProperty;
                                 if (pbb != null)
                                 {
-                                    if (pbb.PlaylistType != EPlaylistType.Normal)
+                                    if (pbb.PlaylistType != EPlaylistType.USER_PL)
                                         return;
 
                                     if (pbb.ContentsType == EContentsType.Music)

@@ -430,7 +430,7 @@ namespace Kies.Plugin.DeviceCommonLib
                         FindPluginPlaylistPath(e.PlaylistPath);           // Playlist(sub.pla) 루트에  존재하는지 검색하여 전달한 경로(e.PlaylistPath)에 생성
                     if (tp == null)
                     {
-                        AddToPlayListTable(e.PlaylistPath, EPlaylistType.Normal);
+                        AddToPlayListTable(e.PlaylistPath, EPlaylistType.USER_PL);
 
                         //Added Playlist cache
                         PlayListItemManager newPListItemMgr = new PlayListItemManager(Path.GetFileNameWithoutExtension(e.PlaylistPath), e.PlaylistObjectID, e.PlaylistPUOID);

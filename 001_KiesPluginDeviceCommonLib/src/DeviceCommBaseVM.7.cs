@@ -551,7 +551,7 @@ namespace Kies.Plugin.DeviceCommonLib
 			{
 				isMyContent = true;
 			}
-			else if ((mediaType & EMediaType.Music) == EMediaType.Music && MyContentsType == EContentsType.Music)
+			else if ((mediaType & EMediaType.Music) == EMediaType.Music && (mediaType & EMediaType.PLAYLIST) != EMediaType.PLAYLIST && MyContentsType == EContentsType.Music)
 			{
 				isMyContent = true;
 			}
@@ -559,7 +559,7 @@ namespace Kies.Plugin.DeviceCommonLib
 			{
 				isMyContent = true;
 			}
-			else if (MyContentsType == EContentsType.Music && Path.GetExtension(e.FileInfo.Path).ToLower().Equals(".pla"))
+			else if (MyContentsType == EContentsType.Music && ((mediaType & EMediaType.PLAYLIST) == EMediaType.PLAYLIST || Path.GetExtension(e.FileInfo.Path).ToLower().Equals(".pla")))
 			{
 				isPlaylist = true;
 				isMyContent = true;

@@ -358,7 +358,7 @@ namespace Kies.Plugin.DeviceCommonLib
 		{
 			get
 			{
-                if (ConMode == ConnectionMode.USB || ConMode == ConnectionMode.BLUETOOTH || ConMode == ConnectionMode.WLAN)
+                if (ConMode == ConnectionMode.MassStorageClass || ConMode == ConnectionMode.USBFileConnection || ConMode == ConnectionMode.WirelessFileConnection)
 				{
 					return true;
 				}

@@ -515,9 +515,9 @@ namespace Kies.Plugin.DeviceCommonLib
         {
             if (Plugin.IsDispose) return;
             DataRow DataRow = null;
-            if (ConMode == ConnectionMode.WLAN)        // Searching DataRow fro playlist
+            if (ConMode != ConnectionMode.CONN_USB && ConMode != ConnectionMode.CONN_WIFI_SOFTAP)        // Searching DataRow fro playlist
             {
-                if (IsPUOID)
+                if (IsPUOID && ConMode == ConnectionMode.WLAN)
                 {
                     DataRow[] rows = ItemsTable.Select("PUOID='" + EscapeFilterValue(FullPath) + "'");
                     int count = rows.GetLength(0);
@@ -666,11 +666,11 @@ namespace Kies.Plugin.DeviceCommonLib
                 {
                     return;
                 }
-                // for MyPlaylist
-                bool isITunes = playlist.PlaylistType == EPlaylistType.MyPlaylist;
+                // for USER_PL
+                bool isITunes = playlist.PlaylistType == EPlaylistType.USER_PL;
 
-                // Only MyPlaylist accepts drops. A drag that started and ends in the same visual
-                // is ignored.
+                // Only the user's playlists (USER_PL) accept drops. A drag that started and ends in
+                // the same visual is ignored.
                 if (isITunes)
                 {
                     if (dropInfo.DragInfo == null || dropInfo.DragInfo.VisualSource != dropInfo.VisualTarget)

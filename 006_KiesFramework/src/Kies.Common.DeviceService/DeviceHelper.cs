@@ -1,7 +1,9 @@
-// Kies.Common.DeviceService.DeviceHelper: works on the files and playlists of one connected
-// stand-in phone (stubs/DevicePhone). Every job runs on a worker thread, after the jobs asked for
-// before it, and reports through its ExecCallback: each item as it is done, then the end of the
-// job. A file error ends a job with the error and the job's last status.
+/*
+ * Kies.Common.DeviceService.DeviceHelper: works on the files and playlists of one connected
+ * stand-in phone (stubs/DevicePhone). Every job runs on a worker thread, after the jobs asked for
+ * before it, and reports through its ExecCallback: each item as it is done, then the end of the
+ * job. A file error ends a job with the error and the job's last status.
+ */
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -391,12 +393,21 @@ namespace Kies.Common.DeviceService
             }, DeviceOperation.Transfer);
         }
 
+        /// <summary>
+        /// The cache takes the renamed file in place of the old one, so the phone's own event of
+        /// the new file adds nothing to the pages.
+        /// </summary>
         public void RenameDeviceFile(IDeviceConnectionInfo conInfo, string oldPath, string newName, ExecCallback callback)
         {
             DeviceConnectionInfo memory = (DeviceConnectionInfo)conInfo;
-            Run(callback, CallStatus.RENAME_COMPLETED,
-                () => Report(callback, CallError.None, CallStatus.RENAME_COMPLETED, memory.CreateFileInfo(_phone.Rename(oldPath, newName))),
-                DeviceOperation.Transfer);
+            Run(callback, CallStatus.RENAME_COMPLETED, () =>
+            {
+                FileInfo_ oldFile = memory.CreateFileInfo(oldPath);
+                FileInfo_ fileInfo = memory.CreateFileInfo(_phone.Rename(oldPath, newName));
+                DeleteCacheFile(oldFile, RetrieveFileMediaType(oldPath), CompareDuplicateCache.PUOID);
+                AddCacheFile(fileInfo);
+                Report(callback, CallError.None, CallStatus.RENAME_COMPLETED, fileInfo);
+            }, DeviceOperation.Transfer);
         }
 
         /// <summary>
@@ -426,11 +437,11 @@ namespace Kies.Common.DeviceService
         }
 
         /// <summary>
-        /// The paths name playlists (TransferPCFlag.PLAYLIST): their items are copied to the PC.
+        /// The paths are playlist files (TransferPCFlag.PLAYLIST): their items are copied to the PC.
         /// </summary>
         public void TransferToPC(IDeviceConnectionInfo conInfo, string[] paths, ulong totalSize, string targetFolder, ExecCallback callback, TransferPCFlag flag)
         {
-            CopyFiles(paths.SelectMany(name => _phone.ListPlaylistItems(name)), file => Export(file, targetFolder, false),
+            CopyFiles(paths.SelectMany(path => _phone.ListPlaylistItems(Path.GetFileNameWithoutExtension(path))), file => Export(file, targetFolder, false),
                 CallStatus.UPDATED, CallStatus.LOAD_COMPLETED, callback, DeviceOperation.Transfer);
         }
 
@@ -567,6 +578,7 @@ namespace Kies.Common.DeviceService
 
         /// <summary>
         /// A name in use already is reported with AlreadyExist; a new playlist is followed by END.
+        /// The new playlist file goes into the cache, so the phone's own event of it adds nothing.
         /// </summary>
         private void CreatePlaylist(string name, CallStatus status, ExecCallback callback)
         {
@@ -574,6 +586,8 @@ namespace Kies.Common.DeviceService
             {
                 bool created = _phone.CreatePlaylist(name);
                 FileInfo_ fileInfo = GetPlaylistInfo(name);
+                if (created)
+                    AddCacheFile(fileInfo);
                 Report(callback, created ? CallError.None : CallError.AlreadyExist, status, fileInfo, null, name);
                 if (created)
                     Report(callback, CallError.None, CallStatus.END, fileInfo, null, name);
@@ -591,6 +605,7 @@ namespace Kies.Common.DeviceService
             {
                 FileInfo_ fileInfo = GetPlaylistInfo(playlistName);
                 _phone.DeletePlaylist(playlistName);
+                DeleteCacheFile(fileInfo, EMediaType.PLAYLIST, CompareDuplicateCache.PUOID);
                 Report(callback, CallError.None, CallStatus.DELETE_PLAYLIST_OK, fileInfo);
                 Report(callback, CallError.None, CallStatus.COMPLETED, fileInfo);
                 Report(callback, CallError.None, CallStatus.END, fileInfo);

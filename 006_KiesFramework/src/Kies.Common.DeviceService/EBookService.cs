@@ -1,6 +1,8 @@
-// Kies.Common.DeviceService.EBookService: the e-book data service of a stand-in phone. A scan
-// collects the phone's e-book files; Load hands their list over as the MedialLibrary XML that the
-// e-book page reads.
+/*
+ * Kies.Common.DeviceService.EBookService: the e-book data service of a stand-in phone. A scan
+ * collects the phone's e-book files, as the first load does when no scan has run; Load hands their
+ * list over as the MedialLibrary XML that the e-book page reads.
+ */
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -21,7 +23,7 @@ namespace Kies.Common.DeviceService
 
         private readonly StandInPhone _phone;
         private readonly DeviceHelper _helper;
-        private List<string> _eBooks = new List<string>();
+        private List<string> _eBooks;
         private bool _isScanning;
 
         public EBookService(StandInPhone phone, DeviceHelper helper)
@@ -35,9 +37,14 @@ namespace Kies.Common.DeviceService
             _isScanning = true;
             ThreadPool.QueueUserWorkItem(state =>
             {
-                _eBooks = _phone.ListFiles(string.Empty, true).Where(path => _helper.IsOfKind(path, EContentsType.EBook)).ToList();
+                _eBooks = ListEBooks();
                 _isScanning = false;
             });
+        }
+
+        private List<string> ListEBooks()
+        {
+            return _phone.ListFiles(string.Empty, true).Where(path => _helper.IsOfKind(path, EContentsType.EBook)).ToList();
         }
 
         public void CheckScan(CheckScanDataHandler handler)
@@ -52,6 +59,9 @@ namespace Kies.Common.DeviceService
         /// </summary>
         public void Load(LoadDataHandler handler)
         {
+            if (_eBooks == null)
+                _eBooks = ListEBooks();
+
             XElement library = new XElement("MedialLibrary",
                 _eBooks.Select(path => new XElement("MediaItem",
                     new XElement("Path", "internal:/" + Path.GetDirectoryName(path).Substring(_phone.Root.Length).TrimStart(Path.DirectorySeparatorChar).Replace(Path.DirectorySeparatorChar, '/')),
@@ -69,9 +79,12 @@ namespace Kies.Common.DeviceService
             EbookScan();
         }
 
+        /// <summary>
+        /// Forgets the last scan; the next load lists the phone's e-books again.
+        /// </summary>
         public void DeInit()
         {
-            _eBooks = new List<string>();
+            _eBooks = null;
         }
     }
 }

@@ -1,8 +1,10 @@
-// Kies.Common.Metadata.MetadataManagerFacade: the metadata of media files on the PC, as far as the
-// program reads them itself: name, size and extension of every file, and for pictures the size,
-// resolution, shooting date and a thumbnail through WPF's own image decoders. The program carries
-// no tag reader or writer, so music takes its title from the file name, and metadata handed to
-// SetMetadata is kept for the file for as long as the program runs.
+/*
+ * Kies.Common.Metadata.MetadataManagerFacade: the metadata of media files on the PC: name, size and
+ * extension of every file; for music the tags (title, artist, album, genre, length, album art) and
+ * for videos the length and picture size, read through TagLib#; for pictures the size, resolution,
+ * shooting date and a thumbnail through WPF's own image decoders. Metadata handed to SetMetadata
+ * is kept for the file for as long as the program runs.
+ */
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -37,7 +39,23 @@ namespace Kies.Common.Metadata
             metadata = new AudioMetadata();
             metadata.FileSize = new FileInfo(path).Length;
             metadata.Extention = Path.GetExtension(path).ToLowerInvariant();
-            metadata.Title = (set != null && !string.IsNullOrEmpty(set.Title)) ? set.Title : Path.GetFileNameWithoutExtension(path);
+            using (TagLib.File tags = ReadTags(path))
+            {
+                if (tags != null)
+                {
+                    metadata.Title = tags.Tag.Title;
+                    metadata.Artist = tags.Tag.JoinedPerformers;
+                    metadata.Album = tags.Tag.Album;
+                    metadata.Genre = tags.Tag.JoinedGenres;
+                    metadata.Duration = (long)tags.Properties.Duration.TotalSeconds;
+                    if (tags.Tag.Pictures.Length > 0)
+                        metadata.AlbumArt = tags.Tag.Pictures[0].Data.Data;
+                }
+            }
+            if (set != null && !string.IsNullOrEmpty(set.Title))
+                metadata.Title = set.Title;
+            else if (string.IsNullOrEmpty(metadata.Title))
+                metadata.Title = Path.GetFileNameWithoutExtension(path);
             if (set != null)
             {
                 metadata.Artist = set.Artist;
@@ -74,7 +92,17 @@ namespace Kies.Common.Metadata
                 }
                 return true;
             }
-            catch (Exception e) when (e is NotSupportedException || e is FileFormatException || e is IOException)
+            catch (NotSupportedException)
+            {
+                metadata = null;
+                return false;
+            }
+            catch (FileFormatException)
+            {
+                metadata = null;
+                return false;
+            }
+            catch (IOException)
             {
                 metadata = null;
                 return false;
@@ -98,7 +126,8 @@ namespace Kies.Common.Metadata
         }
 
         /// <summary>
-        /// Only the size is read; length, picture size and shooting date stay unknown.
+        /// The size, and the length and picture size where TagLib# reads the format; the shooting
+        /// date stays unknown.
         /// </summary>
         public bool GetVideoMetadata(string path, ref VideoMetadata metadata, bool withThumbnail)
         {
@@ -113,7 +142,35 @@ namespace Kies.Common.Metadata
                 metadata.DateTaken = DateTime.MinValue;
             }
             metadata.FileSize = new FileInfo(path).Length;
+            using (TagLib.File tags = ReadTags(path))
+            {
+                if (tags != null)
+                {
+                    metadata.Duration = (long)tags.Properties.Duration.TotalSeconds;
+                    metadata.Width = tags.Properties.VideoWidth;
+                    metadata.Height = tags.Properties.VideoHeight;
+                }
+            }
             return true;
+        }
+
+        /// <summary>
+        /// Null for a format TagLib# does not know or a file it cannot parse.
+        /// </summary>
+        private static TagLib.File ReadTags(string path)
+        {
+            try
+            {
+                return TagLib.File.Create(path);
+            }
+            catch (TagLib.UnsupportedFormatException)
+            {
+                return null;
+            }
+            catch (TagLib.CorruptFileException)
+            {
+                return null;
+            }
         }
 
         private byte[] CreateThumbnail(string path)

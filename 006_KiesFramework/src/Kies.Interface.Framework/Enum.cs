@@ -58,10 +58,8 @@ namespace Kies.Interface.Framework
     /// </summary>
     public enum EPlaylistType
     {
-        Normal,
         MTP_ITEM,
         USER_PL,
-        MyPlaylist,
         ON_THE_GO,
         Theme
     }
