@@ -1,13 +1,15 @@
-// Stand-in for the phone and the native file service behind it (the DevFileService COM server
-// that 003_DevFileServiceLib describes). The phone's storage is a plain folder on this machine,
-// the one named by KIES_STANDIN_PHONE_DIR (see PhoneService). Phone paths are full paths inside
-// that folder. Optional files at the folder's root:
-//   phone.ini   lines "Key=Value" with the phone's properties (ModelName, PhoneNumber, IMEI, ...),
-//               read when the phone connects; it may also change what the device service reports
-//               of every phone (Type, DeviceConnectionMode, ConnectionMode, IsDummyDevice,
-//               IsForeignClassic, Services), whose plain values are the defaults below
-//   phone.lock  while present the phone is locked
-//   Playlists\  one "<name>.m3u" file per playlist, one item path (relative to the root) a line
+/*
+ * Stand-in for the phone and the native file service behind it (the DevFileService COM server
+ * that 003_DevFileServiceLib describes). The phone's storage is a plain folder on this machine,
+ * the one named by KIES_STANDIN_PHONE_DIR (see PhoneService). Phone paths are full paths inside
+ * that folder. Optional files at the folder's root:
+ *   phone.ini   lines "Key=Value" with the phone's properties (ModelName, PhoneNumber, IMEI, ...),
+ *               read when the phone connects; it may also change what the device service reports
+ *               of every phone (Type, DeviceConnectionMode, ConnectionMode, IsDummyDevice,
+ *               IsForeignClassic, Services), whose plain values are the defaults below
+ *   phone.lock  while present the phone is locked
+ *   Playlists\  one "<name>.m3u" file per playlist, one item path (relative to the root) a line
+ */
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -108,11 +110,12 @@ namespace DevicePhone
 
         /// <summary>
         /// The services the phone offers, a comma list of DeviceServiceEnum names: the media
-        /// players, e-books and playlists that the stand-in carries out.
+        /// players, e-books and playlists that the stand-in carries out, and the media server that
+        /// a dropped playlist is made again on.
         /// </summary>
         public string Services
         {
-            get { return GetInfo("Services", "PodMusicPlayer,PodVideoPlayer,PodPhoto,POD_EBOOK,PODPlayList,Playlist,SUPPORT_APP_CP"); }
+            get { return GetInfo("Services", "PodMusicPlayer,PodVideoPlayer,PodPhoto,POD_EBOOK,PODPlayList,Playlist,SUPPORT_APP_CP,CONTENTS_MEDIA_SERVER"); }
         }
 
         private string GetInfo(string key, string defaultValue)

@@ -155,7 +155,8 @@ namespace Kies.Common.Metadata
         }
 
         /// <summary>
-        /// Null for a format TagLib# does not know or a file it cannot parse.
+        /// Null for a format TagLib# does not know or a file it cannot parse; it tells the latter
+        /// by exceptions of many kinds, not only CorruptFileException.
         /// </summary>
         private static TagLib.File ReadTags(string path)
         {
@@ -163,11 +164,7 @@ namespace Kies.Common.Metadata
             {
                 return TagLib.File.Create(path);
             }
-            catch (TagLib.UnsupportedFormatException)
-            {
-                return null;
-            }
-            catch (TagLib.CorruptFileException)
+            catch (Exception)
             {
                 return null;
             }
