@@ -3,6 +3,7 @@
  * collects the phone's e-book files, as the first load does when no scan has run; Load hands their
  * list over as the MedialLibrary XML that the e-book page reads.
  */
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -11,6 +12,7 @@ using System.Threading;
 using System.Xml.Linq;
 
 using DevicePhone;
+using Kies.Interface.Device;
 using Kies.Interface.DeviceDataService;
 using Kies.Interface.Multimedia;
 
@@ -53,9 +55,9 @@ namespace Kies.Common.DeviceService
         }
 
         /// <summary>
-        /// Sends the whole list as the last part. Each book is named by its folder below the
-        /// phone's root ("internal:/Ebook/import") and its file name; its title is the file name
-        /// without extension.
+        /// Sends the whole list as the last part. Each book is named by its memory and its folder
+        /// below that memory's root ("internal:/Ebook/import", "external:/Books") and its file
+        /// name; its title is the file name without extension.
         /// </summary>
         public void Load(LoadDataHandler handler)
         {
@@ -64,10 +66,26 @@ namespace Kies.Common.DeviceService
 
             XElement library = new XElement("MedialLibrary",
                 _eBooks.Select(path => new XElement("MediaItem",
-                    new XElement("Path", "internal:/" + Path.GetDirectoryName(path).Substring(_phone.Root.Length).TrimStart(Path.DirectorySeparatorChar).Replace(Path.DirectorySeparatorChar, '/')),
+                    new XElement("Path", GetLibraryFolder(path)),
                     new XElement("Filename", Path.GetFileName(path)),
                     new XElement("Title", Path.GetFileNameWithoutExtension(path)))));
             handler(0, Encoding.UTF8.GetBytes(library.ToString()));
+        }
+
+        /// <summary>
+        /// The book's folder in the library's form: its memory's prefix and the folder below that
+        /// memory's Drive, written with '/'. A book is in the memory whose Drive holds it most
+        /// closely.
+        /// </summary>
+        private string GetLibraryFolder(string path)
+        {
+            IDeviceConnectionInfo memory = _helper.Device.DeviceConnectionList
+                .Where(conInfo => path.StartsWith(conInfo.Drive, StringComparison.OrdinalIgnoreCase))
+                .OrderByDescending(conInfo => conInfo.Drive.Length)
+                .First();
+            string folder = Path.GetDirectoryName(path) + Path.DirectorySeparatorChar;
+            return (memory.VolumeInfo == VolumeInfo.Internal ? "internal:/" : "external:/") +
+                folder.Substring(memory.Drive.Length).TrimEnd(Path.DirectorySeparatorChar).Replace(Path.DirectorySeparatorChar, '/');
         }
 
         /// <summary>
