@@ -358,7 +358,7 @@ namespace Kies.Plugin.DeviceCommonLib
 		{
 			get
 			{
-                if (ConMode == ConnectionMode.MassStorageClass || ConMode == ConnectionMode.USBFileConnection || ConMode == ConnectionMode.WirelessFileConnection)
+                if (ConMode == ConnectionMode.MassStorageClass || ConMode == ConnectionMode.BLUETOOTH || ConMode == ConnectionMode.WirelessFileConnection)
 				{
 					return true;
 				}

@@ -356,9 +356,9 @@ namespace Kies.Plugin.DeviceCommonLib {
         private void InsertPlayListItem(DataRow row, string MemoryType, string PlayListName) {
             string insertPath = string.Empty;
 
-            // Only USB and mass-storage modes build a path. Any other mode passes an empty path
-            // on.
-            if (ConMode == ConnectionMode.USBFileConnection) {
+            // Only the MTP modes (USBFileConnection, MTP), which name a file by PUOID and path, and
+            // mass storage build a path. Any other mode passes an empty path on.
+            if (ConMode == ConnectionMode.USBFileConnection || ConMode == ConnectionMode.MTP) {
                 insertPath = "[PUOID]" + row["PUOID"] + row["FilePath"];
             }
             else if (ConMode == ConnectionMode.MassStorageClass) {
