@@ -110,11 +110,12 @@ namespace DevicePhone
 
         /// <summary>
         /// The services the phone offers, a comma list of DeviceServiceEnum names: the media
-        /// players, e-books and playlists that the stand-in carries out.
+        /// players, e-books and playlists that the stand-in carries out, and the media server that
+        /// a dropped playlist is made again on.
         /// </summary>
         public string Services
         {
-            get { return GetInfo("Services", "PodMusicPlayer,PodVideoPlayer,PodPhoto,POD_EBOOK,PODPlayList,Playlist,SUPPORT_APP_CP"); }
+            get { return GetInfo("Services", "PodMusicPlayer,PodVideoPlayer,PodPhoto,POD_EBOOK,PODPlayList,Playlist,SUPPORT_APP_CP,CONTENTS_MEDIA_SERVER"); }
         }
 
         private string GetInfo(string key, string defaultValue)
