@@ -1,9 +1,12 @@
-// Stand-in for the native device service (the device-manager COM server that
-// 002_ConnectionManagerLib and 004_DeviceSearchLib describe): it does not talk to USB or Wi-Fi.
-// It watches one folder on this machine, named by the environment variable
-// KIES_STANDIN_PHONE_DIR. While the folder exists the stand-in phone is connected; when it
-// disappears the phone is disconnected. While a file "phone.lock" lies in the folder the phone
-// is locked; removing the file unlocks it.
+/*
+ * Stand-in for the native device service (the device-manager COM server that
+ * 002_ConnectionManagerLib and 004_DeviceSearchLib describe): it does not talk to USB or Wi-Fi.
+ * It watches one folder on this machine, named by the environment variable
+ * KIES_STANDIN_PHONE_DIR. While the folder exists the stand-in phone is connected; when it
+ * disappears the phone is disconnected. While a file "phone.lock" lies in the folder the phone
+ * is locked; removing the file unlocks it. A folder "Card" in it that comes or goes is a memory
+ * card put in or taken out.
+ */
 using System;
 using System.IO;
 using System.Threading;
@@ -23,11 +26,14 @@ namespace DevicePhone
         private readonly Timer _timer;
         private StandInPhone _phone;
         private bool _isLocked;
+        private bool _hasCard;
         private bool _disposed;
 
         public event Action<StandInPhone> Connected;
         public event Action<StandInPhone> Disconnected;
         public event Action<StandInPhone> Unlocked;
+        public event Action<StandInPhone> CardInserted;
+        public event Action<StandInPhone> CardRemoved;
 
         /// <summary>
         /// Watches the folder named by KIES_STANDIN_PHONE_DIR. Without the setting no phone ever
@@ -53,6 +59,7 @@ namespace DevicePhone
                 {
                     _phone = new StandInPhone(_folder);
                     _isLocked = _phone.IsLocked;
+                    _hasCard = _phone.HasCard;
                     if (Connected != null)
                         Connected(_phone);
                 }
@@ -69,6 +76,14 @@ namespace DevicePhone
                     _isLocked = !_isLocked;
                     if (!_isLocked && Unlocked != null)
                         Unlocked(_phone);
+                }
+
+                if (_phone != null && _hasCard != _phone.HasCard)
+                {
+                    _hasCard = !_hasCard;
+                    Action<StandInPhone> handler = _hasCard ? CardInserted : CardRemoved;
+                    if (handler != null)
+                        handler(_phone);
                 }
 
                 // One-shot rescheduling keeps two polls from overlapping.

@@ -1,13 +1,17 @@
-// Stand-in for the phone and the native file service behind it (the DevFileService COM server
-// that 003_DevFileServiceLib describes). The phone's storage is a plain folder on this machine,
-// the one named by KIES_STANDIN_PHONE_DIR (see PhoneService). Phone paths are full paths inside
-// that folder. Optional files at the folder's root:
-//   phone.ini   lines "Key=Value" with the phone's properties (ModelName, PhoneNumber, IMEI, ...),
-//               read when the phone connects; it may also change what the device service reports
-//               of every phone (Type, DeviceConnectionMode, ConnectionMode, IsDummyDevice,
-//               IsForeignClassic, Services), whose plain values are the defaults below
-//   phone.lock  while present the phone is locked
-//   Playlists\  one "<name>.m3u" file per playlist, one item path (relative to the root) a line
+/*
+ * Stand-in for the phone and the native file service behind it (the DevFileService COM server
+ * that 003_DevFileServiceLib describes). The phone's storage is a plain folder on this machine,
+ * the one named by KIES_STANDIN_PHONE_DIR (see PhoneService). Phone paths are full paths inside
+ * that folder. Optional entries at the folder's root:
+ *   phone.ini   lines "Key=Value" with the phone's properties (ModelName, PhoneNumber, IMEI,
+ *               MusicFormats=.mp3,.wma, ...), read when the phone connects; it may also change
+ *               what the device service reports of every phone (Type, DeviceConnectionMode,
+ *               ConnectionMode, IsDummyDevice, IsForeignClassic, Services), whose plain values
+ *               are the defaults below
+ *   phone.lock  while present the phone is locked
+ *   Card\       the phone's memory card: while the folder is there the card is inserted
+ *   Playlists\  one "<name>.m3u" file per playlist, one item path (relative to the root) a line
+ */
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,6 +24,7 @@ namespace DevicePhone
         public const string InfoFileName = "phone.ini";
         public const string LockFileName = "phone.lock";
         public const string PlaylistFolderName = "Playlists";
+        public const string CardFolderName = "Card";
         private const string PlaylistExtension = ".m3u";
 
         private readonly FileSystemWatcher _watcher;
@@ -61,6 +66,19 @@ namespace DevicePhone
         }
 
         /// <summary>
+        /// Full path of the card folder, whether or not the card is in.
+        /// </summary>
+        public string CardRoot
+        {
+            get { return Path.Combine(Root, CardFolderName); }
+        }
+
+        public bool HasCard
+        {
+            get { return Directory.Exists(CardRoot); }
+        }
+
+        /// <summary>
         /// The phone's properties from phone.ini as it was when the phone connected; empty when
         /// there is no such file.
         /// </summary>
@@ -77,7 +95,8 @@ namespace DevicePhone
         }
 
         /// <summary>
-        /// How the phone as a whole is connected, a name of DeviceConnectMode.
+        /// How the phone as a whole is connected, a name of DeviceConnectMode: over MTP, so that
+        /// its pages share one listing from its root.
         /// </summary>
         public string DeviceConnectionMode
         {
@@ -85,11 +104,12 @@ namespace DevicePhone
         }
 
         /// <summary>
-        /// How the phone's memory is reached, a name of ConnectionMode: a folder is mass storage.
+        /// How the phone's memories are reached, a name of ConnectionMode: MTP, whose files carry
+        /// a PUOID and an object ID by which the pages find them again.
         /// </summary>
         public string ConnectionMode
         {
-            get { return GetInfo("ConnectionMode", "MassStorageClass"); }
+            get { return GetInfo("ConnectionMode", "MTP"); }
         }
 
         /// <summary>

@@ -1,7 +1,10 @@
-// Kies.Common.DeviceService.Device: a connected stand-in phone as the pages see it. What the phone
-// says about itself comes from its phone.ini (see stubs/DevicePhone); what it does not say is
-// taken from its folder. What the device service reports of it (its kind, how it is connected,
-// whether it is a placeholder) comes from the phone. Its one memory is the phone's folder.
+/*
+ * Kies.Common.DeviceService.Device: a connected stand-in phone as the pages see it. What the phone
+ * says about itself comes from its phone.ini (see stubs/DevicePhone); what it does not say is
+ * taken from its folder. What the device service reports of it (its kind, how it is connected,
+ * whether it is a placeholder) comes from the phone. Its memories are the phone's folder and,
+ * while the card is in, the card folder.
+ */
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,9 +20,12 @@ namespace Kies.Common.DeviceService
 {
     public class Device : IDevice, IManagedDevice
     {
-        private const string DefaultMusicFormats = ".mp3,.wma,.wav,.flac,.m4a,.3ga";
-        private const string DefaultPhotoFormats = ".jpg,.jpeg,.bmp,.png,.gif";
-        private const string DefaultVideoFormats = ".mp4,.m4v,.3gp,.avi,.wmv,.asf,.mkv";
+        // The device's own format names ("_MP3"), one a format; the host strips the '_' and
+        // finds the rest in the name of the file's EMediaType, as the file pickers take it for
+        // an extension.
+        private const string DefaultMusicFormats = "_MP3,_WMA,_WAV,_FLAC,_M4A,_3GA";
+        private const string DefaultPhotoFormats = "_JPG,_JPEG,_BMP,_PNG,_GIF";
+        private const string DefaultVideoFormats = "_MP4,_M4V,_3GP,_AVI,_WMV,_ASF,_MKV";
 
         private readonly StandInPhone _phone;
         private readonly Dictionary<string, string> _info;
@@ -44,7 +50,9 @@ namespace Kies.Common.DeviceService
             _phone = phone;
             _info = phone.Info;
             _phoneInfoHelper = new PhoneInfoHelper(_info);
-            _deviceConnectionList.Add(new DeviceConnectionInfo(this, phone, _info));
+            _deviceConnectionList.Add(new DeviceConnectionInfo(this, phone, _info, phone.Root, VolumeInfo.Internal));
+            if (phone.HasCard)
+                AddCard();
 
             AddFormats("MusicFormats", DefaultMusicFormats, format => _musicInfo.FormatInfos.Add(new MusicFormatInfo { formatType = format }));
             AddFormats("PhotoFormats", DefaultPhotoFormats, format => _photoInfo.FormatInfos.Add(new PhotoFormatInfo { formatType = format }));
@@ -53,8 +61,8 @@ namespace Kies.Common.DeviceService
         }
 
         /// <summary>
-        /// A format list given in phone.ini is kept whole, as a comma list; without one, each
-        /// default format is a single token.
+        /// A format list given in phone.ini ("MusicFormats=.mp3,.wma", no spaces) is kept whole,
+        /// as a comma list; without one, each default format is a single token.
         /// </summary>
         private void AddFormats(string key, string defaultFormats, Action<string> add)
         {
@@ -87,12 +95,56 @@ namespace Kies.Common.DeviceService
         }
 
         /// <summary>
-        /// The phone's one memory, its folder.
+        /// The phone's internal memory, its folder.
         /// </summary>
         public DeviceConnectionInfo Memory
         {
             get { return (DeviceConnectionInfo)_deviceConnectionList[0]; }
         }
+
+        /// <summary>
+        /// The memory that holds a phone path: the card for a path in the card folder while the
+        /// card is in, the internal memory otherwise.
+        /// </summary>
+        public DeviceConnectionInfo GetMemory(string path)
+        {
+            lock (_deviceConnectionList)
+            {
+                return _deviceConnectionList.Cast<DeviceConnectionInfo>().LastOrDefault(memory => memory.Contains(path)) ?? Memory;
+            }
+        }
+
+        #region Card
+
+        /// <summary>
+        /// The card was put in: it becomes the phone's external memory.
+        /// </summary>
+        internal void AddCard()
+        {
+            lock (_deviceConnectionList)
+            {
+                _deviceConnectionList.Add(new DeviceConnectionInfo(this, _phone, _info, _phone.CardRoot, VolumeInfo.External));
+            }
+            if (AddableConnectionEvent != null)
+                AddableConnectionEvent(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// The card was taken out: its memory goes and tells the pages so.
+        /// </summary>
+        internal void RemoveCard()
+        {
+            DeviceConnectionInfo card;
+            lock (_deviceConnectionList)
+            {
+                card = _deviceConnectionList.Cast<DeviceConnectionInfo>().FirstOrDefault(memory => memory.VolumeInfo == VolumeInfo.External);
+                _deviceConnectionList.Remove(card);
+            }
+            if (card != null)
+                card.RaiseRemoved();
+        }
+
+        #endregion
 
         #region Properties
 

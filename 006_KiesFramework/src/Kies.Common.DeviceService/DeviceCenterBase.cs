@@ -1,7 +1,10 @@
-// Kies.Common.DeviceService.DeviceCenterBase: the part of the device centre that uses no WPF type.
-// It follows the device service (the stand-in in stubs/DevicePhone), keeps one DeviceHelper per
-// connected phone and raises the device events through the given context (the UI thread's in the
-// program, where the native service's events arrive), or on the service's thread without one.
+/*
+ * Kies.Common.DeviceService.DeviceCenterBase: the part of the device centre that uses no WPF type.
+ * It follows the device service (the stand-in in stubs/DevicePhone), keeps one DeviceHelper per
+ * connected phone and raises the device events through the given context (the UI thread's in the
+ * program, where the native service's events arrive), or on the service's thread without one.
+ * The helpers report through the same context.
+ */
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,6 +38,8 @@ namespace Kies.Common.DeviceService
             _phoneService.Connected += PhoneService_Connected;
             _phoneService.Disconnected += PhoneService_Disconnected;
             _phoneService.Unlocked += PhoneService_Unlocked;
+            _phoneService.CardInserted += phone => PostToDevice(phone, device => device.AddCard());
+            _phoneService.CardRemoved += phone => PostToDevice(phone, device => device.RemoveCard());
         }
 
         /// <summary>
@@ -52,14 +57,24 @@ namespace Kies.Common.DeviceService
 
         private void PhoneService_Connected(StandInPhone phone)
         {
-            DeviceHelper helper = new DeviceHelper(phone, _fileFormatManager);
+            DeviceHelper helper = new DeviceHelper(phone, _fileFormatManager, _context);
             Device device = (Device)helper.Device;
             device.Closed += closed => RemoveDevice(helper);
 
-            // Changes made on the phone outside the program's jobs.
-            phone.FileCreated += path => Post(() => RaiseDirect(OnDirectCreated, EventMode.Created, device, path));
+            // Every change on the phone, the program's own jobs' too: the device's file service
+            // tells its pages (Access, Delete), the centre tells everyone (Created, Updated,
+            // Delete).
+            phone.FileCreated += path =>
+            {
+                helper.RaiseFileEvent(EventMode.Access, device.GetMemory(path).CreateFileInfo(path));
+                Post(() => RaiseDirect(OnDirectCreated, EventMode.Created, device, path));
+            };
             phone.FileChanged += path => Post(() => RaiseDirect(OnDirectUpdated, EventMode.Updated, device, path));
-            phone.FileDeleted += path => Post(() => RaiseDirect(OnDirectDeleted, EventMode.Delete, device, path));
+            phone.FileDeleted += path =>
+            {
+                helper.RaiseFileEvent(EventMode.Delete, device.GetMemory(path).CreateFileInfo(path));
+                Post(() => RaiseDirect(OnDirectDeleted, EventMode.Delete, device, path));
+            };
 
             lock (_deviceHelpers)
             {
@@ -80,6 +95,16 @@ namespace Kies.Common.DeviceService
             DeviceHelper helper = FindDeviceHelper(phone);
             if (helper != null)
                 Post(() => Raise(OnDeviceUnLocked, helper));
+        }
+
+        /// <summary>
+        /// Runs the action on the connected phone's device through the context.
+        /// </summary>
+        private void PostToDevice(StandInPhone phone, Action<Device> action)
+        {
+            DeviceHelper helper = FindDeviceHelper(phone);
+            if (helper != null)
+                Post(() => action((Device)helper.Device));
         }
 
         private DeviceHelper FindDeviceHelper(StandInPhone phone)
@@ -113,7 +138,7 @@ namespace Kies.Common.DeviceService
         private void RaiseDirect(DirectEventHandler handler, EventMode mode, Device device, string path)
         {
             if (handler != null)
-                handler(this, new FileServiceEventArgs(mode, device.Memory.CreateFileInfo(path)));
+                handler(this, new FileServiceEventArgs(mode, device.GetMemory(path).CreateFileInfo(path)));
         }
 
         #endregion

@@ -1,7 +1,10 @@
-// Kies.Common.DeviceService.DeviceConnectionInfo: the memory of a connected phone, reached as a
-// plain folder; the connection mode it reports is the phone's. Its files are named by their full
-// paths, which start with Drive; their PUOID and object ID are the path below the memory's root,
-// written with '/'.
+/*
+ * Kies.Common.DeviceService.DeviceConnectionInfo: one memory of a connected phone, reached as a
+ * plain folder: the phone's folder (its internal memory) or the card folder in it (its external
+ * memory); the connection mode it reports is the phone's. Its files are named by their full
+ * paths, which start with Drive; their PUOID and object ID are the path below the memory's root,
+ * written with '/'.
+ */
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,14 +19,22 @@ namespace Kies.Common.DeviceService
         private readonly Device _parent;
         private readonly StandInPhone _phone;
         private readonly Dictionary<string, string> _info;
+        private readonly string _root;
+        private readonly VolumeInfo _volumeInfo;
 
         public event EventHandler<DeviceConnectionEventArgs> OpenStateEvent;
 
-        public DeviceConnectionInfo(Device parent, StandInPhone phone, Dictionary<string, string> info)
+        /// <summary>
+        /// root is the memory's folder: the phone's own for the internal memory, its card folder
+        /// for the external one.
+        /// </summary>
+        public DeviceConnectionInfo(Device parent, StandInPhone phone, Dictionary<string, string> info, string root, VolumeInfo volumeInfo)
         {
             _parent = parent;
             _phone = phone;
             _info = info;
+            _root = root;
+            _volumeInfo = volumeInfo;
         }
 
         public IDevice Parent
@@ -37,11 +48,11 @@ namespace Kies.Common.DeviceService
         }
 
         /// <summary>
-        /// The stand-in phone has one memory, its folder: its own, the first internal one.
+        /// The phone's folder is its first internal memory, the card its external one.
         /// </summary>
         public VolumeInfo VolumeInfo
         {
-            get { return VolumeInfo.Internal; }
+            get { return _volumeInfo; }
         }
 
         public int HardwareIndex
@@ -51,17 +62,17 @@ namespace Kies.Common.DeviceService
 
         public string HardwareID
         {
-            get { return _phone.Root; }
+            get { return _root; }
         }
 
         public bool CanBeBrowsed
         {
-            get { return Directory.Exists(_phone.Root); }
+            get { return Directory.Exists(_root); }
         }
 
         public string Drive
         {
-            get { return _phone.Root + Path.DirectorySeparatorChar; }
+            get { return _root + Path.DirectorySeparatorChar; }
         }
 
         public string DisplayVolumeName
@@ -71,24 +82,43 @@ namespace Kies.Common.DeviceService
 
         public string FilePath
         {
-            get { return _phone.Root; }
+            get { return _root; }
         }
 
         public string GetPathName()
         {
-            return _phone.Root;
+            return _root;
         }
 
         /// <summary>
-        /// Values come from the phone's phone.ini; a storage name the phone does not give is the
-        /// name of its folder.
+        /// True for a path in this memory: the internal memory holds the phone's folder but for
+        /// its card folder.
+        /// </summary>
+        public bool Contains(string path)
+        {
+            return path.StartsWith(Drive, StringComparison.OrdinalIgnoreCase) &&
+                (_volumeInfo == VolumeInfo.External || !path.StartsWith(_phone.CardRoot + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>
+        /// The internal memory's values come from the phone's phone.ini; a storage name the phone
+        /// does not give is the name of the memory's folder.
         /// </summary>
         public string GetDeviceDBProperty(string name)
         {
             string value;
-            if (_info.TryGetValue(name, out value))
+            if (_volumeInfo == VolumeInfo.Internal && _info.TryGetValue(name, out value))
                 return value;
-            return name.StartsWith("StorageName") ? Path.GetFileName(_phone.Root) : string.Empty;
+            return name.StartsWith("StorageName") ? Path.GetFileName(_root) : string.Empty;
+        }
+
+        /// <summary>
+        /// Tells the pages that the card was taken out.
+        /// </summary>
+        internal void RaiseRemoved()
+        {
+            if (OpenStateEvent != null)
+                OpenStateEvent(this, new DeviceConnectionEventArgs(DeviceConnectionErrorCode.InternalDiskRemoval));
         }
 
         /// <summary>
@@ -97,7 +127,7 @@ namespace Kies.Common.DeviceService
         /// </summary>
         public void ExportFile(string[] devicePaths, string pcFolder, ExecCallback callback)
         {
-            _parent.Helper.CopyFiles(devicePaths, path => _parent.Helper.Export(path, pcFolder, false),
+            _parent.Helper.CopyFiles(devicePaths, path => _parent.Helper.Export(path, pcFolder, false), false,
                 CallStatus.GoingOn, CallStatus.Aborted, callback, DeviceOperation.Transfer);
         }
 
@@ -107,7 +137,7 @@ namespace Kies.Common.DeviceService
         /// </summary>
         public void ImportFile(string playlistName, string[] pcFiles, ExecCallback callback)
         {
-            _parent.Helper.CopyFiles(pcFiles, path => _parent.Helper.Import(this, path, false, playlistName),
+            _parent.Helper.CopyFiles(pcFiles, path => _parent.Helper.Import(this, path, false, playlistName), true,
                 CallStatus.GoingOn, CallStatus.Aborted, callback, DeviceOperation.Transfer, DeviceOperation.UPLOAD);
         }
 

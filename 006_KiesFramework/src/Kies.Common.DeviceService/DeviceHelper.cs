@@ -1,7 +1,10 @@
-// Kies.Common.DeviceService.DeviceHelper: works on the files and playlists of one connected
-// stand-in phone (stubs/DevicePhone). Every job runs on a worker thread, after the jobs asked for
-// before it, and reports through its ExecCallback: each item as it is done, then the end of the
-// job. A file error ends a job with the error and the job's last status.
+/*
+ * Kies.Common.DeviceService.DeviceHelper: works on the files and playlists of one connected
+ * stand-in phone (stubs/DevicePhone). Every job runs on a worker thread, after the jobs asked for
+ * before it, and reports through its ExecCallback: each item as it is done, then the end of the
+ * job. A file error ends a job with the error and the job's last status. Reports and file events
+ * reach the pages through the UI thread's context, as the device service's do.
+ */
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,12 +13,14 @@ using System.Threading;
 
 using DevicePhone;
 using Kies.Common.Metadata;
+using Kies.Common.Metadata.DRM;
 using Kies.Interface.Device;
 using Kies.Interface.DeviceDataService;
 using Kies.Interface.Framework;
 using Kies.Interface.MainUI;
 using Kies.Interface.Multimedia;
 using Kies.Interface.Multimedia.Metadata;
+using Kies.Interface.Multimedia.DRM;
 using Kies.Locale.Resources;
 
 namespace Kies.Common.DeviceService
@@ -26,6 +31,8 @@ namespace Kies.Common.DeviceService
 
         private readonly StandInPhone _phone;
         private readonly IFileFormatManager _fileFormatManager;
+        private readonly SynchronizationContext _context;
+        private readonly DRMManager _drmManager = new DRMManager();
         private readonly Device _device;
         private readonly object _jobLock = new object();
         private readonly HashSet<string> _cache = new HashSet<string>();
@@ -37,9 +44,18 @@ namespace Kies.Common.DeviceService
         public event EventHandler<PlayListItemEventArgs> InsertPlayListItemEvent;
 
         public DeviceHelper(StandInPhone phone, IFileFormatManager fileFormatManager)
+            : this(phone, fileFormatManager, null)
+        {
+        }
+
+        /// <summary>
+        /// Reports and file events go through the context, or at once when there is none.
+        /// </summary>
+        public DeviceHelper(StandInPhone phone, IFileFormatManager fileFormatManager, SynchronizationContext context)
         {
             _phone = phone;
             _fileFormatManager = fileFormatManager;
+            _context = context;
             _device = new Device(this, phone);
         }
 
@@ -75,11 +91,11 @@ namespace Kies.Common.DeviceService
         }
 
         /// <summary>
-        /// The services are the ones the phone names.
+        /// The services are the ones the phone names; a locked phone offers none.
         /// </summary>
         public bool CheckSupportApp(DeviceServiceEnum service)
         {
-            return _phone.Services.Split(',')
+            return !_phone.IsLocked && _phone.Services.Split(',')
                 .Any(name => string.Equals(name.Trim(), service.ToString(), StringComparison.OrdinalIgnoreCase));
         }
 
@@ -94,9 +110,12 @@ namespace Kies.Common.DeviceService
             return default(T);
         }
 
+        /// <summary>
+        /// A locked phone keeps its memories closed.
+        /// </summary>
         public bool IsDriveReady(IDeviceConnectionInfo conInfo)
         {
-            return Directory.Exists(conInfo.FilePath);
+            return !_phone.IsLocked && Directory.Exists(conInfo.FilePath);
         }
 
         public void GetMemorySize(IDeviceConnectionInfo conInfo, ref long total, ref long free)
@@ -135,8 +154,10 @@ namespace Kies.Common.DeviceService
                     {
                         job();
                     }
-                    catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+                    catch (Exception e)
                     {
+                        if (!IsFileError(e))
+                            throw;
                         Report(callback, GetError(e), failStatus, null, null, e.Message);
                     }
                     finally
@@ -148,10 +169,38 @@ namespace Kies.Common.DeviceService
             });
         }
 
-        private static void Report(ExecCallback callback, CallError error, CallStatus status, FileInfo_ fileInfo, ITaskProvider provider = null, string message = "")
+        /// <summary>
+        /// Runs the action through the context, or at once when there is none.
+        /// </summary>
+        private void Post(Action action)
+        {
+            if (_context != null)
+                _context.Post(state => action(), null);
+            else
+                action();
+        }
+
+        private void Report(ExecCallback callback, CallError error, CallStatus status, FileInfo_ fileInfo, ITaskProvider provider = null, string message = "")
         {
             if (callback != null)
-                callback(new CallbackInfo(error, status, message, 0, 0, fileInfo, provider));
+            {
+                CallbackInfo info = new CallbackInfo(error, status, message, 0, 0, fileInfo, provider);
+                Post(() => callback(info));
+            }
+        }
+
+        /// <summary>
+        /// Tells the pages of a change on the phone, as the device's file service does: Access
+        /// for a file that came, Delete for one that went, DownloadEnd when a transfer to the
+        /// phone has ended.
+        /// </summary>
+        internal void RaiseFileEvent(EventMode mode, FileInfo_ fileInfo)
+        {
+            Post(() =>
+            {
+                if (FileEvent != null)
+                    FileEvent(this, new FileServiceEventArgs(mode, fileInfo));
+            });
         }
 
         /// <summary>
@@ -172,6 +221,11 @@ namespace Kies.Common.DeviceService
             };
         }
 
+        private static bool IsFileError(Exception e)
+        {
+            return e is IOException || e is UnauthorizedAccessException;
+        }
+
         private static CallError GetError(Exception e)
         {
             return e is FileNotFoundException || e is DirectoryNotFoundException ? CallError.WRONG_PATH : CallError.PROHIBIT;
@@ -179,14 +233,18 @@ namespace Kies.Common.DeviceService
 
         /// <summary>
         /// Copies files one by one with copy, which returns the copy's FileInfo_ or null when the
-        /// target is there already. Each file is reported with eachStatus, the end with endStatus
-        /// and the error of the last file that failed.
+        /// target is there already. Each file is reported with eachStatus, the end with endStatus,
+        /// the error of the last file that failed and that file (or the last file). Copies to the
+        /// phone refuse a protected Windows Media file with DRM_ERROR and end with DownloadEnd;
+        /// a file that cannot be copied to the PC is told with FILTERED, by which the pages count
+        /// failed copies.
         /// </summary>
-        internal void CopyFiles(IEnumerable<string> sources, Func<string, FileInfo_> copy, CallStatus eachStatus, CallStatus endStatus, ExecCallback callback, params DeviceOperation[] operations)
+        internal void CopyFiles(IEnumerable<string> sources, Func<string, FileInfo_> copy, bool toPhone, CallStatus eachStatus, CallStatus endStatus, ExecCallback callback, params DeviceOperation[] operations)
         {
             Run(callback, endStatus, () =>
             {
                 CallError lastError = CallError.None;
+                FileInfo_ lastFile = null;
                 foreach (string source in sources)
                 {
                     if (IsTaskCanceled)
@@ -197,25 +255,37 @@ namespace Kies.Common.DeviceService
 
                     CallError error = CallError.AlreadyExist;
                     FileInfo_ fileInfo = null;
-                    try
+                    if (toPhone && _drmManager.GetDRMType(source) != eDRMType.None)
                     {
-                        fileInfo = copy(source);
-                        if (fileInfo != null)
-                            error = CallError.None;
+                        error = CallError.DRM_ERROR;
                     }
-                    catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+                    else
                     {
-                        error = GetError(e);
+                        try
+                        {
+                            fileInfo = copy(source);
+                            if (fileInfo != null)
+                                error = CallError.None;
+                        }
+                        catch (Exception e)
+                        {
+                            if (!IsFileError(e))
+                                throw;
+                            error = toPhone ? GetError(e) : CallError.FILTERED;
+                        }
                     }
 
                     if (error != CallError.None)
-                    {
+                        fileInfo = _device.GetMemory(source).CreateFileInfo(source);
+                    if (error != CallError.None || lastError == CallError.None)
+                        lastFile = fileInfo;
+                    if (error != CallError.None)
                         lastError = error;
-                        fileInfo = _device.Memory.CreateFileInfo(source);
-                    }
                     Report(callback, error, eachStatus, fileInfo);
                 }
-                Report(callback, lastError, endStatus, null);
+                Report(callback, lastError, endStatus, lastFile);
+                if (toPhone)
+                    RaiseFileEvent(EventMode.DownloadEnd, lastFile);
             }, operations);
         }
 
@@ -225,7 +295,7 @@ namespace Kies.Common.DeviceService
         /// </summary>
         internal FileInfo_ Import(DeviceConnectionInfo memory, string file, bool overwrite, string playlistName)
         {
-            string phonePath = _phone.Import(file, GetMediaFolder(file), overwrite);
+            string phonePath = _phone.Import(file, Path.Combine(memory.FilePath, GetMediaFolder(file)), overwrite);
             if (phonePath == null)
                 return null;
 
@@ -247,7 +317,7 @@ namespace Kies.Common.DeviceService
             if (pcPath == null)
                 return null;
 
-            FileInfo_ source = _device.Memory.CreateFileInfo(phonePath);
+            FileInfo_ source = _device.GetMemory(phonePath).CreateFileInfo(phonePath);
             FileInfo_ fileInfo = new FileInfo_(source.ConInfo, pcPath, source.PUOID, source.ObjectID, source.Size, source.CreatedTime, source.ModifiedTime, false);
             fileInfo.SourcePath = phonePath;
             return fileInfo;
@@ -327,7 +397,7 @@ namespace Kies.Common.DeviceService
         {
             DeviceConnectionInfo memory = (DeviceConnectionInfo)conInfo;
             Run(callback, CallStatus.LOAD_COMPLETED,
-                () => ReportFiles(memory, _phone.ListFiles(memory.FilePath, true).Where(path => IsOfKind(path, type)), callback),
+                () => ReportFiles(memory, _phone.ListFiles(memory.FilePath, true).Where(path => memory.Contains(path) && IsOfKind(path, type)), callback),
                 DeviceOperation.Transfer);
         }
 
@@ -357,8 +427,9 @@ namespace Kies.Common.DeviceService
         }
 
         /// <summary>
-        /// Deletes one file: COMPLETED when it is gone, then LOAD_COMPLETED with the outcome
-        /// (WRONG_PATH when the phone has no such file).
+        /// Deletes one file: COMPLETED with the outcome, then LOAD_COMPLETED with the outcome
+        /// (WRONG_PATH when the phone has no such file, Restricted when it would not let the file
+        /// go, which the page retries).
         /// </summary>
         public void Delete(IDeviceConnectionInfo conInfo, string path, ITaskProvider provider, ExecCallback callback)
         {
@@ -373,6 +444,11 @@ namespace Kies.Common.DeviceService
             Delete(_device.Memory, path, null, callback, CallStatus.Aborted);
         }
 
+        /// <summary>
+        /// The page counts each file's end on the task provider; once the count is full and the
+        /// page has nothing left to retry, the task is completed here, as the device service does
+        /// with the task it is handed.
+        /// </summary>
         private void Delete(DeviceConnectionInfo memory, string path, ITaskProvider provider, ExecCallback callback, CallStatus endStatus)
         {
             Run(callback, endStatus, () =>
@@ -382,12 +458,29 @@ namespace Kies.Common.DeviceService
                 CallError error = CallError.WRONG_PATH;
                 if (File.Exists(phonePath) || Directory.Exists(phonePath))
                 {
-                    _phone.Delete(phonePath);
-                    DeleteCacheFile(fileInfo, RetrieveFileMediaType(phonePath), CompareDuplicateCache.PUOID);
-                    error = CallError.None;
+                    try
+                    {
+                        _phone.Delete(phonePath);
+                        DeleteCacheFile(fileInfo, RetrieveFileMediaType(phonePath), CompareDuplicateCache.PUOID);
+                        error = CallError.None;
+                    }
+                    catch (Exception e)
+                    {
+                        if (!IsFileError(e))
+                            throw;
+                        error = CallError.Restricted;
+                    }
                     Report(callback, error, CallStatus.COMPLETED, fileInfo, provider);
                 }
                 Report(callback, error, endStatus, fileInfo, provider);
+                if (provider != null)
+                {
+                    Post(() =>
+                    {
+                        if (provider.Current >= provider.Max)
+                            provider.Complete();
+                    });
+                }
             }, DeviceOperation.Transfer);
         }
 
@@ -409,7 +502,7 @@ namespace Kies.Common.DeviceService
         {
             DeviceConnectionInfo memory = (DeviceConnectionInfo)param.Target;
             bool overwrite = (flag & TransferDeviceASyncFlag.Override) == TransferDeviceASyncFlag.Override;
-            CopyFiles(param.Files, file => Import(memory, file, overwrite, param.PlayListName),
+            CopyFiles(param.Files, file => Import(memory, file, overwrite, param.PlayListName), true,
                 CallStatus.UPDATED, CallStatus.LOAD_COMPLETED, param.Callback, DeviceOperation.Transfer, DeviceOperation.UPLOAD);
         }
 
@@ -419,7 +512,7 @@ namespace Kies.Common.DeviceService
         /// </summary>
         public void TransferToPC(DevFileInfo[] files, ulong totalSize, string targetFolder, ExecCallback callback, bool showProgress, bool overwrite = false)
         {
-            CopyFiles(files.Select(file => StripPuoid(file.devicePath)), file => Export(file, targetFolder, overwrite),
+            CopyFiles(files.Select(file => StripPuoid(file.devicePath)), file => Export(file, targetFolder, overwrite), false,
                 CallStatus.UPDATED, CallStatus.LOAD_COMPLETED,
                 AlsoReport(AlsoReport(callback, CallStatus.UPDATED, CallStatus.FileComplete), CallStatus.LOAD_COMPLETED, CallStatus.AllComplete),
                 DeviceOperation.Transfer);
@@ -430,7 +523,7 @@ namespace Kies.Common.DeviceService
         /// </summary>
         public void TransferToPC(IDeviceConnectionInfo conInfo, string[] paths, ulong totalSize, string targetFolder, ExecCallback callback, TransferPCFlag flag)
         {
-            CopyFiles(paths.SelectMany(name => _phone.ListPlaylistItems(name)), file => Export(file, targetFolder, false),
+            CopyFiles(paths.SelectMany(name => _phone.ListPlaylistItems(name)), file => Export(file, targetFolder, false), false,
                 CallStatus.UPDATED, CallStatus.LOAD_COMPLETED, callback, DeviceOperation.Transfer);
         }
 
@@ -440,7 +533,7 @@ namespace Kies.Common.DeviceService
         public void TransferDeviceToDevice(IDeviceConnectionInfo source, string[] paths, IDeviceConnectionInfo target, ExecCallback callback, bool showProgress, bool overwrite)
         {
             DeviceConnectionInfo memory = (DeviceConnectionInfo)target;
-            CopyFiles(paths.Select(StripPuoid), file => Import(memory, file, overwrite, null),
+            CopyFiles(paths.Select(StripPuoid), file => Import(memory, file, overwrite, null), true,
                 CallStatus.UPDATED, CallStatus.LOAD_COMPLETED, AlsoReport(callback, CallStatus.LOAD_COMPLETED, CallStatus.END), DeviceOperation.Transfer);
         }
 
@@ -477,7 +570,7 @@ namespace Kies.Common.DeviceService
                 _cache.Clear();
                 foreach (string path in _phone.ListFiles(string.Empty, true))
                 {
-                    _cache.Add(_device.Memory.CreateFileInfo(path).PUOID);
+                    _cache.Add(_device.GetMemory(path).CreateFileInfo(path).PUOID);
                 }
             }
         }

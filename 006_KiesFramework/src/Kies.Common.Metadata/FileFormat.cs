@@ -1,6 +1,10 @@
-// Kies.Common.Metadata.FileFormat: tells a file's media type from its extension. The same table
-// gives the extensions of a media type for the file pickers' filters; GetMediaKind gives the kind
-// of media that a contents type's page takes.
+/*
+ * Kies.Common.Metadata.FileFormat: tells a file's media type from its extension. The same table
+ * gives the extensions of a media type for the file pickers' filters; GetMediaKind gives the kind
+ * of media that a contents type's page takes. Each type's name holds its extension (or the
+ * spelling the host adapts, such as "JPEG"), since the host matches a device's format names
+ * against the type names.
+ */
 using System.Collections.Generic;
 using System.IO;
 using Kies.Interface.Multimedia;
@@ -12,7 +16,7 @@ namespace Kies.Common.Metadata
     {
         private static readonly Dictionary<string, EMediaType> _extensionTable = new Dictionary<string, EMediaType>
         {
-            { ".mp3", EMediaType.AUDIO_MPEG },
+            { ".mp3", EMediaType.AUDIO_MP3 },
             { ".wma", EMediaType.AUDIO_WMA },
             { ".wav", EMediaType.AUDIO_WAV },
             { ".flac", EMediaType.MusicContainer_Lossless_FLAC_Lossless },
@@ -26,8 +30,8 @@ namespace Kies.Common.Metadata
             { ".wbmp", EMediaType.Photo_BMP },
             { ".tif", EMediaType.Photo_TIFF },
             { ".tiff", EMediaType.Photo_TIFF },
-            { ".png", EMediaType.PhotoContainer },
-            { ".gif", EMediaType.PhotoContainer },
+            { ".png", EMediaType.Photo_PNG },
+            { ".gif", EMediaType.Photo_GIF },
             { ".mp4", EMediaType.Video_MP4 },
             { ".m4v", EMediaType.Video_MP4 },
             { ".mpg", EMediaType.Video_MPEG_4 },

@@ -9,7 +9,7 @@ namespace Kies.Interface.Multimedia
     /// (MusicContainer_Lossy, PhotoContainer, VideoContainer), so a group is tested the same way.
     /// The masks (PlayListMask, Voice_DetailType_Mask, Group) are tested with
     /// (Mask &amp; type) == type. Names are also matched as text against device format names,
-    /// such as "JPG" or "MP4".
+    /// such as "JPEG", "MP3" or "MP4".
     /// </summary>
     [Flags]
     public enum EMediaType
@@ -39,15 +39,20 @@ namespace Kies.Interface.Multimedia
         MusicContainer_Lossy_AAC_M4A = MusicContainer_Lossy | 0x00020000,
         MusicContainer_Lossy_AAC_MP4 = MusicContainer_Lossy | 0x00040000,
         MusicContainer_Lossy_MP4_Lossless = MusicContainer_Lossy | 0x00080000,
-        AUDIO_MPEG = MusicContainer_Lossy | 0x00100000,
+        // Every music format the host accepts carries MusicContainer_Lossy, the group its music
+        // check tests; MPEG audio takes in MP3.
+        AUDIO_MP3 = MusicContainer_Lossy | 0x00100000,
+        AUDIO_MPEG = AUDIO_MP3 | 0x01000000,
         AUDIO_WMA = MusicContainer_Lossy | 0x00200000,
-        MusicContainer_Lossless_FLAC_Lossless = Music | 0x00002000 | 0x00400000,
-        AUDIO_WAV = Music | 0x00002000 | 0x00800000,
+        MusicContainer_Lossless_FLAC_Lossless = MusicContainer_Lossy | 0x00400000,
+        AUDIO_WAV = MusicContainer_Lossy | 0x00800000,
 
         PhotoContainer = Image | 0x00001000,
         Photo_BMP = PhotoContainer | 0x00010000,
         Photo_JPEG = PhotoContainer | 0x00020000,
         Photo_TIFF = PhotoContainer | 0x00040000,
+        Photo_PNG = PhotoContainer | 0x00080000,
+        Photo_GIF = PhotoContainer | 0x00100000,
 
         VideoContainer = Video | 0x00001000,
         VideoContainer_Mp4 = VideoContainer | 0x00010000,
