@@ -581,7 +581,7 @@ namespace Kies.Plugin.DeviceCommonLib {
                     DataRow dtRow = null;
 
                     switch (callbackinfo.Status) {
-                        case CallStatus.Synopsis:
+                        case CallStatus.Progress:
                         case CallStatus.Detail:
                             // Called before the insert with the same memory type and path.
                             OverlappedRow(MemType, strFilePath);
@@ -633,7 +633,7 @@ namespace Kies.Plugin.DeviceCommonLib {
                                 }
 
                                 // Contents info is refreshed only for Detail callbacks that
-                                // produced a row. Synopsis callbacks insert without refreshing.
+                                // produced a row. Progress callbacks insert without refreshing.
                                 if (callbackinfo.Status == CallStatus.Detail && dtRow != null) {
                                     SetContentsInfo();
                                 }
@@ -641,8 +641,8 @@ namespace Kies.Plugin.DeviceCommonLib {
 
                             break;
 
-                        case CallStatus.Modify:
-                            // Modify removes the row by path. It is not re-inserted here.
+                        case CallStatus.COMPLETED:
+                            // COMPLETED removes the row by path. It is not re-inserted here.
                             DelToTable(MemType, strFilePath, callbackinfo.FileInfo.ConInfo);
                             break;
                     }
@@ -760,8 +760,8 @@ namespace Kies.Plugin.DeviceCommonLib {
                                                 "","","",
                                                 dateModified,folderPath,callbackinfo.FileInfo.ObjectID,""});
 
-                    if (callbackinfo.Status == CallStatus.Synopsis) {
-                        // For Synopsis callbacks only, a PC copy outside the system temp folder is
+                    if (callbackinfo.Status == CallStatus.Progress) {
+                        // For Progress callbacks only, a PC copy outside the system temp folder is
                         // recorded with its size and saved to the device DB. Temp copies are not
                         // recorded.
                         if (!String.IsNullOrEmpty(callbackinfo.FileInfo.SourcePath)

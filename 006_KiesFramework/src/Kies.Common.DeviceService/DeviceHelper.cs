@@ -236,8 +236,8 @@ namespace Kies.Common.DeviceService
         /// target is there already. Each file is reported with eachStatus, the end with endStatus,
         /// the error of the last file that failed and that file (or the last file). Copies to the
         /// phone refuse a protected Windows Media file with DRM_ERROR and end with DownloadEnd;
-        /// a file that cannot be copied to the PC is told with FILTERED, by which the pages count
-        /// failed copies.
+        /// a file that is there but cannot be copied to the PC is told with FILTERED, by which the
+        /// pages count failed copies (a file gone from the phone stays WRONG_PATH).
         /// </summary>
         internal void CopyFiles(IEnumerable<string> sources, Func<string, FileInfo_> copy, bool toPhone, CallStatus eachStatus, CallStatus endStatus, ExecCallback callback, params DeviceOperation[] operations)
         {
@@ -271,7 +271,9 @@ namespace Kies.Common.DeviceService
                         {
                             if (!IsFileError(e))
                                 throw;
-                            error = toPhone ? GetError(e) : CallError.FILTERED;
+                            error = GetError(e);
+                            if (!toPhone && error == CallError.PROHIBIT)
+                                error = CallError.FILTERED;
                         }
                     }
 

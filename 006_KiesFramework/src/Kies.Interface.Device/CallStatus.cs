@@ -14,8 +14,6 @@ namespace Kies.Interface.Device
         GoingOn,
         NOTIFY,
         Detail,
-        Synopsis,
-        Modify,
         UPDATED,
         EachDone,
         FileComplete,

@@ -160,7 +160,8 @@ namespace Kies.Plugin.DeviceHost
 
         /// <summary>
         /// Setting the helper names the host after the device, the name that drags from this
-        /// device carry; a null helper makes it the connect-a-device page.
+        /// device carry; a null helper makes it the connect-a-device page. The device service has
+        /// listed a device's modem memory by the time it hands the device over.
         /// </summary>
         public IDeviceHelper DeviceHelper
         {
@@ -169,6 +170,7 @@ namespace Kies.Plugin.DeviceHost
             {
                 _deviceHelper = value;
                 PluginName = (value == null) ? Res.MNU_ConnectedDevice : value.DeviceName;
+                IsModemListing = value != null;
             }
         }
 
@@ -230,7 +232,8 @@ namespace Kies.Plugin.DeviceHost
         }
 
         /// <summary>
-        /// Set once the modem memory has been listed.
+        /// Set once the modem memory has been listed: when the device is handed over, and again
+        /// after each listing.
         /// </summary>
         public bool IsModemListing { get; set; }
 
