@@ -72,8 +72,8 @@ namespace Kies.Common.DeviceService
             phone.FileChanged += path => Post(() => RaiseDirect(OnDirectUpdated, EventMode.Updated, device, path));
             phone.FileDeleted += path =>
             {
-                helper.RaiseFileEvent(EventMode.Delete, device.GetMemory(path).CreateFileInfo(path));
                 Post(() => RaiseDirect(OnDirectDeleted, EventMode.Delete, device, path));
+                helper.RaiseFileEvent(EventMode.Delete, device.GetMemory(path).CreateFileInfo(path));
             };
 
             lock (_deviceHelpers)
