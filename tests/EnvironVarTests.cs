@@ -9,108 +9,111 @@ using Kies.MainFrame;
 using Microsoft.Win32;
 using Xunit;
 
-public class EnvironVarTests : IDisposable
+namespace Kies.Tests
 {
-    private const string Root = @"Software\Quavilor\SUABnR2.0";
-    private static readonly string[] Names = { "SDKVersion", "UpdateMode", "NotifyUpdate", "IsAutoScan", "Language", "DefaultFolder" };
-    private readonly object[] _saved = new object[Names.Length];
-
-    public EnvironVarTests()
+    public class EnvironVarTests : IDisposable
     {
-        using (RegistryKey key = Registry.CurrentUser.CreateSubKey(Root))
-        {
-            for (int i = 0; i < Names.Length; i++)
-            {
-                _saved[i] = key.GetValue(Names[i]);
-                key.DeleteValue(Names[i], false);
-            }
-        }
-    }
+        private const string Root = @"Software\Quavilor\SUABnR2.0";
+        private static readonly string[] Names = { "SDKVersion", "UpdateMode", "NotifyUpdate", "IsAutoScan", "Language", "DefaultFolder" };
+        private readonly object[] _saved = new object[Names.Length];
 
-    public void Dispose()
-    {
-        using (RegistryKey key = Registry.CurrentUser.CreateSubKey(Root))
+        public EnvironVarTests()
         {
-            for (int i = 0; i < Names.Length; i++)
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(Root))
             {
-                if (_saved[i] == null)
+                for (int i = 0; i < Names.Length; i++)
+                {
+                    _saved[i] = key.GetValue(Names[i]);
                     key.DeleteValue(Names[i], false);
-                else
-                    key.SetValue(Names[i], _saved[i]);
+                }
             }
         }
-    }
 
-    private static object Stored(string name)
-    {
-        using (RegistryKey key = Registry.CurrentUser.OpenSubKey(Root))
+        public void Dispose()
         {
-            return key.GetValue(name);
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(Root))
+            {
+                for (int i = 0; i < Names.Length; i++)
+                {
+                    if (_saved[i] == null)
+                        key.DeleteValue(Names[i], false);
+                    else
+                        key.SetValue(Names[i], _saved[i]);
+                }
+            }
         }
-    }
 
-    private static void Store(string name, object value)
-    {
-        using (RegistryKey key = Registry.CurrentUser.CreateSubKey(Root))
+        private static object Stored(string name)
         {
-            key.SetValue(name, value);
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(Root))
+            {
+                return key.GetValue(name);
+            }
         }
-    }
 
-    [Fact]
-    public void MissingSettingsAreWrittenWithTheirDefaultsAndStoredOnesAreReadBack()
-    {
-        EnvironVar environ = new EnvironVar();
+        private static void Store(string name, object value)
+        {
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(Root))
+            {
+                key.SetValue(name, value);
+            }
+        }
 
-        Assert.Equal("1.0.0.0", environ.SDKVersion);
-        Assert.Equal("A", environ.UpdateMode);
-        Assert.True(environ.IsNotifyUpdate);
-        Assert.False(environ.IsAutoScan);
-        Assert.Equal("1.0.0.0", Stored("SDKVersion"));
-        Assert.Equal(1, Convert.ToInt32(Stored("NotifyUpdate")));
-        Assert.Equal(0, Convert.ToInt32(Stored("IsAutoScan")));
-
-        Store("UpdateMode", "B");
-        Store("NotifyUpdate", 0);
-        environ.IsAutoScan = true;
-
-        Assert.Equal("B", environ.UpdateMode);
-        Assert.False(environ.IsNotifyUpdate);
-        Assert.True(environ.IsAutoScan);
-        Assert.Equal(1, Convert.ToInt32(Stored("IsAutoScan")));
-    }
-
-    [Fact]
-    public void UnsupportedLanguageIsReplacedByEnGb()
-    {
-        Store("Language", "ko-KR");
-        Assert.Equal("ko-KR", new EnvironVar().Locale);
-
-        Store("Language", "xx-XX");
-
-        Assert.Equal("en-GB", new EnvironVar().Locale);
-        Assert.Equal("en-GB", Stored("Language"));
-    }
-
-    [Fact]
-    public void MediaFoldersLieUnderTheStoredDefaultFolderAndAreCreated()
-    {
-        string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-        Store("DefaultFolder", folder);
-        try
+        [Fact]
+        public void MissingSettingsAreWrittenWithTheirDefaultsAndStoredOnesAreReadBack()
         {
             EnvironVar environ = new EnvironVar();
 
-            Assert.Equal(folder, environ.DefaultFolder);
-            Assert.Equal(folder + @"\Photo", environ.DefaultPhotoFolder);
-            Assert.True(Directory.Exists(folder + @"\Photo"));
+            Assert.Equal("1.0.0.0", environ.SDKVersion);
+            Assert.Equal("A", environ.UpdateMode);
+            Assert.True(environ.IsNotifyUpdate);
+            Assert.False(environ.IsAutoScan);
+            Assert.Equal("1.0.0.0", Stored("SDKVersion"));
+            Assert.Equal(1, Convert.ToInt32(Stored("NotifyUpdate")));
+            Assert.Equal(0, Convert.ToInt32(Stored("IsAutoScan")));
+
+            Store("UpdateMode", "B");
+            Store("NotifyUpdate", 0);
+            environ.IsAutoScan = true;
+
+            Assert.Equal("B", environ.UpdateMode);
+            Assert.False(environ.IsNotifyUpdate);
+            Assert.True(environ.IsAutoScan);
+            Assert.Equal(1, Convert.ToInt32(Stored("IsAutoScan")));
         }
-        finally
+
+        [Fact]
+        public void UnsupportedLanguageIsReplacedByEnGb()
         {
-            // Under Mono the "\Photo" folder sits beside the default folder, not inside it.
-            Directory.Delete(folder, true);
-            if (Directory.Exists(folder + @"\Photo"))
-                Directory.Delete(folder + @"\Photo", true);
+            Store("Language", "ko-KR");
+            Assert.Equal("ko-KR", new EnvironVar().Locale);
+
+            Store("Language", "xx-XX");
+
+            Assert.Equal("en-GB", new EnvironVar().Locale);
+            Assert.Equal("en-GB", Stored("Language"));
+        }
+
+        [Fact]
+        public void MediaFoldersLieUnderTheStoredDefaultFolderAndAreCreated()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Store("DefaultFolder", folder);
+            try
+            {
+                EnvironVar environ = new EnvironVar();
+
+                Assert.Equal(folder, environ.DefaultFolder);
+                Assert.Equal(folder + @"\Photo", environ.DefaultPhotoFolder);
+                Assert.True(Directory.Exists(folder + @"\Photo"));
+            }
+            finally
+            {
+                // Under Mono the "\Photo" folder sits beside the default folder, not inside it.
+                Directory.Delete(folder, true);
+                if (Directory.Exists(folder + @"\Photo"))
+                    Directory.Delete(folder + @"\Photo", true);
+            }
         }
     }
 }

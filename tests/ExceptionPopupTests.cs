@@ -10,77 +10,80 @@ using Kies.Interface.Framework;
 using Kies.MainFrame.Popup;
 using Xunit;
 
-public class ExceptionPopupTests : IDisposable
+namespace Kies.Tests
 {
-    // Mono takes the application data folder from XDG_CONFIG_HOME: each test logs into its own.
-    private readonly string _appData = Path.Combine(Path.GetTempPath(), "window-tests-" + Guid.NewGuid().ToString("N"));
-    private readonly string _oldConfig = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-
-    public ExceptionPopupTests()
+    public class ExceptionPopupTests : IDisposable
     {
-        Directory.CreateDirectory(_appData);
-        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _appData);
-    }
+        // Mono takes the application data folder from XDG_CONFIG_HOME: each test logs into its own.
+        private readonly string _appData = Path.Combine(Path.GetTempPath(), "window-tests-" + Guid.NewGuid().ToString("N"));
+        private readonly string _oldConfig = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
 
-    public void Dispose()
-    {
-        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _oldConfig);
-        // The popup joins the log's path with backslashes, which Mono keeps in the names.
-        File.Delete(_appData + "\\Quavilor\\SUABnR\\Log_Exception.log");
-        foreach (string folder in new[] { _appData + "\\Quavilor\\SUABnR", _appData + "\\Quavilor" })
+        public ExceptionPopupTests()
         {
-            if (Directory.Exists(folder))
+            Directory.CreateDirectory(_appData);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _appData);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _oldConfig);
+            // The popup joins the log's path with backslashes, which Mono keeps in the names.
+            File.Delete(_appData + "\\Quavilor\\SUABnR\\Log_Exception.log");
+            foreach (string folder in new[] { _appData + "\\Quavilor\\SUABnR", _appData + "\\Quavilor" })
             {
-                Directory.Delete(folder, true);
+                if (Directory.Exists(folder))
+                {
+                    Directory.Delete(folder, true);
+                }
+            }
+            Directory.Delete(_appData, true);
+        }
+
+        // Answers every call on an interface from a function of the member's name.
+        private class Fake : RealProxy
+        {
+            private readonly Func<string, object> _answer;
+
+            public Fake(Type type, Func<string, object> answer) : base(type)
+            {
+                _answer = answer;
+            }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                IMethodCallMessage call = (IMethodCallMessage)msg;
+                return new ReturnMessage(_answer(call.MethodName), null, 0, call.LogicalCallContext, call);
             }
         }
-        Directory.Delete(_appData, true);
-    }
 
-    // Answers every call on an interface from a function of the member's name.
-    private class Fake : RealProxy
-    {
-        private readonly Func<string, object> _answer;
-
-        public Fake(Type type, Func<string, object> answer) : base(type)
+        private static IPluginHost Host(bool isAutoCrashReport)
         {
-            _answer = answer;
+            object environVar = new Fake(typeof(IEnvironVar), name => name == "get_IsAutoCrashReport" ? (object)isAutoCrashReport : null).GetTransparentProxy();
+            return (IPluginHost)new Fake(typeof(IPluginHost), name => name == "get_EnvironVar" ? environVar : null).GetTransparentProxy();
         }
 
-        public override IMessage Invoke(IMessage msg)
+        [Fact]
+        public void EachCrashIsAppendedToTheExceptionLogInUtf16()
         {
-            IMethodCallMessage call = (IMethodCallMessage)msg;
-            return new ReturnMessage(_answer(call.MethodName), null, 0, call.LogicalCallContext, call);
+            string log = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\Quavilor\\SUABnR\\Log_Exception.log";
+
+            ExceptionPopupVM first = new ExceptionPopupVM("first crash", new InvalidOperationException(), Host(false));
+            new ExceptionPopupVM("second crash", new InvalidOperationException(), Host(false));
+
+            string text = File.ReadAllText(log, Encoding.Unicode);
+            Assert.Matches("^\r\n.+ :\r first crash\r\n\r\n.+ :\r second crash\r\n$", text);
+            // The popup shows the message under the time it happened.
+            Assert.Matches("^\\d{4}-\\d\\d-\\d\\d \\d\\d:\\d\\d:\\d\\d\nfirst crash$", first.ExceptionMessage);
         }
-    }
 
-    private static IPluginHost Host(bool isAutoCrashReport)
-    {
-        object environVar = new Fake(typeof(IEnvironVar), name => name == "get_IsAutoCrashReport" ? (object)isAutoCrashReport : null).GetTransparentProxy();
-        return (IPluginHost)new Fake(typeof(IPluginHost), name => name == "get_EnvironVar" ? environVar : null).GetTransparentProxy();
-    }
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void OnlyAutomaticCrashReportingAsksForADescription(bool isAutoCrashReport)
+        {
+            ExceptionPopupVM vm = new ExceptionPopupVM("crash", new InvalidOperationException(), Host(isAutoCrashReport));
 
-    [Fact]
-    public void EachCrashIsAppendedToTheExceptionLogInUtf16()
-    {
-        string log = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\Quavilor\\SUABnR\\Log_Exception.log";
-
-        ExceptionPopupVM first = new ExceptionPopupVM("first crash", new InvalidOperationException(), Host(false));
-        new ExceptionPopupVM("second crash", new InvalidOperationException(), Host(false));
-
-        string text = File.ReadAllText(log, Encoding.Unicode);
-        Assert.Matches("^\r\n.+ :\r first crash\r\n\r\n.+ :\r second crash\r\n$", text);
-        // The popup shows the message under the time it happened.
-        Assert.Matches("^\\d{4}-\\d\\d-\\d\\d \\d\\d:\\d\\d:\\d\\d\nfirst crash$", first.ExceptionMessage);
-    }
-
-    [Theory]
-    [InlineData(true)]
-    [InlineData(false)]
-    public void OnlyAutomaticCrashReportingAsksForADescription(bool isAutoCrashReport)
-    {
-        ExceptionPopupVM vm = new ExceptionPopupVM("crash", new InvalidOperationException(), Host(isAutoCrashReport));
-
-        Assert.Equal(isAutoCrashReport, vm.Message.Contains("Reproduction steps"));
+            Assert.Equal(isAutoCrashReport, vm.Message.Contains("Reproduction steps"));
+        }
     }
 }

@@ -7,62 +7,65 @@ using Kies.Common.MainUI;
 using Kies.Interface.MainUI;
 using Xunit;
 
-public class ProgressManagerTests
+namespace Kies.Tests
 {
-    [Fact]
-    public void RegisterTaskRaisesRegisteredOnceAndKeepsTheTask()
+    public class ProgressManagerTests
     {
-        ProgressManager manager = new ProgressManager(Dispatcher.CurrentDispatcher);
-        List<ITaskProvider> registered = new List<ITaskProvider>();
-        List<ITaskProvider> deRegistered = new List<ITaskProvider>();
-        manager.Registered += registered.Add;
-        manager.DeRegistered += deRegistered.Add;
-        TaskProvider task = new TaskProvider();
+        [Fact]
+        public void RegisterTaskRaisesRegisteredOnceAndKeepsTheTask()
+        {
+            ProgressManager manager = new ProgressManager(Dispatcher.CurrentDispatcher);
+            List<ITaskProvider> registered = new List<ITaskProvider>();
+            List<ITaskProvider> deRegistered = new List<ITaskProvider>();
+            manager.Registered += registered.Add;
+            manager.DeRegistered += deRegistered.Add;
+            TaskProvider task = new TaskProvider();
 
-        manager.RegisterTask(task);
-        manager.RegisterTask(task);
+            manager.RegisterTask(task);
+            manager.RegisterTask(task);
 
-        Assert.Equal(new ITaskProvider[] { task }, registered);
+            Assert.Equal(new ITaskProvider[] { task }, registered);
 
-        // The task is kept: deregistering it is announced, once.
-        manager.DeRegisterTask(task);
-        manager.DeRegisterTask(task);
+            // The task is kept: deregistering it is announced, once.
+            manager.DeRegisterTask(task);
+            manager.DeRegisterTask(task);
 
-        Assert.Equal(new ITaskProvider[] { task }, deRegistered);
-    }
+            Assert.Equal(new ITaskProvider[] { task }, deRegistered);
+        }
 
-    [Fact]
-    public void RegisterMessageRegistersOneMessageAndUpdatesIt()
-    {
-        ProgressManager manager = new ProgressManager(Dispatcher.CurrentDispatcher);
-        List<ITaskProvider> registered = new List<ITaskProvider>();
-        manager.Registered += registered.Add;
+        [Fact]
+        public void RegisterMessageRegistersOneMessageAndUpdatesIt()
+        {
+            ProgressManager manager = new ProgressManager(Dispatcher.CurrentDispatcher);
+            List<ITaskProvider> registered = new List<ITaskProvider>();
+            manager.Registered += registered.Add;
 
-        manager.RegisterMessage("first");
-        int updates = 0;
-        registered[0].Updated += (task) => updates++;
-        manager.RegisterMessage("second");
+            manager.RegisterMessage("first");
+            int updates = 0;
+            registered[0].Updated += (task) => updates++;
+            manager.RegisterMessage("second");
 
-        Assert.Single(registered);
-        Assert.IsType<MessageTaskProvider>(registered[0]);
-        Assert.Equal("second", registered[0].Title);
-        Assert.Equal(1, updates);
-    }
+            Assert.Single(registered);
+            Assert.IsType<MessageTaskProvider>(registered[0]);
+            Assert.Equal("second", registered[0].Title);
+            Assert.Equal(1, updates);
+        }
 
-    [Fact]
-    public void ShutDownAbortsAndDeRegistersTheTasks()
-    {
-        ProgressManager manager = new ProgressManager(Dispatcher.CurrentDispatcher);
-        List<ITaskProvider> deRegistered = new List<ITaskProvider>();
-        manager.DeRegistered += deRegistered.Add;
-        TaskProvider task = new TaskProvider();
-        bool aborted = false;
-        task.Aborted += (t) => aborted = true;
-        manager.RegisterTask(task);
+        [Fact]
+        public void ShutDownAbortsAndDeRegistersTheTasks()
+        {
+            ProgressManager manager = new ProgressManager(Dispatcher.CurrentDispatcher);
+            List<ITaskProvider> deRegistered = new List<ITaskProvider>();
+            manager.DeRegistered += deRegistered.Add;
+            TaskProvider task = new TaskProvider();
+            bool aborted = false;
+            task.Aborted += (t) => aborted = true;
+            manager.RegisterTask(task);
 
-        manager.ShutDown();
+            manager.ShutDown();
 
-        Assert.True(aborted);
-        Assert.Equal(new ITaskProvider[] { task }, deRegistered);
+            Assert.True(aborted);
+            Assert.Equal(new ITaskProvider[] { task }, deRegistered);
+        }
     }
 }

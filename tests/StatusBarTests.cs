@@ -8,58 +8,61 @@ using Kies.Interface.MainUI;
 using Kies.MainFrame;
 using Xunit;
 
-public class StatusBarTests
+namespace Kies.Tests
 {
-    [Fact]
-    public void ItemFollowsTheProviderUntilTheTaskCompletes()
+    public class StatusBarTests
     {
-        TaskProvider task = new TaskProvider { Title = "Copy", Max = 10 };
-        TaskItemVM item = new TaskItemVM(task);
-        List<TaskItemVM> completed = new List<TaskItemVM>();
-        item.Completed += completed.Add;
+        [Fact]
+        public void ItemFollowsTheProviderUntilTheTaskCompletes()
+        {
+            TaskProvider task = new TaskProvider { Title = "Copy", Max = 10 };
+            TaskItemVM item = new TaskItemVM(task);
+            List<TaskItemVM> completed = new List<TaskItemVM>();
+            item.Completed += completed.Add;
 
-        task.Current = 4;
+            task.Current = 4;
 
-        Assert.Equal(4, item.TaskProgressValue);
-        Assert.Equal(10, item.MaxPosition);
+            Assert.Equal(4, item.TaskProgressValue);
+            Assert.Equal(10, item.MaxPosition);
 
-        // The finished item hides its value and cancel button and no longer follows the task.
-        task.Complete();
-        task.Current = 7;
+            // The finished item hides its value and cancel button and no longer follows the task.
+            task.Complete();
+            task.Current = 7;
 
-        Assert.Equal(new[] { item }, completed);
-        Assert.True(item.IsTaskCompleted);
-        Assert.False(item.IsShowValue);
-        Assert.False(item.IsShowCancelButton);
-        Assert.Equal(4, item.TaskProgressValue);
-    }
+            Assert.Equal(new[] { item }, completed);
+            Assert.True(item.IsTaskCompleted);
+            Assert.False(item.IsShowValue);
+            Assert.False(item.IsShowCancelButton);
+            Assert.Equal(4, item.TaskProgressValue);
+        }
 
-    [Fact]
-    public void CancelAbortsTheTaskAndALaterCompletionKeepsItCancelled()
-    {
-        TaskProvider task = new TaskProvider { Title = "Copy" };
-        TaskItemVM item = new TaskItemVM(task);
-        List<TaskItemVM> aborted = new List<TaskItemVM>();
-        item.Aborted += aborted.Add;
-        item.Completed += (vm) => { };
+        [Fact]
+        public void CancelAbortsTheTaskAndALaterCompletionKeepsItCancelled()
+        {
+            TaskProvider task = new TaskProvider { Title = "Copy" };
+            TaskItemVM item = new TaskItemVM(task);
+            List<TaskItemVM> aborted = new List<TaskItemVM>();
+            item.Aborted += aborted.Add;
+            item.Completed += (vm) => { };
 
-        item.TaskCancelCommand_Execute();
-        task.Complete();
+            item.TaskCancelCommand_Execute();
+            task.Complete();
 
-        Assert.Equal(new[] { item }, aborted);
-        Assert.True(item.IsTaskCanceled);
-        Assert.False(item.IsTaskCompleted);
-    }
+            Assert.Equal(new[] { item }, aborted);
+            Assert.True(item.IsTaskCanceled);
+            Assert.False(item.IsTaskCompleted);
+        }
 
-    [Fact]
-    public void MessageTextChangesAfterTheItemHasEnded()
-    {
-        MessageTaskProvider message = new MessageTaskProvider("first");
-        TaskItemVM item = new TaskItemVM(message);
-        item.IsTaskEnded = true;
+        [Fact]
+        public void MessageTextChangesAfterTheItemHasEnded()
+        {
+            MessageTaskProvider message = new MessageTaskProvider("first");
+            TaskItemVM item = new TaskItemVM(message);
+            item.IsTaskEnded = true;
 
-        message.Title = "second";
+            message.Title = "second";
 
-        Assert.Equal("second", item.TaskStatus);
+            Assert.Equal("second", item.TaskStatus);
+        }
     }
 }
