@@ -5,7 +5,9 @@
  * (MainWindowVM.SerialSearchCommand_Execute). RegisterCOM /DEVICEMANAGER registers it for the
  * current user as a .NET class. Its events go out through the connection point that the runtime
  * gives a class with ComSourceInterfaces: to the _IDeviceSearchEvents sinks that 004's event
- * provider advises for each handler.
+ * provider advises for each handler. Where the runtime hands the program this managed object
+ * itself instead of a COM wrapper, the program's handlers go straight to its events, since it is
+ * also 004's DeviceSearch with its event interface.
  * The phones it finds are the stand-in phones of stubs/DevicePhone: the folder named by
  * KIES_STANDIN_PHONE_DIR, while it exists. A phone is found with its model name (ModelName in its
  * phone.ini, or the folder's name) and the folder's full path as its address. It is in MTP state
@@ -27,7 +29,7 @@ namespace DeviceSearchServer
     [Guid("369773B6-B67A-4C67-A2A6-E590834F6533")]
     [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces(typeof(_IDeviceSearchEvents))]
-    public class DeviceSearch : IDeviceSearch
+    public class DeviceSearch : DeviceSearchLib.DeviceSearch
     {
         private const string MtpConnectionMode = "Connected_MTP";
 
@@ -40,6 +42,7 @@ namespace DeviceSearchServer
         public event _IDeviceSearchEvents_SearchDeviceEventEventHandler SearchDeviceEvent;
         public event _IDeviceSearchEvents_SearchCompleteEventEventHandler SearchCompleteEvent;
         public event _IDeviceSearchEvents_PairingCompleteEventEventHandler PairingCompleteEvent;
+        public event _IDeviceSearchEvents_SelectSmartPhoneEventHandler SelectSmartPhone;
 
         /// <summary>
         /// Starts the search and returns at once: each phone found is reported by SearchDeviceEvent
