@@ -74,7 +74,7 @@ public class DeviceHelperTests : IDisposable
     {
         _pc = Path.Combine(_root, "pc");
         _phone = new StandInPhone(Directory.CreateDirectory(Path.Combine(_root, "phone")).FullName);
-        _helper = new DeviceHelper(_phone, new FileFormat());
+        _helper = new DeviceHelper(_phone, new FileFormat(), null);
         _memory = _helper.Device.DeviceConnectionList[0];
     }
 

@@ -33,7 +33,7 @@ namespace Kies.Tests
         public MetadataTests()
         {
             _phone = new StandInPhone(Directory.CreateDirectory(Path.Combine(_root, "phone")).FullName);
-            _helper = new DeviceHelper(_phone, new FileFormat());
+            _helper = new DeviceHelper(_phone, new FileFormat(), null);
         }
 
         public void Dispose()

@@ -43,9 +43,6 @@ namespace Kies.Plugin.ExampleDevice
             _listView.SelectionChanged += (sender, e) => _viewModel.ItemSelectionChangedCommand.Execute(e);
             _listView.PreviewMouseLeftButtonDown += (sender, e) => _viewModel.PreviewMouseLeftButtonDownCommand.Execute(e);
             _listView.MouseDoubleClick += ListView_MouseDoubleClick;
-
-            // A playlist renamed in the sidebar ends its edit there; the event rises to the window.
-            Application.Current.MainWindow.AddHandler(EditableTextBlock.EditableTextChangedEvent, new EditableTextChangedEventHandler(Playlist_EditableTextChanged));
         }
 
         public override PluginCategoryEnum CategoryType
@@ -182,29 +179,12 @@ namespace Kies.Plugin.ExampleDevice
         }
 
         /// <summary>
-        /// Hands the end of a rename to the view model when the renamed tree item is one of this
-        /// plug-in's playlists. The view model reads the text block from Source, which the route
-        /// has moved up to the tree's item by the time the event reaches the window.
-        /// </summary>
-        private void Playlist_EditableTextChanged(object sender, EditableTextChangedEventArgs e)
-        {
-            EditableTextBlock textBlock = e.OriginalSource as EditableTextBlock;
-            IPluginTreeItem treeItem = (textBlock == null) ? null : textBlock.DataContext as IPluginTreeItem;
-            if (treeItem != null && _playlistList.Contains(treeItem.DataContext as IPluginPlaylist))
-            {
-                e.Source = textBlock;
-                _viewModel.RenamePlaylistCommand.Execute(e);
-            }
-        }
-
-        /// <summary>
         /// Called by the sidebar tree when the device host goes: from here on the view model's
         /// callbacks stop, and it leaves the device's and the host's events.
         /// </summary>
         public void Dispose()
         {
             IsDispose = true;
-            Application.Current.MainWindow.RemoveHandler(EditableTextBlock.EditableTextChangedEvent, new EditableTextChangedEventHandler(Playlist_EditableTextChanged));
             _viewModel.DeleteMultiDragList();
             _viewModel.Dispose();
         }

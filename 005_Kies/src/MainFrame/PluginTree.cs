@@ -186,8 +186,7 @@ namespace Kies.MainFrame
 
         /// <summary>
         /// A device plugin that is shown while its host goes away is unloaded, since its node goes
-        /// with the host's. The node's plugins are disposed as DisposeAllPlugin disposes them,
-        /// device plugins first.
+        /// with the host's. The node's plugins are disposed as DisposeAllPlugin disposes them.
         /// </summary>
         private void RemovePluginVM(PluginVM pluginVM)
         {
@@ -205,10 +204,6 @@ namespace Kies.MainFrame
 
             PluginTreeItemVM parent = pluginVM.Parent;
             parent.RemoveChildren(pluginVM);
-            foreach (PluginVM devicePluginVM in pluginVM.Children.OfType<PluginVM>().ToList())
-            {
-                DisposePlugin(devicePluginVM);
-            }
             DisposePlugin(pluginVM);
 
             PluginCategoryVM categoryVM = parent as PluginCategoryVM;
@@ -235,10 +230,6 @@ namespace Kies.MainFrame
             {
                 foreach (PluginVM pluginVM in categoryVM.Children.OfType<PluginVM>().ToList())
                 {
-                    foreach (PluginVM devicePluginVM in pluginVM.Children.OfType<PluginVM>().ToList())
-                    {
-                        DisposePlugin(devicePluginVM);
-                    }
                     DisposePlugin(pluginVM);
                 }
             }
@@ -246,8 +237,15 @@ namespace Kies.MainFrame
             _pluginCategoryList.Clear();
         }
 
+        /// <summary>
+        /// A node's device plugins are disposed before the node's own plugin.
+        /// </summary>
         private static void DisposePlugin(PluginVM pluginVM)
         {
+            foreach (PluginVM devicePluginVM in pluginVM.Children.OfType<PluginVM>().ToList())
+            {
+                DisposePlugin(devicePluginVM);
+            }
             IDisposable plugin = pluginVM.Plugin as IDisposable;
             pluginVM.Dispose();
             if (plugin != null)

@@ -43,11 +43,6 @@ namespace Kies.Common.DeviceService
         public event EventHandler<PlayListEventArgs> CreatePlayListEvent;
         public event EventHandler<PlayListItemEventArgs> InsertPlayListItemEvent;
 
-        public DeviceHelper(StandInPhone phone, IFileFormatManager fileFormatManager)
-            : this(phone, fileFormatManager, null)
-        {
-        }
-
         /// <summary>
         /// Reports and file events go through the context, or at once when there is none.
         /// </summary>
@@ -684,8 +679,9 @@ namespace Kies.Common.DeviceService
                 Report(callback, created ? CallError.None : CallError.AlreadyExist, status, fileInfo, null, name);
                 if (created)
                     Report(callback, CallError.None, CallStatus.END, fileInfo, null, name);
-                if (created && CreatePlayListEvent != null)
-                    CreatePlayListEvent(this, new PlayListEventArgs(name, fileInfo.Path, fileInfo.ObjectID, fileInfo.PUOID));
+                EventHandler<PlayListEventArgs> createdEvent = CreatePlayListEvent;
+                if (created && createdEvent != null)
+                    Post(() => createdEvent(this, new PlayListEventArgs(name, fileInfo.Path, fileInfo.ObjectID, fileInfo.PUOID)));
             }, DeviceOperation.Transfer);
         }
 
@@ -735,8 +731,9 @@ namespace Kies.Common.DeviceService
             string phonePath = _phone.GetFullPath(StripPuoid(itemPath));
             _phone.AddPlaylistItem(playlistName, phonePath);
             Report(callback, CallError.None, status, _device.Memory.CreateFileInfo(phonePath), null, playlistName);
-            if (InsertPlayListItemEvent != null)
-                InsertPlayListItemEvent(this, new PlayListItemEventArgs(Path.GetFileName(phonePath), phonePath));
+            EventHandler<PlayListItemEventArgs> insertedEvent = InsertPlayListItemEvent;
+            if (insertedEvent != null)
+                Post(() => insertedEvent(this, new PlayListItemEventArgs(Path.GetFileName(phonePath), phonePath)));
         }
 
         /// <summary>
