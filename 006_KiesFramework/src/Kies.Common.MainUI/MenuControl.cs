@@ -12,6 +12,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Kies.Interface.MainUI;
+using Kies.Locale.Resources;
 
 namespace Kies.Common.MainUI
 {
@@ -50,7 +51,8 @@ namespace Kies.Common.MainUI
         }
 
         /// <summary>
-        /// The entry named sub under the category, both made when they are missing.
+        /// The entry named sub under the category, both made when they are missing. The thumbnail
+        /// sort entry is made with its two directions, which the pages look up and bind.
         /// </summary>
         public MenuItem GetCategorySubMenu(string category, string sub)
         {
@@ -59,6 +61,11 @@ namespace Kies.Common.MainUI
             if (item == null)
             {
                 item = CreateMenuItem(sub);
+                if (sub == Res.MNU_ThumbnailSort)
+                {
+                    item.Items.Add(CreateMenuItem(Res.MNU_SortIncrease));
+                    item.Items.Add(CreateMenuItem(Res.MNU_SortDecrease));
+                }
                 parent.Items.Add(item);
             }
             return item;
