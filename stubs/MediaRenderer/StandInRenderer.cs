@@ -28,6 +28,8 @@ namespace MediaRenderer
 
         private TimeSpan _startPosition;
 
+        private DateTime _startedAt;
+
         public StandInRenderer(string folder)
         {
             Folder = folder;
@@ -52,6 +54,14 @@ namespace MediaRenderer
         public string MediaPath { get; private set; }
 
         /// <summary>
+        /// Where the file plays, counted by the clock from the position it was sent with.
+        /// </summary>
+        public TimeSpan Position
+        {
+            get { return State == RendererState.Playing ? _startPosition + (DateTime.Now - _startedAt) : TimeSpan.Zero; }
+        }
+
+        /// <summary>
         /// Plays the file from the given position; what played before is dropped.
         /// </summary>
         public void Play(string path, TimeSpan position)
@@ -65,6 +75,7 @@ namespace MediaRenderer
             }
 
             _startPosition = position;
+            _startedAt = DateTime.Now;
             _player.Open(new Uri(path, UriKind.Absolute));
             _player.Play();
             MediaPath = path;

@@ -37,6 +37,11 @@ namespace Kies.Common.AllShare
         public AllShareState PlayState { get; private set; }
 
         public string CurrentMediaPath { get; private set; }
+
+        public TimeSpan Position
+        {
+            get { return _host.Player.CurrentPlayControl.Current; }
+        }
         #endregion
 
         #region Methods

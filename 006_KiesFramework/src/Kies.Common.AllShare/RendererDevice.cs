@@ -61,6 +61,11 @@ namespace Kies.Common.AllShare
         {
             get { return _renderer.MediaPath; }
         }
+
+        public TimeSpan Position
+        {
+            get { return _renderer.Position; }
+        }
         #endregion
 
         #region Methods

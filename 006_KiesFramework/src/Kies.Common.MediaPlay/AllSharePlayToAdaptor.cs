@@ -49,7 +49,7 @@ namespace Kies.Common.MediaPlay
 
         /// <summary>
         /// The file goes to the target from the kept position, unless the target already plays
-        /// it.
+        /// it (the bar hands playback over that way): then the position is the target's.
         /// </summary>
         public override void Play()
         {
@@ -57,6 +57,10 @@ namespace Kies.Common.MediaPlay
             if (_device.CurrentMediaPath != Source || _device.PlayState != AllShareState.PLAY)
             {
                 _device.PlayNSeek(Source, (long)_position.TotalSeconds, new AllShareMusicMetaData());
+            }
+            else
+            {
+                _position = _device.Position;
             }
             _playedAt = DateTime.Now;
             _isPlaying = true;

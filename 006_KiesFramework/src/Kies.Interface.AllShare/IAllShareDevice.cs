@@ -2,6 +2,7 @@
  * An AllShare (DLNA) renderer that can play the player's media. IsDummy marks the entry of the
  * local PC.
  */
+using System;
 
 namespace Kies.Interface.AllShare
 {
@@ -18,6 +19,11 @@ namespace Kies.Interface.AllShare
         AllShareState PlayState { get; }
 
         string CurrentMediaPath { get; }
+
+        /// <summary>
+        /// Where the renderer is in the file it plays.
+        /// </summary>
+        TimeSpan Position { get; }
 
         /// <summary>
         /// Plays the file on the renderer from the given second.
