@@ -85,6 +85,17 @@ namespace Kies.Plugin.ExampleDevice
             AddPlaylistMenuItem(Res.MNU_SaveToPC, SaveToPCPlayListCommand);
         }
 
+        /// <summary>
+        /// The plug-in is disposed when its phone goes (or the program closes): the library's
+        /// disconnect ends the delete and playlist tasks still running, then the base leaves the
+        /// device's events.
+        /// </summary>
+        protected override void Dispose(bool isDisposing)
+        {
+            DeviceDisconnected();
+            base.Dispose(isDisposing);
+        }
+
         private void AddPlaylistMenuItem(string header, ICommand command)
         {
             MenuItem item = new MenuItem();

@@ -130,7 +130,8 @@ namespace Kies.Common.DeviceService
         }
 
         /// <summary>
-        /// The card was taken out: its memory goes and tells the pages so.
+        /// The card was taken out: its memory goes and tells the pages so; the memories changed, so
+        /// a page that took the card in at connect, and so never heard of it on its own, lists again.
         /// </summary>
         internal void RemoveCard()
         {
@@ -142,6 +143,8 @@ namespace Kies.Common.DeviceService
             }
             if (card != null)
                 card.RaiseRemoved();
+            if (AddableConnectionEvent != null)
+                AddableConnectionEvent(this, EventArgs.Empty);
         }
 
         #endregion

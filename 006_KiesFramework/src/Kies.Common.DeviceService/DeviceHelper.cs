@@ -113,8 +113,16 @@ namespace Kies.Common.DeviceService
             return !_phone.IsLocked && Directory.Exists(conInfo.FilePath);
         }
 
+        /// <summary>
+        /// A memory whose folder is gone (a card taken out) has no space.
+        /// </summary>
         public void GetMemorySize(IDeviceConnectionInfo conInfo, ref long total, ref long free)
         {
+            if (!Directory.Exists(conInfo.FilePath))
+            {
+                total = free = 0;
+                return;
+            }
             _phone.GetSpace(out total, out free);
         }
 
@@ -229,7 +237,8 @@ namespace Kies.Common.DeviceService
         /// <summary>
         /// Copies files one by one with copy, which returns the copy's FileInfo_ or null when the
         /// target is there already. Each file is reported with eachStatus, the end with endStatus,
-        /// the error of the last file that failed and that file (or the last file). Copies to the
+        /// the error of the last file that failed and that file (or the last file); a refused
+        /// protected file is kept for the end, so the pages tell of it. Copies to the
         /// phone refuse a protected Windows Media file with DRM_ERROR and end with DownloadEnd;
         /// a file that is there but cannot be copied to the PC is told with FILTERED, by which the
         /// pages count failed copies (a file gone from the phone stays WRONG_PATH).
@@ -274,9 +283,9 @@ namespace Kies.Common.DeviceService
 
                     if (error != CallError.None)
                         fileInfo = _device.GetMemory(source).CreateFileInfo(source);
-                    if (error != CallError.None || lastError == CallError.None)
+                    if ((error != CallError.None || lastError == CallError.None) && lastError != CallError.DRM_ERROR)
                         lastFile = fileInfo;
-                    if (error != CallError.None)
+                    if (error != CallError.None && lastError != CallError.DRM_ERROR)
                         lastError = error;
                     Report(callback, error, eachStatus, fileInfo);
                 }
@@ -292,6 +301,8 @@ namespace Kies.Common.DeviceService
         /// </summary>
         internal FileInfo_ Import(DeviceConnectionInfo memory, string file, bool overwrite, string playlistName)
         {
+            if (!Directory.Exists(memory.FilePath))
+                throw new DirectoryNotFoundException(memory.FilePath);
             string phonePath = _phone.Import(file, Path.Combine(memory.FilePath, GetMediaFolder(file)), overwrite);
             if (phonePath == null)
                 return null;
@@ -306,7 +317,8 @@ namespace Kies.Common.DeviceService
 
         /// <summary>
         /// Copies a phone file to a PC folder. The result names the PC copy, with the phone file
-        /// as SourcePath; null when the PC has the file already.
+        /// as SourcePath ("[PUOID]&lt;puoid&gt;\&lt;path&gt;" on an MTP memory, by which the page
+        /// finds the row); null when the PC has the file already.
         /// </summary>
         internal FileInfo_ Export(string phonePath, string pcFolder, bool overwrite)
         {
@@ -316,7 +328,8 @@ namespace Kies.Common.DeviceService
 
             FileInfo_ source = _device.GetMemory(phonePath).CreateFileInfo(phonePath);
             FileInfo_ fileInfo = new FileInfo_(source.ConInfo, pcPath, source.PUOID, source.ObjectID, source.Size, source.CreatedTime, source.ModifiedTime, false);
-            fileInfo.SourcePath = phonePath;
+            fileInfo.SourcePath = source.ConInfo.ConnectionMode == ConnectionMode.MTP
+                ? PuoidPrefix + source.PUOID + Path.DirectorySeparatorChar + phonePath : phonePath;
             return fileInfo;
         }
 

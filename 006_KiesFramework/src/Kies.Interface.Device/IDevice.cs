@@ -14,7 +14,7 @@ namespace Kies.Interface.Device
     public interface IDevice : IDeviceInfo
     {
         /// <summary>
-        /// Raised when a memory becomes available, for example when a card is inserted.
+        /// Raised when the memories change, for example when a card is inserted or taken out.
         /// </summary>
         event EventHandler AddableConnectionEvent;
 

@@ -343,7 +343,8 @@ namespace Kies.Plugin.DeviceHost
 
         /// <summary>
         /// The device was unlocked: device plugins that it refused while locked are tried again,
-        /// and a listing the user gave up at the lock goes back to this device's page.
+        /// and a listing the user gave up at the lock starts again: its plugins count as not
+        /// listed, and going to the first of them lists it.
         /// </summary>
         public void DeviceUnLockView()
         {
@@ -351,7 +352,8 @@ namespace Kies.Plugin.DeviceHost
             if (IsPrivacyLockCanceled)
             {
                 IsPrivacyLockCanceled = false;
-                PluginHost.PluginTree.GotoPlugin(this);
+                DevicePluginReload();
+                PluginHost.PluginTree.GotoDevicePlugin(_deviceHelper.Device);
             }
         }
 
