@@ -502,6 +502,11 @@ namespace Kies.Plugin.DeviceCommonLib
 
 
                 }
+                else
+                {
+                    // Other modes key the rows by the full path, as BindingTable finds them.
+                    DataRow = _PlayListItemsTable.Rows.Find(new object[] { FullPath, "in" }) ?? _PlayListItemsTable.Rows.Find(new object[] { FullPath, "out_add1" });
+                }
                 if (DataRow != null)
                     _PlayListItemsTable.Rows.Remove(DataRow);
             }

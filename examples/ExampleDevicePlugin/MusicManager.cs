@@ -1,7 +1,7 @@
 /*
  * Example library plug-in: the PC's music page, loaded from MusicManager.xml. It lists the music
- * files under the user's Music folder and plays a double-clicked one through the host's player,
- * with the listed files as the play list. The media bar offers its Play-To list only on the pages
+ * files under the user's Music folder with their album art, and plays a double-clicked one
+ * through the host's player, with the listed files as the play list. The media bar offers its Play-To list only on the pages
  * of the music, photo and video managers, which it knows by type name; this is the music one.
  */
 using System;
@@ -14,6 +14,7 @@ using System.Windows.Input;
 using GongSolutions.Wpf.DragDrop;
 using Kies.Interface.Framework;
 using Kies.Interface.Multimedia.MediaPlay;
+using Kies.Interface.Multimedia.Metadata;
 using Kies.Locale.Resources;
 using Kies.ServiceManager;
 
@@ -32,6 +33,7 @@ namespace Kies.Plugin.MusicManager
             PluginName = Res.MNU_Music;
             _musicTable.Columns.Add("Title");
             _musicTable.Columns.Add("FilePath");
+            _musicTable.Columns.Add("MusicThumbnail", typeof(byte[]));
             _listView.ItemsSource = _musicTable.DefaultView;
             _listView.DisplayMemberPath = "Title";
             _listView.MouseDoubleClick += ListView_MouseDoubleClick;
@@ -78,7 +80,9 @@ namespace Kies.Plugin.MusicManager
             foreach (string path in Directory.GetFiles(folder, "*", SearchOption.AllDirectories)
                 .Where(path => _musicExtensions.Contains(Path.GetExtension(path).ToLowerInvariant())))
             {
-                _musicTable.Rows.Add(Path.GetFileNameWithoutExtension(path), path);
+                AudioMetadata metadata;
+                PluginHost.MetadataManager.GetAudioMetadata(path, out metadata);
+                _musicTable.Rows.Add(Path.GetFileNameWithoutExtension(path), path, metadata == null ? null : metadata.AlbumArt);
             }
         }
 

@@ -303,9 +303,15 @@ namespace Kies.Common.DeviceService
         {
             if (!Directory.Exists(memory.FilePath))
                 throw new DirectoryNotFoundException(memory.FilePath);
-            string phonePath = _phone.Import(file, Path.Combine(memory.FilePath, GetMediaFolder(file)), overwrite);
+            string folder = Path.Combine(memory.FilePath, GetMediaFolder(file));
+            string phonePath = _phone.Import(file, folder, overwrite);
             if (phonePath == null)
+            {
+                // The phone has the file already; it still goes into the playlist.
+                if (!string.IsNullOrEmpty(playlistName))
+                    _phone.AddPlaylistItem(playlistName, Path.Combine(folder, Path.GetFileName(file)));
                 return null;
+            }
 
             if (!string.IsNullOrEmpty(playlistName))
                 _phone.AddPlaylistItem(playlistName, phonePath);

@@ -1,8 +1,8 @@
 /*
  * Kies.ServiceManager.PlaylistProviderBase: a play list over rows of a DataView, the base of the
- * plug-ins' play list providers. Each row is one item; its FilePath column is the file to play and
- * an AlbumArtLocalPath column, where there is one, the picture the media bar shows. The player
- * moves through the list with CurrentIndex.
+ * plug-ins' play list providers. Each row is one item; its FilePath column is the file to play, and
+ * the picture the media bar shows is a MusicThumbnail column's album art or an AlbumArtLocalPath
+ * column's file, where the table has one. The player moves through the list with CurrentIndex.
  */
 using System;
 using System.Data;
@@ -64,13 +64,29 @@ namespace Kies.ServiceManager
         }
 
         /// <summary>
-        /// The current item's album art, or null when it has none on disk.
+        /// The current item's album art, or null when it has none.
         /// </summary>
         public BitmapImage Image
         {
             get
             {
-                if (_currentIndex >= Total || !_source.Table.Columns.Contains("AlbumArtLocalPath"))
+                if (_currentIndex >= Total)
+                {
+                    return null;
+                }
+
+                byte[] albumArt = _source.Table.Columns.Contains("MusicThumbnail") ? _source[_currentIndex]["MusicThumbnail"] as byte[] : null;
+                if (albumArt != null && albumArt.Length > 0)
+                {
+                    BitmapImage image = new BitmapImage();
+                    image.BeginInit();
+                    image.StreamSource = new MemoryStream(albumArt);
+                    image.CacheOption = BitmapCacheOption.OnLoad;
+                    image.EndInit();
+                    return image;
+                }
+
+                if (!_source.Table.Columns.Contains("AlbumArtLocalPath"))
                 {
                     return null;
                 }
