@@ -1,14 +1,18 @@
 /*
  * Kies.Common.Metadata.MetadataManagerFacade: the metadata of media files on the PC: name, size and
  * extension of every file; for music the tags (title, artist, album, genre, length, album art) and
- * for videos the length and picture size, read through TagLib#; for pictures the size, resolution,
- * shooting date and a thumbnail through WPF's own image decoders. Metadata handed to SetMetadata
+ * for videos the length and picture size, read through TagLib#, and the thumbnail that Windows
+ * Explorer shows (the shell's image factory); for pictures the size, resolution, shooting date and a
+ * thumbnail through WPF's own image decoders. Metadata handed to SetMetadata
  * is kept for the file for as long as the program runs.
  */
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Runtime.InteropServices;
+using System.Windows;
+using System.Windows.Interop;
 using System.Windows.Media.Imaging;
 using Kies.Interface.Multimedia.Metadata;
 
@@ -17,6 +21,11 @@ namespace Kies.Common.Metadata
     public class MetadataManagerFacade : IMetadataManager
     {
         private const int THUMBNAIL_WIDTH = 160;
+
+        /// <summary>
+        /// The shell's image factory gives a thumbnail only, never the file type's icon.
+        /// </summary>
+        private const int SIIGBF_THUMBNAILONLY = 0x08;
 
         private readonly Dictionary<string, MetadataBase> _setMetadata = new Dictionary<string, MetadataBase>(StringComparer.OrdinalIgnoreCase);
 
@@ -151,7 +160,37 @@ namespace Kies.Common.Metadata
                     metadata.Height = tags.Properties.VideoHeight;
                 }
             }
+            if (withThumbnail)
+            {
+                metadata.Thumbnail = CreateVideoThumbnail(path);
+            }
             return true;
+        }
+
+        /// <summary>
+        /// Null when the shell has no thumbnail for the file.
+        /// </summary>
+        private byte[] CreateVideoThumbnail(string path)
+        {
+            IShellItemImageFactory factory = null;
+            IntPtr bitmap = IntPtr.Zero;
+            try
+            {
+                SHCreateItemFromParsingName(path, IntPtr.Zero, typeof(IShellItemImageFactory).GUID, out factory);
+                factory.GetImage(new NativeSize { Width = THUMBNAIL_WIDTH, Height = THUMBNAIL_WIDTH }, SIIGBF_THUMBNAILONLY, out bitmap);
+                return EncodeJpeg(Imaging.CreateBitmapSourceFromHBitmap(bitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions()));
+            }
+            catch (COMException)
+            {
+                return null;
+            }
+            finally
+            {
+                if (bitmap != IntPtr.Zero)
+                    DeleteObject(bitmap);
+                if (factory != null)
+                    Marshal.ReleaseComObject(factory);
+            }
         }
 
         /// <summary>
@@ -178,9 +217,13 @@ namespace Kies.Common.Metadata
             thumbnail.DecodePixelWidth = THUMBNAIL_WIDTH;
             thumbnail.CacheOption = BitmapCacheOption.OnLoad;
             thumbnail.EndInit();
+            return EncodeJpeg(thumbnail);
+        }
 
+        private static byte[] EncodeJpeg(BitmapSource image)
+        {
             JpegBitmapEncoder encoder = new JpegBitmapEncoder();
-            encoder.Frames.Add(BitmapFrame.Create(thumbnail));
+            encoder.Frames.Add(BitmapFrame.Create(image));
             using (MemoryStream stream = new MemoryStream())
             {
                 encoder.Save(stream);
@@ -200,6 +243,27 @@ namespace Kies.Common.Metadata
                 _setMetadata[path] = metadata;
             }
         }
+        #endregion
+
+        #region Shell thumbnails
+        [ComImport, Guid("bcc18b79-ba16-442f-80c4-8a59c30c463b"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+        private interface IShellItemImageFactory
+        {
+            void GetImage(NativeSize size, int flags, out IntPtr bitmap);
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        private struct NativeSize
+        {
+            public int Width;
+            public int Height;
+        }
+
+        [DllImport("shell32.dll", CharSet = CharSet.Unicode, PreserveSig = false)]
+        private static extern void SHCreateItemFromParsingName(string path, IntPtr bindContext, [MarshalAs(UnmanagedType.LPStruct)] Guid interfaceId, out IShellItemImageFactory factory);
+
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr handle);
         #endregion
     }
 }
