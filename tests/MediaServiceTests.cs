@@ -36,7 +36,7 @@ namespace Kies.Tests
     public class DRMManagerTests
     {
         // A Windows Media header holding one object of the given kind.
-        private static void WriteAsf(string file, string objectId)
+        internal static void WriteAsf(string file, string objectId)
         {
             using (BinaryWriter writer = new BinaryWriter(File.Create(file)))
             {
@@ -119,6 +119,20 @@ namespace Kies.Tests
             Assert.Equal("x", File.ReadAllText(Path.Combine(_phone.Root, "Music", "a.mp3")));
             Assert.Equal(5, again.Count);
             Assert.All(again, info => Assert.Equal(CallError.AlreadyExist, info.Error));
+        }
+
+        [Fact]
+        public void RefusedProtectedFileIsTheCopysEndReportDespiteALaterFailure()
+        {
+            string mp3 = Write(_pc, "a.mp3");
+            string wma = Path.Combine(_pc, "p.wma");
+            DRMManagerTests.WriteAsf(wma, "2211B3FB-BD23-11D2-B4B7-00C04FB8BE3B");
+            Run(cb => _helper.TransferToDevice(new TransferDeviceASyncParam(_memory, new[] { mp3 }, cb), TransferDeviceASyncFlag.PC2Device), CallStatus.LOAD_COMPLETED);
+
+            CallbackInfo end = Run(cb => _helper.TransferToDevice(new TransferDeviceASyncParam(_memory, new[] { wma, mp3 }, cb), TransferDeviceASyncFlag.PC2Device), CallStatus.LOAD_COMPLETED).Last();
+
+            Assert.Equal(CallError.DRM_ERROR, end.Error);
+            Assert.Equal(wma, end.FileInfo.Path);
         }
 
         [Fact]
