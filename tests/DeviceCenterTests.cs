@@ -194,20 +194,24 @@ namespace Kies.Tests
                     code = e.ErrorCode;
                     removed.Set();
                 };
-                added.Reset();
                 Directory.Delete(Path.Combine(_folder, StandInPhone.CardFolderName));
 
                 Assert.True(removed.WaitOne(WaitTime));
                 Assert.Equal(DeviceConnectionErrorCode.InternalDiskRemoval, code);
                 Assert.Single(device.DeviceConnectionList);
-
-                // A page that took the card in at connect hears of its going through the change
-                // of memories, and finds no space on it.
-                Assert.True(added.WaitOne(WaitTime));
                 long total = 1;
                 long free = 1;
                 _helper.GetMemorySize(card, ref total, ref free);
                 Assert.Equal(0, total);
+
+                // No page listens to a card that was in at connect: its going is told as a change
+                // of memories.
+                added.Reset();
+                Directory.CreateDirectory(Path.Combine(_folder, StandInPhone.CardFolderName));
+                Assert.True(added.WaitOne(WaitTime));
+                added.Reset();
+                Directory.Delete(Path.Combine(_folder, StandInPhone.CardFolderName));
+                Assert.True(added.WaitOne(WaitTime));
             }
         }
     }

@@ -130,8 +130,8 @@ namespace Kies.Common.DeviceService
         }
 
         /// <summary>
-        /// The card was taken out: its memory goes and tells the pages so; the memories changed, so
-        /// a page that took the card in at connect, and so never heard of it on its own, lists again.
+        /// The card was taken out: its memory goes and tells the pages so. When no page listens to
+        /// the card (one that was in at connect), the change of memories tells them instead.
         /// </summary>
         internal void RemoveCard()
         {
@@ -141,9 +141,8 @@ namespace Kies.Common.DeviceService
                 card = _deviceConnectionList.Cast<DeviceConnectionInfo>().FirstOrDefault(memory => memory.VolumeInfo == VolumeInfo.External);
                 _deviceConnectionList.Remove(card);
             }
-            if (card != null)
-                card.RaiseRemoved();
-            if (AddableConnectionEvent != null)
+            bool heard = card != null && card.RaiseRemoved();
+            if (!heard && AddableConnectionEvent != null)
                 AddableConnectionEvent(this, EventArgs.Empty);
         }
 

@@ -113,12 +113,14 @@ namespace Kies.Common.DeviceService
         }
 
         /// <summary>
-        /// Tells the pages that the card was taken out.
+        /// Tells the pages that the card was taken out; false when none listens.
         /// </summary>
-        internal void RaiseRemoved()
+        internal bool RaiseRemoved()
         {
-            if (OpenStateEvent != null)
-                OpenStateEvent(this, new DeviceConnectionEventArgs(DeviceConnectionErrorCode.InternalDiskRemoval));
+            if (OpenStateEvent == null)
+                return false;
+            OpenStateEvent(this, new DeviceConnectionEventArgs(DeviceConnectionErrorCode.InternalDiskRemoval));
+            return true;
         }
 
         /// <summary>
