@@ -1,8 +1,9 @@
 /*
  * Example library plug-in: the PC's music page, loaded from MusicManager.xml. It lists the music
- * files under the user's Music folder with their album art, and plays a double-clicked one
- * through the host's player, with the listed files as the play list. The media bar offers its Play-To list only on the pages
- * of the music, photo and video managers, which it knows by type name; this is the music one.
+ * files under the user's Music folder with their album art, and plays a double-clicked one through
+ * the host's player, with the listed files as the play list. The media bar offers its Play-To list
+ * only on the pages of the music, photo and video managers, which it knows by type name; this is
+ * the music one.
  */
 using System;
 using System.Data;

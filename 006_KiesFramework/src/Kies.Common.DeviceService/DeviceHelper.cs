@@ -238,10 +238,10 @@ namespace Kies.Common.DeviceService
         /// Copies files one by one with copy, which returns the copy's FileInfo_ or null when the
         /// target is there already. Each file is reported with eachStatus, the end with endStatus,
         /// the error of the last file that failed and that file (or the last file); a refused
-        /// protected file is kept for the end, so the pages tell of it. Copies to the
-        /// phone refuse a protected Windows Media file with DRM_ERROR and end with DownloadEnd;
-        /// a file that is there but cannot be copied to the PC is told with FILTERED, by which the
-        /// pages count failed copies (a file gone from the phone stays WRONG_PATH).
+        /// protected file is kept for the end, so the pages tell of it. Copies to the phone refuse
+        /// a protected Windows Media file with DRM_ERROR and end with DownloadEnd; a file that is
+        /// there but cannot be copied to the PC is told with FILTERED, by which the pages count
+        /// failed copies (a file gone from the phone stays WRONG_PATH).
         /// </summary>
         internal void CopyFiles(IEnumerable<string> sources, Func<string, FileInfo_> copy, bool toPhone, CallStatus eachStatus, CallStatus endStatus, ExecCallback callback, params DeviceOperation[] operations)
         {
