@@ -1,9 +1,9 @@
 /*
- * Kies.Common.AllShare.AllShareCenter: the list of targets the media bar can play to (Play To).
- * It holds the entry of this PC (IsDummy, selected at start), the entry that asks for a new search
- * (the media bar counts neither as a device) and one RendererDevice for each renderer found on
- * the network. The renderers are those of the stand-in network of stubs/MediaRenderer; they are
- * looked for when the centre is made and on each new search.
+ * Keeps the list of targets the media bar can play to (Play To). It holds the entry of this PC
+ * (IsDummy, selected at start), the entry that asks for a new search (the media bar counts neither
+ * as a device) and one RendererDevice for each renderer found on the network. The renderers are
+ * those of the stand-in network of stubs/MediaRenderer; they are looked for when the centre is
+ * made and on each new search.
  */
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 /*
- * Kies.Common.AllShare.AllShareDevice: an entry of AllShareCenter's target list that plays on this
- * PC: the PC itself (IsDummy) and the entry whose choice starts a new search. Playing sends the
- * file to the program's own player; the centre is told about every change of the play state.
+ * Plays on this PC for two entries of AllShareCenter's target list: the PC itself (IsDummy) and
+ * the entry whose choice starts a new search. Playing sends the file to the program's own player;
+ * the centre is told about every change of the play state.
  */
 using System;
 using Kies.Interface.AllShare;

@@ -1,8 +1,7 @@
 /*
- * Kies.Common.AllShare.RendererDevice: an entry of AllShareCenter's target list for a renderer on
- * the network (the stand-in renderer of stubs/MediaRenderer). Playing sends the file and the
- * second to start from to the renderer; the centre is told about every change of the renderer's
- * state.
+ * Plays on a renderer of the network (the stand-in renderer of stubs/MediaRenderer) for its entry
+ * in AllShareCenter's target list. Playing sends the file and the second to start from to the
+ * renderer; the centre is told about every change of the renderer's state.
  */
 using System;
 using Kies.Interface.AllShare;

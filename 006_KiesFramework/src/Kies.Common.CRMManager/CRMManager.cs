@@ -1,7 +1,7 @@
 /*
- * Kies.Common.CRMManager.CRMManager: records usage statistics (CRM) by posting each action to the
- * usage server. The server's address is the registry value CRMServerURL under
- * HKCU\Software\Quavilor\SUABnR2.0; while it is empty nothing is sent.
+ * Records usage statistics (CRM) by posting each action to the usage server. The server's address
+ * is the registry value CRMServerURL under HKCU\Software\Quavilor\SUABnR2.0; while it is empty
+ * nothing is sent.
  */
 using System;
 using System.Collections.Specialized;

@@ -1,7 +1,6 @@
 /*
- * Kies.Common.DBManager.DBManager: the program's core database. Each table is kept in memory as a
- * DataTable and stored as one XML file (schema and rows) in the database folder under the
- * user's application data.
+ * Holds the program's core database. Each table is kept in memory as a DataTable and stored as one
+ * XML file (schema and rows) in the database folder under the user's application data.
  */
 using System;
 using System.Collections.Generic;

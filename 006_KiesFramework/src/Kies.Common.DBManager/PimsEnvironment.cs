@@ -1,6 +1,6 @@
 /*
- * Kies.Common.DBManager.PimsEnvironment: places used by the personal-information (phonebook)
- * data. Phonebook pictures are unpacked into a temporary folder that the program deletes on exit.
+ * Names the places used by the personal-information (phonebook) data. Phonebook pictures are
+ * unpacked into a temporary folder that the program deletes on exit.
  */
 using System.IO;
 

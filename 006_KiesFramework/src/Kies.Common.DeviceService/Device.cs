@@ -1,9 +1,9 @@
 /*
- * Kies.Common.DeviceService.Device: a connected stand-in phone as the pages see it. What the phone
- * says about itself comes from its phone.ini (see stubs/DevicePhone); what it does not say is
- * taken from its folder. What the device service reports of it (its kind, how it is connected,
- * whether it is a placeholder) comes from the phone. Its memories are the phone's folder and,
- * while the card is in, the card folder.
+ * Stands for a connected stand-in phone as the pages see it. What the phone says about itself
+ * comes from its phone.ini (see stubs/DevicePhone); what it does not say is taken from its folder.
+ * What the device service reports of it (its kind, how it is connected, whether it is a
+ * placeholder) comes from the phone. Its memories are the phone's folder and, while the card is
+ * in, the card folder.
  */
 using System;
 using System.Collections.Generic;

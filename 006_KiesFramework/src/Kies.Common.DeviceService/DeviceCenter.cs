@@ -1,7 +1,7 @@
 /*
- * Kies.Common.DeviceService.DeviceCenter: the program's device centre. On top of the phones that
- * DeviceCenterBase follows, it watches the PC's optical drives for discs put in and taken out,
- * builds the memory menu of a device and hands a locally chosen firmware file to the phones.
+ * Runs the program's device centre. On top of the phones that DeviceCenterBase follows, it watches
+ * the PC's optical drives for discs put in and taken out, builds the memory menu of a device and
+ * hands a locally chosen firmware file to the phones.
  */
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

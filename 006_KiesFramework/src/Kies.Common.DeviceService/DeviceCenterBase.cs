@@ -1,9 +1,9 @@
 /*
- * Kies.Common.DeviceService.DeviceCenterBase: the part of the device centre that uses no WPF type.
- * It follows the device service (the stand-in in stubs/DevicePhone), keeps one DeviceHelper per
- * connected phone and raises the device events through the given context (the UI thread's in the
- * program, where the native service's events arrive), or on the service's thread without one.
- * The helpers report through the same context.
+ * Holds the part of the device centre that uses no WPF type. It follows the device service (the
+ * stand-in in stubs/DevicePhone), keeps one DeviceHelper per connected phone and raises the device
+ * events through the given context (the UI thread's in the program, where the native service's
+ * events arrive), or on the service's thread without one. The helpers report through the same
+ * context.
  */
 using System;
 using System.Collections.Generic;

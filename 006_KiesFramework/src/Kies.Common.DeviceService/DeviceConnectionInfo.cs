@@ -1,9 +1,8 @@
 /*
- * Kies.Common.DeviceService.DeviceConnectionInfo: one memory of a connected phone, reached as a
- * plain folder: the phone's folder (its internal memory) or the card folder in it (its external
- * memory); the connection mode it reports is the phone's. Its files are named by their full
- * paths, which start with Drive; their PUOID and object ID are the path below the memory's root,
- * written with '/'.
+ * Reaches one memory of a connected phone as a plain folder: the phone's folder (its internal
+ * memory) or the card folder in it (its external memory); the connection mode it reports is the
+ * phone's. Its files are named by their full paths, which start with Drive; their PUOID and object
+ * ID are the path below the memory's root, written with '/'.
  */
 using System;
 using System.Collections.Generic;

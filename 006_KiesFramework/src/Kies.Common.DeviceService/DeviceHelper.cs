@@ -1,9 +1,9 @@
 /*
- * Kies.Common.DeviceService.DeviceHelper: works on the files and playlists of one connected
- * stand-in phone (stubs/DevicePhone). Every job runs on a worker thread, after the jobs asked for
- * before it, and reports through its ExecCallback: each item as it is done, then the end of the
- * job. A file error ends a job with the error and the job's last status. Reports and file events
- * reach the pages through the UI thread's context, as the device service's do.
+ * Works on the files and playlists of one connected stand-in phone (stubs/DevicePhone). Every job
+ * runs on a worker thread, after the jobs asked for before it, and reports through its
+ * ExecCallback: each item as it is done, then the end of the job. A file error ends a job with the
+ * error and the job's last status. Reports and file events reach the pages through the UI thread's
+ * context, as the device service's do.
  */
 using System;
 using System.Collections.Generic;

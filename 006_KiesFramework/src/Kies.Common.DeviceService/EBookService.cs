@@ -1,7 +1,7 @@
 /*
- * Kies.Common.DeviceService.EBookService: the e-book data service of a stand-in phone. A scan
- * collects the phone's e-book files, as the first load does when no scan has run; Load hands their
- * list over as the MedialLibrary XML that the e-book page reads.
+ * Serves the e-book data of a stand-in phone. A scan collects the phone's e-book files, as the
+ * first load does when no scan has run; Load hands their list over as the MedialLibrary XML that
+ * the e-book page reads.
  */
 using System;
 using System.Collections.Generic;

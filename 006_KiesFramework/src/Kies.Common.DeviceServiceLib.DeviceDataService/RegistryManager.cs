@@ -1,7 +1,6 @@
 /*
- * Kies.Common.DeviceServiceLib.DeviceDataService.RegistryManager: the device service's own
- * settings, under HKEY_CURRENT_USER\Software\Quavilor\SUABnR\Connect (the key that also holds its
- * BETA switch).
+ * Reads the device service's own settings, under
+ * HKEY_CURRENT_USER\Software\Quavilor\SUABnR\Connect (the key that also holds its BETA switch).
  */
 using Microsoft.Win32;
 

@@ -1,6 +1,6 @@
 /*
- * Kies.Common.DeviceServiceLib.DeviceManagement.CoreWraper.WIN32Message: the window messages that
- * the program and its tray agent exchange. The tray agent uses the same values.
+ * Lists the window messages that the program and its tray agent exchange. The tray agent uses the
+ * same values.
  */
 namespace Kies.Common.DeviceServiceLib.DeviceManagement.CoreWraper
 {

@@ -1,7 +1,7 @@
 /*
- * Kies.Common.DeviceServiceLib.FileService.CoreWrapper.DevFileServiceWrapper: the program's side of
- * the device file service. The service runs outside the program and posts its notices to one
- * window of the program; it finds that window's handle in the setting EventWindow.
+ * Holds the program's side of the device file service. The service runs outside the program and
+ * posts its notices to one window of the program; it finds that window's handle in the setting
+ * EventWindow.
  */
 using System.Windows;
 using System.Windows.Interop;

@@ -1,6 +1,6 @@
 /*
- * Kies.Common.MainUI.CommonDialog: hands plug-ins the standard pickers. Each read gives a fresh
- * dialog, so a filter or a start folder set by one caller does not carry over to the next.
+ * Hands plug-ins the standard pickers. Each read gives a fresh dialog, so a filter or a start
+ * folder set by one caller does not carry over to the next.
  */
 using Kies.Interface.MainUI;
 

@@ -1,10 +1,10 @@
 /*
- * Kies.Common.MainUI.MenuControl: the main menu. Top-level categories (File, Edit, View, ...) and
- * their entries are made the first time a caller binds, shows, hides or renames them by name;
- * plug-ins then bind, unbind, show and hide entries by the localized names. A plain look-up
- * (GetSubMenu) makes nothing. Each entry keeps the name it was made with in Tag, so a caption
- * changed with ChangeDisplayMenuName is still found by that name. An entry without a plug-in
- * command carries ApplicationCommands.NotACommand, which can never execute.
+ * Keeps the main menu. Top-level categories (File, Edit, View, ...) and their entries are made the
+ * first time a caller binds, shows, hides or renames them by name; plug-ins then bind, unbind,
+ * show and hide entries by the localized names. A plain look-up (GetSubMenu) makes nothing. Each
+ * entry keeps the name it was made with in Tag, so a caption changed with ChangeDisplayMenuName is
+ * still found by that name. An entry without a plug-in command carries
+ * ApplicationCommands.NotACommand, which can never execute.
  */
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

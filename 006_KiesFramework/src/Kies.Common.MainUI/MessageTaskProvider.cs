@@ -1,7 +1,7 @@
 /*
- * Kies.Common.MainUI.MessageTaskProvider: a status-bar entry that carries a text instead of a
- * running job. ProgressManager.RegisterMessage keeps one of these; each new text goes into Title,
- * whose Updated event the status bar uses to bring the message back to the front.
+ * Carries a text in a status-bar entry instead of a running job. ProgressManager.RegisterMessage
+ * keeps one of these; each new text goes into Title, whose Updated event the status bar uses to
+ * bring the message back to the front.
  */
 using Kies.Interface.MainUI;
 

@@ -1,7 +1,7 @@
 /*
- * Kies.Common.MainUI.OpenFileDialog: the file picker that CommonDialog.OpenFileDlg hands out. It
- * wraps WPF's Microsoft.Win32.OpenFileDialog, owned by the main window; SetFilter builds the
- * filter from media types through the extension table of Kies.Common.Metadata.FileFormat.
+ * Serves as the file picker that CommonDialog.OpenFileDlg hands out. It wraps WPF's
+ * Microsoft.Win32.OpenFileDialog, owned by the main window; SetFilter builds the filter from media
+ * types through the extension table of Kies.Common.Metadata.FileFormat.
  */
 using System.Collections.Generic;
 using System.Windows;

@@ -1,7 +1,7 @@
 /*
- * Kies.Common.MainUI.OpenFolderDialog: the folder picker that CommonDialog.OpenFolderDlg hands
- * out. It is the shell's folder browser (SHBrowseForFolder), which WPF lacks, started on
- * SelectedPath and owned by the main window.
+ * Serves as the folder picker that CommonDialog.OpenFolderDlg hands out. It is the shell's folder
+ * browser (SHBrowseForFolder), which WPF lacks, started on SelectedPath and owned by the main
+ * window.
  */
 using System;
 using System.Runtime.InteropServices;

@@ -1,10 +1,9 @@
 /*
- * Kies.Common.MainUI.PlayerControl: the player that plug-ins and the media bar drive
- * (PluginHost.Player). It plays through the MediaPlayManager it is made with, moves through the
- * play list (in order or shuffled, with repeat of one item or of the list, going where the
- * manager says), keeps the texts, buttons, mute and volume the bar shows, and hands the video view
- * to the bar. The play events come from the play control in use, so their sender tells music from
- * video.
+ * Serves as the player that plug-ins and the media bar drive (PluginHost.Player). It plays through
+ * the MediaPlayManager it is made with, moves through the play list (in order or shuffled, with
+ * repeat of one item or of the list, going where the manager says), keeps the texts, buttons, mute
+ * and volume the bar shows, and hands the video view to the bar. The play events come from the
+ * play control in use, so their sender tells music from video.
  */
 using System;
 using System.Windows;

@@ -1,9 +1,8 @@
 /*
- * Kies.Common.MainUI.ProgressManager: keeps the background tasks that plug-ins register and tells
- * the status bar about each one coming and going (Registered / DeRegistered). Events are raised on
- * the dispatcher the manager was made with, because the status bar changes bound collections in
- * its handlers. Status messages share one message provider, which is registered once and then
- * only updated.
+ * Keeps the background tasks that plug-ins register and tells the status bar about each one coming
+ * and going (Registered / DeRegistered). Events are raised on the dispatcher the manager was made
+ * with, because the status bar changes bound collections in its handlers. Status messages share
+ * one message provider, which is registered once and then only updated.
  */
 using System;
 using System.Collections.Generic;

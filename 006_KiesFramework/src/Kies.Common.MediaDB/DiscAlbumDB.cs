@@ -1,6 +1,6 @@
 /*
- * Kies.Common.MediaDB.DiscAlbumDB: the PC library of disc albums (audio CDs), made by the host on
- * its core database (PluginHost.DiscAlbumDB). No job of the program reads or writes it.
+ * Holds the PC library of disc albums (audio CDs), made by the host on its core database
+ * (PluginHost.DiscAlbumDB). No job of the program reads or writes it.
  */
 using Kies.Interface.Database;
 

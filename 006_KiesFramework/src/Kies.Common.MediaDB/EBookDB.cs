@@ -1,6 +1,6 @@
 /*
- * Kies.Common.MediaDB.EBookDB: the PC library of e-books, made by the host on its core database
- * (PluginHost.EBookDB). No job of the program reads or writes it.
+ * Holds the PC library of e-books, made by the host on its core database (PluginHost.EBookDB). No
+ * job of the program reads or writes it.
  */
 using Kies.Interface.Database;
 

@@ -1,6 +1,6 @@
 /*
- * Kies.Common.MediaDB.MusicDB: the PC library of music, made by the host on its core database
- * (PluginHost.MusicDB). No job of the program reads or writes it.
+ * Holds the PC library of music, made by the host on its core database (PluginHost.MusicDB). No
+ * job of the program reads or writes it.
  */
 using Kies.Interface.Database;
 using Kies.Interface.Multimedia.Imaging;

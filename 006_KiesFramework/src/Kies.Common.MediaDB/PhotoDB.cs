@@ -1,6 +1,6 @@
 /*
- * Kies.Common.MediaDB.PhotoDB: the PC library of photos, made by the host on its core database
- * (PluginHost.PhotoDB). No job of the program reads or writes it.
+ * Holds the PC library of photos, made by the host on its core database (PluginHost.PhotoDB). No
+ * job of the program reads or writes it.
  */
 using Kies.Interface.Database;
 using Kies.Interface.Multimedia.Imaging;

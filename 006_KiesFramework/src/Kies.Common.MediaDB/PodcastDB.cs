@@ -1,6 +1,6 @@
 /*
- * Kies.Common.MediaDB.PodcastDB: the PC library of podcasts, made by the host on its core database
- * (PluginHost.PodcastDB). No job of the program reads or writes it.
+ * Holds the PC library of podcasts, made by the host on its core database (PluginHost.PodcastDB).
+ * No job of the program reads or writes it.
  */
 using Kies.Interface.Database;
 

@@ -1,6 +1,6 @@
 /*
- * Kies.Common.MediaDB.VideoDB: the PC library of videos, made by the host on its core database
- * (PluginHost.VideoDB). No job of the program reads or writes it.
+ * Holds the PC library of videos, made by the host on its core database (PluginHost.VideoDB). No
+ * job of the program reads or writes it.
  */
 using Kies.Interface.Database;
 using Kies.Interface.Multimedia.Imaging;

@@ -1,10 +1,10 @@
 /*
- * Kies.Common.MediaPlay.Video.VideoFullScreenView: the surface that shows the playing video, in
- * the main window or, on request, alone in a borderless window that fills the screen. It paints
- * the frames of the video adaptor's player, sizes them (fitted, original, half, double), shows the
- * captions of a SubRip file (.srt) lying next to the video, and in full screen keeps a progress
- * bar that fades when the mouse rests. Keys in full screen: Escape leaves, Space plays or pauses,
- * Left/Page Up and Right/Page Down run the previous/next actions the media bar hands over.
+ * Shows the playing video, in the main window or, on request, alone in a borderless window that
+ * fills the screen. It paints the frames of the video adaptor's player, sizes them (fitted,
+ * original, half, double), shows the captions of a SubRip file (.srt) lying next to the video, and
+ * in full screen keeps a progress bar that fades when the mouse rests. Keys in full screen: Escape
+ * leaves, Space plays or pauses, Left/Page Up and Right/Page Down run the previous/next actions
+ * the media bar hands over.
  */
 using System;
 using System.Collections.Generic;

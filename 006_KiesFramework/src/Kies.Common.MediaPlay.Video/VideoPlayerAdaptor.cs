@@ -1,7 +1,7 @@
 /*
- * Kies.Common.MediaPlay.Video.VideoPlayerAdaptor: the play control for video files. The main
- * window compares CurrentPlayControl.ToString() with this type's full name to show the video
- * view; the view paints the frames of this adaptor's player.
+ * Controls the playback of video files. The main window compares CurrentPlayControl.ToString()
+ * with this type's full name to show the video view; the view paints the frames of this adaptor's
+ * player.
  */
 using System.Windows;
 using System.Windows.Media;

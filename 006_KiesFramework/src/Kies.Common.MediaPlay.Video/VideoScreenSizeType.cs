@@ -1,6 +1,6 @@
 /*
- * Kies.Common.MediaPlay.Video.VideoScreenSizeType: how VideoFullScreenView sizes the video: fitted
- * to the view, or at its own size, half of it or twice it.
+ * Tells how VideoFullScreenView sizes the video: fitted to the view, or at its own size, half of
+ * it or twice it.
  */
 namespace Kies.Common.MediaPlay.Video
 {

@@ -1,11 +1,10 @@
 /*
- * Kies.Common.MediaPlay.AllSharePlayToAdaptor: the play control for files that play on a renderer
- * of the network (Play To). MediaPlayManager picks it while a renderer other than this PC is the
- * target of AllShareCenter. The file is opened here only to learn its length; the renderer is told
- * what to play and from which second. A pause stops the renderer and keeps the position, so the
- * next play goes on from there; the position is counted by the clock while the renderer plays. A
- * renderer that stops by itself has come to the end of the file. The main window knows this
- * control by its type name.
+ * Controls the playback of files that play on a renderer of the network (Play To).
+ * MediaPlayManager picks it while a renderer other than this PC is the target of AllShareCenter.
+ * The file is opened here only to learn its length; the renderer is told what to play and from
+ * which second. A pause stops the renderer and keeps the position, so the next play goes on from
+ * there; the position is counted by the clock while the renderer plays. A renderer that stops by
+ * itself has come to the end of the file. The main window knows this control by its type name.
  */
 using System;
 using System.Windows.Threading;

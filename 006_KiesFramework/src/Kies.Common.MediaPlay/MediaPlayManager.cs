@@ -1,10 +1,9 @@
 /*
- * Kies.Common.MediaPlay.MediaPlayManager: the playback engine behind the player bar. It keeps the
- * play list and the play state, says where the list goes next (by the repeat and the order),
- * picks the play control for each file (while a renderer of the
- * network is the Play-To target, the play-to adaptor; otherwise by its media type: video files
- * go to the video adaptor, everything else to the music adaptor) and passes the control's events
- * on, after noting the state they mean.
+ * Drives the playback behind the player bar. It keeps the play list and the play state, says where
+ * the list goes next (by the repeat and the order), picks the play control for each file (while a
+ * renderer of the network is the Play-To target, the play-to adaptor; otherwise by its media type:
+ * video files go to the video adaptor, everything else to the music adaptor) and passes the
+ * control's events on, after noting the state they mean.
  */
 using System;
 using System.Windows.Threading;

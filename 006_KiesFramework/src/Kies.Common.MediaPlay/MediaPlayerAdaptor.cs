@@ -1,10 +1,10 @@
 /*
- * Kies.Common.MediaPlay.MediaPlayerAdaptor: one play control over WPF's own player
- * (System.Windows.Media.MediaPlayer) for local files. The player lives on the dispatcher the
- * adaptor is made with; calls from other threads are run there. Every event names the adaptor
- * itself as its sender, and the main window tells music from video playback by the adaptor's type
- * name (BassPlayerAdaptor, Video.VideoPlayerAdaptor). AllSharePlayToAdaptor plays on a renderer
- * of the network instead, keeping only the opening of the file here.
+ * Controls the playback of local files through WPF's own player
+ * (System.Windows.Media.MediaPlayer). The player lives on the dispatcher the adaptor is made with;
+ * calls from other threads are run there. Every event names the adaptor itself as its sender, and
+ * the main window tells music from video playback by the adaptor's type name (BassPlayerAdaptor,
+ * Video.VideoPlayerAdaptor). AllSharePlayToAdaptor plays on a renderer of the network instead,
+ * keeping only the opening of the file here.
  */
 using System;
 using System.Windows.Media;

@@ -1,6 +1,6 @@
 /*
- * Kies.Common.MediaPlay.VideoEncoderManager: the host's video encoder service
- * (PluginHost.VideoEncoderManager), made for the plug-in host. No job of the program encodes video.
+ * Provides the host's video encoder service (PluginHost.VideoEncoderManager), made for the plug-in
+ * host. No job of the program encodes video.
  */
 using Kies.Interface.Framework;
 using Kies.Interface.Multimedia;

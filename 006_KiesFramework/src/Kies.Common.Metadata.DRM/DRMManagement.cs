@@ -1,6 +1,5 @@
 /*
- * Kies.Common.Metadata.DRM.DRMManagement: the host's DRM service; it hands out the DRM manager
- * that tells protected media files.
+ * Provides the host's DRM service; it hands out the DRM manager that tells protected media files.
  */
 using Kies.Interface.Multimedia;
 using Kies.Interface.Multimedia.DRM;

@@ -1,7 +1,7 @@
 /*
- * Kies.Common.Metadata.DRM.DRMManager: tells Windows Media DRM files (WMDRM). A Windows Media file
- * (ASF) is protected when its header holds a content encryption object. The program cannot look
- * into the Windows Media licence store, so a protected file is never reported as licensed.
+ * Tells Windows Media DRM files (WMDRM). A Windows Media file (ASF) is protected when its header
+ * holds a content encryption object. The program cannot look into the Windows Media licence store,
+ * so a protected file is never reported as licensed.
  */
 using System;
 using System.IO;

@@ -1,9 +1,8 @@
 /*
- * Kies.Common.Metadata.FileFormat: tells a file's media type from its extension. The same table
- * gives the extensions of a media type for the file pickers' filters; GetMediaKind gives the kind
- * of media that a contents type's page takes. Each type's name holds its extension (or the
- * spelling the host adapts, such as "JPEG"), since the host matches a device's format names
- * against the type names.
+ * Tells a file's media type from its extension. The same table gives the extensions of a media
+ * type for the file pickers' filters; GetMediaKind gives the kind of media that a contents type's
+ * page takes. Each type's name holds its extension (or the spelling the host adapts, such as
+ * "JPEG"), since the host matches a device's format names against the type names.
  */
 using System.Collections.Generic;
 using System.IO;

@@ -1,6 +1,6 @@
 /*
- * Kies.Common.Metadata.LyricsHelper: the lyrics service of the host (PluginHost.LyricsHelper),
- * made for the user's region (EnvironVar.Region). No job of the program asks it for lyrics.
+ * Provides the lyrics service of the host (PluginHost.LyricsHelper), made for the user's region
+ * (EnvironVar.Region). No job of the program asks it for lyrics.
  */
 using Kies.Interface.Multimedia.Metadata;
 

@@ -1,6 +1,5 @@
 /*
- * Kies.Common.Metadata.MediaFileInfo: the host's media file information service
- * (PluginHost.MediaFileInfo).
+ * Provides the host's media file information service (PluginHost.MediaFileInfo).
  */
 using Kies.Interface.Multimedia.Metadata;
 

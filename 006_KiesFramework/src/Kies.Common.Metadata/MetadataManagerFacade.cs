@@ -1,10 +1,10 @@
 /*
- * Kies.Common.Metadata.MetadataManagerFacade: the metadata of media files on the PC: name, size and
- * extension of every file; for music the tags (title, artist, album, genre, length, album art) and
- * for videos the length and picture size, read through TagLib#, and the thumbnail that Windows
- * Explorer shows (the shell's image factory); for pictures the size, resolution, shooting date and
- * a thumbnail through WPF's own image decoders. Metadata handed to SetMetadata is kept for the
- * file for as long as the program runs.
+ * Gives the metadata of media files on the PC: name, size and extension of every file; for music
+ * the tags (title, artist, album, genre, length, album art) and for videos the length and picture
+ * size, read through TagLib#, and the thumbnail that Windows Explorer shows (the shell's image
+ * factory); for pictures the size, resolution, shooting date and a thumbnail through WPF's own
+ * image decoders. Metadata handed to SetMetadata is kept for the file for as long as the program
+ * runs.
  */
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 /*
- * Kies.Common.StoreManager.StoreManager: passes a store's messages (the marketing page's event
- * that RemotingObj receives) to that store's plug-in, the one loaded in the host's sidebar tree,
- * and hands back the plug-in's answer.
+ * Passes a store's messages (the marketing page's event that RemotingObj receives) to that store's
+ * plug-in, the one loaded in the host's sidebar tree, and hands back the plug-in's answer.
  */
 using Kies.Interface.Framework;
 using Kies.Interface.StoreService;

@@ -1,8 +1,8 @@
 /*
- * Kies.Common.Util.ClipboardManager: the clipboard of device files. A copy over USB or WLAN
- * puts the files (path and memory) on the Windows clipboard as a DeviceMultimediaDataObject; an
- * MTP copy puts text starting with "Kies20_MTP" there and keeps the copied rows in SelectedItems.
- * The connections of the copied memories are kept for the paste.
+ * Keeps the clipboard of device files. A copy over USB or WLAN puts the files (path and memory) on
+ * the Windows clipboard as a DeviceMultimediaDataObject; an MTP copy puts text starting with
+ * "Kies20_MTP" there and keeps the copied rows in SelectedItems. The connections of the copied
+ * memories are kept for the paste.
  */
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 /*
- * Kies.Common.Util delegates: the events of WebDownloader.
+ * Declares the delegates of WebDownloader's events.
  */
 namespace Kies.Common.Util
 {

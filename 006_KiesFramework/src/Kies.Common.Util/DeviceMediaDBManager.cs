@@ -1,8 +1,8 @@
 /*
- * Kies.Common.Util.DeviceMediaDBManager: the PC-side cache of device media files (thumbnail,
- * metadata and the PC file a device file came from), so a device's list can be shown without
- * reading every file again. Its records live in the core database's "DeviceMediaFile" table,
- * keyed by (DeviceSpecificID, DeviceFilePath, DeviceMemType).
+ * Keeps the PC-side cache of device media files (thumbnail, metadata and the PC file a device file
+ * came from), so a device's list can be shown without reading every file again. Its records live
+ * in the core database's "DeviceMediaFile" table, keyed by (DeviceSpecificID, DeviceFilePath,
+ * DeviceMemType).
  */
 using System;
 using System.Data;

@@ -1,5 +1,5 @@
 /*
- * Kies.Common.Util.FileManager: file moves of the program's downloads and installs.
+ * Moves the files of the program's downloads and installs.
  */
 using System.IO;
 

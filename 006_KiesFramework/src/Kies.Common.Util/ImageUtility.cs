@@ -1,6 +1,5 @@
 /*
- * Kies.Common.Util.ImageUtility: the host's image helper, handed to the music, photo and video
- * databases.
+ * Provides the host's image helper, handed to the music, photo and video databases.
  */
 using Kies.Interface.Multimedia.Imaging;
 

@@ -1,8 +1,8 @@
 /*
- * Kies.Common.Util.KiesDragDropHelper: the drag and drop work that the plugins share. A press is
- * checked first (on an item of a list or tree, and inside the selection or not); a drag then
- * carries the dragged items' files as a file drop list, with the first item's thumbnail as its
- * image. Files dragged over a plugin are offered as a copy when the plugin can take them.
+ * Does the drag and drop work that the plugins share. A press is checked first (on an item of a
+ * list or tree, and inside the selection or not); a drag then carries the dragged items' files as
+ * a file drop list, with the first item's thumbnail as its image. Files dragged over a plugin are
+ * offered as a copy when the plugin can take them.
  */
 using System;
 using System.Collections;

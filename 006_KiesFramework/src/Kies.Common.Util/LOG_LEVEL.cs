@@ -1,6 +1,6 @@
 /*
- * Kies.Common.Util.LOG_LEVEL: the level of a log line. A line is written when its level is at
- * most RegistryManager.LogLevel.
+ * Names the level of a log line. A line is written when its level is at most
+ * RegistryManager.LogLevel.
  */
 namespace Kies.Common.Util
 {

@@ -1,6 +1,6 @@
 /*
- * Kies.Common.Util.LogManager: the host's log that plugins reach through IPluginHost.KiesLogger;
- * lines go to THNRLogger.
+ * Provides the host's log that plugins reach through IPluginHost.KiesLogger; lines go to
+ * THNRLogger.
  */
 using Kies.Interface.Util;
 

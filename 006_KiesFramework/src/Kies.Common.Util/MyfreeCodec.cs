@@ -1,6 +1,6 @@
 /*
- * Kies.Common.Util.MyfreeCodec: the media player's codec check. The media controller gives it the
- * plugin host it works through.
+ * Stands for the media player's codec check. The media controller gives it the plugin host it
+ * works through.
  */
 using Kies.Interface.Framework;
 using Kies.Interface.Util;

@@ -1,5 +1,5 @@
 /*
- * Kies.Common.Util.OBRARENLogger: another name of the program's log; lines go to THNRLogger.
+ * Gives the program's log another name; lines go to THNRLogger.
  */
 namespace Kies.Common.Util
 {

@@ -1,8 +1,7 @@
 /*
- * Kies.Common.Util.PerformanceTestClient: reports the start and the end of the device pages'
- * transfers and deletions to a performance test. Each event is a line in Performance.log beside
- * the program's log: the time, the event and its result (0 success, 1 failure), from which a test
- * run times the jobs.
+ * Reports the start and the end of the device pages' transfers and deletions to a performance
+ * test. Each event is a line in Performance.log beside the program's log: the time, the event and
+ * its result (0 success, 1 failure), from which a test run times the jobs.
  */
 using System;
 using System.IO;

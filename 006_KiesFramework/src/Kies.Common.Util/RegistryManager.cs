@@ -1,5 +1,5 @@
 /*
- * Kies.Common.Util.RegistryManager: the program's settings in the registry, under
+ * Reads and writes the program's settings in the registry, under
  * HKEY_CURRENT_USER\Software\Quavilor\SUABnR2.0. A sub-key of "" names that key itself; other
  * sub-keys (such as "Setting") lie under it. A missing value, or one that does not convert to the
  * asked type, reads as the given default.

@@ -1,8 +1,8 @@
 /*
- * Kies.Common.Util.THNRLogger: the program's log. Log appends a line with the time, the level and
- * the message to Log_Kies.log in Quavilor\SUABnR under the user's application data, the folder of
- * the exception log; lines above RegistryManager.LogLevel are left out. OutputDebugString writes
- * to the debug output (the trace listeners) instead, whatever the level.
+ * Writes the program's log. Log appends a line with the time, the level and the message to
+ * Log_Kies.log in Quavilor\SUABnR under the user's application data, the folder of the exception
+ * log; lines above RegistryManager.LogLevel are left out. OutputDebugString writes to the debug
+ * output (the trace listeners) instead, whatever the level.
  */
 using System;
 using System.Diagnostics;

@@ -1,8 +1,8 @@
 /*
- * Kies.Common.Util.WebDownloader: downloads the files of an add-on program (KiesAirMessage.exe)
- * into the install folder. The files are fetched one after another from the update server that
- * the setting ServerURL names, as <ServerURL>/<file name>, into a temporary folder; once all have
- * arrived they are moved into the install folder. Progress counts the bytes of all files so far.
+ * Downloads the files of an add-on program (KiesAirMessage.exe) into the install folder. The files
+ * are fetched one after another from the update server that the setting ServerURL names, as
+ * <ServerURL>/<file name>, into a temporary folder; once all have arrived they are moved into the
+ * install folder. Progress counts the bytes of all files so far.
  */
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 /*
- * Kies.Common.Util.Win32Api: the Windows calls that reach the program's other windows (the tray
- * agent, the slide show, the backup and restore program "SUABnR") by window messages.
+ * Declares the Windows calls that reach the program's other windows (the tray agent, the slide
+ * show, the backup and restore program "SUABnR") by window messages.
  */
 using System;
 using System.Runtime.InteropServices;

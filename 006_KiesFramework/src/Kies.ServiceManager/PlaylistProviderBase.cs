@@ -1,8 +1,8 @@
 /*
- * Kies.ServiceManager.PlaylistProviderBase: a play list over rows of a DataView, the base of the
- * plug-ins' play list providers. Each row is one item; its FilePath column is the file to play, and
- * the picture the media bar shows is a MusicThumbnail column's album art or an AlbumArtLocalPath
- * column's file, where the table has one. The player moves through the list with CurrentIndex.
+ * Serves a play list over rows of a DataView; it is the base of the plug-ins' play list providers.
+ * Each row is one item; its FilePath column is the file to play, and the picture the media bar
+ * shows is a MusicThumbnail column's album art or an AlbumArtLocalPath column's file, where the
+ * table has one. The player moves through the list with CurrentIndex.
  */
 using System;
 using System.Data;

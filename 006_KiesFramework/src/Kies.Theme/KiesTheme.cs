@@ -1,7 +1,6 @@
 /*
- * Kies.Theme.KiesTheme: the program's own (missing) theme table. Each theme maps to its resource
- * dictionary in the Kies.Theme assembly, which the main window loads into the application's
- * resources.
+ * Holds the program's own (missing) theme table. Each theme maps to its resource dictionary in the
+ * Kies.Theme assembly, which the main window loads into the application's resources.
  */
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 /*
- * Kies.Theme.Themes: the program's own (missing) list of look-and-feel themes the user can pick.
+ * Lists the program's own (missing) look-and-feel themes the user can pick.
  */
 namespace Kies.Theme
 {

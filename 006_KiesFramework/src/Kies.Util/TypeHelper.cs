@@ -1,6 +1,6 @@
 /*
- * Kies.Util.TypeHelper: names of members taken from expressions, so that a property-change
- * notice names its property without a string literal.
+ * Takes the names of members from expressions, so that a property-change notice names its property
+ * without a string literal.
  */
 using System;
 using System.Linq.Expressions;

@@ -1,6 +1,6 @@
 /*
- * Kies.UI.Controls.EditableTextBlock: a text that the user can edit in place, such as a playlist's
- * or a device's name in the sidebar.
+ * Shows a text that the user can edit in place, such as a playlist's or a device's name in the
+ * sidebar.
  */
 using System.Windows;
 using System.Windows.Controls;
