@@ -42,11 +42,41 @@ namespace Kies.Tests
             Assert.Equal(0, point.References);
         }
 
+        private void Events_OnDeviceDisconnect(string hardwareId)
+        {
+            _got.Add("IConnectionEvent " + hardwareId);
+        }
+
+        private void DispEvents_OnDeviceDisconnect(string hardwareId)
+        {
+            _got.Add("_IConnectionEvent " + hardwareId);
+        }
+
+        private void First_OnDeviceDisconnect(string hardwareId)
+        {
+            _got.Add("first");
+        }
+
+        private void Second_OnDeviceDisconnect(string hardwareId)
+        {
+            _got.Add("second");
+        }
+
+        private void DispFirst_OnDeviceDisconnect(string hardwareId)
+        {
+            _got.Add("dispFirst");
+        }
+
+        private void DispSecond_OnDeviceDisconnect(string hardwareId)
+        {
+            _got.Add("dispSecond");
+        }
+
         [Fact]
         public void Subscribing_AdvisesOnItsSourceInterface_AndTheHandlerGetsTheHardwareId()
         {
-            _events.OnDeviceDisconnect += id => _got.Add("IConnectionEvent " + id);
-            _dispEvents.OnDeviceDisconnect += id => _got.Add("_IConnectionEvent " + id);
+            _events.OnDeviceDisconnect += Events_OnDeviceDisconnect;
+            _dispEvents.OnDeviceDisconnect += DispEvents_OnDeviceDisconnect;
 
             Assert.Equal(new[] { EventIid, DispEventIid }, _server.Lookups);
             Disconnect(@"USB\VID_04E8");
@@ -56,15 +86,13 @@ namespace Kies.Tests
         [Fact]
         public void Unsubscribing_UnadvisesOnlyThatHandlersCookie()
         {
-            IConnectionEvent_OnDeviceDisconnectEventHandler first = id => _got.Add("first"), second = id => _got.Add("second");
-            _IConnectionEvent_OnDeviceDisconnectEventHandler dispFirst = id => _got.Add("dispFirst"), dispSecond = id => _got.Add("dispSecond");
-            _events.OnDeviceDisconnect += first;
-            _events.OnDeviceDisconnect += second;
-            _dispEvents.OnDeviceDisconnect += dispFirst;
-            _dispEvents.OnDeviceDisconnect += dispSecond;
+            _events.OnDeviceDisconnect += First_OnDeviceDisconnect;
+            _events.OnDeviceDisconnect += Second_OnDeviceDisconnect;
+            _dispEvents.OnDeviceDisconnect += DispFirst_OnDeviceDisconnect;
+            _dispEvents.OnDeviceDisconnect += DispSecond_OnDeviceDisconnect;
 
-            _events.OnDeviceDisconnect -= first;
-            _dispEvents.OnDeviceDisconnect -= dispFirst;
+            _events.OnDeviceDisconnect -= First_OnDeviceDisconnect;
+            _dispEvents.OnDeviceDisconnect -= DispFirst_OnDeviceDisconnect;
 
             Assert.Equal(new[] { 2 }, _server.Points[EventIid].Sinks.Keys);
             Assert.Equal(new[] { 2 }, _server.Points[DispEventIid].Sinks.Keys);
@@ -75,29 +103,27 @@ namespace Kies.Tests
         [Fact]
         public void RemovingTheLastHandler_ReleasesTheConnectionPoint_AndANewSubscriptionLooksItUpAgain()
         {
-            IConnectionEvent_OnDeviceDisconnectEventHandler handler = id => { };
-            _IConnectionEvent_OnDeviceDisconnectEventHandler dispHandler = id => { };
-            _events.OnDeviceDisconnect += handler;
-            _dispEvents.OnDeviceDisconnect += dispHandler;
+            _events.OnDeviceDisconnect += First_OnDeviceDisconnect;
+            _dispEvents.OnDeviceDisconnect += DispFirst_OnDeviceDisconnect;
 
-            _events.OnDeviceDisconnect -= handler;
-            _dispEvents.OnDeviceDisconnect -= dispHandler;
+            _events.OnDeviceDisconnect -= First_OnDeviceDisconnect;
+            _dispEvents.OnDeviceDisconnect -= DispFirst_OnDeviceDisconnect;
             AssertReleased(_server.Points[EventIid]);
             AssertReleased(_server.Points[DispEventIid]);
 
-            _events.OnDeviceDisconnect += id => _got.Add("again " + id);
-            _dispEvents.OnDeviceDisconnect += id => _got.Add("dispAgain " + id);
+            _events.OnDeviceDisconnect += Events_OnDeviceDisconnect;
+            _dispEvents.OnDeviceDisconnect += DispEvents_OnDeviceDisconnect;
             Assert.Equal(new[] { EventIid, DispEventIid, EventIid, DispEventIid }, _server.Lookups);
             Disconnect("id");
-            Assert.Equal(new[] { "again id", "dispAgain id" }, _got);
+            Assert.Equal(new[] { "IConnectionEvent id", "_IConnectionEvent id" }, _got);
         }
 
         [Fact]
         public void Dispose_UnadvisesEverySink_ThenReleasesTheConnectionPoint()
         {
-            _events.OnDeviceDisconnect += id => { };
-            _events.OnDeviceDisconnect += id => { };
-            _dispEvents.OnDeviceDisconnect += id => { };
+            _events.OnDeviceDisconnect += First_OnDeviceDisconnect;
+            _events.OnDeviceDisconnect += Second_OnDeviceDisconnect;
+            _dispEvents.OnDeviceDisconnect += DispFirst_OnDeviceDisconnect;
 
             ((IDisposable)_events).Dispose();
             ((IDisposable)_dispEvents).Dispose();

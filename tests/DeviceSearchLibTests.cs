@@ -26,13 +26,49 @@ namespace Kies.Tests
             _bluetooth = new _IBluetoothCWEvents_EventProvider(_server);
         }
 
+        private void Search_SearchDeviceEvent(SEARCHEDMEDIATYPE media, SEARCHEDDEVICETYPE type, SEARCHEDCONNECTIONSTATE state, SEARCHEDBTPAIRINGSTATE pairing,
+            string e, string f, int g, int h)
+        {
+            _got.Add(string.Join(" ", "device", (int)media, type, state, pairing, e, f, g, h));
+        }
+
+        private void Search_SearchCompleteEvent()
+        {
+            _got.Add("complete");
+        }
+
+        private void Search_SelectSmartPhone()
+        {
+            _got.Add("select");
+        }
+
+        private void Search_PairingCompleteEvent(int a)
+        {
+            _got.Add("paired " + a);
+        }
+
+        private void Bluetooth_InitTest(string a)
+        {
+            _got.Add("init " + a);
+        }
+
+        private void Bluetooth_EnumBT(string a)
+        {
+            _got.Add("enum " + a);
+        }
+
+        private void Bluetooth_BTError(string a)
+        {
+            _got.Add("error " + a);
+        }
+
         [Fact]
         public void SearchEvents_ReachOnlyTheirOwnHandlers_WithTheirArguments()
         {
-            _search.SearchDeviceEvent += (media, type, state, pairing, e, f, g, h) => _got.Add(string.Join(" ", "device", (int)media, type, state, pairing, e, f, g, h));
-            _search.SearchCompleteEvent += () => _got.Add("complete");
-            _search.SelectSmartPhone += () => _got.Add("select");
-            _search.PairingCompleteEvent += a => _got.Add("paired " + a);
+            _search.SearchDeviceEvent += Search_SearchDeviceEvent;
+            _search.SearchCompleteEvent += Search_SearchCompleteEvent;
+            _search.SelectSmartPhone += Search_SelectSmartPhone;
+            _search.PairingCompleteEvent += Search_PairingCompleteEvent;
 
             Assert.Equal(new[] { SearchIid }, _server.Lookups);
             ConnectionPoint point = _server.Points[SearchIid];
@@ -51,9 +87,9 @@ namespace Kies.Tests
         [Fact]
         public void BluetoothEvents_ReachOnlyTheirOwnHandlers_WithTheirArguments()
         {
-            _bluetooth.InitTest += a => _got.Add("init " + a);
-            _bluetooth.EnumBT += a => _got.Add("enum " + a);
-            _bluetooth.BTError += a => _got.Add("error " + a);
+            _bluetooth.InitTest += Bluetooth_InitTest;
+            _bluetooth.EnumBT += Bluetooth_EnumBT;
+            _bluetooth.BTError += Bluetooth_BTError;
 
             Assert.Equal(new[] { BluetoothIid }, _server.Lookups);
             ConnectionPoint point = _server.Points[BluetoothIid];
@@ -66,42 +102,35 @@ namespace Kies.Tests
         [Fact]
         public void RemovingEachHandler_UnadvisesItsCookie_AndTheLastReleasesTheConnectionPoint()
         {
-            _IDeviceSearchEvents_SearchDeviceEventEventHandler device = (media, type, state, pairing, e, f, g, h) => { };
-            _IDeviceSearchEvents_SearchCompleteEventEventHandler complete = () => { };
-            _IDeviceSearchEvents_SelectSmartPhoneEventHandler select = () => { };
-            _IDeviceSearchEvents_PairingCompleteEventEventHandler paired = a => { };
-            _search.SearchDeviceEvent += device;
-            _search.SearchCompleteEvent += complete;
-            _search.SelectSmartPhone += select;
-            _search.PairingCompleteEvent += paired;
+            _search.SearchDeviceEvent += Search_SearchDeviceEvent;
+            _search.SearchCompleteEvent += Search_SearchCompleteEvent;
+            _search.SelectSmartPhone += Search_SelectSmartPhone;
+            _search.PairingCompleteEvent += Search_PairingCompleteEvent;
             ConnectionPoint point = _server.Points[SearchIid];
 
-            _search.PairingCompleteEvent -= paired;
+            _search.PairingCompleteEvent -= Search_PairingCompleteEvent;
             Assert.Equal(new[] { 1, 2, 3 }, point.Sinks.Keys);
-            _search.SelectSmartPhone -= select;
+            _search.SelectSmartPhone -= Search_SelectSmartPhone;
             Assert.Equal(new[] { 1, 2 }, point.Sinks.Keys);
-            _search.SearchCompleteEvent -= complete;
+            _search.SearchCompleteEvent -= Search_SearchCompleteEvent;
             Assert.Equal(new[] { 1 }, point.Sinks.Keys);
-            _search.SearchDeviceEvent -= device;
+            _search.SearchDeviceEvent -= Search_SearchDeviceEvent;
             ConnectionManagerLibTests.AssertReleased(point);
         }
 
         [Fact]
         public void RemovingEachBluetoothHandler_UnadvisesItsCookie_AndTheLastReleasesTheConnectionPoint()
         {
-            _IBluetoothCWEvents_InitTestEventHandler init = a => { };
-            _IBluetoothCWEvents_EnumBTEventHandler enumerated = a => { };
-            _IBluetoothCWEvents_BTErrorEventHandler error = a => { };
-            _bluetooth.InitTest += init;
-            _bluetooth.EnumBT += enumerated;
-            _bluetooth.BTError += error;
+            _bluetooth.InitTest += Bluetooth_InitTest;
+            _bluetooth.EnumBT += Bluetooth_EnumBT;
+            _bluetooth.BTError += Bluetooth_BTError;
             ConnectionPoint point = _server.Points[BluetoothIid];
 
-            _bluetooth.BTError -= error;
+            _bluetooth.BTError -= Bluetooth_BTError;
             Assert.Equal(new[] { 1, 2 }, point.Sinks.Keys);
-            _bluetooth.EnumBT -= enumerated;
+            _bluetooth.EnumBT -= Bluetooth_EnumBT;
             Assert.Equal(new[] { 1 }, point.Sinks.Keys);
-            _bluetooth.InitTest -= init;
+            _bluetooth.InitTest -= Bluetooth_InitTest;
             ConnectionManagerLibTests.AssertReleased(point);
         }
     }

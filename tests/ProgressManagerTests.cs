@@ -41,14 +41,14 @@ namespace Kies.Tests
             manager.Registered += registered.Add;
 
             manager.RegisterMessage("first");
-            int updates = 0;
-            registered[0].Updated += (task) => updates++;
+            List<ITaskProvider> updated = new List<ITaskProvider>();
+            registered[0].Updated += updated.Add;
             manager.RegisterMessage("second");
 
             Assert.Single(registered);
             Assert.IsType<MessageTaskProvider>(registered[0]);
             Assert.Equal("second", registered[0].Title);
-            Assert.Equal(1, updates);
+            Assert.Single(updated);
         }
 
         [Fact]
@@ -58,13 +58,13 @@ namespace Kies.Tests
             List<ITaskProvider> deRegistered = new List<ITaskProvider>();
             manager.DeRegistered += deRegistered.Add;
             TaskProvider task = new TaskProvider();
-            bool aborted = false;
-            task.Aborted += (t) => aborted = true;
+            List<ITaskProvider> aborted = new List<ITaskProvider>();
+            task.Aborted += aborted.Add;
             manager.RegisterTask(task);
 
             manager.ShutDown();
 
-            Assert.True(aborted);
+            Assert.NotEmpty(aborted);
             Assert.Equal(new ITaskProvider[] { task }, deRegistered);
         }
     }

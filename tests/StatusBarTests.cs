@@ -43,7 +43,8 @@ namespace Kies.Tests
             TaskItemVM item = new TaskItemVM(task);
             List<TaskItemVM> aborted = new List<TaskItemVM>();
             item.Aborted += aborted.Add;
-            item.Completed += (vm) => { };
+            List<TaskItemVM> completed = new List<TaskItemVM>();
+            item.Completed += completed.Add;
 
             item.TaskCancelCommand_Execute();
             task.Complete();

@@ -32,7 +32,7 @@ namespace Kies.UI.Controls
             TextBlock errMessage = new TextBlock { TextWrapping = TextWrapping.Wrap, Margin = new Thickness(0, 0, 0, 8) };
             errMessage.SetBinding(TextBlock.TextProperty, new Binding("DownLoadingErrMessage"));
             Button cancel = new Button { Content = Res.MNU_Cancel, HorizontalAlignment = HorizontalAlignment.Right, MinWidth = 80 };
-            cancel.Click += delegate { Close(); };
+            cancel.Click += Cancel_Click;
             panel.Children.Add(message);
             panel.Children.Add(bar);
             panel.Children.Add(errMessage);
@@ -68,6 +68,11 @@ namespace Kies.UI.Controls
             {
                 _titleChange(title);
             }
+        }
+
+        private void Cancel_Click(object sender, RoutedEventArgs e)
+        {
+            Close();
         }
     }
 }

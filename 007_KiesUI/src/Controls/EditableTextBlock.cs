@@ -48,7 +48,7 @@ namespace Kies.UI.Controls
         public EditableTextBlock()
         {
             _textBox.KeyDown += TextBox_KeyDown;
-            _textBox.LostKeyboardFocus += delegate { IsInEditMode = false; };
+            _textBox.LostKeyboardFocus += TextBox_LostKeyboardFocus;
             _textBlock.Text = Text;
             Content = _textBlock;
         }
@@ -143,6 +143,11 @@ namespace Kies.UI.Controls
                 IsInEditMode = false;
                 e.Handled = true;
             }
+        }
+
+        private void TextBox_LostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
+        {
+            IsInEditMode = false;
         }
     }
 }

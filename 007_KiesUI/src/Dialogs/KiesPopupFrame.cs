@@ -58,66 +58,7 @@ namespace Kies.UI.Dialogs
                 frame.WindowStartupLocation = WindowStartupLocation.CenterScreen;
             }
 
-            bool closedByPopup = false;
-            bool closeButtonEnabled = isCloseButtonEnabled;
-            Close onClosed = null;
-            SetTitle onTitle = null;
-            SetXButtonEnable onXButton = null;
-            if (popup != null)
-            {
-                onClosed = delegate
-                {
-                    if (closedByPopup)
-                    {
-                        return;
-                    }
-                    closedByPopup = true;
-                    frame.Dispatcher.BeginInvoke(new System.Action(frame.Close));
-                };
-                onTitle = delegate(string newTitle)
-                {
-                    frame.Title = newTitle;
-                };
-                popup.Closed += onClosed;
-                popup.TitleChange += onTitle;
-            }
-            IPopupFrameXButton xButtonPopup = content as IPopupFrameXButton;
-            if (xButtonPopup != null)
-            {
-                onXButton = delegate(bool isEnabled)
-                {
-                    closeButtonEnabled = isEnabled;
-                };
-                xButtonPopup.XButtonEnabled += onXButton;
-            }
-
-            frame.Closing += delegate(object sender, CancelEventArgs e)
-            {
-                if (!closedByPopup && popup != null)
-                {
-                    if (!closeButtonEnabled)
-                    {
-                        e.Cancel = true;
-                        return;
-                    }
-                    closedByPopup = true;
-                    popup.Close();
-                }
-            };
-            frame.Closed += delegate
-            {
-                _kiesPopupFrameCount--;
-                if (popup != null)
-                {
-                    popup.Closed -= onClosed;
-                    popup.TitleChange -= onTitle;
-                }
-                if (xButtonPopup != null)
-                {
-                    xButtonPopup.XButtonEnabled -= onXButton;
-                }
-                frame.Content = null;
-            };
+            new FrameHandlers(frame, popup, content as IPopupFrameXButton, isCloseButtonEnabled);
 
             _kiesPopupFrameCount++;
             if (isModeless)
@@ -127,6 +68,88 @@ namespace Kies.UI.Dialogs
             }
             frame.ShowDialog();
             return popup != null ? (bool?)popup.DialogResult : null;
+        }
+
+        /// <summary>
+        /// The handlers of one shown frame: the popup closes the frame or changes its title, an
+        /// IPopupFrameXButton popup enables or disables the close button, and the window's close
+        /// button asks the popup to close itself. They are all taken off when the frame has closed.
+        /// </summary>
+        private class FrameHandlers
+        {
+            private readonly Window _frame;
+            private readonly IPopupFrame _popup;
+            private readonly IPopupFrameXButton _xButtonPopup;
+            private bool _closedByPopup;
+            private bool _closeButtonEnabled;
+
+            public FrameHandlers(Window frame, IPopupFrame popup, IPopupFrameXButton xButtonPopup, bool isCloseButtonEnabled)
+            {
+                _frame = frame;
+                _popup = popup;
+                _xButtonPopup = xButtonPopup;
+                _closeButtonEnabled = isCloseButtonEnabled;
+                if (popup != null)
+                {
+                    popup.Closed += Popup_Closed;
+                    popup.TitleChange += Popup_TitleChange;
+                }
+                if (xButtonPopup != null)
+                {
+                    xButtonPopup.XButtonEnabled += XButtonPopup_XButtonEnabled;
+                }
+                frame.Closing += Frame_Closing;
+                frame.Closed += Frame_Closed;
+            }
+
+            private void Popup_Closed()
+            {
+                if (_closedByPopup)
+                {
+                    return;
+                }
+                _closedByPopup = true;
+                _frame.Dispatcher.BeginInvoke(new System.Action(_frame.Close));
+            }
+
+            private void Popup_TitleChange(string newTitle)
+            {
+                _frame.Title = newTitle;
+            }
+
+            private void XButtonPopup_XButtonEnabled(bool isEnabled)
+            {
+                _closeButtonEnabled = isEnabled;
+            }
+
+            private void Frame_Closing(object sender, CancelEventArgs e)
+            {
+                if (!_closedByPopup && _popup != null)
+                {
+                    if (!_closeButtonEnabled)
+                    {
+                        e.Cancel = true;
+                        return;
+                    }
+                    _closedByPopup = true;
+                    _popup.Close();
+                }
+            }
+
+            private void Frame_Closed(object sender, System.EventArgs e)
+            {
+                _kiesPopupFrameCount--;
+                if (_popup != null)
+                {
+                    _popup.Closed -= Popup_Closed;
+                    _popup.TitleChange -= Popup_TitleChange;
+                }
+                if (_xButtonPopup != null)
+                {
+                    _xButtonPopup.XButtonEnabled -= XButtonPopup_XButtonEnabled;
+                }
+                _frame.Content = null;
+            }
         }
     }
 }
