@@ -73,7 +73,7 @@ namespace Kies.Tests
         }
 
         [Fact]
-        public void Subscribing_AdvisesOnItsSourceInterface_AndTheHandlerGetsTheHardwareId()
+        public void SubscribingAdvisesOnItsSourceInterfaceAndTheHandlerGetsTheHardwareId()
         {
             _events.OnDeviceDisconnect += Events_OnDeviceDisconnect;
             _dispEvents.OnDeviceDisconnect += DispEvents_OnDeviceDisconnect;
@@ -84,7 +84,7 @@ namespace Kies.Tests
         }
 
         [Fact]
-        public void Unsubscribing_UnadvisesOnlyThatHandlersCookie()
+        public void UnsubscribingUnadvisesOnlyThatHandlersCookie()
         {
             _events.OnDeviceDisconnect += First_OnDeviceDisconnect;
             _events.OnDeviceDisconnect += Second_OnDeviceDisconnect;
@@ -101,7 +101,7 @@ namespace Kies.Tests
         }
 
         [Fact]
-        public void RemovingTheLastHandler_ReleasesTheConnectionPoint_AndANewSubscriptionLooksItUpAgain()
+        public void RemovingTheLastHandlerReleasesTheConnectionPointAndANewSubscriptionLooksItUpAgain()
         {
             _events.OnDeviceDisconnect += First_OnDeviceDisconnect;
             _dispEvents.OnDeviceDisconnect += DispFirst_OnDeviceDisconnect;
@@ -119,7 +119,7 @@ namespace Kies.Tests
         }
 
         [Fact]
-        public void Dispose_UnadvisesEverySink_ThenReleasesTheConnectionPoint()
+        public void DisposeUnadvisesEverySinkThenReleasesTheConnectionPoint()
         {
             _events.OnDeviceDisconnect += First_OnDeviceDisconnect;
             _events.OnDeviceDisconnect += Second_OnDeviceDisconnect;

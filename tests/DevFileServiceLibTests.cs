@@ -66,8 +66,8 @@ namespace Kies.Tests
             return p.ParameterType == typeof(string) ? "s" + p.Position : p.ParameterType == typeof(uint) ? (object)(uint)(p.Position + 10) : null;
         }
 
-        [Theory, MemberData(nameof(Sources))]
-        public void EachNotification_ReachesOnlyItsOwnHandler_WithItsArguments(Type eventInterface, Guid iid)
+        [Theory, MemberData("Sources")]
+        public void EachNotificationReachesOnlyItsOwnHandlerWithItsArguments(Type eventInterface, Guid iid)
         {
             EventInfo[] events;
             Delegate[] handlers;
@@ -85,8 +85,8 @@ namespace Kies.Tests
             Assert.Equal(expected, _got);
         }
 
-        [Theory, MemberData(nameof(Sources))]
-        public void RemovingEachHandler_UnadvisesItsCookie_AndTheLastReleasesTheConnectionPoint(Type eventInterface, Guid iid)
+        [Theory, MemberData("Sources")]
+        public void RemovingEachHandlerUnadvisesItsCookieAndTheLastReleasesTheConnectionPoint(Type eventInterface, Guid iid)
         {
             EventInfo[] events;
             Delegate[] handlers;
@@ -101,8 +101,8 @@ namespace Kies.Tests
             ConnectionManagerLibTests.AssertReleased(_server.Points[iid]);
         }
 
-        [Theory, MemberData(nameof(Sources))]
-        public void Dispose_UnadvisesEverySink_ThenReleasesTheConnectionPoint(Type eventInterface, Guid iid)
+        [Theory, MemberData("Sources")]
+        public void DisposeUnadvisesEverySinkThenReleasesTheConnectionPoint(Type eventInterface, Guid iid)
         {
             EventInfo[] events;
             Delegate[] handlers;

@@ -63,7 +63,7 @@ namespace Kies.Tests
         }
 
         [Fact]
-        public void SearchEvents_ReachOnlyTheirOwnHandlers_WithTheirArguments()
+        public void SearchEventsReachOnlyTheirOwnHandlersWithTheirArguments()
         {
             _search.SearchDeviceEvent += Search_SearchDeviceEvent;
             _search.SearchCompleteEvent += Search_SearchCompleteEvent;
@@ -85,7 +85,7 @@ namespace Kies.Tests
         }
 
         [Fact]
-        public void BluetoothEvents_ReachOnlyTheirOwnHandlers_WithTheirArguments()
+        public void BluetoothEventsReachOnlyTheirOwnHandlersWithTheirArguments()
         {
             _bluetooth.InitTest += Bluetooth_InitTest;
             _bluetooth.EnumBT += Bluetooth_EnumBT;
@@ -100,7 +100,7 @@ namespace Kies.Tests
         }
 
         [Fact]
-        public void RemovingEachHandler_UnadvisesItsCookie_AndTheLastReleasesTheConnectionPoint()
+        public void RemovingEachHandlerUnadvisesItsCookieAndTheLastReleasesTheConnectionPoint()
         {
             _search.SearchDeviceEvent += Search_SearchDeviceEvent;
             _search.SearchCompleteEvent += Search_SearchCompleteEvent;
@@ -119,7 +119,7 @@ namespace Kies.Tests
         }
 
         [Fact]
-        public void RemovingEachBluetoothHandler_UnadvisesItsCookie_AndTheLastReleasesTheConnectionPoint()
+        public void RemovingEachBluetoothHandlerUnadvisesItsCookieAndTheLastReleasesTheConnectionPoint()
         {
             _bluetooth.InitTest += Bluetooth_InitTest;
             _bluetooth.EnumBT += Bluetooth_EnumBT;

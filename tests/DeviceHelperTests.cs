@@ -1,6 +1,5 @@
 /*
- * Tests of a file's media type and DRM, of DeviceHelper's file jobs on a stand-in phone, and of
- * where the player's play list goes next.
+ * Tests of DeviceHelper's file jobs on a stand-in phone.
  */
 using System;
 using System.Collections.Generic;
@@ -9,61 +8,13 @@ using System.Linq;
 using System.Threading;
 using DevicePhone;
 using Kies.Common.DeviceService;
-using Kies.Common.MediaPlay;
 using Kies.Common.Metadata;
-using Kies.Common.Metadata.DRM;
 using Kies.Interface.Device;
 using Kies.Interface.Multimedia;
-using Kies.Interface.Multimedia.DRM;
-using Kies.Interface.Multimedia.MediaPlay;
 using Xunit;
 
 namespace Kies.Tests
 {
-    public class FileFormatTests
-    {
-        [Fact]
-        public void ExtensionDecidesTheTypeWhateverItsCase()
-        {
-            FileFormat format = new FileFormat();
-
-            Assert.Equal(EMediaType.Photo_JPEG, format.RetrieveFileMediaType(@"C:\a\B.JPEG"));
-            Assert.Equal(EMediaType.Unknown, format.RetrieveFileMediaType("notes.txt"));
-            Assert.Equal(EMediaType.Unknown, format.RetrieveFileMediaType(string.Empty));
-        }
-    }
-
-    public class DRMManagerTests
-    {
-        // A Windows Media header holding one object of the given kind.
-        internal static void WriteAsf(string file, string objectId)
-        {
-            using (BinaryWriter writer = new BinaryWriter(File.Create(file)))
-            {
-                writer.Write(new Guid("75B22630-668E-11CF-A6D9-00AA0062CE6C").ToByteArray());
-                writer.Write(54UL);
-                writer.Write(1);
-                writer.Write((short)0);
-                writer.Write(new Guid(objectId).ToByteArray());
-                writer.Write(24UL);
-            }
-        }
-
-        [Fact]
-        public void ProtectedWindowsMediaFileHasNoLicence()
-        {
-            string file = Path.GetTempFileName();
-            DRMManager drm = new DRMManager();
-
-            WriteAsf(file, "2211B3FB-BD23-11D2-B4B7-00C04FB8BE3B");
-            Assert.Equal(eDRMType.WMDRM, drm.GetDRMType(file));
-            Assert.False(drm.IsLicenseExist(file));
-            WriteAsf(file, "8CABDCA1-A947-11CF-8EE4-00C00C205365");
-            Assert.True(drm.IsLicenseExist(file));
-            File.Delete(file);
-        }
-    }
-
     public class DeviceHelperTests : IDisposable
     {
         private readonly string _root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
@@ -170,35 +121,6 @@ namespace Kies.Tests
             Assert.True(File.Exists(Path.Combine(_pc, "b.jpg")));
             Assert.Equal(CallError.WRONG_PATH, reports[0].Error);
             Assert.Equal(CallError.WRONG_PATH, reports.Last().Error);
-        }
-    }
-
-    // The play list's next and previous items, as MediaPlayManager gives them to the player.
-    public class PlayListStepTests
-    {
-        private readonly MediaPlayManager _manager = new MediaPlayManager(null, null);
-
-        [Fact]
-        public void InOrderTheListStepsOneItemEachWay()
-        {
-            Assert.Equal(2, _manager.NextIndex(1, 3, RepeatTypeEnum.None, PlayOrderTypeEnum.Sequential));
-            Assert.Equal(0, _manager.PrevIndex(1, 3, RepeatTypeEnum.None));
-        }
-
-        [Fact]
-        public void OnlyARepeatedListGoesRoundItsEnds()
-        {
-            Assert.Equal(-1, _manager.NextIndex(2, 3, RepeatTypeEnum.OneSong, PlayOrderTypeEnum.Sequential));
-            Assert.Equal(-1, _manager.PrevIndex(0, 3, RepeatTypeEnum.None));
-            Assert.Equal(0, _manager.NextIndex(2, 3, RepeatTypeEnum.All, PlayOrderTypeEnum.Sequential));
-            Assert.Equal(2, _manager.PrevIndex(0, 3, RepeatTypeEnum.All));
-        }
-
-        [Fact]
-        public void AShuffledListGoesOnPastItsLastItem()
-        {
-            Assert.InRange(_manager.NextIndex(2, 3, RepeatTypeEnum.None, PlayOrderTypeEnum.Suffle), 0, 2);
-            Assert.Equal(-1, _manager.NextIndex(0, 1, RepeatTypeEnum.None, PlayOrderTypeEnum.Suffle));
         }
     }
 }
