@@ -30,6 +30,8 @@ namespace MediaRenderer
 
         private DateTime _startedAt;
 
+        private double _volume = 0.5;
+
         public StandInRenderer(string folder)
         {
             Folder = folder;
@@ -62,6 +64,22 @@ namespace MediaRenderer
         }
 
         /// <summary>
+        /// How loud it plays, from 0 to 1; kept for the files sent later.
+        /// </summary>
+        public double Volume
+        {
+            get { return _volume; }
+            set
+            {
+                _volume = value;
+                if (_player != null)
+                {
+                    _player.Volume = value;
+                }
+            }
+        }
+
+        /// <summary>
         /// Plays the file from the given position; what played before is dropped.
         /// </summary>
         public void Play(string path, TimeSpan position)
@@ -69,9 +87,10 @@ namespace MediaRenderer
             if (_player == null)
             {
                 _player = new MediaPlayer();
-                _player.MediaOpened += (s, e) => _player.Position = _startPosition;
-                _player.MediaEnded += (s, e) => SetState(RendererState.Stopped);
-                _player.MediaFailed += (s, e) => SetState(RendererState.Stopped);
+                _player.MediaOpened += Player_MediaOpened;
+                _player.MediaEnded += Player_MediaEnded;
+                _player.MediaFailed += Player_MediaFailed;
+                _player.Volume = _volume;
             }
 
             _startPosition = position;
@@ -89,6 +108,21 @@ namespace MediaRenderer
                 _player.Stop();
                 _player.Close();
             }
+            SetState(RendererState.Stopped);
+        }
+
+        private void Player_MediaOpened(object sender, EventArgs e)
+        {
+            _player.Position = _startPosition;
+        }
+
+        private void Player_MediaEnded(object sender, EventArgs e)
+        {
+            SetState(RendererState.Stopped);
+        }
+
+        private void Player_MediaFailed(object sender, ExceptionEventArgs e)
+        {
             SetState(RendererState.Stopped);
         }
 

@@ -2259,7 +2259,7 @@ namespace Kies.MainFrame {
                         if (VolumePosition > 0)
                             _prevVolume = VolumePosition;
 
-                        Player.Volume = 0;
+                        Player.Volume = (!_IsMute) ? 0 : _prevVolume;
 
                         VolumePosition = 0;
 

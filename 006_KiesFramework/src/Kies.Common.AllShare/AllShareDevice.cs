@@ -42,6 +42,12 @@ namespace Kies.Common.AllShare
         {
             get { return _host.Player.CurrentPlayControl.Current; }
         }
+
+        public double Volume
+        {
+            get { return _host.Player.Volume; }
+            set { _host.Player.Volume = value; }
+        }
         #endregion
 
         #region Methods

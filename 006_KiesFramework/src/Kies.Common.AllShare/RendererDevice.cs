@@ -66,6 +66,12 @@ namespace Kies.Common.AllShare
         {
             get { return _renderer.Position; }
         }
+
+        public double Volume
+        {
+            get { return _renderer.Volume; }
+            set { _renderer.Volume = value; }
+        }
         #endregion
 
         #region Methods

@@ -358,11 +358,17 @@ namespace Kies.Common.MainUI
         }
 
         /// <summary>
-        /// Starts the open file as it is, without looking at the play list.
+        /// Starts the open file as it is, without looking at the play list. Its name is shown
+        /// again when the bar cleared it at the file's end or when the manager opened the file
+        /// again in another play control (music handed back from a renderer).
         /// </summary>
         public void BasePlay()
         {
             _manager.Play();
+            if (Source != null && string.IsNullOrEmpty(DisplayMessageMain))
+            {
+                DisplayMessageMain = System.IO.Path.GetFileNameWithoutExtension(Source);
+            }
         }
 
         /// <summary>
@@ -488,8 +494,9 @@ namespace Kies.Common.MainUI
 
         /// <summary>
         /// At the end of a file: the same file again when one item repeats, else the next item
-        /// when the list goes on. This runs after every listener has seen the end, so the media
-        /// bar still sees the ended item in its own Ended handler.
+        /// when the list goes on, else a stop, so that the bar clears its play state. This runs
+        /// after every listener has seen the end, so the media bar still sees the ended item in
+        /// its own Ended handler.
         /// </summary>
         private void Manager_Ended(IMediaPlayControl control)
         {
@@ -509,6 +516,10 @@ namespace Kies.Common.MainUI
             else if (IsNextPlayItem())
             {
                 PlayNext();
+            }
+            else
+            {
+                Stop();
             }
         }
 

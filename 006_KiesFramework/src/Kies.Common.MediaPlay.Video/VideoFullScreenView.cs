@@ -82,7 +82,7 @@ namespace Kies.Common.MediaPlay.Video
             Content = _root;
 
             _captionTimer.Interval = TimeSpan.FromMilliseconds(200);
-            _captionTimer.Tick += (s, e) => ShowCaption(_videoPlayer.Current);
+            _captionTimer.Tick += CaptionTimer_Tick;
         }
 
         #region Set-up
@@ -94,7 +94,12 @@ namespace Kies.Common.MediaPlay.Video
         {
             _videoPlayer = videoPlayer;
             _videoSurface.Fill = new DrawingBrush(videoPlayer.CreateDrawing()) { Stretch = Stretch.Fill };
-            videoPlayer.PlayStarted += (c) => Dispatcher.BeginInvoke((Action)UpdateVideoSize);
+            videoPlayer.PlayStarted += VideoPlayer_PlayStarted;
+        }
+
+        private void VideoPlayer_PlayStarted(IMediaPlayControl control)
+        {
+            Dispatcher.BeginInvoke((Action)UpdateVideoSize);
         }
 
         public void SetPluginHost(IPluginHost host)
@@ -182,7 +187,7 @@ namespace Kies.Common.MediaPlay.Video
             };
             _fullScreenWindow.KeyDown += FullScreenWindow_KeyDown;
             _fullScreenWindow.MouseMove += FullScreenWindow_MouseMove;
-            _fullScreenWindow.MouseDoubleClick += (s, e) => CloseFullScreen();
+            _fullScreenWindow.MouseDoubleClick += FullScreenWindow_MouseDoubleClick;
             _fullScreenWindow.Closed += FullScreenWindow_Closed;
 
             _progressBar.Visibility = Visibility.Visible;
@@ -265,6 +270,11 @@ namespace Kies.Common.MediaPlay.Video
                 _progressBar.Maximum = _host.Player.Total.TotalSeconds;
             }
             _progressBar.Value = seconds;
+        }
+
+        private void FullScreenWindow_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            CloseFullScreen();
         }
 
         private void FullScreenWindow_MouseMove(object sender, MouseEventArgs e)
@@ -358,6 +368,11 @@ namespace Kies.Common.MediaPlay.Video
         public void CaptionSeek(long ticks)
         {
             ShowCaption(new TimeSpan(ticks));
+        }
+
+        private void CaptionTimer_Tick(object sender, EventArgs e)
+        {
+            ShowCaption(_videoPlayer.Current);
         }
 
         private void ShowCaption(TimeSpan position)

@@ -37,6 +37,22 @@ namespace Kies.Common.MediaPlay
         {
             get { return _isPlaying ? _position + (DateTime.Now - _playedAt) : _position; }
         }
+
+        /// <summary>
+        /// Kept here and handed to the renderer while it plays and at each play.
+        /// </summary>
+        public override double Volume
+        {
+            get { return base.Volume; }
+            set
+            {
+                base.Volume = value;
+                if (_isPlaying)
+                {
+                    _device.Volume = value;
+                }
+            }
+        }
         #endregion
 
         #region Playback
@@ -54,6 +70,7 @@ namespace Kies.Common.MediaPlay
         public override void Play()
         {
             _device = _center.CurrentSelectedDevice;
+            _device.Volume = base.Volume;
             if (_device.CurrentMediaPath != Source || _device.PlayState != AllShareState.PLAY)
             {
                 _device.PlayNSeek(Source, (long)_position.TotalSeconds, new AllShareMusicMetaData());

@@ -303,20 +303,52 @@ namespace Kies.Common.MediaPlay
 
         private void Hook(MediaPlayerAdaptor control)
         {
-            control.Played += (c) => OnStateEvent(c, PlayStates.Playing, Played);
-            control.Paused += (c) => OnStateEvent(c, PlayStates.Paused, Paused);
-            control.Stopped += (c) => OnStateEvent(c, PlayStates.UNKNOWN, Stopped);
-            control.Ended += (c) => OnStateEvent(c, PlayStates.UNKNOWN, Ended);
-            control.Closed += (c) => OnStateEvent(c, PlayStates.UNKNOWN, Closed);
-            control.PlayStarted += (c) => OnStateEvent(c, State, PlayStarted);
-            control.Failed += (c, e) =>
+            control.Played += Control_Played;
+            control.Paused += Control_Paused;
+            control.Stopped += Control_Stopped;
+            control.Ended += Control_Ended;
+            control.Closed += Control_Closed;
+            control.PlayStarted += Control_PlayStarted;
+            control.Failed += Control_Failed;
+        }
+
+        private void Control_Played(IMediaPlayControl control)
+        {
+            OnStateEvent(control, PlayStates.Playing, Played);
+        }
+
+        private void Control_Paused(IMediaPlayControl control)
+        {
+            OnStateEvent(control, PlayStates.Paused, Paused);
+        }
+
+        private void Control_Stopped(IMediaPlayControl control)
+        {
+            OnStateEvent(control, PlayStates.UNKNOWN, Stopped);
+        }
+
+        private void Control_Ended(IMediaPlayControl control)
+        {
+            OnStateEvent(control, PlayStates.UNKNOWN, Ended);
+        }
+
+        private void Control_Closed(IMediaPlayControl control)
+        {
+            OnStateEvent(control, PlayStates.UNKNOWN, Closed);
+        }
+
+        private void Control_PlayStarted(IMediaPlayControl control)
+        {
+            OnStateEvent(control, State, PlayStarted);
+        }
+
+        private void Control_Failed(IMediaPlayControl control, Exception e)
+        {
+            State = PlayStates.UNKNOWN;
+            if (Failed != null)
             {
-                State = PlayStates.UNKNOWN;
-                if (Failed != null)
-                {
-                    Failed(c, e);
-                }
-            };
+                Failed(control, e);
+            }
         }
 
         private void OnStateEvent(IMediaPlayControl control, PlayStates state, Action<IMediaPlayControl> handler)

@@ -54,7 +54,7 @@ namespace Kies.Common.MediaPlay
             get { return Invoke(() => _player.NaturalDuration.HasTimeSpan ? _player.NaturalDuration.TimeSpan : TimeSpan.Zero); }
         }
 
-        public double Volume
+        public virtual double Volume
         {
             get { return Invoke(() => _player.Volume); }
             set { Invoke(() => _player.Volume = value); }
@@ -73,20 +73,9 @@ namespace Kies.Common.MediaPlay
             Invoke(() =>
             {
                 _player = new MediaPlayer();
-                _player.MediaOpened += (s, e) => Raise(PlayStarted);
-                _player.MediaEnded += (s, e) =>
-                {
-                    // Rewound, so that the next Play starts the file over.
-                    _player.Stop();
-                    Raise(Ended);
-                };
-                _player.MediaFailed += (s, e) =>
-                {
-                    if (Failed != null)
-                    {
-                        Failed(this, e.ErrorException);
-                    }
-                };
+                _player.MediaOpened += Player_MediaOpened;
+                _player.MediaEnded += Player_MediaEnded;
+                _player.MediaFailed += Player_MediaFailed;
                 return _player;
             });
         }
@@ -164,6 +153,26 @@ namespace Kies.Common.MediaPlay
         #endregion
 
         #region Private
+        private void Player_MediaOpened(object sender, EventArgs e)
+        {
+            Raise(PlayStarted);
+        }
+
+        private void Player_MediaEnded(object sender, EventArgs e)
+        {
+            // Rewound, so that the next Play starts the file over.
+            _player.Stop();
+            Raise(Ended);
+        }
+
+        private void Player_MediaFailed(object sender, ExceptionEventArgs e)
+        {
+            if (Failed != null)
+            {
+                Failed(this, e.ErrorException);
+            }
+        }
+
         private T Invoke<T>(Func<T> action)
         {
             if (_dispatcher.CheckAccess())

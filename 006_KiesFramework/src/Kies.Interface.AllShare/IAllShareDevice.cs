@@ -26,6 +26,11 @@ namespace Kies.Interface.AllShare
         TimeSpan Position { get; }
 
         /// <summary>
+        /// The renderer's volume, from 0 to 1.
+        /// </summary>
+        double Volume { get; set; }
+
+        /// <summary>
         /// Plays the file on the renderer from the given second.
         /// </summary>
         void PlayNSeek(string path, long seconds, AllShareMusicMetaData metadata);
