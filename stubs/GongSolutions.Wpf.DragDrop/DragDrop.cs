@@ -5,6 +5,7 @@
  */
 using System;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
@@ -22,6 +23,10 @@ namespace GongSolutions.Wpf.DragDrop
         // The drag recorded at mouse-down, started once the mouse moves far enough.
         private static DragInfo _pendingDrag;
         private static Point _dragStart;
+
+        // The selected row a plain press kept the selection on; selected alone on release when no
+        // drag started.
+        private static object _keptSelectionItem;
 
         // The drag in progress in this application, handed to every DropInfo while it runs.
         private static DragInfo _currentDrag;
@@ -42,11 +47,15 @@ namespace GongSolutions.Wpf.DragDrop
             if ((bool)e.NewValue)
             {
                 element.PreviewMouseLeftButtonDown += DragSource_PreviewMouseLeftButtonDown;
+                element.PreviewMouseDown += DragSource_PreviewMouseDown;
+                element.PreviewMouseLeftButtonUp += DragSource_PreviewMouseLeftButtonUp;
                 element.PreviewMouseMove += DragSource_PreviewMouseMove;
             }
             else
             {
                 element.PreviewMouseLeftButtonDown -= DragSource_PreviewMouseLeftButtonDown;
+                element.PreviewMouseDown -= DragSource_PreviewMouseDown;
+                element.PreviewMouseLeftButtonUp -= DragSource_PreviewMouseLeftButtonUp;
                 element.PreviewMouseMove -= DragSource_PreviewMouseMove;
             }
         }
@@ -83,6 +92,39 @@ namespace GongSolutions.Wpf.DragDrop
             FrameworkElement hit = e.OriginalSource as FrameworkElement ?? source as FrameworkElement;
             _pendingDrag = new DragInfo(source, hit != null ? hit.DataContext : null);
             _dragStart = e.GetPosition(source);
+        }
+
+        /// <summary>
+        /// A plain press (no Ctrl or Shift) on a row of a multi-row selection keeps the selection,
+        /// so a drag carries every selected row. The press is marked handled here, after the
+        /// element's own PreviewMouseLeftButtonDown handlers (WPF raises those first), so that
+        /// they all still see it and only the list's selecting of the row is left out.
+        /// </summary>
+        private static void DragSource_PreviewMouseDown(object sender, MouseButtonEventArgs e)
+        {
+            ListBox listBox = sender as ListBox;
+            _keptSelectionItem = null;
+            if (listBox != null && e.ChangedButton == MouseButton.Left && _pendingDrag != null && _pendingDrag.VisualSource == sender
+                && (Keyboard.Modifiers & (ModifierKeys.Control | ModifierKeys.Shift)) == 0
+                && listBox.SelectedItems.Count > 1 && listBox.SelectedItems.Contains(_pendingDrag.SourceItem))
+            {
+                _keptSelectionItem = _pendingDrag.SourceItem;
+                e.Handled = true;
+            }
+        }
+
+        /// <summary>
+        /// A press that kept the selection and started no drag selects just its row on release.
+        /// </summary>
+        private static void DragSource_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            ListBox listBox = sender as ListBox;
+            if (listBox != null && _keptSelectionItem != null && _pendingDrag != null && _pendingDrag.VisualSource == sender)
+            {
+                listBox.UnselectAll();
+                listBox.SelectedItem = _keptSelectionItem;
+            }
+            _keptSelectionItem = null;
         }
 
         /// <summary>

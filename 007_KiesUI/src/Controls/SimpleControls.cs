@@ -55,7 +55,8 @@ namespace Kies.UI.Controls
     }
 
     /// <summary>
-    /// A list view with extended selection, so several rows can be dragged at once.
+    /// A list view with extended selection, so several rows can be dragged at once: as a drag
+    /// source (DragDrop.IsDragSource) a plain press on a selected row keeps the selection.
     /// </summary>
     public class MultiDragListView : ListView
     {
