@@ -2,12 +2,14 @@
  * Stand-in for the native device service (the device-manager COM server that
  * 002_ConnectionManagerLib and 004_DeviceSearchLib describe): it does not talk to USB or Wi-Fi.
  * It watches one folder on this machine, named by the environment variable
- * KIES_STANDIN_PHONE_DIR. While the folder exists the stand-in phone is connected; when it
+ * KIES_STANDIN_PHONE_DIR. While the folder exists the stand-in phone is connected, but for a
+ * phone that the user closed in the program and Connect has not brought back; when it
  * disappears the phone is disconnected. While a file "phone.lock" lies in the folder the phone
  * is locked; removing the file unlocks it. A folder "Card" in it that comes or goes is a memory
  * card put in or taken out.
  */
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 
@@ -21,6 +23,12 @@ namespace DevicePhone
         public const string FolderVariable = "KIES_STANDIN_PHONE_DIR";
 
         private const int PollInterval = 500;
+
+        /// <summary>
+        /// Folders of the phones that the user closed in the program: such a phone is away, as if
+        /// its folder had gone, until Connect brings it back or its folder goes and comes again.
+        /// </summary>
+        private static readonly HashSet<string> ClosedFolders = new HashSet<string>();
 
         private readonly string _folder;
         private readonly Timer _timer;
@@ -55,6 +63,9 @@ namespace DevicePhone
                     return;
 
                 bool exists = !string.IsNullOrEmpty(_folder) && Directory.Exists(_folder);
+                if (!exists)
+                    Connect(_folder);
+                exists = exists && !IsClosed(_folder);
                 if (exists && _phone == null)
                 {
                     _phone = new StandInPhone(_folder);
@@ -88,6 +99,48 @@ namespace DevicePhone
 
                 // One-shot rescheduling keeps two polls from overlapping.
                 _timer.Change(PollInterval, Timeout.Infinite);
+            }
+        }
+
+        /// <summary>
+        /// The user closed the phone in the program: it goes at once, without Disconnected, and
+        /// stays away until Connect.
+        /// </summary>
+        public void Close()
+        {
+            lock (this)
+            {
+                lock (ClosedFolders)
+                {
+                    ClosedFolders.Add(_folder);
+                }
+                if (_phone != null)
+                {
+                    _phone.Dispose();
+                    _phone = null;
+                }
+            }
+        }
+
+        /// <summary>
+        /// True while the phone of that folder (as KIES_STANDIN_PHONE_DIR names it) is closed.
+        /// </summary>
+        public static bool IsClosed(string folder)
+        {
+            lock (ClosedFolders)
+            {
+                return ClosedFolders.Contains(folder);
+            }
+        }
+
+        /// <summary>
+        /// Brings a closed phone back: the next look connects it as at start.
+        /// </summary>
+        public static void Connect(string folder)
+        {
+            lock (ClosedFolders)
+            {
+                ClosedFolders.Remove(folder);
             }
         }
 

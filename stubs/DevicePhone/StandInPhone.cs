@@ -30,12 +30,12 @@ namespace DevicePhone
         private readonly FileSystemWatcher _watcher;
 
         /// <summary>
-        /// Raised with the full path of a file that appeared, changed or went away on the phone
-        /// while it is connected.
+        /// Raised with the phone and the full path of a file that appeared, changed or went away
+        /// on it while it is connected.
         /// </summary>
-        public event Action<string> FileCreated;
-        public event Action<string> FileChanged;
-        public event Action<string> FileDeleted;
+        public event Action<StandInPhone, string> FileCreated;
+        public event Action<StandInPhone, string> FileChanged;
+        public event Action<StandInPhone, string> FileDeleted;
 
         public StandInPhone(string folder)
         {
@@ -44,15 +44,32 @@ namespace DevicePhone
 
             _watcher = new FileSystemWatcher(Root);
             _watcher.IncludeSubdirectories = true;
-            _watcher.Created += (s, e) => Raise(FileCreated, e.FullPath);
-            _watcher.Changed += (s, e) => Raise(FileChanged, e.FullPath);
-            _watcher.Deleted += (s, e) => Raise(FileDeleted, e.FullPath);
-            _watcher.Renamed += (s, e) =>
-            {
-                Raise(FileDeleted, e.OldFullPath);
-                Raise(FileCreated, e.FullPath);
-            };
+            _watcher.Created += new FileSystemEventHandler(Watcher_Created);
+            _watcher.Changed += new FileSystemEventHandler(Watcher_Changed);
+            _watcher.Deleted += new FileSystemEventHandler(Watcher_Deleted);
+            _watcher.Renamed += new RenamedEventHandler(Watcher_Renamed);
             _watcher.EnableRaisingEvents = true;
+        }
+
+        private void Watcher_Created(object sender, FileSystemEventArgs e)
+        {
+            Raise(FileCreated, e.FullPath);
+        }
+
+        private void Watcher_Changed(object sender, FileSystemEventArgs e)
+        {
+            Raise(FileChanged, e.FullPath);
+        }
+
+        private void Watcher_Deleted(object sender, FileSystemEventArgs e)
+        {
+            Raise(FileDeleted, e.FullPath);
+        }
+
+        private void Watcher_Renamed(object sender, RenamedEventArgs e)
+        {
+            Raise(FileDeleted, e.OldFullPath);
+            Raise(FileCreated, e.FullPath);
         }
 
         /// <summary>
@@ -144,10 +161,10 @@ namespace DevicePhone
 
         #endregion
 
-        private void Raise(Action<string> handler, string path)
+        private void Raise(Action<StandInPhone, string> handler, string path)
         {
             if (handler != null && !IsControlFile(path))
-                handler(path);
+                handler(this, path);
         }
 
         private bool IsControlFile(string path)

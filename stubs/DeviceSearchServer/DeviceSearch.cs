@@ -10,13 +10,12 @@
  * also 004's DeviceSearch with its event interface.
  * The phones it finds are the stand-in phones of stubs/DevicePhone: the folder named by
  * KIES_STANDIN_PHONE_DIR, while it exists. A phone is found with its model name (ModelName in its
- * phone.ini, or the folder's name) and the folder's full path as its address. It is in MTP state
- * while it answers as a plain MTP device (DeviceConnectionMode Connected_MTP, the default) and has
- * not been connected by this server; otherwise it is connected. It is no Bluetooth device, so it is
- * reported unpaired.
+ * phone.ini, or the folder's name) and the folder's full path as its address. It is in MTP state,
+ * the one the popup offers for connecting, while the user has closed it in the program
+ * (PhoneService.Close), until ConnectByName has the device service connect it again as at start;
+ * otherwise it is connected. It is no Bluetooth device, so it is reported unpaired.
  */
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -31,12 +30,6 @@ namespace DeviceSearchServer
     [ComSourceInterfaces(typeof(_IDeviceSearchEvents))]
     public class DeviceSearch : DeviceSearchLib.DeviceSearch
     {
-        private const string MtpConnectionMode = "Connected_MTP";
-
-        /// <summary>
-        /// Addresses of the phones that ConnectByName has connected.
-        /// </summary>
-        private readonly List<string> _connected = new List<string>();
         private volatile bool _isStopped;
 
         public event _IDeviceSearchEvents_SearchDeviceEventEventHandler SearchDeviceEvent;
@@ -55,16 +48,12 @@ namespace DeviceSearchServer
             {
                 string name;
                 string address;
-                string connectionMode;
+                bool isClosed;
                 _IDeviceSearchEvents_SearchDeviceEventEventHandler found = SearchDeviceEvent;
-                if (FindPhone(out name, out address, out connectionMode) && !_isStopped && found != null)
+                if (FindPhone(out name, out address, out isClosed) && !_isStopped && found != null)
                 {
-                    SEARCHEDCONNECTIONSTATE state = SEARCHEDCONNECTIONSTATE.SEARCHED_CONNECTION_STATE_CONNECTED;
-                    lock (_connected)
-                    {
-                        if (connectionMode == MtpConnectionMode && !_connected.Contains(address))
-                            state = SEARCHEDCONNECTIONSTATE.SEARCHED_CONNECTION_STATE_MTP;
-                    }
+                    SEARCHEDCONNECTIONSTATE state = isClosed ? SEARCHEDCONNECTIONSTATE.SEARCHED_CONNECTION_STATE_MTP
+                        : SEARCHEDCONNECTIONSTATE.SEARCHED_CONNECTION_STATE_CONNECTED;
                     found(default(SEARCHEDMEDIATYPE), SEARCHEDDEVICETYPE.SEARCHED_DEVICE_MOBILE, state,
                         SEARCHEDBTPAIRINGSTATE.UNPAIRED, name, address, 0, 0);
                 }
@@ -81,22 +70,18 @@ namespace DeviceSearchServer
         }
 
         /// <summary>
-        /// Connects the phone of that name and address if it is still there, and reports by
-        /// PairingCompleteEvent 1 when it did, 0 when there was no such phone.
+        /// Connects the phone of that name and address if it is still there: a closed one the
+        /// device service connects again as at start. Reports by PairingCompleteEvent 1 when it
+        /// did, 0 when there was no such phone.
         /// </summary>
         public void ConnectByName(string deviceName, string devAddr)
         {
             string name;
             string address;
-            string connectionMode;
-            bool isConnected = FindPhone(out name, out address, out connectionMode) && name == deviceName && address == devAddr;
+            bool isClosed;
+            bool isConnected = FindPhone(out name, out address, out isClosed) && name == deviceName && address == devAddr;
             if (isConnected)
-            {
-                lock (_connected)
-                {
-                    _connected.Add(address);
-                }
-            }
+                PhoneService.Connect(Environment.GetEnvironmentVariable(PhoneService.FolderVariable));
             _IDeviceSearchEvents_PairingCompleteEventEventHandler paired = PairingCompleteEvent;
             if (paired != null)
                 paired(isConnected ? 1 : 0);
@@ -105,11 +90,11 @@ namespace DeviceSearchServer
         /// <summary>
         /// The stand-in phone as the search sees it; false while there is none.
         /// </summary>
-        private static bool FindPhone(out string name, out string address, out string connectionMode)
+        private static bool FindPhone(out string name, out string address, out bool isClosed)
         {
             name = null;
             address = null;
-            connectionMode = null;
+            isClosed = false;
             string folder = Environment.GetEnvironmentVariable(PhoneService.FolderVariable);
             if (string.IsNullOrEmpty(folder) || !Directory.Exists(folder))
                 return false;
@@ -119,7 +104,7 @@ namespace DeviceSearchServer
                 if (!phone.Info.TryGetValue("ModelName", out name))
                     name = Path.GetFileName(phone.Root);
                 address = phone.Root;
-                connectionMode = phone.DeviceConnectionMode;
+                isClosed = PhoneService.IsClosed(folder);
             }
             return true;
         }

@@ -117,6 +117,8 @@ namespace Kies.MainFrame
         private RelayCommand _ModeChangeCommandd;
         private RelayCommand _UpdateConfirmCommand;
         private RelayCommand _SerialSearchCommand;
+        private DeviceSearchLib.DeviceSearch _deviceSearch;
+        private SerialSearch _serialSearch;
         private RelayCommand _ConnectToBluetoothDeviceCommand;
         private RelayCommand _kiesHelpCommand;
         private HelpWindow _helpWin;
@@ -2400,13 +2402,10 @@ namespace Kies.MainFrame
                 };
                 deviceSearch.SearchDeviceEvent += searched;
                 deviceSearch.SearchCompleteEvent += completed;
-                serialSearchVM.OnFindDevice += (object s, EventArgs e) => { deviceSearch.SearchDevice(); };
-                serialSearchVM.OnConnectDevice += (object s, SerialSearchEventArgs e) =>
-                {
-                    SerialDeviceItem item = serialSearchVM.SearchListItems.First(i => i.HWID == e.hwid);
-                    deviceSearch.ConnectByName(item.DisplayName, item.HWID);
-                    serialSearch.Close();
-                };
+                _deviceSearch = deviceSearch;
+                _serialSearch = serialSearch;
+                serialSearchVM.OnFindDevice += new EventHandler(SerialSearchVM_OnFindDevice);
+                serialSearchVM.OnConnectDevice += new EventHandler<SerialSearchEventArgs>(SerialSearchVM_OnConnectDevice);
 
                 KiesPopupFrame.Show(Application.Current.MainWindow, serialSearch, Res.MNU_ConnectedDevice);
 
@@ -2418,6 +2417,18 @@ namespace Kies.MainFrame
             {
                 KiesLogger.Log("SerialSearchCommand_Execute : " + e.ToString());
             }
+        }
+
+        private void SerialSearchVM_OnFindDevice(object sender, EventArgs e)
+        {
+            _deviceSearch.SearchDevice();
+        }
+
+        private void SerialSearchVM_OnConnectDevice(object sender, SerialSearchEventArgs e)
+        {
+            SerialDeviceItem item = ((SerialSearchVM)sender).SearchListItems.First(i => i.HWID == e.hwid);
+            _deviceSearch.ConnectByName(item.DisplayName, item.HWID);
+            _serialSearch.Close();
         }
         #endregion
 

@@ -38,8 +38,8 @@ namespace Kies.Common.DeviceService
             _phoneService.Connected += PhoneService_Connected;
             _phoneService.Disconnected += PhoneService_Disconnected;
             _phoneService.Unlocked += PhoneService_Unlocked;
-            _phoneService.CardInserted += phone => PostToDevice(phone, device => device.AddCard());
-            _phoneService.CardRemoved += phone => PostToDevice(phone, device => device.RemoveCard());
+            _phoneService.CardInserted += PhoneService_CardInserted;
+            _phoneService.CardRemoved += PhoneService_CardRemoved;
         }
 
         /// <summary>
@@ -58,29 +58,56 @@ namespace Kies.Common.DeviceService
         private void PhoneService_Connected(StandInPhone phone)
         {
             DeviceHelper helper = new DeviceHelper(phone, _fileFormatManager, _context);
-            Device device = (Device)helper.Device;
-            device.Closed += closed => RemoveDevice(helper);
-
-            // Every change on the phone, the program's own jobs' too: the device's file service
-            // tells its pages (Access, Delete), the centre tells everyone (Created, Updated,
-            // Delete).
-            phone.FileCreated += path =>
-            {
-                helper.RaiseFileEvent(EventMode.Access, device.GetMemory(path).CreateFileInfo(path));
-                Post(() => RaiseDirect(OnDirectCreated, EventMode.Created, device, path));
-            };
-            phone.FileChanged += path => Post(() => RaiseDirect(OnDirectUpdated, EventMode.Updated, device, path));
-            phone.FileDeleted += path =>
-            {
-                Post(() => RaiseDirect(OnDirectDeleted, EventMode.Delete, device, path));
-                helper.RaiseFileEvent(EventMode.Delete, device.GetMemory(path).CreateFileInfo(path));
-            };
-
+            ((Device)helper.Device).Closed += Device_Closed;
             lock (_deviceHelpers)
             {
                 _deviceHelpers.Add(helper);
             }
+
+            // Every change on the phone, the program's own jobs' too: the device's file service
+            // tells its pages (Access, Delete), the centre tells everyone (Created, Updated,
+            // Delete).
+            phone.FileCreated += Phone_FileCreated;
+            phone.FileChanged += Phone_FileChanged;
+            phone.FileDeleted += Phone_FileDeleted;
             Post(() => Raise(OnDeviceConnected, helper));
+        }
+
+        /// <summary>
+        /// The user closed the phone in the program: the device service lets it go until Connect
+        /// (File -> Connected Devices) brings it back.
+        /// </summary>
+        private void Device_Closed(Device device)
+        {
+            RemoveDevice(device.Helper);
+            _phoneService.Close();
+        }
+
+        private void Phone_FileCreated(StandInPhone phone, string path)
+        {
+            DeviceHelper helper = FindDeviceHelper(phone);
+            if (helper == null)
+                return;
+            Device device = (Device)helper.Device;
+            helper.RaiseFileEvent(EventMode.Access, device.GetMemory(path).CreateFileInfo(path));
+            Post(() => RaiseDirect(OnDirectCreated, EventMode.Created, device, path));
+        }
+
+        private void Phone_FileChanged(StandInPhone phone, string path)
+        {
+            DeviceHelper helper = FindDeviceHelper(phone);
+            if (helper != null)
+                Post(() => RaiseDirect(OnDirectUpdated, EventMode.Updated, (Device)helper.Device, path));
+        }
+
+        private void Phone_FileDeleted(StandInPhone phone, string path)
+        {
+            DeviceHelper helper = FindDeviceHelper(phone);
+            if (helper == null)
+                return;
+            Device device = (Device)helper.Device;
+            Post(() => RaiseDirect(OnDirectDeleted, EventMode.Delete, device, path));
+            helper.RaiseFileEvent(EventMode.Delete, device.GetMemory(path).CreateFileInfo(path));
         }
 
         private void PhoneService_Disconnected(StandInPhone phone)
@@ -97,14 +124,18 @@ namespace Kies.Common.DeviceService
                 Post(() => Raise(OnDeviceUnLocked, helper));
         }
 
-        /// <summary>
-        /// Runs the action on the connected phone's device through the context.
-        /// </summary>
-        private void PostToDevice(StandInPhone phone, Action<Device> action)
+        private void PhoneService_CardInserted(StandInPhone phone)
         {
             DeviceHelper helper = FindDeviceHelper(phone);
             if (helper != null)
-                Post(() => action((Device)helper.Device));
+                Post(((Device)helper.Device).AddCard);
+        }
+
+        private void PhoneService_CardRemoved(StandInPhone phone)
+        {
+            DeviceHelper helper = FindDeviceHelper(phone);
+            if (helper != null)
+                Post(((Device)helper.Device).RemoveCard);
         }
 
         private DeviceHelper FindDeviceHelper(StandInPhone phone)

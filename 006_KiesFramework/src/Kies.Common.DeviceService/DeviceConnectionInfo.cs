@@ -2,8 +2,8 @@
  * Kies.Common.DeviceService.DeviceConnectionInfo: one memory of a connected phone, reached as a
  * plain folder: the phone's folder (its internal memory) or the card folder in it (its external
  * memory); the connection mode it reports is the phone's. Its files are named by their full
- * paths, which start with Drive; their PUOID and object ID are the path below the memory's root,
- * written with '/'.
+ * paths, which start with Drive; their PUOID and object ID are the path below the phone's folder,
+ * written with '/', so a file on the card and one at the same place in the phone memory differ.
  */
 using System;
 using System.Collections.Generic;
@@ -149,7 +149,7 @@ namespace Kies.Common.DeviceService
         /// </summary>
         public FileInfo_ CreateFileInfo(string path)
         {
-            string id = path.Substring(Math.Min(Drive.Length, path.Length)).Replace(Path.DirectorySeparatorChar, '/');
+            string id = path.Substring(Math.Min(_phone.Root.Length + 1, path.Length)).Replace(Path.DirectorySeparatorChar, '/');
             bool isDirectory = Directory.Exists(path);
             FileInfo file = new FileInfo(path);
             if (!isDirectory && !file.Exists)
