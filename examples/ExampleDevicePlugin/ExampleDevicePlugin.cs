@@ -40,8 +40,8 @@ namespace Kies.Plugin.ExampleDevice
 
             // The view model's delete, save and drag act on the list's selection, and a press tells
             // the drag helper what it landed on.
-            _listView.SelectionChanged += (sender, e) => _viewModel.ItemSelectionChangedCommand.Execute(e);
-            _listView.PreviewMouseLeftButtonDown += (sender, e) => _viewModel.PreviewMouseLeftButtonDownCommand.Execute(e);
+            _listView.SelectionChanged += ListView_SelectionChanged;
+            _listView.PreviewMouseLeftButtonDown += ListView_PreviewMouseLeftButtonDown;
             _listView.MouseDoubleClick += ListView_MouseDoubleClick;
         }
 
@@ -70,7 +70,8 @@ namespace Kies.Plugin.ExampleDevice
 
         /// <summary>
         /// Lists the music and the playlists the first time, unless the device host listed them
-        /// from the root.
+        /// from the root (the listing's end binds the main menu to the page); later the menu is
+        /// bound again here.
         /// </summary>
         public override void LoadPlugin()
         {
@@ -81,11 +82,20 @@ namespace Kies.Plugin.ExampleDevice
                 _viewModel.DataLoading(false);
                 _viewModel.ListPlaylists();
             }
+            else
+            {
+                _viewModel.LoadMainMenu();
+            }
         }
 
+        /// <summary>
+        /// Also called by the sidebar tree before it disposes the plug-in of a phone that goes
+        /// while its page is shown, so the menus are given back then too.
+        /// </summary>
         public override void UnloadPlugin()
         {
             _mainView.Visibility = Visibility.Collapsed;
+            _viewModel.UnloadMainMenu();
         }
 
         /// <summary>
@@ -155,6 +165,16 @@ namespace Kies.Plugin.ExampleDevice
 
         #endregion
 
+        private void ListView_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            _viewModel.ItemSelectionChangedCommand.Execute(e);
+        }
+
+        private void ListView_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            _viewModel.PreviewMouseLeftButtonDownCommand.Execute(e);
+        }
+
         /// <summary>
         /// Plays the row under the pointer through the host's player, with the rows the page shows
         /// (in their order, after the search) as the play list. Outside full mode the host has no
@@ -172,6 +192,7 @@ namespace Kies.Plugin.ExampleDevice
 
             PlaylistProviderBase playList = new PlaylistProviderBase(((DataRowView)item.Content).DataView);
             playList.CurrentIndex = _listView.ItemContainerGenerator.IndexFromContainer(item);
+            _viewModel.WatchPlayer(player);
             player.OwnerPlugin = this;
             player.PlayListProvider = playList;
             player.Source = playList.Current;

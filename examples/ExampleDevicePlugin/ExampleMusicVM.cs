@@ -4,6 +4,8 @@
  * that a selected playlist's items go into and the sidebar menu of a user playlist; the rest is
  * the library's.
  */
+using System;
+using System.ComponentModel;
 using System.Data;
 using System.Windows;
 using System.Windows.Controls;
@@ -11,6 +13,7 @@ using System.Windows.Data;
 using System.Windows.Input;
 using Kies.Interface.Framework;
 using Kies.Interface.Multimedia;
+using Kies.Interface.Multimedia.MediaPlay;
 using Kies.Locale.Resources;
 using Kies.Plugin.DeviceCommonLib;
 using Kies.UI.Controls;
@@ -19,6 +22,8 @@ namespace Kies.Plugin.ExampleDevice
 {
     public class ExampleMusicVM : DeviceCommBaseVM
     {
+        private IPlayerControl _player;
+
         public ExampleMusicVM(DevicePluginBase plugin, MultiDragListView listView)
             : base(plugin, EContentsType.Music)
         {
@@ -27,13 +32,7 @@ namespace Kies.Plugin.ExampleDevice
 
             // The library tells of a change of the shown rows (a search, a playlist's items) as
             // ItemsTable, whichever table they are in.
-            PropertyChanged += (sender, e) =>
-            {
-                if (e.PropertyName == "ItemsTable")
-                {
-                    OnPropertyChanged("PageItems");
-                }
-            };
+            PropertyChanged += new PropertyChangedEventHandler(ExampleMusicVM_PropertyChanged);
             InitPluginContextMenu();
         }
 
@@ -86,14 +85,121 @@ namespace Kies.Plugin.ExampleDevice
         }
 
         /// <summary>
+        /// The page is shown again after it was listed: File, Edit and View act on it again, as
+        /// at the end of its listing.
+        /// </summary>
+        public void LoadMainMenu()
+        {
+            SetMainMenuCommand(false);
+        }
+
+        /// <summary>
+        /// The page is left: the menus are given back, unless another phone's page, shown first
+        /// (a playlist's page loads before the old page unloads), has bound them since.
+        /// </summary>
+        public void UnloadMainMenu()
+        {
+            if (Plugin.PluginHost.MainMenu.GetCategorySubMenu(Res.MNU_Edit, Res.MNU_Delete).Command == DelFilesCommand)
+            {
+                UnloadMainMenuCommand();
+            }
+        }
+
+        /// <summary>
+        /// Called when a listing ends, after the library has bound the menus to this page: a
+        /// listing that ends after the page was left gives them back.
+        /// </summary>
+        public override void UpdateLoaingControlMessage(string message)
+        {
+            if (Plugin.MainView.Visibility != Visibility.Visible)
+            {
+                UnloadMainMenu();
+            }
+        }
+
+        /// <summary>
+        /// The page hands its rows to the host's player: from then on the row of the file that
+        /// the player plays for this page is marked as playing, as the library's delete looks
+        /// for.
+        /// </summary>
+        public void WatchPlayer(IPlayerControl player)
+        {
+            if (_player == null)
+            {
+                _player = player;
+                _player.Played += new Action<IMediaPlayControl>(Player_PlayedOrClosed);
+                _player.Closed += new Action<IMediaPlayControl>(Player_PlayedOrClosed);
+            }
+        }
+
+        /// <summary>
+        /// Rows listed while their file plays keep the mark.
+        /// </summary>
+        public override bool IsItemPlayed(string filePath, string memPosition, ref PlayStates state)
+        {
+            state = PlayStates.Playing;
+            return IsPlayedHere(filePath);
+        }
+
+        /// <summary>
+        /// Called by the library before it deletes a row marked as playing (bDelete true) and
+        /// when the phone goes (false): either way the file goes, so the host's player closes it
+        /// if it plays this page's list.
+        /// </summary>
+        public override void PlayStop(bool bDelete)
+        {
+            if (_player != null && _player.OwnerPlugin == Plugin)
+            {
+                _player.Close();
+            }
+        }
+
+        /// <summary>
         /// The plug-in is disposed when its phone goes (or the program closes): the library's
-        /// disconnect ends the delete and playlist tasks still running, then the base leaves the
-        /// device's events.
+        /// disconnect ends the delete and playlist tasks still running and stops the player, then
+        /// the base leaves the device's events.
         /// </summary>
         protected override void Dispose(bool isDisposing)
         {
             DeviceDisconnected();
+            if (_player != null)
+            {
+                _player.Played -= new Action<IMediaPlayControl>(Player_PlayedOrClosed);
+                _player.Closed -= new Action<IMediaPlayControl>(Player_PlayedOrClosed);
+            }
             base.Dispose(isDisposing);
+        }
+
+        private void ExampleMusicVM_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == "ItemsTable")
+            {
+                OnPropertyChanged("PageItems");
+            }
+        }
+
+        /// <summary>
+        /// A file played (or the player closed): in the music and in the playlist's items, only
+        /// the rows of the file that plays for this page stay marked as playing.
+        /// </summary>
+        private void Player_PlayedOrClosed(IMediaPlayControl control)
+        {
+            foreach (DataTable table in new DataTable[] { _itemsTable, _PlayListItemsTable })
+            {
+                foreach (DataRow row in table.Rows)
+                {
+                    long state = IsPlayedHere(row["FilePath"].ToString()) ? (long)PlayerState.PLAYING : (long)PlayStates.UNKNOWN;
+                    if ((long)row["PlayState"] != state)
+                    {
+                        row["PlayState"] = state;
+                    }
+                }
+            }
+        }
+
+        private bool IsPlayedHere(string filePath)
+        {
+            return _player != null && _player.OwnerPlugin == Plugin && filePath == _player.Source;
         }
 
         private void AddPlaylistMenuItem(string header, ICommand command)

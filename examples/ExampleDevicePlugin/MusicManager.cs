@@ -1,9 +1,8 @@
 /*
  * Example library plug-in: the PC's music page, loaded from MusicManager.xml. It lists the music
- * files under the user's Music folder with their album art, and plays a double-clicked one through
- * the host's player, with the listed files as the play list. The media bar offers its Play-To list
- * only on the pages of the music, photo and video managers, which it knows by type name; this is
- * the music one.
+ * files under the user's Music folder and plays a double-clicked one through the host's player,
+ * with the listed files as the play list. The media bar offers its Play-To list only on the pages
+ * of the music, photo and video managers, which it knows by type name; this is the music one.
  */
 using System;
 using System.Data;
@@ -15,7 +14,6 @@ using System.Windows.Input;
 using GongSolutions.Wpf.DragDrop;
 using Kies.Interface.Framework;
 using Kies.Interface.Multimedia.MediaPlay;
-using Kies.Interface.Multimedia.Metadata;
 using Kies.Locale.Resources;
 using Kies.ServiceManager;
 
@@ -34,7 +32,6 @@ namespace Kies.Plugin.MusicManager
             PluginName = Res.MNU_Music;
             _musicTable.Columns.Add("Title");
             _musicTable.Columns.Add("FilePath");
-            _musicTable.Columns.Add("MusicThumbnail", typeof(byte[]));
             _listView.ItemsSource = _musicTable.DefaultView;
             _listView.DisplayMemberPath = "Title";
             _listView.MouseDoubleClick += ListView_MouseDoubleClick;
@@ -81,9 +78,7 @@ namespace Kies.Plugin.MusicManager
             foreach (string path in Directory.GetFiles(folder, "*", SearchOption.AllDirectories)
                 .Where(path => _musicExtensions.Contains(Path.GetExtension(path).ToLowerInvariant())))
             {
-                AudioMetadata metadata;
-                PluginHost.MetadataManager.GetAudioMetadata(path, out metadata);
-                _musicTable.Rows.Add(Path.GetFileNameWithoutExtension(path), path, metadata == null ? null : metadata.AlbumArt);
+                _musicTable.Rows.Add(Path.GetFileNameWithoutExtension(path), path);
             }
         }
 
