@@ -119,6 +119,7 @@ namespace Kies.MainFrame
         private RelayCommand _SerialSearchCommand;
         private DeviceSearchLib.DeviceSearch _deviceSearch;
         private SerialSearch _serialSearch;
+        private SerialSearchVM _serialSearchVM;
         private RelayCommand _ConnectToBluetoothDeviceCommand;
         private RelayCommand _kiesHelpCommand;
         private HelpWindow _helpWin;
@@ -2375,48 +2376,50 @@ namespace Kies.MainFrame
         /// </summary>
         public void SerialSearchCommand_Execute()
         {
-            SerialSearchVM serialSearchVM = new SerialSearchVM();
-            SerialSearch serialSearch = new SerialSearch();
-            serialSearch.DataContext = serialSearchVM;
+            _serialSearchVM = new SerialSearchVM();
+            _serialSearch = new SerialSearch();
+            _serialSearch.DataContext = _serialSearchVM;
 
             try
             {
-                DeviceSearchLib.DeviceSearch deviceSearch = new DeviceSearchLib.DeviceSearch();
-                DeviceSearchLib._IDeviceSearchEvents_SearchDeviceEventEventHandler searched = (mediaType, deviceType, connectionState, pairingState, deviceName, deviceAddress, g, h) =>
-                {
-                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
-                    {
-                        serialSearchVM.OnSerialSearch_Event(deviceSearch, new SerialSearchEventArgs(deviceName + "|" + deviceAddress, "ITEM"));
-                        serialSearchVM.SearchListItems.Last().ConnectState = connectionState;
-                    }));
-                };
-                DeviceSearchLib._IDeviceSearchEvents_SearchCompleteEventEventHandler completed = () =>
-                {
-                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
-                    {
-                        if (serialSearchVM.SearchState == SearchState.SEARCHING)
-                        {
-                            serialSearchVM.SearchState = SearchState.IDLE;
-                        }
-                    }));
-                };
-                deviceSearch.SearchDeviceEvent += searched;
-                deviceSearch.SearchCompleteEvent += completed;
-                _deviceSearch = deviceSearch;
-                _serialSearch = serialSearch;
-                serialSearchVM.OnFindDevice += new EventHandler(SerialSearchVM_OnFindDevice);
-                serialSearchVM.OnConnectDevice += new EventHandler<SerialSearchEventArgs>(SerialSearchVM_OnConnectDevice);
+                _deviceSearch = new DeviceSearchLib.DeviceSearch();
+                _deviceSearch.SearchDeviceEvent += new DeviceSearchLib._IDeviceSearchEvents_SearchDeviceEventEventHandler(DeviceSearch_SearchDeviceEvent);
+                _deviceSearch.SearchCompleteEvent += new DeviceSearchLib._IDeviceSearchEvents_SearchCompleteEventEventHandler(DeviceSearch_SearchCompleteEvent);
+                _serialSearchVM.OnFindDevice += new EventHandler(SerialSearchVM_OnFindDevice);
+                _serialSearchVM.OnConnectDevice += new EventHandler<SerialSearchEventArgs>(SerialSearchVM_OnConnectDevice);
 
-                KiesPopupFrame.Show(Application.Current.MainWindow, serialSearch, Res.MNU_ConnectedDevice);
+                KiesPopupFrame.Show(Application.Current.MainWindow, _serialSearch, Res.MNU_ConnectedDevice);
 
-                deviceSearch.SearchDeviceEvent -= searched;
-                deviceSearch.SearchCompleteEvent -= completed;
-                deviceSearch.SearchStop();
+                _deviceSearch.SearchDeviceEvent -= new DeviceSearchLib._IDeviceSearchEvents_SearchDeviceEventEventHandler(DeviceSearch_SearchDeviceEvent);
+                _deviceSearch.SearchCompleteEvent -= new DeviceSearchLib._IDeviceSearchEvents_SearchCompleteEventEventHandler(DeviceSearch_SearchCompleteEvent);
+                _deviceSearch.SearchStop();
             }
             catch (Exception e)
             {
                 KiesLogger.Log("SerialSearchCommand_Execute : " + e.ToString());
             }
+        }
+
+        private void DeviceSearch_SearchDeviceEvent(DeviceSearchLib.SEARCHEDMEDIATYPE mediaType, DeviceSearchLib.SEARCHEDDEVICETYPE deviceType, DeviceSearchLib.SEARCHEDCONNECTIONSTATE connectionState, DeviceSearchLib.SEARCHEDBTPAIRINGSTATE pairingState, string deviceName, string deviceAddress, int g, int h)
+        {
+            SerialSearchVM serialSearchVM = _serialSearchVM;
+            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                serialSearchVM.OnSerialSearch_Event(_deviceSearch, new SerialSearchEventArgs(deviceName + "|" + deviceAddress, "ITEM"));
+                serialSearchVM.SearchListItems.Last().ConnectState = connectionState;
+            }));
+        }
+
+        private void DeviceSearch_SearchCompleteEvent()
+        {
+            SerialSearchVM serialSearchVM = _serialSearchVM;
+            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                if (serialSearchVM.SearchState == SearchState.SEARCHING)
+                {
+                    serialSearchVM.SearchState = SearchState.IDLE;
+                }
+            }));
         }
 
         private void SerialSearchVM_OnFindDevice(object sender, EventArgs e)
@@ -2426,7 +2429,7 @@ namespace Kies.MainFrame
 
         private void SerialSearchVM_OnConnectDevice(object sender, SerialSearchEventArgs e)
         {
-            SerialDeviceItem item = ((SerialSearchVM)sender).SearchListItems.First(i => i.HWID == e.hwid);
+            SerialDeviceItem item = _serialSearchVM.SearchListItems.First(i => i.HWID == e.hwid);
             _deviceSearch.ConnectByName(item.DisplayName, item.HWID);
             _serialSearch.Close();
         }
