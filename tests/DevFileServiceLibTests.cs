@@ -47,10 +47,15 @@ namespace Kies.Tests
 
         private Delegate Logger(EventInfo e)
         {
-            Action<string, object[]> log = (name, args) => _got.Add(Entry(name, args));
+            Action<string, object[]> log = Log;
             ParameterExpression[] ps = e.EventHandlerType.GetMethod("Invoke").GetParameters().Select(p => Expression.Parameter(p.ParameterType)).ToArray();
             NewArrayExpression args = Expression.NewArrayInit(typeof(object), ps.Select(p => Expression.Convert(p, typeof(object))));
             return Expression.Lambda(e.EventHandlerType, Expression.Invoke(Expression.Constant(log), Expression.Constant(e.Name), args), ps).Compile();
+        }
+
+        private void Log(string name, object[] args)
+        {
+            _got.Add(Entry(name, args));
         }
 
         private static string Entry(string name, object[] args)
