@@ -462,9 +462,9 @@ namespace Kies.Plugin.DeviceCommonLib
                     return;
                 foreach (EBookMetadata metadata in EBookDownloadFolderMetaList)
                 {
-                    // LIKE also gives special meaning to characters such as * and %. Names that
-                    // contain them can match other rows, or can make Select throw.
-                    string query = string.Format("FileName Like '{0}'", (metadata.FileName ?? string.Empty).Replace("'", "''"));
+                    // An equality comparison keeps characters such as * and % literal, so each
+                    // name matches only rows with that exact file name.
+                    string query = string.Format("FileName = '{0}'", (metadata.FileName ?? string.Empty).Replace("'", "''"));
                     DataRow[] result = ItemsTable.Select(query);
 
                     foreach (DataRow dtRow in result)
