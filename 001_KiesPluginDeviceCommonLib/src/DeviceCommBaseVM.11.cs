@@ -188,10 +188,12 @@ namespace Kies.Plugin.DeviceCommonLib
             {
                 try
                 {
-                    // While disposed the field is cleared, but the next line overwrites it anyway,
-                    // so the value is always stored and forwarded to the plugin.
+                    // While disposed the field is cleared and the value is not stored or forwarded.
                     if (this.Plugin.IsDispose)
+                    {
                         _statusBarMessage = string.Empty;
+                        return;
+                    }
 
                     _statusBarMessage = value;
                     OnPropertyChanged("StatusBarMessage");
@@ -227,6 +229,7 @@ namespace Kies.Plugin.DeviceCommonLib
                         // removed.
                         PlaylistList.Remove(FindPluginPlaylist(playlistName));
                         PlaylistItemMgr.Remove(FindPlaylistItemMgr(playlistName, PlaylistFindType.Name));
+                        PlaylistMenuItems = null;
 
                         OnPlaylistSelected(null, false);
                         THNRLogger.Log("Delete PlayList", LOG_LEVEL.INFO);
