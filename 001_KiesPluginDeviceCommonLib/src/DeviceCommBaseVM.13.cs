@@ -276,10 +276,10 @@ namespace Kies.Plugin.DeviceCommonLib
                             {
                                 fileAttr = File.GetAttributes(_droppedFile);
 
-                                // This matches only when the attributes are exactly Directory. A
-                                // folder with any other attribute bit set, such as read-only or
-                                // hidden, takes the file branch instead.
-                                if (fileAttr == FileAttributes.Directory)
+                                // This matches whenever the Directory bit is set, so a folder
+                                // with other attribute bits, such as read-only or hidden, is
+                                // still treated as a folder.
+                                if ((fileAttr & FileAttributes.Directory) == FileAttributes.Directory)
                                 {
                                     // A folder is expanded only when it is the sole dropped item.
                                     // Folders dropped alongside other items are skipped.
