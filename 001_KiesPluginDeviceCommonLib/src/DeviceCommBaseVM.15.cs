@@ -62,11 +62,11 @@ namespace Kies.Plugin.DeviceCommonLib
                         if (String.IsNullOrEmpty(Path.GetExtension(info.FileInfo.Path))) { return false; }
 
                         string PlaylistName = Path.GetFileNameWithoutExtension(info.FileInfo.Path);
-                        string tmp = AddToPlayListTable(PlaylistName, EPlaylistType.MTP_ITEM);
+                        string tmp = AddToPlayListTable(info.FileInfo.Path, EPlaylistType.MTP_ITEM);
 
-                        // PlaylistName has already had its extension stripped, so this second
-                        // strip only matters for names like "a.b.m3u", where it yields "a".
-                        PlayListItemManager PlayListMgr = new PlayListItemManager(Path.GetFileNameWithoutExtension(PlaylistName), info.FileInfo.ObjectID, info.FileInfo.PUOID);
+                        // The table entry takes its name from the path, as PlaylistName does, so
+                        // a name such as "a.b" from "a.b.m3u" is the same in both.
+                        PlayListItemManager PlayListMgr = new PlayListItemManager(PlaylistName, info.FileInfo.ObjectID, info.FileInfo.PUOID);
                         PlaylistItemMgr.Add(PlayListMgr);
                         this.BATStringBuilder.Append("Create Playlist - " + PlaylistName + "\n");
                         THNRLogger.Log("Create PlayList", LOG_LEVEL.INFO);
@@ -168,7 +168,8 @@ namespace Kies.Plugin.DeviceCommonLib
                             this.BATStringBuilder.Append("Fail - " + info.ErrorMessage + "\n");
                             this.EndTest(BATErrorCode.Unknown_Error, this.BATStringBuilder.ToString());
 
-                            // isDeleteAllPlaylist is not cleared here, unlike the two add flags.
+                            // All three batch flags are cleared here.
+                            isDeleteAllPlaylist = false;
                             isAddAllPlaylist = false;
                             isAddTolist = false;
                         }
@@ -185,18 +186,24 @@ namespace Kies.Plugin.DeviceCommonLib
             }
             catch (Exception e)
             {
-                // During delete-all an exception only advances progress, without logging a result
-                // or ending the test.
+                // During delete-all an exception advances progress and ends the test as failed
+                // only when the last operation arrives.
                 if (isDeleteAllPlaylist)
                 {
                     BATProgressCount++;
+                    if (BATProgressCount == BATTotalCount)
+                    {
+                        this.BATStringBuilder.Append("Fail - Delete All Playlist\n");
+                        this.EndTest(BATErrorCode.Unknown_Error, this.BATStringBuilder.ToString());
+                        isDeleteAllPlaylist = false;
+                    }
                 }
                 else
                 {
-                    this.BATStringBuilder.Append("Fail - " + info.ErrorMessage + "\n");
-                    // Unlike the other failure paths, the test result here holds only the error
-                    // message, not the accumulated BATStringBuilder log.
-                    this.EndTest(BATErrorCode.Unknown_Error, info.ErrorMessage);
+                    this.BATStringBuilder.Append("Fail - " + e.Message + "\n");
+                    // As in the other failure paths, the test result holds the accumulated
+                    // BATStringBuilder log.
+                    this.EndTest(BATErrorCode.Unknown_Error, this.BATStringBuilder.ToString());
                 }
                 THNRLogger.Log(e.Message);
 
