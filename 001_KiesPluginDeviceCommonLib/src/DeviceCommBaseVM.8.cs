@@ -220,10 +220,11 @@ namespace Kies.Plugin.DeviceCommonLib
 					if (IsDeviceToDeviceDrop)
 						IsDeviceToDeviceDrop = false;
 
-					// Only the internal and external lists are checked here. After the filter, the
-					// lists hold the remaining paths, and when both are empty the animation is
+					// All internal and external lists are checked here. After the filter, the
+					// lists hold the remaining paths, and when all are empty the animation is
 					// cleared before returning.
-					if (device_filePath_Internal.Count == 0 && device_filePath_External.Count == 0)
+					if (device_filePath_Internal.Count == 0 && device_filePath_Internal_2.Count == 0
+						&& device_filePath_Internal_3.Count == 0 && device_filePath_External.Count == 0)
 					{
 						ShowLoadingAnimation = false;
 						return;
