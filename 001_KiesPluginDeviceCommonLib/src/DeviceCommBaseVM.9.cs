@@ -188,8 +188,9 @@ namespace Kies.Plugin.DeviceCommonLib {
         /// because the worker's own finally may not have run yet when this returns.
         /// </summary>
         public void StopMetaDataThread() {
-            if (_getMetaDataThread != null) {
-                _getMetaDataThread.Abort();
+            var metaDataThread = _getMetaDataThread;
+            if (metaDataThread != null) {
+                metaDataThread.Abort();
                 _getMetaDataThread = null;
             }
 
