@@ -503,7 +503,7 @@ namespace Kies.Plugin.DeviceCommonLib {
                         _itemsTable = new DataTable("DataTable1");
                     }
                 }
-                if (_itemsTable.DefaultView.Count == 0) {
+                if (_itemsTable == null || _itemsTable.DefaultView.Count == 0) {
                     HeaderCheckEnable = false;
                 } else {
                     HeaderCheckEnable = true;
