@@ -351,27 +351,43 @@ namespace Kies.Plugin.DeviceCommonLib
                     return;
                 }
 
-                // One provider is reused across batches. A second add before the first finishes
-                // resets Current to 0 and registers the same provider again.
-                if (_globalPlaylistAddProvider == null)
+                // One provider is shared across batches. A second add before the first finishes
+                // extends Max, so the remaining END callbacks of both batches are counted together.
+                bool isNewBatch = _globalPlaylistAddProvider == null;
+                if (isNewBatch)
                     _globalPlaylistAddProvider = new Kies.Interface.MainUI.TaskProvider();
                 _globalPlaylistAddProvider.Min = 0;
-                _globalPlaylistAddProvider.Current = 0;
+                if (isNewBatch)
+                    _globalPlaylistAddProvider.Current = 0;
                 _globalPlaylistAddProvider.IsShowValue = false;
                 _globalPlaylistAddProvider.IsShowAbortButton = false;
-                _globalPlaylistAddProvider.Max = nMax;
+                _globalPlaylistAddProvider.Max = isNewBatch ? nMax : _globalPlaylistAddProvider.Max + nMax;
 
                 // The label shows Current + 1, the item now being worked on. For 5 selected items
                 // it starts as "  1/5", while EndPlaylistAddProvider later shows the count
                 // completed.
                 _globalPlaylistAddProvider.UnitFormat = "  " + (_globalPlaylistAddProvider.Current + 1) + "/" + _globalPlaylistAddProvider.Max;
-                _globalPlaylistAddProvider.Title = string.Format(Res.MSG_DevPLItemAdding, CheckedDeviceName, Res.MNU_Music);
-                Plugin.PluginHost.ProgressManager.RegisterTask(_globalPlaylistAddProvider);
+                _globalPlaylistAddProvider.Title = string.Format(Res.MSG_DevPLItemAdding, CheckedDeviceName, GetPlaylistContentsName());
+                if (isNewBatch)
+                    Plugin.PluginHost.ProgressManager.RegisterTask(_globalPlaylistAddProvider);
             }
             catch (Exception ex)
             {
                 THNRLogger.Log(ex.Message);
             }
+        }
+
+        private string GetPlaylistContentsName()
+        {
+            if (MyContentsType == EContentsType.Photo)
+                return Res.MNU_Photo;
+            if (MyContentsType == EContentsType.Video)
+                return Res.MNU_Video;
+            if (MyContentsType == EContentsType.EBook)
+                return Res.MNU_EBOOK;
+            if (MyContentsType == EContentsType.Ringtone)
+                return Res.MNU_Ringtones;
+            return Res.MNU_Music;
         }
 
         private void EndPlaylistAddProvider()
@@ -391,7 +407,7 @@ namespace Kies.Plugin.DeviceCommonLib
                 if (_globalPlaylistAddProvider.Current == _globalPlaylistAddProvider.Max)
                 {
                     ShowLoadingAnimation = false;
-                    _globalPlaylistAddProvider.Title = string.Format(Res.MSG_DevPLItemAddComplete, CheckedDeviceName, Res.MNU_Music); ;
+                    _globalPlaylistAddProvider.Title = string.Format(Res.MSG_DevPLItemAddComplete, CheckedDeviceName, GetPlaylistContentsName()); ;
                     _globalPlaylistAddProvider.Complete();
                     Plugin.PluginHost.ProgressManager.DeRegisterTask(_globalPlaylistAddProvider);
                     // Nulling the field is what tells PlayListItemCallBack that no add batch is in
@@ -759,6 +775,10 @@ namespace Kies.Plugin.DeviceCommonLib
                                         {
                                             InsertPlayListItem(item, item["Position"].ToString(), playlist.Name);
                                         }
+                                        else
+                                        {
+                                            EndPlaylistAddProvider();
+                                        }
                                     }
                                 }
                                 #endregion
@@ -787,7 +807,10 @@ namespace Kies.Plugin.DeviceCommonLib
             // A fresh provider is created each time; the handler is attached to it and detached in
             // EndDownloadProvider.
             if(_taskProviderForMTP != null)
+            {
+                _taskProviderForMTP.Aborted -= _taskProviderForMTP_Aborted;
                 _taskProviderForMTP = null;
+            }
             if(_taskProviderForMTP == null)
                 _taskProviderForMTP = new TaskProvider();
 
