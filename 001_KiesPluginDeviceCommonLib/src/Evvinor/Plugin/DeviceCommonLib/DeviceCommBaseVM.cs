@@ -54,7 +54,7 @@ namespace Kies.Plugin.DeviceCommonLib
             provider.Current = 0;
             provider.IsShowValue = false;
             provider.IsShowAbortButton = false;
-            provider.Max = newFileList.Count;
+            provider.Max = BATTotalCount = IsDeleteAll ? newFileList.Count : newFileList.Count * storage.Length;
             if (MyContentsType == EContentsType.Music)
                 provider.Title = string.Format(Res.MSG_DevFileDeleting, CheckedDeviceName, Res.MNU_Music);
             else if (MyContentsType == EContentsType.Photo)
@@ -799,6 +799,7 @@ namespace Kies.Plugin.DeviceCommonLib
                             BATTotalCount++;
                             if (!string.IsNullOrEmpty(row["POSITION"].ToString()) && row["POSITION"].ToString() == GetMemoryTypeByConn(DevInfo_Current)) // If is not in internal, donot add to list
                             {
+                                filePath = row["FilePath"].ToString();
                                 if (!string.IsNullOrEmpty(row["PUOID"].ToString()))
                                 {
                                     filePath = GetPUOIDPath(row);
