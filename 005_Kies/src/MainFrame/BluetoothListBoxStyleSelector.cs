@@ -1,6 +1,6 @@
 /*
- * Style selector that alternates DefaultStyle and AlternateStyle across list items by counting
- * calls in a field.
+ * Style selector that alternates DefaultStyle and AlternateStyle across list items by each item's
+ * position in the list.
  */
 using System.Linq;
 using System.Windows;
@@ -16,8 +16,8 @@ namespace Kies.MainFrame
         public Style AlternateStyle { get; set; }
 
         /// <summary>
-        /// Position of the last styled item; it is reset when the first item is styled, so it
-        /// assumes items are styled in order from the top.
+        /// Position of the last styled item, counted from 1 and taken from the index of its
+        /// container, so items may be styled in any order.
         /// </summary>
         int i = 0;
 
@@ -38,7 +38,7 @@ namespace Kies.MainFrame
 
                 // Example: items A, B and C give i = 1, 2 and 3, so A and C get DefaultStyle and B
                 // gets AlternateStyle.
-                i++;
+                i = itemsControl.ItemContainerGenerator.IndexFromContainer(container) + 1;
 
                 // Use the no remainder from dividing by 2 to determine whether
                 // to apply alternate style.
