@@ -137,10 +137,11 @@ namespace Kies.MainFrame
         {
             public static void Do(ICRMManager manager)
             {
+                RegistryKey installer_key = null;
                 try
                 {
                     string subKey = @"Software\Quavilor\SUABnR2.0\CRM_INSTALLER";
-                    RegistryKey installer_key = Registry.CurrentUser.OpenSubKey(subKey);
+                    installer_key = Registry.CurrentUser.OpenSubKey(subKey);
                     if (installer_key == null)
                         return;
 
@@ -216,6 +217,11 @@ namespace Kies.MainFrame
                 catch (Exception e)
                 {
                     THNRLogger.Log(e.StackTrace);
+                }
+                finally
+                {
+                    if (installer_key != null)
+                        installer_key.Close();
                 }
             }
 
@@ -460,7 +466,7 @@ namespace Kies.MainFrame
                 }
                 foreach (NeedlessProcessInfo info in killList)
                 {
-                    if (p.ProcessName.ToUpperInvariant() == info.ProcessName.ToUpper())
+                    if (p.ProcessName.ToUpperInvariant() == info.ProcessName.ToUpperInvariant())
                     {
                         info.WorkingProcess = p;
                         toKill = true;
@@ -469,11 +475,25 @@ namespace Kies.MainFrame
 
                 if (p.ProcessName.ToUpper() == "FUSBCOMMANDER")
                 {
-                    p.Kill();
+                    try
+                    {
+                        p.Kill();
+                    }
+                    catch (Exception ex)
+                    {
+                        KiesLogger.Log(p.ProcessName + ":" + ex.ToString());
+                    }
                 }
                 else if (p.ProcessName.ToUpper() == "SELFMV2")
                 {
-                    p.Kill();
+                    try
+                    {
+                        p.Kill();
+                    }
+                    catch (Exception ex)
+                    {
+                        KiesLogger.Log(p.ProcessName + ":" + ex.ToString());
+                    }
                 }
                 else if (lang.Equals("KO-KR") && p.ProcessName.ToUpper() == "MELON")
                 {
@@ -481,7 +501,14 @@ namespace Kies.MainFrame
                     MessageBoxResult result = MessageBox.Show(msg, "Kies", MessageBoxButton.YesNo, MessageBoxImage.Exclamation);
                     if (result == MessageBoxResult.Yes)
                     {
-                        p.Kill();
+                        try
+                        {
+                            p.Kill();
+                        }
+                        catch (Exception ex)
+                        {
+                            KiesLogger.Log(p.ProcessName + ":" + ex.ToString());
+                        }
                     }
                 }
             }
@@ -2919,14 +2946,18 @@ namespace Kies.MainFrame
 
                 if (httpRequest.Address.IsWellFormedOriginalString() == true)
                 {
-                    HttpWebResponse httpResponse = (HttpWebResponse)httpRequest.GetResponse();
-                    Stream responseStream = httpResponse.GetResponseStream();
-                    responseStream.ReadTimeout = 15000;
+                    using (HttpWebResponse httpResponse = (HttpWebResponse)httpRequest.GetResponse())
+                    {
+                        Stream responseStream = httpResponse.GetResponseStream();
+                        responseStream.ReadTimeout = 15000;
 
-                    StreamReader readStream = new StreamReader(responseStream, Encoding.UTF8);
-                    querResponse = readStream.ReadToEnd();
+                        using (StreamReader readStream = new StreamReader(responseStream, Encoding.UTF8))
+                        {
+                            querResponse = readStream.ReadToEnd();
+                        }
 
-                    httpResponse.Close();
+                        httpResponse.Close();
+                    }
                 }
             }
             catch (Exception ex)
