@@ -223,6 +223,8 @@ namespace Kies.MainFrame
         {   
 
             DataObject data = dropInfo.Data as DataObject;
+            if (data == null)
+                return false;
             StringCollection filePathCollection = data.GetFileDropList();
 
             bool IsValidFile = false;
@@ -250,6 +252,8 @@ namespace Kies.MainFrame
         public bool CheckIsVaildFileDrop(DropInfo dropInfo, EMediaType type)
         {   
             DataObject data = dropInfo.Data as DataObject;
+            if (data == null)
+                return false;
             StringCollection filePathCollection = data.GetFileDropList();
             StringCollection outputCollection = new StringCollection();
 
