@@ -319,9 +319,12 @@ namespace Kies.MainFrame
 
             // Clears the open-menu flag on every sibling, this item included, before this item
             // claims it below.
-            foreach (var child in Parent.Children)
+            if (Parent != null)
             {
-                child.IsContextMenuOpen = false;
+                foreach (var child in Parent.Children)
+                {
+                    child.IsContextMenuOpen = false;
+                }
             }
 
             foreach (var child in Children)
