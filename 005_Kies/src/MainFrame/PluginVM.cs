@@ -232,6 +232,9 @@ namespace Kies.MainFrame
                             PluginTree.CurrentPlugin.UnloadPlugin();
                             Plugin.LoadPlugin();
                             PluginTree.CurrentPlugin = Plugin;
+                            Plugin.IsPluginTreeItemSelected = IsSelected;
+                            Plugin.OnPluginTreeItemSelected(IsSelected);
+                            PluginTree.IsPlayListSelected = true;
                             return;
                         }
                     }
@@ -263,7 +266,7 @@ namespace Kies.MainFrame
         }
         /// <summary>
         /// Adding a playlist child also adds its playlist to the plugin's list. The
-        /// collection-changed handler then also sees that add.
+        /// collection-changed handler is detached during that add, so the child is not added twice.
         /// </summary>
         public override void AddChildren(PluginTreeItemVM children)
         {
@@ -272,7 +275,15 @@ namespace Kies.MainFrame
             if (children is PluginPlaylistVM && Plugin is IPlaylistFramework)
             {
                 IPlaylistFramework ipf = (IPlaylistFramework)Plugin;
-                ipf.PlaylistList.Add(((PluginPlaylistVM)children).PluginPlaylist);
+                ipf.PlaylistList.CollectionChanged -= PlaylistList_CollectionChanged;
+                try
+                {
+                    ipf.PlaylistList.Add(((PluginPlaylistVM)children).PluginPlaylist);
+                }
+                finally
+                {
+                    ipf.PlaylistList.CollectionChanged += PlaylistList_CollectionChanged;
+                }
             }
         }
         /// <summary>
