@@ -3,11 +3,14 @@
  */
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using System.Text;
 using Kies.Interface.Framework;
 using Kies.MainFrame.Popup;
+using Microsoft.Win32;
 using Xunit;
 
 namespace Kies.Tests
@@ -84,6 +87,49 @@ namespace Kies.Tests
             ExceptionPopupVM vm = new ExceptionPopupVM("crash", new InvalidOperationException(), Host(isAutoCrashReport));
 
             Assert.Equal(isAutoCrashReport, vm.Message.Contains("Reproduction steps"));
+        }
+
+        [Fact]
+        public void TheClientInfoPostEndsWithTheClosingBoundary()
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            string address = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            HttpListener server = new HttpListener();
+            server.Prefixes.Add(address + "/");
+            server.Start();
+            using (RegistryKey settings = Registry.CurrentUser.CreateSubKey(@"Software\Quavilor\SUABnR2.0"))
+            {
+                object oldUrl = settings.GetValue("CCRServerURL");
+                settings.SetValue("CCRServerURL", address);
+                try
+                {
+                    string contentType = null;
+                    string body = null;
+                    server.BeginGetContext(ServeOnePost, null);
+                    void ServeOnePost(IAsyncResult result)
+                    {
+                        HttpListenerContext context = server.EndGetContext(result);
+                        contentType = context.Request.ContentType;
+                        body = new StreamReader(context.Request.InputStream).ReadToEnd();
+                        context.Response.Close();
+                    }
+
+                    new ExceptionPopupVM("crash", new InvalidOperationException(), Host(false)).SendClientInfoToCCRServer();
+
+                    string boundary = contentType.Substring(contentType.IndexOf("boundary=") + "boundary=".Length);
+                    Assert.EndsWith("\r\n--" + boundary + "--\r\n", body);
+                }
+                finally
+                {
+                    if (oldUrl == null)
+                        settings.DeleteValue("CCRServerURL", false);
+                    else
+                        settings.SetValue("CCRServerURL", oldUrl);
+                    server.Close();
+                }
+            }
         }
     }
 }

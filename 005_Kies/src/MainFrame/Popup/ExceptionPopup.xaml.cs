@@ -349,13 +349,14 @@ namespace Kies.MainFrame.Popup
             string macAddress = "";
             try
             {
-                System.Management.ManagementObjectSearcher managementObjectSearcher = new System.Management.ManagementObjectSearcher("SELECT MACAddress FROM Win32_NetworkAdapterConfiguration WHERE IPEnabled='TRUE'");
-                System.Management.ManagementObjectCollection managementObjectCollection = managementObjectSearcher.Get();
-
-                foreach (System.Management.ManagementObject managementObject in managementObjectCollection)
+                using (System.Management.ManagementObjectSearcher managementObjectSearcher = new System.Management.ManagementObjectSearcher("SELECT MACAddress FROM Win32_NetworkAdapterConfiguration WHERE IPEnabled='TRUE'"))
+                using (System.Management.ManagementObjectCollection managementObjectCollection = managementObjectSearcher.Get())
                 {
-                    macAddress = managementObject["MACAddress"].ToString();
-                    break;
+                    foreach (System.Management.ManagementObject managementObject in managementObjectCollection)
+                    {
+                        macAddress = managementObject["MACAddress"].ToString();
+                        break;
+                    }
                 }
             }
             catch (Exception ex)
@@ -627,7 +628,8 @@ namespace Kies.MainFrame.Popup
                 byte[] data = System.Text.UTF8Encoding.UTF8.GetBytes(exceptionMessage);
                 memStream.Write(data, 0, data.Length);
 
-                memStream.Write(boundarybytes, 0, boundarybytes.Length);
+                byte[] closingbytes = System.Text.Encoding.ASCII.GetBytes("\r\n--" + boundary + "--\r\n");
+                memStream.Write(closingbytes, 0, closingbytes.Length);
 
                 // Set to httpRequest
                 httpWebRequest2.ContentLength = memStream.Length;
