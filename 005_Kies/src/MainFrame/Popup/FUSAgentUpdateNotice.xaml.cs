@@ -105,9 +105,18 @@ namespace Kies.MainFrame.Popup
             // If AgentUpdate.exe is missing nothing happens and the main window stays open.
             if (File.Exists(UpdatePath))
             {
-                Process myProcess = new Process();
-                myProcess.StartInfo = new ProcessStartInfo(UpdatePath);
-                myProcess.Start();
+                try
+                {
+                    using (Process myProcess = new Process())
+                    {
+                        myProcess.StartInfo = new ProcessStartInfo(UpdatePath);
+                        myProcess.Start();
+                    }
+                }
+                catch (Exception)
+                {
+                    return;
+                }
 
                 // Closing the main menu touches UI objects, so it must run on the dispatcher
                 // thread rather than this worker thread; Invoke blocks until it is done.
