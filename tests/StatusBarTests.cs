@@ -15,11 +15,13 @@ namespace Kies.Tests
         [Fact]
         public void ItemFollowsTheProviderUntilTheTaskCompletes()
         {
-            TaskProvider task = new TaskProvider { Title = "Copy", Max = 10 };
+            TaskProvider task = new TaskProvider { Title = "Copy", Max = 10, Current = 2 };
             TaskItemVM item = new TaskItemVM(task);
             List<TaskItemVM> completed = new List<TaskItemVM>();
             item.Completed += completed.Add;
 
+            // An item made for a task under way starts at the task's progress.
+            Assert.Equal(2, item.TaskProgressValue);
             task.Current = 4;
 
             Assert.Equal(4, item.TaskProgressValue);

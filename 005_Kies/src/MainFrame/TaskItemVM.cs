@@ -361,6 +361,7 @@ namespace Kies.MainFrame
 
             MinPosition = provider.Min;
             MaxPosition = provider.Max;
+            TaskProgressValue = provider.Current;
             TaskStatus = provider.Title;
             IsShowCancelButton = provider.IsShowAbortButton;
             IsShowValue = provider.IsShowValue;
