@@ -51,6 +51,7 @@ namespace Kies.Plugin.DeviceCommonLib
                         string PlaylistName = Path.GetFileNameWithoutExtension(info.FileInfo.Path);
                         PlaylistList.Remove(FindPluginPlaylist(PlaylistName));
                         this.PlaylistItemMgr.Remove(FindPlaylistItemMgr(PlaylistName, PlaylistFindType.Name));
+                        PlaylistMenuItems = null;
                         this.BATStringBuilder.Append("Delete Playlist - " + PlaylistName + "\n");
                         THNRLogger.Log("Delete PlayList", LOG_LEVEL.INFO);
 

@@ -491,6 +491,7 @@ namespace Kies.Plugin.DeviceCommonLib
 
 				PlaylistList.Remove(FindPluginPlaylist(playlistManager.PlaylistName));
 				PlaylistItemMgr.Remove(playlistManager);
+				PlaylistMenuItems = null;
 				OnPlaylistSelected(null, false);
 			}
 			catch (Exception ex)
