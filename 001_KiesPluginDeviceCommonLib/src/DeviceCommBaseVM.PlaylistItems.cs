@@ -739,9 +739,10 @@ namespace Kies.Plugin.DeviceCommonLib
                                 {
                                     ShowLoadingAnimation = true;
                                 }
-                                // When PlaylistItemMgr is null memoryType stays empty, so no
-                                // lookup matches and nothing is inserted, although the progress
-                                // was already registered with the file count.
+                                // When PlaylistItemMgr is null memoryType starts empty, so the
+                                // first lookup matches nothing and the toggle below goes on to
+                                // "in". A file found under neither memory type still counts as
+                                // done for the progress.
                                 if(PlaylistItemMgr!=null)
                                 {
                                     ClearPlaylistItemMgr(FindPlaylistItemMgr(playlist.Name, PlaylistFindType.Name), 0, true);
