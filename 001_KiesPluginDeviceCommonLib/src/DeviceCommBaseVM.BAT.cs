@@ -260,7 +260,7 @@ namespace Kies.Plugin.DeviceCommonLib
 
                 BATProgressCount++;
                 // The result is sent only once, when the number of finished requests equals
-                // BATTotalCount. BATTotalCount was set from the input list count.
+                // BATTotalCount, the number of delete requests sent.
                 if (BATProgressCount == BATTotalCount)
                 {
                     BATStringBuilder = new StringBuilder();
