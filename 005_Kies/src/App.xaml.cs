@@ -689,7 +689,7 @@ namespace Kies
                 RemotingConfiguration.RegisterWellKnownServiceType(typeof(RemotingObj), "AStoreRemoteObject", WellKnownObjectMode.Singleton);
 
             }
-            catch (Exception e) { THNRLogger.Log(string.Format("IpcChannel Create Error: {0}", e.Message.ToString())); }
+            catch (Exception e) { THNRLogger.Log(string.Format("IpcChannel Create Error: {0}", e.Message)); }
         }
 
         private void WaitUntilRunningKiesLogger()

@@ -526,7 +526,7 @@ namespace Kies.MainFrame
         {
             get
             {
-                if ((App)Application.Current == null)
+                if (Application.Current == null)
                     return false;
                 return ((App)Application.Current).IsKiesFullMode;
             }
@@ -536,7 +536,7 @@ namespace Kies.MainFrame
         {
             get
             {
-                if ((App)Application.Current == null)
+                if (Application.Current == null)
                     return false;
                 return ((App)Application.Current).IsBRFlag;
             }
@@ -546,7 +546,7 @@ namespace Kies.MainFrame
         {
             get
             {
-                if ((App)Application.Current == null)
+                if (Application.Current == null)
                     return string.Empty;
                 return ((App)Application.Current).RestoreFilePath;
             }
@@ -878,8 +878,8 @@ namespace Kies.MainFrame
                     _pluginTree.GotoPlugin(plugin);
                 }
                 else if (_pluginTree.CurrentPlugin == null &&
-                    (Kies.Properties.Settings.Default.CurrentPlugin.ToString().Contains("Device") ||
-                    Kies.Properties.Settings.Default.CurrentPlugin.ToString().Contains("PhonebookPlugin")))
+                    (Kies.Properties.Settings.Default.CurrentPlugin.Contains("Device") ||
+                    Kies.Properties.Settings.Default.CurrentPlugin.Contains("PhonebookPlugin")))
                 {
                     _pluginTree.GotoPlugin(plugin);
                 }
@@ -2288,9 +2288,6 @@ namespace Kies.MainFrame
         private Interface.Multimedia.EMediaType PrefixMediaTypeAdapt(string extension)
         {
             Interface.Multimedia.EMediaType mediaType = Interface.Multimedia.EMediaType.Unknown;
-
-            // This string is not used in the result.
-            string str = mediaType.ToString();
 
             if (extension.Equals("WBMP"))
             {

@@ -511,7 +511,7 @@ namespace Kies.MainFrame
                                     }
                                 }
 
-                                if (!isSame && vm.PluginHost.PluginTree.LastSelectedPlayListTreeItem != null && vm.PluginHost.PluginTree.LastSelectedPlayListTreeItem is PluginPlaylistVM && (PluginPlaylistVM)vm.PluginHost.PluginTree.LastSelectedPlayListTreeItem == item.DataContext)
+                                if (!isSame && vm.PluginHost.PluginTree.LastSelectedPlayListTreeItem != null && vm.PluginHost.PluginTree.LastSelectedPlayListTreeItem is PluginPlaylistVM && vm.PluginHost.PluginTree.LastSelectedPlayListTreeItem == item.DataContext)
                                 {
                                     isSame = true;
                                 }

@@ -992,7 +992,7 @@ namespace Kies.MainFrame
         public void DeviceDetectTimeThread()
         {
             AutoResetEvent ses = new AutoResetEvent(false);
-            ses.WaitOne((int)5000);
+            ses.WaitOne(5000);
             PluginHost.IsDeviceDetectTime = false;
             ses.Close();
             return;
@@ -1957,8 +1957,6 @@ namespace Kies.MainFrame
 
                 if (Screen.AllScreens.Length > 1)
                 {
-                    int monitor = Kies.Common.Util.RegistryManager.GetValue<int>("", "MonitorPosition", 0);
-                    int id = int.Parse(monitor.ToString());
                     Rectangle kiesRect = new Rectangle((int)RememberedLeft, (int)RememberedTop, (int)RememberedWidth, (int)RememberedHeight);
 
                     Rectangle display = new Rectangle();
@@ -2486,9 +2484,7 @@ namespace Kies.MainFrame
         {
             get
             {
-                bool result = true;
-
-                return result;
+                return true;
             }
         }
         #endregion

@@ -127,7 +127,7 @@ namespace Kies.MainFrame {
 
                 VideoFullScreenView = _VideoPlayScreen as FrameworkElement;
                 VideoPlayModeViewVisibility = Visibility.Collapsed;
-                IPlayerControl playerControl = PluginHost.Player as IPlayerControl;
+                IPlayerControl playerControl = PluginHost.Player;
                 if (playerControl != null)
                 {
                     playerControl.VideoScreenView = VideoFullScreenView;
@@ -1002,7 +1002,7 @@ namespace Kies.MainFrame {
                 {
                     Application.Current.Dispatcher.Invoke((Action)(() =>
                     {
-                       (Player as IMediaPlayControl).Close();
+                       Player.Close();
                     }));
                 }
                 catch (Exception e)
@@ -1349,7 +1349,7 @@ namespace Kies.MainFrame {
                 {
                     Application.Current.Dispatcher.Invoke((Action)(() =>
                     {
-                        (Player as IMediaPlayControl).Close();
+                        Player.Close();
 
                     }));
                 }

@@ -579,7 +579,6 @@ namespace Kies.MainFrame
             if (Plugin != null)
             {
                 DragFromType dragType = GetDragFrom(dropInfo);
-                PluginCategoryEnum pluginType = Plugin.CategoryType;
                 
 
                 if (Parent != null)
