@@ -525,7 +525,7 @@ namespace Kies.MainFrame
 
                                 if (!isSame)
                                 {
-                                    // DevicePaint는 Restore 못하도록(#8433)
+                                    // DevicePaint는 Restore 못하도록
                                     var tempPlugin = vm.PluginHost.PluginTree.CurrentPlugin;
                                     // Only a different target collapses the current plugin view
                                     // and clears IsCurrentSetting.
@@ -880,7 +880,7 @@ namespace Kies.MainFrame
             }
 
             // Minimum size of the window is 720 x 460, whatever was stored.
-            MinHeight = 460; // #20888, 757 이전 버전 사용자 호환을 위해 값 변경
+            MinHeight = 460; // 757 이전 버전 사용자 호환을 위해 값 변경
             MinWidth = 720;
 
             #region Window's Size

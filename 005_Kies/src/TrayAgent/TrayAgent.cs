@@ -274,20 +274,20 @@ namespace Kies.TrayAgent
             // The first attempt calls Shell_NotifyIcon directly and the fallbacks go through
             // Util.WriteIconData; if all of them fail the field stays 0, which CreateTaskbarIcon
             // then copies into the sink.
-            iconData.VersionOrTimeout = 4u;
+            iconData.VersionOrTimeout = (uint)NotifyIconVersion.Vista;
 
             // set the version                                    
             bool success = WinApi.Shell_NotifyIcon(NotifyCommand.SetVersion, ref this.iconData);
             
             if (success == false)
             {
-                iconData.VersionOrTimeout = 3u;
+                iconData.VersionOrTimeout = (uint)NotifyIconVersion.Win2000;
                 success = Util.WriteIconData(ref this.iconData, NotifyCommand.SetVersion);
             }
             
             if (success == false)
             {
-                iconData.VersionOrTimeout = 0u;
+                iconData.VersionOrTimeout = (uint)NotifyIconVersion.Win95;
                 
                 success = Util.WriteIconData(ref this.iconData, NotifyCommand.SetVersion);
             }
