@@ -373,13 +373,13 @@ namespace Kies
                 {
                     if (this.IsNormalTermination)
                     {
-                        Hashtable isolatedStorageTable = new Hashtable();
-                        isolatedStorageTable.Add("name", "AStoreClient");
-                        isolatedStorageTable.Add("portName", "AStoreClient");
-                        isolatedStorageTable.Add("typeFilterLevel", "Low");
-                        _astoreRemoteClientChannel = new IpcChannel(isolatedStorageTable,
-                            new BinaryClientFormatterSinkProvider(isolatedStorageTable, null),
-                            new BinaryServerFormatterSinkProvider(isolatedStorageTable, null));
+                        Hashtable channelProperties = new Hashtable();
+                        channelProperties.Add("name", "AStoreClient");
+                        channelProperties.Add("portName", "AStoreClient");
+                        channelProperties.Add("typeFilterLevel", "Low");
+                        _astoreRemoteClientChannel = new IpcChannel(channelProperties,
+                            new BinaryClientFormatterSinkProvider(channelProperties, null),
+                            new BinaryServerFormatterSinkProvider(channelProperties, null));
                         ChannelServices.RegisterChannel(_astoreRemoteClientChannel, false);
 
                         _astoreRemoteClientObject = Activator.GetObject(typeof(RemotingObj), "ipc://AStoreServer/AStoreRemoteObject") as RemotingObj;
@@ -397,13 +397,13 @@ namespace Kies
                         string param = GetAStoreMarketingWebNation();
                         if (string.IsNullOrEmpty(param) == false)
                         {
-                            Hashtable isolatedStorageTable = new Hashtable();
-                            isolatedStorageTable.Add("name", "AStoreClient");
-                            isolatedStorageTable.Add("portName", "AStoreClient");
-                            isolatedStorageTable.Add("typeFilterLevel", "Low");
-                            _astoreRemoteClientChannel = new IpcChannel(isolatedStorageTable,
-                                new BinaryClientFormatterSinkProvider(isolatedStorageTable, null),
-                                new BinaryServerFormatterSinkProvider(isolatedStorageTable, null));
+                            Hashtable channelProperties = new Hashtable();
+                            channelProperties.Add("name", "AStoreClient");
+                            channelProperties.Add("portName", "AStoreClient");
+                            channelProperties.Add("typeFilterLevel", "Low");
+                            _astoreRemoteClientChannel = new IpcChannel(channelProperties,
+                                new BinaryClientFormatterSinkProvider(channelProperties, null),
+                                new BinaryServerFormatterSinkProvider(channelProperties, null));
                             ChannelServices.RegisterChannel(_astoreRemoteClientChannel, false);
 
                             _astoreRemoteClientObject = Activator.GetObject(typeof(RemotingObj), "ipc://AStoreServer/AStoreRemoteObject") as RemotingObj;
@@ -649,8 +649,8 @@ namespace Kies
 
             for (int i = 0; i < 5; i++)
             {
-                Process[] devices = Process.GetProcessesByName("Kies.Update");
-                if (devices.Length <= 0)
+                Process[] updaterProcesses = Process.GetProcessesByName("Kies.Update");
+                if (updaterProcesses.Length <= 0)
                 {
                     isRunning = false;
                     break;
@@ -678,13 +678,13 @@ namespace Kies
         {
             try
             {
-                Hashtable isolatedStorageTable = new Hashtable();
-                isolatedStorageTable.Add("name", "AStoreServer");
-                isolatedStorageTable.Add("portName", "AStoreServer");
-                isolatedStorageTable.Add("typeFilterLevel", "Low");
-                _astoreRemoteServerChannel = new IpcChannel(isolatedStorageTable,
-                                                            new BinaryClientFormatterSinkProvider(isolatedStorageTable, null),
-                                                            new BinaryServerFormatterSinkProvider(isolatedStorageTable, null));
+                Hashtable channelProperties = new Hashtable();
+                channelProperties.Add("name", "AStoreServer");
+                channelProperties.Add("portName", "AStoreServer");
+                channelProperties.Add("typeFilterLevel", "Low");
+                _astoreRemoteServerChannel = new IpcChannel(channelProperties,
+                                                            new BinaryClientFormatterSinkProvider(channelProperties, null),
+                                                            new BinaryServerFormatterSinkProvider(channelProperties, null));
                 ChannelServices.RegisterChannel(_astoreRemoteServerChannel, false);
                 RemotingConfiguration.RegisterWellKnownServiceType(typeof(RemotingObj), "AStoreRemoteObject", WellKnownObjectMode.Singleton);
 

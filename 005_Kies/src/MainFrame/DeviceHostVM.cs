@@ -143,11 +143,11 @@ namespace Kies.MainFrame
         {
             if (Plugin is IDeviceHost)
             {
-                foreach (PluginVM category in Children)
+                foreach (PluginVM pluginVM in Children)
                 {
-                    if (category.Plugin == findDevicePlugin)
+                    if (pluginVM.Plugin == findDevicePlugin)
                     {
-                        return category;
+                        return pluginVM;
                     }
                 }
             }
@@ -437,16 +437,16 @@ namespace Kies.MainFrame
         {
             if (Plugin is IDeviceHost)
             {
-                foreach (PluginVM category in Children)
+                foreach (PluginVM pluginVM in Children)
                 {
                     // The first child plugin that is not the phonebook becomes the default drop
                     // target for the whole device node, so the order of Children decides which
                     // feature receives generic drops.
-                    if (category.Plugin != null 
-                        && category.Plugin.GetType().FullName.Equals( "Kies.Plugin.Phonebook.PhonebookPlugin")
+                    if (pluginVM.Plugin != null 
+                        && pluginVM.Plugin.GetType().FullName.Equals( "Kies.Plugin.Phonebook.PhonebookPlugin")
                         == false)
                     {
-                        return category.Plugin;
+                        return pluginVM.Plugin;
                     }
                 }
             }

@@ -1086,24 +1086,24 @@ namespace Kies.MainFrame
         private bool IsSetEBookTestValue()
         {
             RegistryKey registryKey = Registry.CurrentUser.OpenSubKey(@"Software\Quavilor\SUABnR2.0");
-            bool IsLogsOn = false;
+            bool isEBookTestOn = false;
 
             if (registryKey != null)
             {
                 // A missing value defaults to "false". Any casing of "true" turns the switch on,
                 // and every other value turns it off.
-                string Loglevel = registryKey.GetValue("EBookTest", "false").ToString();
-                if (Loglevel.ToUpper().CompareTo("TRUE") == 0)
+                string eBookTestValue = registryKey.GetValue("EBookTest", "false").ToString();
+                if (eBookTestValue.ToUpper().CompareTo("TRUE") == 0)
                 {
-                    IsLogsOn = true;
+                    isEBookTestOn = true;
                 }
                 else
                 {
-                    IsLogsOn = false;
+                    isEBookTestOn = false;
                 }
                 registryKey.Close();
             }
-            if (IsLogsOn == false)
+            if (isEBookTestOn == false)
             {
                 return false;
             }

@@ -191,41 +191,41 @@ namespace Kies.MainFrame
 
             // The ItemsSource must contain only PluginCategoryVM. Any other element type makes the
             // foreach cast throw.
-            foreach (PluginCategoryVM det in tempTreeView.ItemsSource)
+            foreach (PluginCategoryVM categoryVM in tempTreeView.ItemsSource)
             {
                 // A category is matched by reference, because newItem is typed as
                 // PluginTreeItemVM.
-                if ((object)newItem != (object)det)
+                if ((object)newItem != (object)categoryVM)
                 {
-                    det.IsSelected = false;
+                    categoryVM.IsSelected = false;
                 }
                 else
                 {
-                    det.IsSelected = true;
+                    categoryVM.IsSelected = true;
                     tempTreeView.Focus();
                 }
 
-                foreach (PluginTreeItemVM rri in det.Children)
+                foreach (PluginTreeItemVM itemVM in categoryVM.Children)
                 {
-                    if (newItem != rri)
+                    if (newItem != itemVM)
                     {
-                        rri.IsSelected = false;
+                        itemVM.IsSelected = false;
                     }
                     else
                     {
-                        rri.IsSelected = true;
+                        itemVM.IsSelected = true;
                         tempTreeView.Focus();
                     }
 
-                    foreach (PluginTreeItemVM pti in rri.Children)
+                    foreach (PluginTreeItemVM childVM in itemVM.Children)
                     {
-                        if (newItem != pti)
+                        if (newItem != childVM)
                         {
-                            pti.IsSelected = false;
+                            childVM.IsSelected = false;
                         }
                         else
                         {
-                            pti.IsSelected = true;
+                            childVM.IsSelected = true;
                             tempTreeView.Focus();
                         }
                     } //end of inner foreach

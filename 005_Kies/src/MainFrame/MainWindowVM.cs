@@ -2625,9 +2625,9 @@ namespace Kies.MainFrame
         {
             string installPath = this.PluginHost.EnvironVar.InstallPath.Trim();
             string igPath = "External"+ Path.DirectorySeparatorChar +"DeviceModules"+ Path.DirectorySeparatorChar + "Kies_Tutorial.exe";
-            string lastIgPath = installPath.Substring(installPath.Length - 1, 1); 
+            string lastChar = installPath.Substring(installPath.Length - 1, 1); 
             
-            if (!lastIgPath.Contains("\\"))
+            if (!lastChar.Contains("\\"))
                 igPath = "\\" + igPath;
             
             string path = installPath + igPath;
@@ -2680,9 +2680,9 @@ namespace Kies.MainFrame
             bool isExisted = false;
             bool isMessageCtlExisted = false;
 
-            string[] dirs = Directory.GetFiles(_installPath);
+            string[] files = Directory.GetFiles(_installPath);
 
-            foreach (string file in dirs)
+            foreach (string file in files)
             {
                 FileInfo fi = new FileInfo(file);
 
@@ -2908,8 +2908,8 @@ namespace Kies.MainFrame
         {
             string subKey = @"HKEY_CURRENT_USER\Software\Quavilor\SUABnR2.0";
             string url = Microsoft.Win32.Registry.GetValue(subKey, "ServerURL", string.Empty) as string;
-            string region = Microsoft.Win32.Registry.GetValue(subKey, "UpdateMode", string.Empty) as string;
-            string strQuery = url + "/PluginHostServlet?sdk_version=2.0.4.10142_17&region=KR" + "&mode=" + region + "&adu=NO";
+            string updateMode = Microsoft.Win32.Registry.GetValue(subKey, "UpdateMode", string.Empty) as string;
+            string strQuery = url + "/PluginHostServlet?sdk_version=2.0.4.10142_17&region=KR" + "&mode=" + updateMode + "&adu=NO";
             THNRLogger.Log(strQuery);
             
             string strResult = RequestHttpQuery(strQuery);

@@ -2325,12 +2325,12 @@ namespace Kies.MainFrame {
             if (IsMute)
             {
                 // The level saved when muting is restored first, then mute is cleared.
-                VolumePosition = vilumTemp;
+                VolumePosition = volumeBeforeMute;
                 IsMute = false;
             }
             else
             {
-                vilumTemp = Player.Volume;
+                volumeBeforeMute = Player.Volume;
                 VolumePosition = 0;
                 IsMute = true;
             }
@@ -2354,7 +2354,7 @@ namespace Kies.MainFrame {
             return true;
         }
 
-        private double vilumTemp;
+        private double volumeBeforeMute;
 
         private double _PlayingPosition = 0;
 
@@ -2877,7 +2877,7 @@ namespace Kies.MainFrame {
                         oldDevice.StopMedia();
                     }
 
-                    string bpfFilepath = Player.Source;
+                    string sourcePath = Player.Source;
 
                     // The research entry is a command in the list, not a playback target.
                     // Selecting it does not move playback.
@@ -2888,9 +2888,9 @@ namespace Kies.MainFrame {
                             // The source is reassigned for video, or when the path changed, so the
                             // player reopens on the new target. Music with an unchanged path is
                             // left alone.
-                            if (PluginHost.Player.MediaType != EMediaType.Music || bpfFilepath != PluginHost.Player.Source)
+                            if (PluginHost.Player.MediaType != EMediaType.Music || sourcePath != PluginHost.Player.Source)
                             {
-                                PluginHost.Player.Source = bpfFilepath;
+                                PluginHost.Player.Source = sourcePath;
                             }
                         }
 

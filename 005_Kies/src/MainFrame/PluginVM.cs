@@ -356,7 +356,7 @@ namespace Kies.MainFrame
             DataObject dataObject = dropInfo.Data as DataObject;
             // Assumes the drag data is a DataObject; other data makes dataObject null.
             System.Collections.Specialized.StringCollection droppedList = dataObject.GetFileDropList();
-            System.Collections.Specialized.StringCollection removeDroplist = new System.Collections.Specialized.StringCollection();
+            System.Collections.Specialized.StringCollection mediaDropList = new System.Collections.Specialized.StringCollection();
             bool result = false;            
 
             foreach (string file in droppedList)
@@ -371,15 +371,15 @@ namespace Kies.MainFrame
 
                 if (music || image || video || document)
                 {
-                    removeDroplist.Add(file);
+                    mediaDropList.Add(file);
                     result = true;
                 }
             }
 
             if (result)
             {
-                DataObject tempObj = new DataObject(DataFormats.FileDrop, removeDroplist);
-                tempObj.SetFileDropList(removeDroplist);
+                DataObject tempObj = new DataObject(DataFormats.FileDrop, mediaDropList);
+                tempObj.SetFileDropList(mediaDropList);
                 dropInfo.Data = tempObj;
             }
             

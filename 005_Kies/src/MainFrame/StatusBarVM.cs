@@ -43,7 +43,7 @@ namespace Kies.MainFrame
         /// A tick count, not a time. ShowOnTopCount is compared against it, and an item at or above
         /// it is no longer picked for the front.
         /// </summary>
-        private readonly int TASK_SHOW_ON_TOP_LIMIT_MILISEC = 10;
+        private readonly int TASK_SHOW_ON_TOP_LIMIT_TICKS = 10;
 
         private DispatcherTimer _Timer;
 
@@ -532,7 +532,7 @@ namespace Kies.MainFrame
                         // Below the limit, the front item stays on top. At or above the limit,
                         // another item under the limit is sought, preferring items that are not
                         // message tasks.
-                        if (vFirst.ShowOnTopCount < TASK_SHOW_ON_TOP_LIMIT_MILISEC)
+                        if (vFirst.ShowOnTopCount < TASK_SHOW_ON_TOP_LIMIT_TICKS)
                         {
                             ShowOnTop(vFirst);
                         }
@@ -542,7 +542,7 @@ namespace Kies.MainFrame
                             {
                                 TaskItemVM vm = TaskList.FirstOrDefault((p) =>
                                     {
-                                        return p.ShowOnTopCount < TASK_SHOW_ON_TOP_LIMIT_MILISEC && !(p.Provider is MessageTaskProvider);
+                                        return p.ShowOnTopCount < TASK_SHOW_ON_TOP_LIMIT_TICKS && !(p.Provider is MessageTaskProvider);
                                     });
 
                                 if (vm != null)
@@ -556,7 +556,7 @@ namespace Kies.MainFrame
                                     // as it is.
                                     vm = TaskList.FirstOrDefault((p) =>
                                     {
-                                        return p.ShowOnTopCount < TASK_SHOW_ON_TOP_LIMIT_MILISEC;
+                                        return p.ShowOnTopCount < TASK_SHOW_ON_TOP_LIMIT_TICKS;
                                     });
 
                                     if (vm != null)
@@ -608,7 +608,7 @@ namespace Kies.MainFrame
                 {
                     // An idle front item that is being displaced gets its count set to the limit,
                     // so rotation does not pick it again.
-                    mvfirst.ShowOnTopCount = TASK_SHOW_ON_TOP_LIMIT_MILISEC;
+                    mvfirst.ShowOnTopCount = TASK_SHOW_ON_TOP_LIMIT_TICKS;
                 }
 
                 try

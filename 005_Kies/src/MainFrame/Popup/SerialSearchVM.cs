@@ -206,7 +206,7 @@ namespace Kies.MainFrame.Popup
                     _findButtonClickCommand =
                         new RelayCommand(
                             param => this.FindButtonClickCommandExecute(param),
-                            modification => { return true; });
+                            canexecute => { return true; });
                 }
                 return _findButtonClickCommand;
             }
@@ -238,7 +238,7 @@ namespace Kies.MainFrame.Popup
                     _connectButtonClickCommand =
                         new RelayCommand(
                             param => this.ConnectButtonClickCommandExecute(param),
-                            modification => { return true; });
+                            canexecute => { return true; });
                 }
                 return _connectButtonClickCommand;
             }
