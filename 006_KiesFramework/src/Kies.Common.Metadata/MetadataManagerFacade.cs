@@ -20,7 +20,7 @@ namespace Kies.Common.Metadata
 {
     public class MetadataManagerFacade : IMetadataManager
     {
-        private const int THUMBNAIL_WIDTH = 160;
+        private const int THUMBNAIL_SIZE = 160;
 
         /// <summary>
         /// The shell's image factory gives a thumbnail only, never the file type's icon.
@@ -177,7 +177,7 @@ namespace Kies.Common.Metadata
             try
             {
                 SHCreateItemFromParsingName(path, IntPtr.Zero, typeof(IShellItemImageFactory).GUID, out factory);
-                factory.GetImage(new NativeSize { Width = THUMBNAIL_WIDTH, Height = THUMBNAIL_WIDTH }, SIIGBF_THUMBNAILONLY, out bitmap);
+                factory.GetImage(new NativeSize { Width = THUMBNAIL_SIZE, Height = THUMBNAIL_SIZE }, SIIGBF_THUMBNAILONLY, out bitmap);
                 return EncodeJpeg(Imaging.CreateBitmapSourceFromHBitmap(bitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions()));
             }
             catch (COMException)
@@ -214,7 +214,7 @@ namespace Kies.Common.Metadata
             BitmapImage thumbnail = new BitmapImage();
             thumbnail.BeginInit();
             thumbnail.UriSource = new Uri(path, UriKind.Absolute);
-            thumbnail.DecodePixelWidth = THUMBNAIL_WIDTH;
+            thumbnail.DecodePixelWidth = THUMBNAIL_SIZE;
             thumbnail.CacheOption = BitmapCacheOption.OnLoad;
             thumbnail.EndInit();
             return EncodeJpeg(thumbnail);
