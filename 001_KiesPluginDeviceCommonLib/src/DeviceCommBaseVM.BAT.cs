@@ -40,7 +40,6 @@ namespace Kies.Plugin.DeviceCommonLib
             BATSuccessCount = 0;
             BATProgressCount = 0;
             BATTotalCount = newFileList.Count;
-            string deletePath = string.Empty;
             // The default folder string can hold several storage folders separated by ';'. Each
             // one is normalized to backslashes so it matches the "folder\name" paths built below.
             string[] storage = this.Plugin.DeviceHost.GetDefaultFolder(DevInfo_Current, type, true).Split(';');
@@ -119,7 +118,6 @@ namespace Kies.Plugin.DeviceCommonLib
         public void BATDeleteAllTest(EMediaType MediaType)
         {
             List<string> fileList = new List<string>();
-            string connection = string.Empty;
             foreach (DataRow row in ItemsTable.Rows)
             {
                 // Deleted or detached rows are skipped because reading fields of a deleted DataRow

@@ -63,7 +63,7 @@ namespace Kies.Plugin.DeviceCommonLib
                         if (String.IsNullOrEmpty(Path.GetExtension(info.FileInfo.Path))) { return false; }
 
                         string PlaylistName = Path.GetFileNameWithoutExtension(info.FileInfo.Path);
-                        string tmp = AddToPlayListTable(info.FileInfo.Path, EPlaylistType.MTP_ITEM);
+                        AddToPlayListTable(info.FileInfo.Path, EPlaylistType.MTP_ITEM);
 
                         // The table entry takes its name from the path, as PlaylistName does, so
                         // a name such as "a.b" from "a.b.m3u" is the same in both.

@@ -585,14 +585,6 @@ namespace Kies.Plugin.DeviceCommonLib
                 if (info.Error == CallError.None)
                 {
                     _SuccessCnt_Device++;
-                    if (PlayListExternalDND)
-                    {
-                        string state = string.Empty;
-                        if (info.FileInfo.ConInfo == DevInfo_Internal)
-                            state = "in";
-                        else
-                            state = "out_add1";
-                    }
                 }
                 else if (info.Error == CallError.FILTERED)
                 {
@@ -622,9 +614,9 @@ namespace Kies.Plugin.DeviceCommonLib
                             // Of the dropped files, only documents are registered with the e-book
                             // service after a successful transfer. The list is cleared so they are
                             // not registered twice.
-                            List<string> arrDropedVideoFiles = arrTempDropFiles.ToList().FindAll(x => (this.Plugin.PluginHost.FileFormatManager.RetrieveFileMediaType(x) & EMediaType.Document) == EMediaType.Document);
-                            if (0 < arrDropedVideoFiles.Count)
-                                this.DeviceItent(arrDropedVideoFiles);
+                            List<string> droppedDocumentFiles = arrTempDropFiles.ToList().FindAll(x => (this.Plugin.PluginHost.FileFormatManager.RetrieveFileMediaType(x) & EMediaType.Document) == EMediaType.Document);
+                            if (0 < droppedDocumentFiles.Count)
+                                this.DeviceItent(droppedDocumentFiles);
                         }
 
                         arrTempDropFiles = null;

@@ -60,8 +60,8 @@ namespace Kies.Plugin.DeviceCommonLib
 
             DataRowView savedataRowView = null;
             List<string> innerList = new List<string>();
-            List<string> outList = new List<string>();
-            List<string> outList_2 = new List<string>();
+            List<string> internal2List = new List<string>();
+            List<string> internal3List = new List<string>();
             List<string> addList = new List<string>();
             ulong totalFileListSize = 0;
 
@@ -153,7 +153,7 @@ namespace Kies.Plugin.DeviceCommonLib
                         || MyContentsType == EContentsType.VideoBase)
                     {
                         IDRMManager drm = Plugin.PluginHost.DRMManager.GetDRMManager();
-                        eDRMType type = (eDRMType)drm.GetDRMType(savedataRowView.Row["FilePath"].ToString());
+                        eDRMType type = drm.GetDRMType(savedataRowView.Row["FilePath"].ToString());
                         if (type == eDRMType.WMDRM)
                         {  // 장치내에 파일이 DRM 걸려있다 체크
                             drmCnt++;
@@ -194,11 +194,11 @@ namespace Kies.Plugin.DeviceCommonLib
                         if (!String.IsNullOrEmpty(savedataRowView.Row["PUOID"].ToString()))
                         {
                             drmName = "[PUOID]" + savedataRowView.Row["PUOID"] + savedataRowView.Row["FilePath"];
-                            outList.Add(drmName);
+                            internal2List.Add(drmName);
                         }
                         else
                         {
-                            outList.Add(savedataRowView.Row["FilePath"].ToString());
+                            internal2List.Add(savedataRowView.Row["FilePath"].ToString());
                         }
                     }
                     else if (savedataRowView.Row["Position"].ToString() == "in_3")
@@ -207,11 +207,11 @@ namespace Kies.Plugin.DeviceCommonLib
                         if (!String.IsNullOrEmpty(savedataRowView.Row["PUOID"].ToString()))
                         {
                             drmName = "[PUOID]" + savedataRowView.Row["PUOID"] + savedataRowView.Row["FilePath"];
-                            outList_2.Add(drmName);
+                            internal3List.Add(drmName);
                         }
                         else
                         {
-                            outList_2.Add(savedataRowView.Row["FilePath"].ToString());
+                            internal3List.Add(savedataRowView.Row["FilePath"].ToString());
                         }
                     }
                     else
@@ -232,7 +232,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     {
                         // A PlayState of 0 calls PlayStop(false) for each such Sound row before
                         // the transfer starts.
-                        if ( int.Parse( savedataRowView.Row["PlayState"].ToString() ) == 0 )
+                        if ( int.Parse( savedataRowView.Row["PlayState"].ToString() ) == (int)PlayStates.Playing )
                             PlayStop( false );
                     }
                     
@@ -251,7 +251,7 @@ namespace Kies.Plugin.DeviceCommonLib
 
                         DRMFileDialog dlg = new DRMFileDialog();
                         dlg.DataContext = new DRMFileDialogVM(Plugin.PluginHost, string.Format(Res.MSG_TransferDRMFile, drmName), false);
-                        KiesPopupFrame.Show((Window)Application.Current.MainWindow, (UserControl)dlg, Res.MNU_Notify);
+                        KiesPopupFrame.Show(Application.Current.MainWindow, dlg, Res.MNU_Notify);
                     }
 
                     drmCnt = 0;
@@ -263,14 +263,14 @@ namespace Kies.Plugin.DeviceCommonLib
                         // Protected EBook rows were skipped above, so a selection larger than the
                         // four lists together means at least one file was held back, and the user
                         // is warned.
-                        if (SelectedItems.Count > innerList.Count + outList.Count + outList_2.Count + addList.Count)
+                        if (SelectedItems.Count > innerList.Count + internal2List.Count + internal3List.Count + addList.Count)
                         { // 제한된 파일은 위에서 걸러졌고..나머지 제한이 없는데, 선택한 것이 그것보다 크면 x~
                             if (Plugin.PluginHost.EnvironVar.DoNotAskLaterDRM == false)
                             {
                                 DRMFileDialog dlg = new DRMFileDialog();
                                 var msg = string.Format(Res.MSG_DeviceDRMFileTransfer, CheckedDeviceName);
                                 dlg.DataContext = new DRMFileDialogVM(Plugin.PluginHost, msg, false);
-                                KiesPopupFrame.Show(Application.Current.MainWindow, (UserControl)dlg, Res.MNU_Notice);
+                                KiesPopupFrame.Show(Application.Current.MainWindow, dlg, Res.MNU_Notice);
 
                                 // 팝업 창에서 전체 취소 시에는 복사 작업 x.
                                 if (dlg.DialogResult == false)
@@ -278,13 +278,13 @@ namespace Kies.Plugin.DeviceCommonLib
                             }
                         }
                     }
-                    if (innerList.Count > 0 || outList.Count > 0 || outList_2.Count > 0 || addList.Count > 0)
+                    if (innerList.Count > 0 || internal2List.Count > 0 || internal3List.Count > 0 || addList.Count > 0)
                     {
                         // The loading animation is shown for every mode except KiesAir and USB.
                         if (ConMode != ConnectionMode.WLAN && ConMode != ConnectionMode.USB)
                             ShowLoadingAnimation = true;
 
-                        CurSelectedItems = innerList.Count + outList.Count + outList_2.Count + addList.Count;
+                        CurSelectedItems = innerList.Count + internal2List.Count + internal3List.Count + addList.Count;
                         List<DevFileInfo> fileInfo = new List<DevFileInfo>();
                         foreach (string path in innerList)
                         {
@@ -294,7 +294,7 @@ namespace Kies.Plugin.DeviceCommonLib
                             devFileInfo.devicePath = filePath;
                             fileInfo.Add(devFileInfo);
                         }
-                        foreach (string path in outList)
+                        foreach (string path in internal2List)
                         {
                             string filePath = path;
                             DevFileInfo devFileInfo = new DevFileInfo();
@@ -302,7 +302,7 @@ namespace Kies.Plugin.DeviceCommonLib
                             devFileInfo.devicePath = filePath;
                             fileInfo.Add(devFileInfo);
                         }
-                        foreach (string path in outList_2)
+                        foreach (string path in internal3List)
                         {
                             string filePath = path;
                             DevFileInfo devFileInfo = new DevFileInfo();
@@ -741,7 +741,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     IPlaylistFramework playlistFK = Plugin.PluginHost.PluginTree.CurrentPlugin as IPlaylistFramework;
                     if (playlistFK != null)
                     {
-                        playlist = playlistFK.SelectedPlaylist as IPluginPlaylist;
+                        playlist = playlistFK.SelectedPlaylist;
                         if (playlist != null)
                         {
                             if (PlaylistItemMgr != null)
@@ -756,7 +756,6 @@ namespace Kies.Plugin.DeviceCommonLib
                         dataRowView = Plugin.PluginHost.ClipboardManager.SelectedItems[i] as DataRowView;
                         if (playlist != null)
                         {
-                            PlayListItemManager playlistMgr = FindPlaylistItemMgr(playlist.Name, PlaylistFindType.Name);
                             // A row with no match in ItemsTable is skipped for the playlist.
                             DataRow foundRow = ItemsTable.Rows.Find(new object[] { dataRowView.Row["FilePath"], dataRowView.Row["Position"] });
                             if (foundRow != null)

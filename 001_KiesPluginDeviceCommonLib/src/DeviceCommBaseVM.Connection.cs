@@ -458,7 +458,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     if (SelectedPlaylist.Name.Equals(e.ItemName))
                     {
                         DataRow newRow = null;
-                        string finding = string.Empty;
+                        string puoid = string.Empty;
 
                         if ((ConMode == ConnectionMode.upnp) ||
                             (ConMode == ConnectionMode.usbcm) ||
@@ -470,10 +470,10 @@ namespace Kies.Plugin.DeviceCommonLib
                                 // backslash-separated segment; the marker is stripped and the row
                                 // is matched on the PUOID column instead of on the path.
                                 string[] array = e.ItemPath.Split(new char[] { '\\' });
-                                finding = array[0].Replace("[PUOID]", "");
+                                puoid = array[0].Replace("[PUOID]", "");
                                 // Single quotes are doubled so a PUOID containing an apostrophe
                                 // cannot break the DataTable.Select filter expression.
-                                DataRow[] selectedFiles = ItemsTable.Select("PUOID = '" + finding.Replace("'", "''") + "'");
+                                DataRow[] selectedFiles = ItemsTable.Select("PUOID = '" + puoid.Replace("'", "''") + "'");
                                 if (selectedFiles != null && selectedFiles.GetLength(0) > 0)
                                 {
                                     newRow = selectedFiles[0];
@@ -636,16 +636,16 @@ namespace Kies.Plugin.DeviceCommonLib
                     }
                 }
                 //If the device is unlocked or is set to the Unrestricted mode
-                bool iPod = false;
+                bool usesPhoneInfo = false;
 
                 //It is an Exception during TDMB, Send and receive SMS.
                 //On this case, try to get Music And Video Items.
-                iPod = DevInfo_Current.Parent.IsUsedPhoneinfo();
+                usesPhoneInfo = DevInfo_Current.Parent.IsUsedPhoneinfo();
                 // The privacy lock is checked only for photos, videos, and music when the phone
                 // info is not in use; e-books skip it.
                 if (MyContentsType == EContentsType.Photo ||
                     MyContentsType == EContentsType.Video ||
-                    (MyContentsType == EContentsType.Music && !iPod))
+                    (MyContentsType == EContentsType.Music && !usesPhoneInfo))
                 {
                     // Anything other than an explicit Unlock, including a cancelled prompt, sends
                     // the user back to the device page and stops loading.

@@ -288,7 +288,7 @@ namespace Kies.Plugin.DeviceCommonLib {
                         row["IsListing"] = true;
                         // Face contacts get their size only from this callback. It is stored both
                         // as a long and as the raw value.
-                        row["FileSize"] = (long)metadata.FileSize;
+                        row["FileSize"] = metadata.FileSize;
                         row["OriFileSize"] = metadata.FileSize;
                         break;
                 }
@@ -387,7 +387,6 @@ namespace Kies.Plugin.DeviceCommonLib {
         /// are accepted but change nothing here.
         /// </summary>
         private void AddtoTable(string strFilePos, IDeviceConnectionInfo _connMode, System.Data.DataRow dtRow, CallStatus status) {
-            var fileExtension = string.Empty;
 
             try {
                 if (_connMode.ConnectionMode == ConnectionMode.USBFileConnection || _connMode.ConnectionMode == ConnectionMode.Storaged_MSC) {
@@ -673,9 +672,9 @@ namespace Kies.Plugin.DeviceCommonLib {
             try {
                 if (Plugin.IsDispose) return;
 
-                // This local hides the field of the same name, so the inserts below go into the
-                // passed table.
-                DataTable _itemsTable = objParam1 as DataTable;
+                // The inserts below go into this local, the passed table, not the _itemsTable
+                // field.
+                DataTable targetTable = objParam1 as DataTable;
                 EMediaType eType = objParam3;
 
                 CallbackInfo callbackinfo = objParam2 as CallbackInfo;
@@ -690,10 +689,10 @@ namespace Kies.Plugin.DeviceCommonLib {
                 if (callbackinfo.FileInfo.ConInfo.ConnectionMode == ConnectionMode.MassStorageClass ||
                     callbackinfo.FileInfo.ConInfo.ConnectionMode == ConnectionMode.WirelessFileConnection
                     ) {
-                    InsertDataRowMSC(_itemsTable, eType, callbackinfo, strName, ref strFilePath, MemType, ref dtRow);
+                    InsertDataRowMSC(targetTable, eType, callbackinfo, strName, ref strFilePath, MemType, ref dtRow);
                 }
                 else {
-                    InsertDataRowOthers(_itemsTable, eType, callbackinfo, strName, strFilePath, MemType, ref dtRow);
+                    InsertDataRowOthers(targetTable, eType, callbackinfo, strName, strFilePath, MemType, ref dtRow);
                 }
 
                 if (dtRow != null) {
@@ -717,7 +716,7 @@ namespace Kies.Plugin.DeviceCommonLib {
                     // exactly. The name fills both the title and the file name columns.
                     dtRow =
                         dataTable.Rows.Add(
-                            new object[] {false,false,2, strName,
+                            new object[] {false,false,(int)PlayStates.UNKNOWN, strName,
                             (long)callbackinfo.FileInfo.Size,strName,"","","","",MemType,strFilePath,"",
                             callbackinfo.FileInfo.ConInfo.VolumeInfo.ToString(),
                             callbackinfo.FileInfo.PUOID,null,callbackinfo.FileInfo.ObjectID});
@@ -795,7 +794,7 @@ namespace Kies.Plugin.DeviceCommonLib {
                     // before the dates, and the PUOID is followed by a null column.
                     dtRow =
                         dataTable.Rows.Add(
-                            new object[] {false,false,2, strName,
+                            new object[] {false,false,(int)PlayStates.UNKNOWN, strName,
                                                 "",
                                                 dateCreated,
                                                 dateModified,

@@ -105,7 +105,7 @@ namespace Kies.Plugin.DeviceCommonLib
                             transferableList.Add(tf);
                         }
                     }
-                    return (String[])transferableList.ToArray(typeof(String)) as String[];
+                    return (String[])transferableList.ToArray(typeof(String));
                 }
                 else
                 {
@@ -172,7 +172,7 @@ namespace Kies.Plugin.DeviceCommonLib
                         // so group-typed files never reach the transfer list.
                         if ((EMediaType.Group & fileMediaType) != fileMediaType)
                         {
-                            fileList.Add((string)file);
+                            fileList.Add(file);
                         }
                     }
 
@@ -232,10 +232,9 @@ namespace Kies.Plugin.DeviceCommonLib
                 }
 
                 //Phonebook D&D
-                DataObject dobj2 = dropInfo.Data as DataObject;
-                if (dobj2 != null)
+                if (dobj != null)
                 {
-                    IDragInfoObject iDragInfoObj = dobj2.GetData(typeof(IDragInfoObject)) as IDragInfoObject;
+                    IDragInfoObject iDragInfoObj = dobj.GetData(typeof(IDragInfoObject)) as IDragInfoObject;
                     if (iDragInfoObj != null)
                     {
                         // Contact drags are recognised by the namespace of the object that started
@@ -267,7 +266,6 @@ namespace Kies.Plugin.DeviceCommonLib
                         StringCollection droppedFiles = dobj.GetFileDropList();
                         var availableFiles = new StringCollection();
                         var fileMediaType = EMediaType.Unknown;
-                        string currentPath = String.Empty;
 
                         foreach (string _droppedFile in droppedFiles)
                         {
@@ -295,7 +293,7 @@ namespace Kies.Plugin.DeviceCommonLib
                                         fileMediaType = this.Plugin.DeviceHelper.RetrieveFileMediaType(_droppedFile.ToString());
                                         if ((EMediaType.Group & fileMediaType) != fileMediaType)
                                         {
-                                            availableFiles.Add((string)_droppedFile.ToString());
+                                            availableFiles.Add(_droppedFile);
                                         }
                                     }
                                 }

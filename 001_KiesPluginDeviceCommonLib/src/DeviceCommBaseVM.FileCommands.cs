@@ -426,7 +426,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     // deletes are issued.
                     for (int i = drvlist.Count - 1; i >= 0; i--)
                     {
-                        drvDelete = drvlist[i] as DataRowView;
+                        drvDelete = drvlist[i];
                         if (MyContentsType == EContentsType.Music || MyContentsType == EContentsType.Video || MyContentsType == EContentsType.Ringtone)
                         {
                             if (int.Parse(drvDelete.Row["PlayState"].ToString()) == (int)PlayerState.PLAYING ||
@@ -434,7 +434,7 @@ namespace Kies.Plugin.DeviceCommonLib
                             {
                                 if (MyContentsType == EContentsType.Video)
                                 {
-                                    (Plugin.PluginHost.Player as IMediaPlayControl).CloseHandle();
+                                    Plugin.PluginHost.Player.CloseHandle();
 
                                     // The video player handle is closed first, and the thread
                                     // waits a second before stopping playback, so the file is
@@ -559,7 +559,7 @@ namespace Kies.Plugin.DeviceCommonLib
 
                     for (int i = drvlist.Count - 1; i >= 0; i--)
                     {
-                        drvDelete = drvlist[i] as DataRowView;
+                        drvDelete = drvlist[i];
                         if (MyContentsType == EContentsType.Music || MyContentsType == EContentsType.Ringtone)
                         {
                             if (int.Parse(drvDelete.Row["PlayState"].ToString()) == (int)PlayerState.PLAYING)

@@ -358,7 +358,7 @@ namespace Kies.Plugin.DeviceCommonLib
 
 				DataColumn column = new DataColumn(columnName, columnType);
 				if (columnName == "PlayState")
-					column.DefaultValue = 2;
+					column.DefaultValue = (int)PlayStates.UNKNOWN;
 				ItemsTable.Columns.Add(column);
 			}
 

@@ -274,10 +274,10 @@ namespace Kies.Plugin.DeviceCommonLib
 				return;
 			}
 			MouseButtonEventArgs mouseButtonEventArgs = sender as MouseButtonEventArgs;
-			if (mouseButtonEventArgs != null && this.Plugin != null && ((PluginBase)this.Plugin).PluginHost != null)
+			if (mouseButtonEventArgs != null && this.Plugin != null && this.Plugin.PluginHost != null)
 			{
-				((PluginBase)this.Plugin).PluginHost.DragDropHelper.CheckIsOnDraggableControl(mouseButtonEventArgs.OriginalSource as FrameworkElement);
-				((PluginBase)this.Plugin).PluginHost.DragDropHelper.CheckPointIsInSelecteItems(mouseButtonEventArgs.OriginalSource as FrameworkElement, this.SelectedItems);
+				this.Plugin.PluginHost.DragDropHelper.CheckIsOnDraggableControl(mouseButtonEventArgs.OriginalSource as FrameworkElement);
+				this.Plugin.PluginHost.DragDropHelper.CheckPointIsInSelecteItems(mouseButtonEventArgs.OriginalSource as FrameworkElement, this.SelectedItems);
 			}
 		}
 
@@ -467,11 +467,11 @@ namespace Kies.Plugin.DeviceCommonLib
 
 		public DataTable SearchData(string searchField, string searchText, bool bCancel)
 		{
-			string[] searchField2 = new string[]
+			string[] searchFields = new string[]
 			{
 				searchField
 			};
-			return this.SearchData(searchField2, searchText, bCancel);
+			return this.SearchData(searchFields, searchText, bCancel);
 		}
 
 		/// <summary>
@@ -484,38 +484,38 @@ namespace Kies.Plugin.DeviceCommonLib
 		/// </summary>
 		public DataTable SearchData(string[] searchField, string searchText, bool bCancel)
 		{
-			string text = string.Empty;
+			string filter = string.Empty;
 			try
 			{
 				if (searchText.Length > 0 && searchText.Replace(" ", "") != string.Empty)
 				{
 					string escapedText = DeviceCommBaseVM.EscapeRowFilterLikeValue(searchText);
-					foreach (string text2 in searchField)
+					foreach (string field in searchField)
 					{
-						text = string.Concat(new string[]
+						filter = string.Concat(new string[]
 						{
-							text,
-							text2,
+							filter,
+							field,
 							" like '%",
 							escapedText,
 							"%' OR "
 						});
 					}
 					// Removes the trailing " OR " (4 characters) left by the last loop pass.
-					text = text.Substring(0, text.Length - 4);
-					text += this.FieldToMemPosString(this.UseViewEMemoryType, true);
+					filter = filter.Substring(0, filter.Length - 4);
+					filter += this.FieldToMemPosString(this.UseViewEMemoryType, true);
 				}
 				else
 				{
-					text += this.FieldToMemPosString(this.UseViewEMemoryType, false);
+					filter += this.FieldToMemPosString(this.UseViewEMemoryType, false);
 				}
-				this.MusicTable.DefaultView.RowFilter = text;
+				this.MusicTable.DefaultView.RowFilter = filter;
 			}
 			catch (Exception)
 			{
-				if (((PluginBase)this.Plugin).PluginHost != null)
+				if (this.Plugin.PluginHost != null)
 				{
-					((PluginBase)this.Plugin).PluginHost.KiesLogger.Log("##QXZ can not Search List");
+					this.Plugin.PluginHost.KiesLogger.Log("##QXZ can not Search List");
 				}
 			}
 			return this.MusicTable;
@@ -679,12 +679,12 @@ namespace Kies.Plugin.DeviceCommonLib
 							{
 								bool flag = false;
 								this.DevInfo_External = deviceConnectionInfo;
-								long num = 0L;
-								long num2 = 0L;
+								long totalSize = 0L;
+								long freeSize = 0L;
 								// An external card counts as present only when GetMemorySize
 								// reports a non-zero second value. Otherwise it is dropped.
-								this.Plugin.DeviceHelper.GetMemorySize(this.DevInfo_External, ref num, ref num2);
-								if (num2 != 0L)
+								this.Plugin.DeviceHelper.GetMemorySize(this.DevInfo_External, ref totalSize, ref freeSize);
+								if (freeSize != 0L)
 								{
 									flag = true;
 								}
@@ -800,10 +800,10 @@ namespace Kies.Plugin.DeviceCommonLib
 										}
 										else
 										{
-											long num = 0L;
-											long num2 = 0L;
-											this.Plugin.DeviceHelper.GetMemorySize(this.DevInfo_External, ref num, ref num2);
-											if (num2 != 0L)
+											long totalSize = 0L;
+											long freeSize = 0L;
+											this.Plugin.DeviceHelper.GetMemorySize(this.DevInfo_External, ref totalSize, ref freeSize);
+											if (freeSize != 0L)
 											{
 												flag = true;
 											}
@@ -948,7 +948,7 @@ namespace Kies.Plugin.DeviceCommonLib
 							this.Memorymenu.Closed += new RoutedEventHandler(this.Memorymenu_Closed);
 						}
 						ObservableCollection<MenuItem> observableCollection = new ObservableCollection<MenuItem>();
-						ObservableCollection<MenuItem> deviceConnectionMenuItems = ((PluginBase)this.Plugin).PluginHost.DeviceCenter.GetDeviceConnectionMenuItems(this.Plugin.DeviceHost.DeviceHelper.Device, this.MemorySelectCommand_File);
+						ObservableCollection<MenuItem> deviceConnectionMenuItems = this.Plugin.PluginHost.DeviceCenter.GetDeviceConnectionMenuItems(this.Plugin.DeviceHost.DeviceHelper.Device, this.MemorySelectCommand_File);
 						this.DevInfo_External = null;
 						this.DevInfo_Internal_3 = (this.DevInfo_Internal_2 = (this.DevInfo_Internal = null));
 						this.DevInfo_External = null;
@@ -1127,11 +1127,11 @@ namespace Kies.Plugin.DeviceCommonLib
 		{
 			get
 			{
-				return this._playlistContextMenu;
+				return this._memoryMenu;
 			}
 			set
 			{
-				this._playlistContextMenu = value;
+				this._memoryMenu = value;
 			}
 		}
 

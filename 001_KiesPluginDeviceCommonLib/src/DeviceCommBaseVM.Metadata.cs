@@ -261,7 +261,7 @@ namespace Kies.Plugin.DeviceCommonLib
                 return null;
             AudioMetadata metaData = null;
             
-            bool result = this.Plugin.PluginHost.MetadataManager.GetAudioMetadata(strFilePath, out metaData);
+            this.Plugin.PluginHost.MetadataManager.GetAudioMetadata(strFilePath, out metaData);
             
 
             return metaData;
@@ -291,7 +291,7 @@ namespace Kies.Plugin.DeviceCommonLib
                 return null;
             Kies.Interface.Multimedia.Metadata.ImageMetadata metaData = null;
 
-            bool result = this.Plugin.PluginHost.MetadataManager.GetImageMetadata(strFilePath, out metaData);
+            this.Plugin.PluginHost.MetadataManager.GetImageMetadata(strFilePath, out metaData);
 
             return metaData;
         }
@@ -314,7 +314,7 @@ namespace Kies.Plugin.DeviceCommonLib
                 return null;
             VideoMetadata metaData = null;
 
-            bool result = this.Plugin.PluginHost.MetadataManager.GetVideoMetadata(strFilePath, ref metaData, true);
+            this.Plugin.PluginHost.MetadataManager.GetVideoMetadata(strFilePath, ref metaData, true);
 
             return metaData;
         }
@@ -754,12 +754,12 @@ namespace Kies.Plugin.DeviceCommonLib
         }
 
         /// <summary>
-        /// A plain pass-through over the _selectedPlaylist field. It is not tied to the framework's selection.
+        /// A plain pass-through over the _playedPlaylist field. It is not tied to the framework's selection.
         /// </summary>
         public IPluginPlaylist PlayedPlaylist
         {
-            get { return _selectedPlaylist; }
-            set { _selectedPlaylist = value; }
+            get { return _playedPlaylist; }
+            set { _playedPlaylist = value; }
         }
 
         public virtual void InitPluginContextMenu()

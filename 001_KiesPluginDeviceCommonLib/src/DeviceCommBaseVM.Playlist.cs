@@ -62,7 +62,7 @@ namespace Kies.Plugin.DeviceCommonLib
 
             MenuItem listViewMenuItem = this.Plugin.PluginHost.MainMenu.GetCategorySubMenu(Res.MNU_View, Res.MNU_ListView);
             MenuItem thumbnailViewMenuItem = this.Plugin.PluginHost.MainMenu.GetCategorySubMenu(Res.MNU_View, Res.MNU_ThumbnailView);
-            MenuItem thumbnailSortMenuItem = this.Plugin.PluginHost.MainMenu.GetCategorySubMenu(Res.MNU_View, Res.MNU_ThumbnailSort);
+            this.Plugin.PluginHost.MainMenu.GetCategorySubMenu(Res.MNU_View, Res.MNU_ThumbnailSort);
 
             if (listViewMenuItem != null)
             {

@@ -87,7 +87,7 @@ namespace Kies.Plugin.DeviceCommonLib
                 {
                     // Each row inserts with its own "Position" value as a string. Progress
                     // advances through PlayListItemCallBack once per item.
-                    InsertPlayListItem(aItem.Row, ((DataRowView)aItem).Row["Position"].ToString(), playlistTarget.Name);
+                    InsertPlayListItem(aItem.Row, aItem.Row["Position"].ToString(), playlistTarget.Name);
                 }
             }
             catch (Exception ex)
@@ -688,11 +688,11 @@ namespace Kies.Plugin.DeviceCommonLib
                     return;
                 }
                 // for USER_PL
-                bool isITunes = playlist.PlaylistType == EPlaylistType.USER_PL;
+                bool isUserPlaylist = playlist.PlaylistType == EPlaylistType.USER_PL;
 
                 // Only the user's playlists (USER_PL) accept drops. A drag that started and ends in
                 // the same visual is ignored.
-                if (isITunes)
+                if (isUserPlaylist)
                 {
                     if (dropInfo.DragInfo == null || dropInfo.DragInfo.VisualSource != dropInfo.VisualTarget)
                     {
@@ -900,20 +900,20 @@ namespace Kies.Plugin.DeviceCommonLib
             {
                 return;
             }
-            PodcastDataObject govpod = data.GetData(PodcastDataObject.DataObjectKey) as PodcastDataObject;
-            Kies.Interface.Multimedia.Podcast.SendPodcastChannel govpodcast = data.GetData(typeof(Kies.Interface.Multimedia.Podcast.SendPodcastChannel)) as Kies.Interface.Multimedia.Podcast.SendPodcastChannel;
+            PodcastDataObject podcastData = data.GetData(PodcastDataObject.DataObjectKey) as PodcastDataObject;
+            Kies.Interface.Multimedia.Podcast.SendPodcastChannel podcastChannel = data.GetData(typeof(Kies.Interface.Multimedia.Podcast.SendPodcastChannel)) as Kies.Interface.Multimedia.Podcast.SendPodcastChannel;
             // Podcast data is handed to the plugin whose name matches the podcast title. The check
             // requires the music player app, and the first match handles the drag.
-            if ((govpod != null) || (govpodcast != null))
+            if ((podcastData != null) || (podcastChannel != null))
             {
                 if (Plugin.DeviceHelper.CheckSupportApp(DeviceServiceEnum.CONTENTS_PODCAST))
                 {
                     foreach (IDevicePlugin plugin in Plugin.DeviceHost.DevicePluginList)
                     {
-                        IPlugin governplugin = plugin as IPlugin;
-                        if (governplugin.PluginName.Equals(Res.MNU_PodcastMainTitle))
+                        IPlugin podcastPlugin = plugin as IPlugin;
+                        if (podcastPlugin.PluginName.Equals(Res.MNU_PodcastMainTitle))
                         {
-                            governplugin.DragOver(dropInfo);
+                            podcastPlugin.DragOver(dropInfo);
                             return;
 
 
@@ -923,10 +923,9 @@ namespace Kies.Plugin.DeviceCommonLib
             }
             else
             {
-                DataObject pdata = dropInfo.Data as DataObject;
-                if (pdata != null)
+                if (data != null)
                 {
-                    IDragInfoObject pdragInfo = pdata.GetData(typeof(IDragInfoObject)) as IDragInfoObject;
+                    IDragInfoObject pdragInfo = data.GetData(typeof(IDragInfoObject)) as IDragInfoObject;
                     if (pdragInfo != null)
                     {
                         // Drags from the phonebook module are identified by the namespace of the

@@ -255,7 +255,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     {
                         // Only rows whose PlayState is 0 call PlayStop. A PlayState that is not an
                         // integer throws and ends the drop.
-                        if (int.Parse(row.Row["PlayState"].ToString()) == 0)
+                        if (int.Parse(row.Row["PlayState"].ToString()) == (int)PlayStates.Playing)
                             PlayStop(false);
                     }
                     #endregion
@@ -391,7 +391,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     // FileRegisterCallback is invoked without a null check. The drop host must set
                     // it before a transfer can finish with files.
                     if (_listDragDropFiles != null && _listDragDropFiles.Count > 0)
-                        FileRegisterCallback((IEnumerable<string>)_listDragDropFiles);
+                        FileRegisterCallback(_listDragDropFiles);
                 }
                 else if (info.Status == CallStatus.Cancelled)
                 {
@@ -400,7 +400,7 @@ namespace Kies.Plugin.DeviceCommonLib
                     ShowLoadingAnimation = false;
                   
                     if (_listDragDropFiles != null && _listDragDropFiles.Count > 0)
-                        FileRegisterCallback((IEnumerable<string>)_listDragDropFiles);
+                        FileRegisterCallback(_listDragDropFiles);
                 }
 
                 return true;

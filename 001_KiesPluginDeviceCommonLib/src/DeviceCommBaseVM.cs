@@ -93,8 +93,8 @@ namespace Kies.Plugin.DeviceCommonLib {
         private int _fileCount;
         private string _targetPath;
 
-        private ContextMenu _playlistContextMenu;
-        private IPluginPlaylist _selectedPlaylist;
+        private ContextMenu _memoryMenu;
+        private IPluginPlaylist _playedPlaylist;
 
         private ConnectionMode _connectionMode;
 
@@ -657,9 +657,7 @@ namespace Kies.Plugin.DeviceCommonLib {
         /// Stopping is always allowed.
         /// </summary>
         public bool StopLoadPhotoMetaData_CanExec(object sender) {
-            bool _retVal = true;
-
-            return _retVal;
+            return true;
         }
 
         public ICommand ReLoadPhotoMetaData {

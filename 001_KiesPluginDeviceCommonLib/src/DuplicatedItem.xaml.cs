@@ -18,10 +18,10 @@ namespace Kies.Plugin.DeviceCommonLib
         public DuplicatedItem()
         {
             InitializeComponent();
-            this.Loaded += new RoutedEventHandler(ErrorPopup_Loaded);
+            this.Loaded += new RoutedEventHandler(DuplicatedItem_Loaded);
         }
 
-        private void ErrorPopup_Loaded(object sender, RoutedEventArgs e)
+        private void DuplicatedItem_Loaded(object sender, RoutedEventArgs e)
         {
             ui_btn_InformationUpdate.Focus();
         }

@@ -15,13 +15,13 @@ namespace Kies.Plugin.DeviceCommonLib
         public ReadytoPlayInfo()
         {
             InitializeComponent();
-            this.Loaded += new RoutedEventHandler(ErrorPopup_Loaded);
+            this.Loaded += new RoutedEventHandler(ReadytoPlayInfo_Loaded);
         }
 
         /// <summary>
         /// The X button is disabled so the popup can only be left through its own buttons.
         /// </summary>
-        private void ErrorPopup_Loaded(object sender, RoutedEventArgs e)
+        private void ReadytoPlayInfo_Loaded(object sender, RoutedEventArgs e)
         {
             this.SetXButtonEnable(false);
 
