@@ -33,8 +33,7 @@ namespace Kies.Plugin.DeviceCommonLib
 
         /// <summary>
         /// Returns a fixed drag image for the manager type, BMP-encoded, not a thumbnail of the
-        /// row. For a type other than Photo, Video, Music or Null the URI stays empty, so new Uri
-        /// throws here.
+        /// row. A type other than Photo, Video or Music has no image and gets null.
         /// </summary>
         protected virtual byte[] GetThumbnail(DataRow row)
         {
@@ -54,7 +53,7 @@ namespace Kies.Plugin.DeviceCommonLib
                 {
                     uri = "pack://application:,,,/Kies.Theme;component/Images/Basic/drag_image_music.png";
                 }
-                else if (Type == ManagerType.Null)
+                else
                 {
                     return null;
                 }

@@ -377,6 +377,7 @@ namespace Kies
                         channelProperties.Add("name", "AStoreClient");
                         channelProperties.Add("portName", "AStoreClient");
                         channelProperties.Add("typeFilterLevel", "Low");
+                        channelProperties.Add("authorizedGroup", WindowsIdentity.GetCurrent().Name);
                         _astoreRemoteClientChannel = new IpcChannel(channelProperties,
                             new BinaryClientFormatterSinkProvider(channelProperties, null),
                             new BinaryServerFormatterSinkProvider(channelProperties, null));
@@ -401,6 +402,7 @@ namespace Kies
                             channelProperties.Add("name", "AStoreClient");
                             channelProperties.Add("portName", "AStoreClient");
                             channelProperties.Add("typeFilterLevel", "Low");
+                            channelProperties.Add("authorizedGroup", WindowsIdentity.GetCurrent().Name);
                             _astoreRemoteClientChannel = new IpcChannel(channelProperties,
                                 new BinaryClientFormatterSinkProvider(channelProperties, null),
                                 new BinaryServerFormatterSinkProvider(channelProperties, null));
@@ -682,6 +684,8 @@ namespace Kies
                 channelProperties.Add("name", "AStoreServer");
                 channelProperties.Add("portName", "AStoreServer");
                 channelProperties.Add("typeFilterLevel", "Low");
+                // Only processes of the user who runs this instance may connect to the channel.
+                channelProperties.Add("authorizedGroup", WindowsIdentity.GetCurrent().Name);
                 _astoreRemoteServerChannel = new IpcChannel(channelProperties,
                                                             new BinaryClientFormatterSinkProvider(channelProperties, null),
                                                             new BinaryServerFormatterSinkProvider(channelProperties, null));

@@ -10,6 +10,7 @@ using GongSolutions.Wpf.DragDrop;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -123,15 +124,17 @@ namespace Kies.MainFrame
         }
 
         /// <summary>
-        /// This cast assumes every child is a PluginVM; any other item type throws here after it
-        /// has already been removed from the tree.
+        /// As in AddChildren, only PluginVM children are removed from the host list.
         /// </summary>
         public override void RemoveChildren(PluginTreeItemVM children)
         {
             if (Plugin is IDeviceHost)
             {
                 base.RemoveChildren(children);
-                ((IDeviceHost)Plugin).DevicePluginList.Remove((IDevicePlugin)((PluginVM)children).Plugin);
+                if (children is PluginVM)
+                {
+                    ((IDeviceHost)Plugin).DevicePluginList.Remove((IDevicePlugin)((PluginVM)children).Plugin);
+                }
             }
         }
 
@@ -143,7 +146,7 @@ namespace Kies.MainFrame
         {
             if (Plugin is IDeviceHost)
             {
-                foreach (PluginVM pluginVM in Children)
+                foreach (PluginVM pluginVM in Children.OfType<PluginVM>())
                 {
                     if (pluginVM.Plugin == findDevicePlugin)
                     {
@@ -437,7 +440,7 @@ namespace Kies.MainFrame
         {
             if (Plugin is IDeviceHost)
             {
-                foreach (PluginVM pluginVM in Children)
+                foreach (PluginVM pluginVM in Children.OfType<PluginVM>())
                 {
                     // The first child plugin that is not the phonebook becomes the default drop
                     // target for the whole device node, so the order of Children decides which

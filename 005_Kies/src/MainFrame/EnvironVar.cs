@@ -575,9 +575,9 @@ namespace Kies.MainFrame
             {
                 string key = "HKEY_CURRENT_USER\\Software\\Quavilor\\SUABnR\\Connect";
                 // Read straight from the registry, not through RegistryManager. A missing value
-                // gives "false"; any string containing "true", in any case, turns beta mode on. A
-                // non-string value type would make the cast throw.
-                string isBeta = (string)Microsoft.Win32.Registry.GetValue(key, "BETA", "false");
+                // or key gives "false"; any string containing "true", in any case, turns beta mode
+                // on. A non-string value type would make the cast throw.
+                string isBeta = (string)Microsoft.Win32.Registry.GetValue(key, "BETA", "false") ?? "false";
                 _isBetaMode = true;
                 if (!isBeta.ToLower().Contains("true"))
                 {

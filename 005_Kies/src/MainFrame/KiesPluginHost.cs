@@ -1936,21 +1936,20 @@ namespace Kies.MainFrame
                 // against the current drive.
                 string workingFolder = Common.Util.RegistryManager.GetValue(string.Empty, "WorkingFolder", string.Empty);
 
+                Process registerProcess;
                 if (IsDM)
                 {
                     THNRLogger.Log("DM has not been registered. Trying to Register!");
-                    Process.Start(workingFolder.TrimEnd('\\') + "\\External\\DeviceModules\\RegisterCOM.exe", "/DEVICEMANAGER");
+                    registerProcess = Process.Start(workingFolder.TrimEnd('\\') + "\\External\\DeviceModules\\RegisterCOM.exe", "/DEVICEMANAGER");
                 }
                 else
                 {
                     THNRLogger.Log("DevFileService has not been registered. Trying to Register!");
-                    Process.Start(workingFolder.TrimEnd('\\') + "\\External\\DeviceModules\\RegisterCOM.exe", "/DEVFILESERVICE");
+                    registerProcess = Process.Start(workingFolder.TrimEnd('\\') + "\\External\\DeviceModules\\RegisterCOM.exe", "/DEVFILESERVICE");
                 }
                 
-                // RegisterCOM.exe is started without waiting for it to exit. This fixed 500 ms
-                // pause is the only time given before the registry is checked again, so a slow
-                // registration reports failure.
-                Thread.Sleep(500);
+                // The registry is checked again once RegisterCOM.exe has exited.
+                registerProcess.WaitForExit();
 
                 if (IsDeviceManagerCOMRegistered(IsDM))
                 {

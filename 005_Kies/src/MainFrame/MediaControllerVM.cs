@@ -2880,8 +2880,8 @@ namespace Kies.MainFrame {
                     string sourcePath = Player.Source;
 
                     // The research entry is a command in the list, not a playback target.
-                    // Selecting it does not move playback.
-                    if (newDevice.ModelName != Res.MNU_ResearchDevice)
+                    // Selecting it, or no device, does not move playback.
+                    if (newDevice != null && newDevice.ModelName != Res.MNU_ResearchDevice)
                     {
                         if (string.IsNullOrEmpty(PluginHost.Player.Source) == false)
                         {

@@ -219,9 +219,8 @@ namespace Kies.MainFrame
             }
             else if(CategoryType == PluginCategoryEnum.STORE)
             {
-                // Unlike DragOver, the drop goes to the first child, not to the plugin under the
-                // cursor.
-                PluginVM puginVM = Children.FirstOrDefault() as PluginVM;
+                // As in DragOver, the drop goes to the plugin under the cursor.
+                PluginVM puginVM = FindPluginVM<PluginVM>(dropInfo);
                 if (puginVM != null)
                 {
                     puginVM.Drop(dropInfo);

@@ -127,7 +127,17 @@ namespace Kies.MainFrame.Popup
                 KiesMessageBox.Show("해당 Tar File이 존재하지 않습니다.", "Caution");
                 return;
             }
-            FileInfo fileInfo = new FileInfo(FilePath);
+            FileInfo fileInfo;
+            try
+            {
+                fileInfo = new FileInfo(FilePath);
+            }
+            catch (System.Exception)
+            {
+                // A path that is not well formed names no file either.
+                KiesMessageBox.Show("해당 Tar File이 존재하지 않습니다.", "Caution");
+                return;
+            }
             // FolderName and FileExt are set before the existence check, so they hold values even
             // when the file is missing and the popup stays open.
             FolderName = fileInfo.DirectoryName;
